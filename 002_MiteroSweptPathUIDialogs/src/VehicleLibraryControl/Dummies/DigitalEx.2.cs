@@ -1,0 +1,9 @@
+namespace Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.Dummies
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    internal class DigitalEx
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using Mitero.WPF.Helpers.Abstracts.Interfaces;
+using Mitero.WPF.Views;
+using Microsoft.Win32;
+
+namespace Mitero.WPF.Services;
+
+/// <summary>
+/// UnDefined is the first member, so a default MessageType is UnDefined.
+/// </summary>
+public enum MessageType
+{
+    UnDefined,
+    Warning,
+    Info,
+    Error,
+}

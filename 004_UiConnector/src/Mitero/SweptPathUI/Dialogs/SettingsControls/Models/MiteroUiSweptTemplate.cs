@@ -1,0 +1,131 @@
+/*
+ * Keeps a UI model of a global swept-path settings template and copies its values from the engine
+ * template model and back. The constructor reads every field and builds the child models
+ * (vertical, horizontal, report, turn prediction, graph) from the template's sub-objects, and
+ * ToZenvaNex writes the same fields back into a given template. Units change type on the
+ * way: DrawingUnits passes through a string conversion in MiteroUiUtils, and LibraryUnits
+ * becomes the IsMetric flag.
+ */
+using Mitero.SweptPathUI;
+using Mitero.SweptPathUI.Dialogs.SettingsControls;
+using Mitero.UIContext;
+using Mitero.UIContext.IModels;
+using Mitero.UIContext.IServices;
+using UiConnector;
+using UiConnector.MileZa;
+using UiConnector.Settings;
+
+namespace Mitero.SweptPathUI.Dialogs.SettingsControls.Models
+{
+    class MiteroUiSweptTemplate : MiteroUiContextBase, ISweptTemplateSetttings
+    {
+        /// <summary>
+        /// Expects both analysis objects to be present, since the turn prediction model reads
+        /// fields from each of them directly.
+        /// </summary>
+        public MiteroUiSweptTemplate(ZenvaNexGlobalSettingsTemplateModel settings)
+        {
+            this.Title = settings.Name;
+            this.VehicleSpeed = settings.VehicleSpeed;
+            this.VehicleStep = settings.VehicleStep;
+            this.DrawingUnits = MiteroUiUtils.StringFromDrawingUnits(settings.DrawingUnits);
+            this.DuplicateCombinationPrefix = settings.DuplicateCombinationPrefix;
+            this.MidOrdinateDistance = settings.MidOrdinateDistance;
+            this.IsBuiltIn = settings.IsReadOnly;
+            // Any LibraryUnits other than eMetric reads as false here and is written back as
+            // eEnglish.
+            this.IsMetric = settings.LibraryUnits == VelvoTix.ELibraryUnits.eMetric;
+            VerticalAnalysisSettings = new MiteroUiVerticalAnalysisSettings(settings.VerticalAnalysisSettings);
+            HorizontalAnalysisSettings = new MiteroUiHorizontalAnalysisSettings(settings.HorizontalAnalysisSettings);
+            VehicleReportsSettings = new MiteroUiVehicleReportsSettings(settings.VehicleProfile);
+
+            // Turn prediction takes both analysis objects because its flags and safety buffers are
+            // spread over them.
+            TurnPredictSettings = new MiteroUiTurnPredictionSettings(settings.HorizontalAnalysisSettings, settings.VerticalAnalysisSettings);
+            GraphSettings = new MiteroUiGraphSettings(settings.HorizontalAnalysisSettings);
+
+        }
+
+        /// <summary>
+        /// The casts below rely on the child properties still holding the concrete classes that the
+        /// constructor created.
+        /// </summary>
+        public void ToZenvaNex(ZenvaNexGlobalSettingsTemplateModel settings)
+        {
+            settings.Name = this.Title;
+            settings.VehicleSpeed = this.VehicleSpeed;
+            settings.VehicleStep = this.VehicleStep;
+            settings.DrawingUnits = MiteroUiUtils.DrawingUnitsFromString(this.DrawingUnits);
+            settings.DuplicateCombinationPrefix = this.DuplicateCombinationPrefix;
+            settings.MidOrdinateDistance = this.MidOrdinateDistance;
+            settings.IsReadOnly = this.IsBuiltIn;
+            settings.LibraryUnits = this.IsMetric ? VelvoTix.ELibraryUnits.eMetric : VelvoTix.ELibraryUnits.eEnglish;
+            // A missing analysis object is created first, so the child models have a target to
+            // write into.
+            if (settings.VerticalAnalysisSettings == null)
+                settings.VerticalAnalysisSettings = new UiConnector.Settings.ZenvaNexVerticalAnalysisSettings();
+            (VerticalAnalysisSettings as MiteroUiVerticalAnalysisSettings).ToZenvaNex(settings.VerticalAnalysisSettings);
+
+            // Both analysis objects are then written again by the turn prediction and graph
+            // models, so whatever those later writes set on the shared objects is what remains.
+            if (settings.HorizontalAnalysisSettings == null)
+                settings.HorizontalAnalysisSettings = new ZenvaNexHorizontalAnalysisSettings();
+            (HorizontalAnalysisSettings as MiteroUiHorizontalAnalysisSettings).ToZenvaNex(settings.HorizontalAnalysisSettings);
+            (VehicleReportsSettings as MiteroUiVehicleReportsSettings).ToZenvaNex(settings.VehicleProfile ?? new ZenvaNexVehicleProfile());
+
+
+            (TurnPredictSettings as MiteroUiTurnPredictionSettings).ToZenvaNex(settings.HorizontalAnalysisSettings, settings.VerticalAnalysisSettings);
+            (GraphSettings as MiteroUiGraphSettings).ToZenvaNex(settings.HorizontalAnalysisSettings);
+            (GraphSettings as MiteroUiGraphSettings).ToZenvaNex(settings.VerticalAnalysisSettings);
+
+            
+        }
+
+        public double VehicleSpeed { get; set; }
+
+        public double VehicleStep { get; set; }
+
+        public string DrawingUnits { get; set; }
+
+        public string DuplicateCombinationPrefix { get; set; }
+
+        public double MidOrdinateDistance { get; set; }
+
+        /// <summary>
+        /// Carries the template's IsReadOnly flag.
+        /// </summary>
+        public bool IsBuiltIn { get; set; }
+
+        public bool IsMetric { get; set; }
+
+        public IVerticalanalysisSettings VerticalAnalysisSettings
+        {
+            get;
+            set;
+        }
+
+        public IHorizontalanalysisSettings HorizontalAnalysisSettings
+        {
+            get;
+            set;
+        }
+
+        public ITurnPredictionSettings TurnPredictSettings
+        {
+            get;
+            set;
+        }
+
+        public IGraphSettings GraphSettings
+        {
+            get;
+            set;
+        }
+
+        public IVehicleReportsSettings VehicleReportsSettings
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace UiConnector
+{
+    public class AcadPlatform : BaseCrossPlatform
+    {
+        
+        public AcadPlatform() { Platform = EPlatform.eAutocad; }
+
+    }
+}

@@ -1,0 +1,18 @@
+namespace Mitero.UIContext.IDialogs
+{
+    /// <summary>
+    /// Dialog commands.
+    /// </summary>
+    public interface IDialog
+    {
+        /// <summary>
+        /// Close the dialog.
+        /// </summary>
+        bool CloseDialogCommand();
+
+        /// <summary>
+        /// Confirm the dialog.
+        /// </summary>
+        bool ConfirmDialogCommand();
+    }
+}

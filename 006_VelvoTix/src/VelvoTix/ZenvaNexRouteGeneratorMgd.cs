@@ -1,0 +1,12 @@
+namespace VelvoTix
+{
+    /// <summary>
+    /// Holds no state and no native pointer, so it needs no disposal.
+    /// </summary>
+    public class ZenvaNexRouteGeneratorMgd
+    {
+        public ZenvaNexRouteGeneratorMgd()
+        {
+        }
+    }
+}
