@@ -20,5 +20,16 @@ namespace Mitero.Shared
         IServiceReport AddWarning(object message);
         IServiceReport AddSuccess(object message);
         IServiceReport AddMessage(object message);
+        string InfoMessage { get; }
+        string WarningMessage { get; }
+        IServiceReport Clone();
+    }
+
+    /// <summary>
+    /// A report whose model has the given type.
+    /// </summary>
+    public interface IServiceReport<T> : IServiceReport
+    {
+        new T Model { get; set; }
     }
 }

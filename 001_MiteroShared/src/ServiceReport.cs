@@ -15,6 +15,8 @@ namespace Mitero.Shared
 
     public class ServiceReport<T> : IServiceReport<T>
     {
+        object IServiceReport.Model { get => Model; set => Model = (T)value; }
+
         #region Fields
 
         public const string Info = "Info";
@@ -66,29 +68,33 @@ namespace Mitero.Shared
         /// Null or empty messages are skipped and the rest stored trimmed, so " done " is kept as
         /// "done".
         /// </summary>
-        public void AddSuccess(object message)
+        public IServiceReport AddSuccess(object message)
         {
             if (string.IsNullOrEmpty(message?.ToString()))
             {
-                return;
+                return this;
             }
             this.infos.Add(message.ToString().Trim());
+            return this;
         }
 
-        public void AddWarning(object message)
+        public IServiceReport AddMessage(object message) => AddSuccess(message);
+
+        public IServiceReport AddWarning(object message)
         {
             if (string.IsNullOrEmpty(message?.ToString()))
             {
-                return;
+                return this;
             }
 
             this.warnings.Add(message.ToString().Trim());
+            return this;
         }
 
         /// <summary>
         /// The flag is set even for a null or empty message, which adds no error line.
         /// </summary>
-        public void Failed(string message)
+        public IServiceReport Failed(string message)
         {
             if (!string.IsNullOrEmpty(message))
             {
@@ -96,15 +102,17 @@ namespace Mitero.Shared
             }
 
             this.IsFailed = true;
+            return this;
         }
 
         /// <summary>
         /// Only the exception's message text is kept, untrimmed; Ex is left unchanged.
         /// </summary>
-        public void Failed(Exception ex)
+        public IServiceReport Failed(Exception ex)
         {
             IsFailed = true;
             this.errors.Add(ex.Message);
+            return this;
         }
 
         public void Merge(IServiceReport report)
@@ -125,12 +133,13 @@ namespace Mitero.Shared
         /// <summary>
         /// Model and Ex survive a reset.
         /// </summary>
-        public void Reset()
+        public IServiceReport Reset()
         {
             this.errors.Clear();
             this.infos.Clear();
             this.warnings.Clear();
             this.IsFailed = false;
+            return this;
         }
 
         #endregion Methods
