@@ -536,6 +536,8 @@ public static class ResourceValues
         public static DataTemplate CommandListTemplate => ResourceEx.FindName<DataTemplate>(MiteroStyleGlobals.StyleResources, "CommandListTemplate");
 
         public static DataTemplate TabItemHeaderTemplate1 => ResourceEx.FindName<DataTemplate>(MiteroStyleGlobals.StyleResources, "TabItemHeaderTemplate1");
+
+        public static DataTemplate DefaultHeaderContent => ResourceEx.FindName<DataTemplate>(MiteroStyleGlobals.StyleResources, "DefaultHeaderContent");
     }
 
     public static class ControlTemplates

@@ -1,5 +1,5 @@
 using Mitero.WPF.Assets.Fonts;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers;
 using Mitero.WPF.Helpers.Commons;
 using Mitero.WPF.Utilities;

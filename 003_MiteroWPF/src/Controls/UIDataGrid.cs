@@ -1,8 +1,6 @@
-using Mitero.Shared.Loggers;
 using Mitero.WPF.Assets;
 using Mitero.WPF.Helpers.Attributes;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.Helpers.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

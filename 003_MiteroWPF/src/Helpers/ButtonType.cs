@@ -16,5 +16,9 @@ public enum ButtonType
     Transparent,
     HyperLink,
     DontChangeTheme,
-    Cancel
+    Cancel,
+    Accept,
+    Default,
+    Standard,
+    Toggle
 }

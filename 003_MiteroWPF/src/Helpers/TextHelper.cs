@@ -1,5 +1,4 @@
 using Mitero.WPF.Controls;
-using Mitero.WPF.Controls.DataVisuals;
 using Mitero.WPF.Controls.UserControls;
 using Mitero.WPF.Utilities;
 using System;

@@ -33,10 +33,10 @@ public class MessageService
 
     public void SetSettings(MiteroUISettings settings) => MiteroStyleGlobals.AppGlobals.AppUISettings = settings;
 
-    public void AlertUser(IntPtr handle, string title, string message, MessageType messageType = MessageType.UnDefined)
+    public string AlertUser(IntPtr handle, string title, string message, MessageType messageType = MessageType.UnDefined)
     => AlertUser(handle, title, message, [Statics.OK], messageType);
 
-    public T AlertUser<T>(IntPtr handle, string title, string message, IEnumerable<T> buttonNames, MessageType messageType)
+    public T AlertUser<T>(IntPtr handle, string title, string message, IEnumerable<T> buttonNames, MessageType messageType = MessageType.UnDefined)
     => AlertUser(handle, title, message, buttonNames, messageType, 0, (FrameworkElement)null);
 
     public T AlertUser<T>(IntPtr handle, string title, string message, IEnumerable<T> buttonNames, MessageType messageType, IMiteroUserControl control)

@@ -1,6 +1,5 @@
 using System.Windows;
 using Mitero.WPF.Helpers.Abstracts.Interfaces;
-using Mitero.WPF.Views;
 using Microsoft.Win32;
 
 namespace Mitero.WPF.Services;
@@ -14,4 +13,7 @@ public enum MessageType
     Warning,
     Info,
     Error,
+    QUESTION,
+    Critical,
+    Add,
 }

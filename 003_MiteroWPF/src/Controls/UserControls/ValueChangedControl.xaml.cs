@@ -1,5 +1,4 @@
 using Mitero.WPF.Helpers.Abstracts.Interfaces;
-using Mitero.WPF.ViewModels;
 
 namespace Mitero.WPF.Controls.UserControls;
 

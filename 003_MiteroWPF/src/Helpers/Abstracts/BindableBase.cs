@@ -22,7 +22,7 @@ namespace Mitero.WPF.Helpers.Abstracts
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
         }
 
-        protected T? GetValue<T>(string name)
+        protected T? GetValue<T>([CallerMemberName] string name = "")
         {
             // Unset names return default(T), so bool properties start false and reference ones
             // null.

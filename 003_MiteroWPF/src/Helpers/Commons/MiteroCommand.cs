@@ -28,8 +28,13 @@ public class MiteroCommand : BindableBase, ICommand, IDisposable
         IsVisible = true;
     }
 
-    public MiteroCommand(Action<object> action, string name, Glyphs iconPath, Predicate<object>? _canExecute)
-        : this(action, name, iconPath, _canExecute, ButtonType.DontChangeTheme)
+    public MiteroCommand(Action<object> action, string ToolTip, Glyphs Glyph, Predicate<object>? Validate)
+        : this(action, ToolTip, Glyph, Validate, ButtonType.DontChangeTheme)
+    {
+    }
+
+    public MiteroCommand(Action<object> action, string ToolTip, Predicate<object>? Validate, ButtonType buttonType)
+        : this(action, ToolTip, Glyphs.empty, Validate, buttonType)
     {
     }
 
@@ -39,7 +44,7 @@ public class MiteroCommand : BindableBase, ICommand, IDisposable
         ImageBrush = iconPath;
     }
 
-    public MiteroCommand(Action<object> action, string name, BitmapImage iconPath, Predicate<object>? _canExecute)
+    public MiteroCommand(Action<object> action, string name, BitmapImage iconPath, Predicate<object>? _canExecute = null)
         : this(action, name, Glyphs.empty, _canExecute, ButtonType.DontChangeTheme)
     {
         var img = new BitmapImage(iconPath.UriSource);
@@ -69,8 +74,8 @@ public class MiteroCommand : BindableBase, ICommand, IDisposable
     } // send in object and condition
 
 
-    public MiteroCommand(Action<object> action, string name)
-        : this(action, name, Glyphs.empty, x => true, ButtonType.DontChangeTheme)
+    public MiteroCommand(Action<object> action, string name = null, Predicate<object>? canExecute = null)
+        : this(action, name, Glyphs.empty, canExecute ?? (x => true), ButtonType.DontChangeTheme)
     {
     } // send in action only
 

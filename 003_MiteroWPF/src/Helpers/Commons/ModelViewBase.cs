@@ -183,7 +183,7 @@ public abstract class ModelViewBase : BindableBase, IModelView, INotifyDataError
     public virtual void SetParentViewModel(IModelView parentView) { this.ParentModelView = parentView; }
     public override string ToString() => Title;
 
-    public abstract void Save();
+    public virtual void Save() { }
 
 
     public virtual bool Validate() => true;

@@ -1,6 +1,5 @@
 using System;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.ViewModels;
 
 namespace Mitero.WPF.Helpers.Abstracts.Interfaces;
 
@@ -110,4 +109,24 @@ public interface IModelView<T> : IModelView
     /// whether Init stores it in ContextData, so implementations decide that.
     /// </summary>
     void Init(T dataModel);
+}
+
+/// <summary>
+/// Interface Model View with a list of child items
+/// </summary>
+public interface IModelView<T, X> : IModelView<T>
+{
+    /// <summary>
+    /// The child items shown by the view.
+    /// </summary>
+    ObservableCollection<X> Children { get; set; }
+
+    /// <summary>
+    /// The default collection view of Children, for sorting and filtering.
+    /// </summary>
+    ICollectionView ColView { get; set; }
+
+    void AddItems(IEnumerable<X> models, CancellationTokenSource token);
+
+    Task AddItemsAsync(IEnumerable<X> models, CancellationTokenSource token);
 }
