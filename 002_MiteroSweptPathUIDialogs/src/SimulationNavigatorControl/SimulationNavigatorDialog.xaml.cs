@@ -1,4 +1,3 @@
-using Mitero.Shared.Conversion.Unitconversion;
 using Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies;
 using Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels;
 using Mitero.SweptPathUI.Dialogs.VehicleInformationControl.Components;
@@ -8,7 +7,6 @@ using Mitero.WPF.Controls.UserControls;
 using Mitero.WPF;
 using System.Windows;
 using System.Windows.Controls;
-using Mitero.WPF.Controls.UserControls.Abstracts.Interfaces;
 
 namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl
 {

@@ -3,7 +3,6 @@ using Mitero.Shared;
 using Mitero.UIContext.IModels;
 using Mitero.UIContext.IServices;
 using Mitero.WPF.Assets.Fonts;
-using Mitero.WPF.Controls.UserControls.Abstracts.Interfaces;
 using Mitero.WPF.Helpers;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.Dummies;
 using Mitero.WPF.Helpers.Commons;
@@ -265,7 +264,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                 this.vlib = combinationToReplace.GetParentViewModel<VehicleLibraryViewModel>(); 
             }
             // ToList copies the matches so CombinationModels can be changed inside the loop.
-            foreach (CombinationUnitModelView c in (from x in vlib.CombinationModels where x.Id == combinationToReplace.Id select x).ToList())
+            foreach (CombinationUnitModelView c in (from o in vlib.CombinationModels where o.Id == combinationToReplace.Id select o).ToList())
             {
                 if (c != null)
                 {
@@ -299,7 +298,11 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
         /// </summary>
         private void SelectVehicleTemplate(object obj)
         {
-            DummyVehicleLibraryContext context = new DummyVehicleLibraryContext() { IsViewOnly = true, CanDuplicate = false };
+            // The picker runs on the library context this dialog came from, made view-only for the
+            // pick and given back its own state, selection included, afterwards.
+            var context = vlib.ContextData;
+            var (isViewOnly, canDuplicate, selected) = (context.IsViewOnly, context.CanDuplicate, context.SelectedCombinationUnit);
+            (context.IsViewOnly, context.CanDuplicate) = (true, false);
             VehicleLibraryDialog vlibkobi = new VehicleLibraryDialog(SweptPathUIGlobals.LibService, context);
             
             foreach (var item in vlibkobi.ViewModel.Children.ToList())
@@ -359,6 +362,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                 }
             }
             SweptPathUIGlobals.SweptSettings.SelectedTemplateId = initialSelectedTempId;
+            (context.IsViewOnly, context.CanDuplicate, context.SelectedCombinationUnit) = (isViewOnly, canDuplicate, selected);
         }
         #endregion
     }

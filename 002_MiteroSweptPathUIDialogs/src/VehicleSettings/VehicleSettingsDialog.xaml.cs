@@ -8,18 +8,12 @@
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.Dummies;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;
 using Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels;
-using Mitero.SweptPathUI.Forms.EulaWindow;
-using Mitero.SweptPathUI.Forms.InnerMessageWindow;
 using Mitero.SweptPathUI.VehicleLibraryControl.ViewModels;
 using Mitero.UIContext.IModels;
 using Mitero.UIContext.IServices;
 using Mitero.WPF.Controls.UserControls;
-using Mitero.WPF.Enums;
 using Mitero.WPF.Helpers.Abstracts.Interfaces;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.Helpers.MessageBox;
-using Mitero.WPF.Helpers.Statics;
-using Mitero.WPF.Helpers.VisualTree;
 using System.Linq;
 using System.Windows;
 
@@ -68,7 +62,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings
 			combMv.PrepareForEdit(false);
 			// A vehicle is taken from the first child, a trailer from the second, so a trailer
 			// requires at least two children.
-			var vehMv = context is IVehicle ? combMv.Children.First().VehicleModel : combMv.Children[1].TrailerModel;
+			var vehMv = context is IVehicle ? (IModelView)combMv.Children.First().VehicleModel : combMv.Children[1].TrailerModel;
 			var setMv = (context).ToModelView<SettingsViewModel>(vehMv);
 			// Setting views are prepared and DataContext assigned before InitializeComponent, so
 			// bindings created there see a ready view model.

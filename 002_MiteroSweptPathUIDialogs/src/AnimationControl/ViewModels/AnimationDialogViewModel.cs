@@ -12,6 +12,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using Mitero.Shared;
 
 namespace Mitero.SweptPathUI.Dialogs.AnimationControl.ViewModels
 {

@@ -2,7 +2,7 @@ using Mitero.Shared;
 using Mitero.UIContext.IDialogs;
 using Mitero.WPF.Assets.Fonts;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.MiteroStyleGlobals;
+using Mitero.WPF;
 using System;
 using System.Linq;
 

@@ -9,6 +9,7 @@ using Mitero.WPF.Utilities;
 using System;
 using System.Linq;
 using System.Windows;
+using Mitero.Shared;
 
 namespace Mitero.SweptPathUI.Dialogs.ClashSettingsControl.ViewModels
 {

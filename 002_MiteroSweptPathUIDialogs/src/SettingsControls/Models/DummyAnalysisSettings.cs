@@ -172,7 +172,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.Models
             {
                 sweptTemplate = Templates.First();
                 SelectedTemplateId = sweptTemplate.Id;
-                _ = SweptPathUIGlobals.SweptSettingsService.Save();
+                SweptPathUIGlobals.SweptSettingsService.Save();
             }
             return sweptTemplate;
         }

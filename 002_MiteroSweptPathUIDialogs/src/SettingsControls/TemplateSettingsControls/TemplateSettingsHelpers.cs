@@ -3,7 +3,6 @@
  */
 using Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.ModelViews;
 using Mitero.UIContext.IServices;
-using Mitero.UIContext.Utils;
 using Mitero.WPF.Helpers.Commons;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,8 +6,6 @@
  * object it was built from.
  */
 using CommunityToolkit.Mvvm.Input;
-using Mitero.Extensions.CommunityToolkitMvvm;
-using Mitero.Interops;
 using Mitero.Shared;
 using Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.AnalysisSettings.ModelViews;
 using Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.GeneralSettings;
@@ -17,7 +15,6 @@ using Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.Vehic
 using Mitero.UIContext;
 using Mitero.UIContext.IModels;
 using Mitero.UIContext.IServices;
-using Mitero.UIContext.Utils;
 using Mitero.WPF.Controls;
 using Mitero.WPF.Helpers.Abstracts.Interfaces;
 using Mitero.WPF.Helpers.Commons;
@@ -52,7 +49,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls
             var turnPredictModel = dataModel.TurnPredictSettings.ToModelView<TurnPredictionSettingsModelView>(this);
             var graphSettingsModel = dataModel.GraphSettings.ToModelView<GraphSettingsModelView>(this);
 
-            var generalSettings = new GeneralSettingsControls.TemplateGeneralSettingsView(generalSettingsModel);
+            var generalSettings = new TemplateGeneralSettingsView(generalSettingsModel);
             var horizontalControl = new HorizontalSettings.AnalysisSettingsView(horizontalSettingsModel);
             // The vertical tab reuses the horizontal tab's AnalysisSettingsView type, bound to the
             // vertical model view.

@@ -1,7 +1,6 @@
 using Mitero.SweptPathUI.Abstracts;
 using Mitero.SweptPathUI.Dialogs.ClashSettingsControl;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.Dummies;
-using Mitero.SweptPathUI.DummyData;
 using Mitero.SweptPathUI.DummyServices;
 using Mitero.UIContext.Enums;
 using Mitero.UIContext.Events;
@@ -12,6 +11,8 @@ using Mitero.WPF.Services;
 using System;
 using System.Linq;
 using System.Timers;
+using Mitero.WPF;
+using DebuggingMethods = Mitero.WPF.Helpers.DebuggingMethods;
 
 namespace Mitero.SweptPathUI.Dialogs.SimulationAssistant.ViewModels
 {
@@ -87,7 +88,7 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationAssistant.ViewModels
         {
             ClashDetectionDialog cpd = new ClashDetectionDialog(
                 ((DummyLibraryService)SweptPathUIGlobals.LibService).GetClashSettings(SelectedCombination.Id).ClashHorizontalSettingsContext);
-            MiteroStyleGlobals.Msgservice.ShowWindow(0, cpd);
+            MiteroStyleGlobals.Msgservice.ShowWindow(IntPtr.Zero, cpd);
         }
 
         public void SetClashDetectionChecked(bool value)

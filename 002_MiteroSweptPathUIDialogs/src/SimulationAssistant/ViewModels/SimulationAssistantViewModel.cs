@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Threading;
+using Fonts = Mitero.WPF.Assets.Fonts;
 
 namespace Mitero.SweptPathUI.Dialogs.SimulationAssistant.ViewModels;
 

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
 using System.Windows;
+using DebuggingMethods = Mitero.WPF.Helpers.DebuggingMethods;
 
 namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
 {
@@ -90,7 +91,7 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
         public void CreateVehicleReport(ISweptPath contextPath)
         {
             MiteroStyleGlobals.Msgservice.AlertUser(
-                nint.Zero, "Reporting", "Report simulation dialog box", MessageType.Add);
+                IntPtr.Zero, "Reporting", "Report simulation dialog box", MessageType.Add);
         }
 
         /// <summary>
@@ -115,7 +116,7 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
             // Each call builds a new dialog with a new dummy context; no state is shared between
             // animation windows.
             var libCont = new Mitero.SweptPathUI.AnimationControl.AnimationDialog(new AnimationControl.Dummies.DummyAnimationDialogContext());
-            MiteroStyleGlobals.Msgservice.ShowWindow(nint.Zero, libCont);
+            MiteroStyleGlobals.Msgservice.ShowWindow(IntPtr.Zero, libCont);
         }
 
         #endregion

@@ -4,6 +4,7 @@ using Mitero.UIContext.IModels;
 using Mitero.UIContext.IServices;
 using Mitero.WPF.Helpers;
 using Mitero.WPF.Services;
+using DebuggingMethods = Mitero.WPF.Helpers.DebuggingMethods;
 
 namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
 {

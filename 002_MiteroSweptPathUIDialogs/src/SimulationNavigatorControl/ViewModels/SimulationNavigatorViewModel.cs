@@ -1,5 +1,4 @@
 using Mitero.Shared;
-using Mitero.Shared.Enums;
 using Mitero.SweptPathUI.Abstracts;
 using Mitero.UIContext.Events;
 using Mitero.UIContext.IDialogs;
@@ -7,9 +6,8 @@ using Mitero.UIContext.IModels;
 using Mitero.UIContext.IServices;
 using Mitero.WPF;
 using Mitero.WPF.Assets.Fonts;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.Resources.TextBlocks;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +17,8 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
 {
     internal class SimulationNavigatorViewModel : ModelViewBase<ISimulationNavigatorContext, SweptPathGroupModel>
     {
+        public override void Save() { }
+
         /// <summary>
         /// Holds the context commands passed on to each path row; every SweptPathModel copies this
         /// list when it is attached.

@@ -8,6 +8,8 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
 {
     internal class SweptPathGroupModel:ModelViewBase<ISweptPathGroup,SweptPathModel>
     {
+        public override void Save() { }
+
         public SweptPathGroupModel()
         {
             HideAllCommand = new MiteroCommand(HideAll, Statics.HIDEALL, Glyphs.Eye);

@@ -2,7 +2,7 @@ using Mitero.Shared;
 using Mitero.UIContext.Events;
 using Mitero.UIContext.IModels;
 using Mitero.WPF.Assets.Fonts;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers.Abstracts.Interfaces;
 using Mitero.WPF.Helpers.Commons;
 using System;
@@ -12,6 +12,8 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
 {
     internal class SweptPathModel : ModelViewBase<ISweptPath>
     {
+        public override void Save() { }
+
 
         #region IsClashDetectionVisible
         public bool IsClashDetectionVisible

@@ -4,12 +4,10 @@ using Mitero.Shared;
 using Mitero.UIContext.Enums;
 using Mitero.WPF.Assets.Fonts;
 using Mitero.WPF.Controls.UserControls;
-using Mitero.WPF.Controls.UserControls.Abstracts.Interfaces;
 using Mitero.WPF.Helpers;
 using Mitero.WPF.Helpers.Abstracts.Interfaces;
 using Mitero.WPF.Helpers.Commons;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl;
-using Mitero.SweptPathUI.Dialogs.TrailerControl;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -9,7 +9,6 @@ using Mitero.Shared;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;
 using Mitero.UIContext.Enums;
 using Mitero.UIContext.IModels;
-using Mitero.WPF.Controls.UserControls.Abstracts.Interfaces;
 using ResourceValues = Mitero.WPF.Assets.ResourceValues;
 
 namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl.Components

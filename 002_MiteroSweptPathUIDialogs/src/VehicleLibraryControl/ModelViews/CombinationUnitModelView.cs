@@ -9,7 +9,7 @@ using Mitero.WPF.Controls.UserControls;
 using Mitero.WPF.Helpers;
 using Mitero.WPF.Helpers.Attributes;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.MiteroStyleGlobals;
+using static Mitero.WPF.MiteroStyleGlobals;
 using Mitero.WPF.Services;
 using Mitero.WPF.Utilities;
 using System.Collections.ObjectModel;
@@ -42,7 +42,7 @@ internal class CombinationUnitModelView : ModelViewBase<ICombinationUnit, Vehicl
             // always appended behind it.
             if (!Children.Last().SettingsContext.CouplingsData.IsRearCoupling)
             {
-                Msgservice.AlertUser(WindowHandle, Statics.INFORMATION, Statics.THISVEHICLETYPEHASNOREARCOUPLINGPLEASEENABLEREARCOUPLINGPRIORADDINGANEWTRAILER, MessageType.Information);
+                Msgservice.AlertUser(WindowHandle, Statics.INFORMATION, Statics.THISVEHICLETYPEHASNOREARCOUPLINGPLEASEENABLEREARCOUPLINGPRIORADDINGANEWTRAILER, MessageType.Info);
                 return;
             }
 

@@ -1,6 +1,6 @@
 using Mitero.Shared;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.MiteroStyleGlobals;
+using static Mitero.WPF.MiteroStyleGlobals;
 using System.Linq;
 
 namespace Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;

@@ -8,7 +8,6 @@ using Mitero.UIContext.IModels;
 using Mitero.WPF;
 using Mitero.WPF.Assets.Fonts;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.MiteroStyleGlobals.Enums;
 
 namespace Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;
 

@@ -150,7 +150,7 @@ internal class VehicleUnitModelView: ModelViewBase<IVehicleUnit>
         // wraps.
         SettingsContext = new SettingsContextModel(set)
         {
-            VehicleUnit = VehicleModel?.ContextData ?? TrailerModel.ContextData
+            VehicleUnit = (IVehicleUnit)VehicleModel?.ContextData ?? TrailerModel.ContextData
         };
 
         // Refreshed here so the angle column matches the settings just loaded.

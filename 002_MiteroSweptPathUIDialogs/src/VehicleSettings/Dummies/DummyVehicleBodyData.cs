@@ -5,7 +5,7 @@ using Mitero.UIContext.Enums;
 using Mitero.UIContext.Events;
 using Mitero.UIContext.IModels;
 using Mitero.WPF.Helpers;
-using Mitero.WPF.MiteroStyleGlobals;
+using static Mitero.WPF.MiteroStyleGlobals;
 using Mitero.WPF.Services;
 using Mitero.WPF.Utilities;
 using System;

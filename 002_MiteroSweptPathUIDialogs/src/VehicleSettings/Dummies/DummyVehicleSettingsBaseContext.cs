@@ -4,6 +4,7 @@ using Mitero.SweptPathUI.DummyServices;
 using Mitero.UIContext.IModels;
 using Mitero.WPF.Helpers;
 using System.Collections.Generic;
+using DebuggingMethods = Mitero.WPF.Helpers.DebuggingMethods;
 
 namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Dummies;
 

@@ -2,8 +2,6 @@
  * Defines one interface that pairs a writable initialization flag with a method that refreshes
  * values.
  */
-using Mitero.SweptPathUI.AutoSweep.Models.Path.Settings.Models;
-using Mitero.SweptPathUI.ViewModels.Base;
 
 namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels
 {

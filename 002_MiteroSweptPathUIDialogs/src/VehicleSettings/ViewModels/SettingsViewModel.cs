@@ -32,8 +32,6 @@ using Mitero.WPF.Assets;
 using Mitero.WPF.Controls;
 using Mitero.WPF.Controls.UserControls;
 using Mitero.WPF.Helpers.Commons;
-using Mitero.WPF.Utilities.UI;
-using Mitero.WPF.ViewModels;
 
 using Mitero.WPF.Helpers.Abstracts;
 using Mitero.Shared;
@@ -148,7 +146,7 @@ public class SettingsViewModel : ModelViewBase<IVehicleUnit, UITabItem>
         base.Init(dataModel);
         // The unit is tried as a vehicle first; if that gives no settings, it is treated as a
         // trailer, and the Trailer cast is assumed non-null.
-        ISettings? settings = Vehicle?.GetSettings() ?? Trailer!.GetSettings();
+        ISettings? settings = (ISettings?)Vehicle?.GetSettings() ?? Trailer!.GetSettings();
         SettingsContext = settings!;
     }
     /// <inheritdoc/>

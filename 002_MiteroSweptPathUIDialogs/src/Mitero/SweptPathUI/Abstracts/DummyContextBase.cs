@@ -48,6 +48,16 @@ namespace Mitero.SweptPathUI.Abstracts
             return false;
         }
 
+        /// <summary>
+        /// A shallow copy of this context under a new id.
+        /// </summary>
+        public virtual T Clone<T>() where T : IamCloned
+        {
+            var copy = (DummyContextBase)MemberwiseClone();
+            copy.Id = GetNewId();
+            return (T)(object)copy;
+        }
+
         public virtual void Remove()
         {
         }

@@ -28,7 +28,7 @@ internal class DummyLibraryService : ILibraryService
             return;
         }
 
-        _ = QC.Log("Combination Add To the List", nameof(Info));
+        _ = QC.Log("Combination Add To the List", "Info");
 
         // The library link is set only after the duplicate check passes, so a rejected combination
         // keeps whatever LibraryId it had before.
@@ -46,7 +46,7 @@ internal class DummyLibraryService : ILibraryService
                 _ = QC.DebugError("FrontAxle Already Exists");
                 return;
             }
-            _ = QC.Log("FrontAxle Add To the List", nameof(Info));
+            _ = QC.Log("FrontAxle Add To the List", "Info");
             frontAxle.VehicleSettingsId = vehicleSetId;
             FrontAxlesDataCollection.Add(frontAxle);
         }
@@ -62,7 +62,7 @@ internal class DummyLibraryService : ILibraryService
             return;
         }
 
-        _ = QC.Log("Library Add To the List", nameof(Info));
+        _ = QC.Log("Library Add To the List", "Info");
         LibraryCollection.Add(tempLibrary);
     }
     public void AddRearAxle(IRearAxlesData rearAxle, ulong viehcleSetId, ulong trailerSetId)
@@ -97,7 +97,7 @@ internal class DummyLibraryService : ILibraryService
         if (!TrailersCollection.Any(o => o.Id == newTrailer.Id))
         {
             TrailersCollection.Add(newTrailer);
-            _ = QC.Log("Trailer Added", nameof(Info));
+            _ = QC.Log("Trailer Added", "Info");
             return;
         }
         _ = report.Failed("Trailer Already Exists");
@@ -122,7 +122,7 @@ internal class DummyLibraryService : ILibraryService
             _ = QC.DebugError(report.ErrorMessage);
             return;
         }
-        _ = QC.Log("Vehicle Add To the List", nameof(Info));
+        _ = QC.Log("Vehicle Add To the List", "Info");
         VehiclesCollection.Add(tempVehicle);
     }
 
@@ -259,7 +259,7 @@ internal class DummyLibraryService : ILibraryService
             return;
         }
 
-        _ = QC.Log("Combination Add To the List", nameof(Info));
+        _ = QC.Log("Combination Add To the List", "Info");
     }
 
     /// <summary>
@@ -276,7 +276,7 @@ internal class DummyLibraryService : ILibraryService
             _ = QC.DebugError(report.ErrorMessage);
             return;
         }
-        _ = QC.Log("Vehicle Add To the List", nameof(Info));
+        _ = QC.Log("Vehicle Add To the List", "Info");
         RemoveLibrary(oldLib.Id);
         AddLibrary(clonedLibModel);
     }
@@ -639,7 +639,7 @@ internal class DummyLibraryService : ILibraryService
     {
 
 
-        _ = QC.Log($"AddDummyTrailers method called with vehicle: combinationId {combination.Id}", nameof(Info));
+        _ = QC.Log($"AddDummyTrailers method called with vehicle: combinationId {combination.Id}", "Info");
 
         // This assumes the locomotive and its settings and general data are already stored. A
         // missing one makes this throw.
@@ -694,9 +694,9 @@ internal class DummyLibraryService : ILibraryService
             // their current length.
             trailerVehicleBodyData.Length = trailerGeneralData!.UnitType switch
             {
-                TrailerTypeName.BasicTrailer => 3,
-                TrailerTypeName.SemiTrailer => 8,
-                TrailerTypeName.DrawbarTrailer => 3,
+                _ when trailerGeneralData.UnitType == TrailerTypeName.BasicTrailer => 3,
+                _ when trailerGeneralData.UnitType == TrailerTypeName.SemiTrailer => 8,
+                _ when trailerGeneralData.UnitType == TrailerTypeName.DrawbarTrailer => 3,
                 _ => trailerVehicleBodyData.Length,
             };
             AddTrailer(tempTrailer);
@@ -901,13 +901,13 @@ internal class DummyLibraryService : ILibraryService
     private List<ISweptPathGroup> SweptPathGroupCollection = new();
     public ITrailerSettings BuildTrailerSettings(ITrailer trailer)
     {
-        DummyTrailerSettings settings = new();
+        DummyTrailerSettings settings = new(0, 0, 0);
         trailer.SettingsId = settings.Id;
         return settings;
     }
     public IVehicleSettings BuildVehicleSettings(IVehicle vehicle)
     {
-        DummyVehicleSettings dummy = new();
+        DummyVehicleSettings dummy = new(0, 0, 0, 0);
         vehicle.SettingsId = dummy.Id;
         return dummy;
     }
@@ -960,7 +960,7 @@ internal class DummyLibraryService : ILibraryService
     public IGeneralData GetGeneralData(ulong generalDataId) => GeneralDataCollection.FirstOrDefault(o => o.Id == generalDataId);
     public IEnumerable<ILibrary> GetLibraries()
     {
-        _ = QC.Log("ReadLibraries method called", nameof(Info));
+        _ = QC.Log("ReadLibraries method called", "Info");
         return LibraryCollection.ToList();
     }
     public ILibrary GetLibrary(ulong LibraryId) => LibraryCollection.Find(o => o.Id == LibraryId);
@@ -999,7 +999,7 @@ internal class DummyLibraryService : ILibraryService
     public IVehicleBodyData GetVehicleBodyData(ulong vehicleBodyDataId) => VehicleBodyDataCollection.FirstOrDefault(o => o.Id == vehicleBodyDataId);
     public IEnumerable<IVehicle> GetVehicles(ulong combinationId)
     {
-        _ = QC.Log($"GetVehicles method called with libraryId: {combinationId}", nameof(Info));
+        _ = QC.Log($"GetVehicles method called with libraryId: {combinationId}", "Info");
         return VehiclesCollection.Where(o => o.CombinationUnitId == combinationId).ToList();
     }
     public IVehicleSettings GetVehicleSettings(ulong settingsId) => VehicleSettingsCollection.FirstOrDefault(o => o.Id == settingsId);

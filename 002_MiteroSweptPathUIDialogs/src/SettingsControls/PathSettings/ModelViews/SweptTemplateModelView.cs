@@ -34,7 +34,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettings.ModelViews
             {
                 _ = MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle
                     , INFORMATION, TEMPLATENAMEMUSTNOTBEEMPTY
-                    , WPF.Services.MessageType.Information);
+                    , WPF.Services.MessageType.Info);
                 return false;
             }
 
@@ -44,7 +44,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettings.ModelViews
             {
                 _ = MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle
                     , INFORMATION, INVALIDFILENAMECHARACTERS
-                    , WPF.Services.MessageType.Information);
+                    , WPF.Services.MessageType.Info);
                 return false;
             }
 
@@ -55,7 +55,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettings.ModelViews
             {
                 _ = MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle
                     , INFORMATION, TEMPLATENAMEALREADYINUSE
-                    , WPF.Services.MessageType.Information);
+                    , WPF.Services.MessageType.Info);
                 return false;
             }
             return true;

@@ -119,8 +119,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettings.ViewModels
             // Needs a selected template; with none, reading its data throws here, after the
             // templates have already been replaced.
             ContextData.SelectedTemplateId = SelectedTemplate.ContextData.Id;
-            // The result of the service save is discarded.
-            _ = SweptPathUIGlobals.SweptSettingsService.Save();
+            SweptPathUIGlobals.SweptSettingsService.Save();
         }
 
         public override bool Validate()

@@ -4,8 +4,6 @@
  * drawing unit from a list that depends on whether the template is metric. Save writes the fields
  * back onto the template itself, parsing the text into doubles.
  */
-using Mitero.Extensions.CommunityToolkitMvvm;
-using Mitero.Interops;
 using Mitero.Shared;
 using Mitero.UIContext;
 using Mitero.UIContext.IModels;

@@ -3,8 +3,6 @@
  * color. Init turns the numbers from the data model into text. Save parses them back into doubles
  * and copies the selected color onto the same object.
  */
-using Mitero.Extensions.CommunityToolkitMvvm;
-using Mitero.Interops;
 using Mitero.Shared;
 using Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.AnalysisSettings.ModelViews;
 using Mitero.UIContext;

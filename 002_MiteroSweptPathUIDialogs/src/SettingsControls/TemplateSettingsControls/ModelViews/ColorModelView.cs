@@ -1,8 +1,6 @@
 /*
  * Wraps one indexed color entry for display, with its id, its title and a brush.
  */
-using Mitero.Extensions.CommunityToolkitMvvm;
-using Mitero.Interops;
 using Mitero.UIContext.IServices;
 using Mitero.WPF.Helpers.Commons;
 using Mitero.WPF.Utilities;

@@ -6,8 +6,6 @@
  * copies every field back onto the same settings object and converts the offsets back to doubles.
  */
 using CommunityToolkit.Mvvm.Messaging;
-using Mitero.Extensions.CommunityToolkitMvvm;
-using Mitero.Interops;
 using Mitero.Shared;
 using Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.AnalysisSettings.ModelViews;
 using Mitero.UIContext;

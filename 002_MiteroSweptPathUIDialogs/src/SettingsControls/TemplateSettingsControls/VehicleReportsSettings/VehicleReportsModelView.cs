@@ -4,9 +4,6 @@
  * stored values into editable fields and turns the heights into text. Save copies every field back
  * onto the same settings object and turns the text back into doubles.
  */
-using Mitero.Extensions.CommunityToolkitMvvm;
-using Mitero.Extensions.Mitero;
-using Mitero.Interops;
 using Mitero.Shared;
 using Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.AnalysisSettings.ModelViews;
 using Mitero.UIContext;

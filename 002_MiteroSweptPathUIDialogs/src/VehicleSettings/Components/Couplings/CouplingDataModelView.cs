@@ -3,8 +3,7 @@ using Mitero.Shared;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;
 using Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels;
 using Mitero.UIContext.IModels;
-using Mitero.UIContext.UiWrappers;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers.Attributes;
 using Mitero.WPF.Utilities;
 

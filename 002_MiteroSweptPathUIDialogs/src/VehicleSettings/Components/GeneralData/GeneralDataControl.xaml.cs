@@ -1,10 +1,7 @@
 using Mitero.SweptPathUI.Abstracts;
-using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.Components.Settings;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.Dummies;
 using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;
-using Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.GeneralData.ModelsView;
 using Mitero.UIContext.IModels;
-using Mitero.UIContext.Models;
 using Mitero.WPF.Controls.UserControls;
 using System.Linq;
 using System.Windows;

@@ -7,10 +7,10 @@ using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;
 using Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels;
 using Mitero.UIContext.Enums;
 using Mitero.UIContext.IModels;
-using Mitero.UIContext.UiWrappers;
 using Mitero.WPF;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers.Attributes;
+using Mitero.WPF.Helpers.Abstracts.Interfaces;
 using Mitero.WPF.Helpers.Commons;
 using Mitero.WPF.Utilities;
 

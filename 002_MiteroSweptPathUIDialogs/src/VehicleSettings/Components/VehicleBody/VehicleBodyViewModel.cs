@@ -14,7 +14,7 @@ using Mitero.UIContext.Enums;
 using Mitero.UIContext.IModels;
 using Mitero.WPF;
 using Mitero.WPF.Assets.Fonts;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers;
 using Mitero.WPF.Helpers.Commons;
 using Mitero.WPF.Utilities;

@@ -186,7 +186,7 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
                                                                     Statics.INFORMATION,
                                                                     message,
                                                                     [Statics.CREATE, Statics.CANCEL],
-                                                                    MessageType.WARNING);
+                                                                    MessageType.Warning);
                     if (res == Statics.CANCEL) return 0;
 
                     libv = AddNewLibrary(libModel.IsMetric, false);
@@ -254,7 +254,7 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
                 var cm = SweptPathUIGlobals.LibService.GetLibrary(combUnitModel.ContextData.LibraryId);
                 if (cm.IsBuiltInLibrary)
                 {
-                    MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.INFORMATION, Statics.INFO_LIBRARYEDIT, MessageType.WARNING);
+                    MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.INFORMATION, Statics.INFO_LIBRARYEDIT, MessageType.Warning);
                     return;
                 }
 
@@ -512,7 +512,7 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
 
                 if (st.SelectedTemplate == null)
                 {
-                    MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.SELECTATEMPLATE, Statics.PLEASESELECTATEMPLATETOPROCEED, MessageType.WARNING);
+                    MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.SELECTATEMPLATE, Statics.PLEASESELECTATEMPLATETOPROCEED, MessageType.Warning);
                     return false;
                 }
 
@@ -638,7 +638,7 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
             if (string.IsNullOrEmpty(SearchText)) return true;
             if (!iModel.FilterKeys.Any()) iModel.FillFilter();
      
-            return (iModel != null) && iModel.FilterKeys.Any(o => (o ?? "").Contains(SearchText.Trim(), StringComparison.OrdinalIgnoreCase));
+            return (iModel != null) && iModel.FilterKeys.Any(o => (o ?? "").IndexOf(SearchText.Trim(), StringComparison.OrdinalIgnoreCase) >= 0);
         }
 
         /// <summary>
@@ -724,7 +724,7 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
 
         private void Lib_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(IModel.IsChecked))
+            if (e.PropertyName == nameof(LibraryModelView.IsChecked))
                 FilterCombinations(SearchText);
         }
 

@@ -16,6 +16,8 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.Axles.ModelViews
 /// </summary>
 internal abstract class AxlesModelViewBase<T> : ModelViewBase<T>, ISettingsModelView where T : IAxleData
 {
+    public override void Save() { }
+
     /// <summary>
     /// Id of the axle that last raised a settings change, shared across all axle rows so Init can
     /// tell which row caused a reload.
@@ -169,7 +171,7 @@ internal abstract class AxlesModelViewBase<T> : ModelViewBase<T>, ISettingsModel
     {
         // A non-empty UpdatedName means a settings update is already running; forwarding again
         // would re-enter the parent handler.
-        if (!UpdatedName.IsNullOrEmpty())
+        if (!string.IsNullOrEmpty(UpdatedName))
         {
             return;
         }

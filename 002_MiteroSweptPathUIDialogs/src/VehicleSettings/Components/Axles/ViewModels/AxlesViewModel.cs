@@ -9,9 +9,8 @@ using Mitero.SweptPathUI.Dialogs.VehicleLibraryControl.ModelViews;
 using Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.Axles.ModelViews;
 using Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels;
 using Mitero.UIContext.IModels;
-using Mitero.UIContext.UiWrappers;
 using Mitero.WPF;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers.Attributes;
 using Mitero.WPF.Helpers.Commons;
 

@@ -8,7 +8,7 @@ using Mitero.Shared;
 using Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels;
 using Mitero.UIContext.IModels;
 using Mitero.WPF.Assets.Fonts;
-using Mitero.WPF.Assets.ResourceValues;
+using static Mitero.WPF.Assets.ResourceValues;
 using Mitero.WPF.Helpers;
 using Mitero.WPF.Helpers.Commons;
 using Mitero.WPF.Utilities;
