@@ -15,7 +15,7 @@ using b;
 namespace VelvoTix
 {
     [Wrapper("ZenvaNexEntity")]
-    public class ZenvaNexEntityMgd : Entity
+    public partial class ZenvaNexEntityMgd : Entity
     {
         /// <summary>
         /// autoDelete decides whether disposing this wrapper also frees the native entity; pass
@@ -263,7 +263,7 @@ namespace VelvoTix
     }
 
     [Wrapper("ZenvaNexGraph")]
-    public class ZenvaNexGraphMgd : Entity
+    public partial class ZenvaNexGraphMgd : Entity
     {
         internal ZenvaNexGraphMgd(IntPtr unmanagedPointer, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
             : base(unmanagedPointer, autoDelete)
@@ -351,7 +351,7 @@ namespace VelvoTix
         }
     }
 
-    public static class MiteroUtils
+    public static partial class MiteroUtils
     {
         /// <summary>
         /// The output keeps the order of the input and has the same count; an empty list gives an
@@ -428,7 +428,7 @@ namespace VelvoTix
         }
     }
 
-    public class MiteroTranslatorMgd
+    public partial class MiteroTranslatorMgd
     {
         public MiteroTranslatorMgd()
         {

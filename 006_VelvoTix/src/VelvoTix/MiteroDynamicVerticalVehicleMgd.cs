@@ -8,7 +8,7 @@ namespace VelvoTix
     /// Uses the vertical-vehicle calls on the native object, so the pointer passed in must point to
     /// a native vertical vehicle.
     /// </summary>
-    public class MiteroDynamicVerticalVehicleMgd : MiteroDynamicVehicleMgd
+    public partial class MiteroDynamicVerticalVehicleMgd : MiteroDynamicVehicleMgd
     {
         public unsafe MiteroDynamicVerticalVehicleMgd(MiteroVehicleMgd vehicle, ZenvaNex.MiteroDynamicVehicle* pUnmanaged, bool autoDelete) : base(vehicle, pUnmanaged, autoDelete)
         {

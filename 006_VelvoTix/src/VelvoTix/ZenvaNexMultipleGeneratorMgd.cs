@@ -10,7 +10,7 @@ namespace VelvoTix
     /// Keeps a managed list that mirrors the native generator list in the same order. Every change
     /// below updates native first and managed only if native succeeds.
     /// </summary>
-    public class ZenvaNexMultipleGeneratorMgd : SweptPathMultipleGeneratorBase
+    public partial class ZenvaNexMultipleGeneratorMgd : SweptPathMultipleGeneratorBase
     {
         private List<ZenvaNexGeneratorMgd> m_generators;
 

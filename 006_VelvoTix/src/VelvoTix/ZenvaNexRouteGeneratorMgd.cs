@@ -3,7 +3,7 @@ namespace VelvoTix
     /// <summary>
     /// Holds no state and no native pointer, so it needs no disposal.
     /// </summary>
-    public class ZenvaNexRouteGeneratorMgd
+    public partial class ZenvaNexRouteGeneratorMgd
     {
         public ZenvaNexRouteGeneratorMgd()
         {

@@ -12,6 +12,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using System.Security.Policy;
 using Autodesk.AutoCAD.ApplicationServices;
 using TellaVan;
+using static Module1;
 
 namespace VelvoTix
 {

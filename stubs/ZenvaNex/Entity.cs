@@ -1,0 +1,198 @@
+// Replacement of the missing native swept-path engine (ZenvaNex) that 006_VelvoTix wraps,
+// written from its callers: the swept-path entity and graph objects, which keep their
+// settings, generators and clash operations.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ZenvaNex
+{
+    internal sealed class ClashOperationData : EngineObject
+    {
+        public ulong Id = Module1.bgn();
+        public EClashOp Operation;
+        public EClashOpSource Source;
+        public List<string> Layers = new List<string>();
+        /// <summary>Host object ids (AcDbObjectId) of the watched objects.</summary>
+        public List<IntPtr> Objects = new List<IntPtr>();
+        public IntPtr MarkerBlockId;
+        public bool IsEnabled = true;
+    }
+
+    internal sealed class ClashSettingsData : EngineObject
+    {
+        public bool Enabled;
+        public readonly List<ClashOperationData> Operations = new List<ClashOperationData>();
+
+        public override IEnumerable<EngineObject> Children() { return Operations; }
+
+        public bool HasEnabledOperation { get { return Operations.Any(o => o.IsEnabled); } }
+    }
+
+    /// <summary>Colours, linetypes and the rest of an entity's look, by slot.</summary>
+    internal enum EEntityStyle { Envelope, AxlesTrails, Vehicle, Route, Hatch, EnvelopeBuffer }
+
+    internal sealed class EntityData : EngineObject
+    {
+        public readonly MultipleGeneratorData Generators = new MultipleGeneratorData();
+        public readonly ClashSettingsData Clash = new ClashSettingsData();
+        public string Name = "", Description = "", HatchPattern = "SOLID";
+        public readonly Dictionary<EEntityStyle, object> Colors = new Dictionary<EEntityStyle, object>();
+        public readonly Dictionary<EEntityStyle, IntPtr> Linetypes = new Dictionary<EEntityStyle, IntPtr>();
+        public double HatchTransparency, EnvelopeBufferOffset, GuidedPathOffset;
+        public bool IsGuidedPathReversed;
+        public IntPtr GuidedPathId;
+        public EAnalysisType AnalysisType = EAnalysisType.eEnvelopeAnalysis, ExtractType;
+        public EDrawFlags VehicleGraphics = EDrawFlags.eAll;
+        public byte DragFactor;
+        public ESweptPathType SweptPathType;
+        /// <summary>Global step indexes at which the entity shows the vehicle.</summary>
+        public readonly SortedSet<uint> DrawnVehicles = new SortedSet<uint>();
+
+        public EntityData()
+        {
+            Generators.Owner = this;
+            Clash.Owner = this;
+        }
+
+        public override IEnumerable<EngineObject> Children() { return new EngineObject[] { Generators, Clash }; }
+
+        public int StepsCount { get { return Generators.Generators.Sum(g => g.Steps.Count); } }
+
+        /// <summary>The step at a global index, counting through the generators in order.</summary>
+        public DynamicVehicleData StepAt(uint index)
+        {
+            foreach (var g in Generators.Generators)
+            {
+                if (index < g.Steps.Count)
+                {
+                    return g.Steps[(int)index];
+                }
+                index -= (uint)g.Steps.Count;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Builds the swept path: one generator that drives the vehicle along the route, which is
+        /// taken backwards when the guided path is reversed.
+        /// </summary>
+        public bool Initialize(List<MiteroPointBulgeData> route, double step, double speed, VehicleData vehicle, ESweptPathType type,
+            ELibraryUnits libraryUnits, EDrawingUnits drawingUnits)
+        {
+            if (route == null || route.Count < 2 || vehicle == null || step <= 0)
+            {
+                return false;
+            }
+            if (IsGuidedPathReversed)
+            {
+                route = Reversed(route);
+            }
+            var g = GeneratorData.AlongRoute(vehicle, route, step, speed, EDriveDirection.eDriveForward, type == ESweptPathType.eVerticalSweptPath);
+            g.LibraryUnits = libraryUnits;
+            g.DrawingUnits = drawingUnits;
+            foreach (var old in Generators.Generators)
+            {
+                old.Release();
+            }
+            Generators.Generators.Clear();
+            Generators.Take(g);
+            Generators.Generators.Add(g);
+            SweptPathType = type;
+            return true;
+        }
+
+        /// <summary>
+        /// What the entity shows, in drawing units: the route, the analyses of its analysis type
+        /// and the vehicles at the drawn steps, scaled from library units about the route start.
+        /// </summary>
+        public List<MiteroOutline> Display()
+        {
+            var list = new List<MiteroOutline>();
+            if (Generators.Generators.Count == 0)
+            {
+                return list;
+            }
+            var first = Generators.Generators[0];
+            var origin = first.Segments.Count > 0 ? first.Segments[0].Position : new AcGePoint3d();
+            double scale = Module1.bgm(first.LibraryUnits == ELibraryUnits.eMetric, first.DrawingUnits);
+            foreach (var g in Generators.Generators)
+            {
+                if (g.Segments.Count > 1)
+                {
+                    list.Add(new MiteroOutline { Points = g.Segments.Select(v => v.Position).ToList(), Bulges = g.Segments.Select(v => v.Bulge).ToList(), Style = (int)EEntityStyle.Route });
+                }
+                foreach (var pair in new[]
+                {
+                    Tuple.Create(EAnalysisType.eEnvelopeAnalysis, EEntityStyle.Envelope),
+                    Tuple.Create(EAnalysisType.eWheelsAnalysis, EEntityStyle.AxlesTrails),
+                    Tuple.Create(EAnalysisType.eAxisAnalysis, EEntityStyle.AxlesTrails),
+                })
+                {
+                    if ((AnalysisType & pair.Item1) == 0)
+                    {
+                        continue;
+                    }
+                    foreach (var points in g.Analysis(pair.Item1, DragFactor))
+                    {
+                        list.Add(new MiteroOutline { Points = points, Bulges = points.Select(p => 0.0).ToList(), Style = (int)pair.Item2 });
+                    }
+                }
+                if ((AnalysisType & EAnalysisType.eEnvelopeBufferAnalysis) != 0 && EnvelopeBufferOffset > 0)
+                {
+                    var buffer = new List<List<AcGePoint3d>>();
+                    GeneratorData.OffsetEnvelope(g.Analysis(EAnalysisType.eEnvelopeAnalysis, DragFactor), EnvelopeBufferOffset, buffer, false);
+                    list.AddRange(buffer.Select(points => new MiteroOutline { Points = points, Bulges = points.Select(p => 0.0).ToList(), Style = (int)EEntityStyle.EnvelopeBuffer }));
+                }
+            }
+            foreach (var step in DrawnVehicles)
+            {
+                var d = StepAt(step);
+                if (d != null)
+                {
+                    list.AddRange(d.Draw(VehicleGraphics, true).Select(o => { o.Style = (int)EEntityStyle.Vehicle; return o; }));
+                }
+            }
+            foreach (var o in list)
+            {
+                o.Points = o.Points.Select(p => new AcGePoint3d(origin.x + (p.x - origin.x) * scale, origin.y + (p.y - origin.y) * scale, 0)).ToList();
+            }
+            return list;
+        }
+
+        public static List<MiteroPointBulgeData> Reversed(List<MiteroPointBulgeData> route)
+        {
+            var list = new List<MiteroPointBulgeData>();
+            for (int i = route.Count - 1; i >= 0; i--)
+            {
+                double bulge = i > 0 ? -route[i - 1].Bulge : 0;
+                list.Add(new MiteroPointBulgeData(route[i].Position, bulge));
+            }
+            return list;
+        }
+    }
+
+    internal sealed class GraphData : EngineObject
+    {
+        public IntPtr SweptPathId;
+        public AcGePoint3d Position;
+        public double XScale = 1, YScale = 1, LabelsHeight = 1;
+        public int LabelFlags;
+        public ESpeedUnits SpeedUnits;
+        public object ViewColor;
+        public readonly Dictionary<uint, object> Colors = new Dictionary<uint, object>();
+        public int Updates;
+    }
+
+    /// <summary>Native swept-path entity (opaque; reached through Module1).</summary>
+    public struct ZenvaNexEntity { private IntPtr m_handle; }
+
+    /// <summary>Native graph entity (opaque; reached through Module1).</summary>
+    public struct ZenvaNexGraph { private IntPtr m_handle; }
+
+    /// <summary>Clash settings of an entity (opaque; reached through Module1).</summary>
+    public struct ZenvaNexClashSettings { private IntPtr m_handle; }
+
+    /// <summary>Native clash operation (opaque; reached through Module1).</summary>
+    public struct ZenvaNexClashOperation { private IntPtr m_handle; }
+}
