@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 
 /// <summary>
 /// Mitero Lib's Extensions methods

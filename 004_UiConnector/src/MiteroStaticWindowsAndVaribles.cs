@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mitero.UIContext.IDialogs;
 using Mitero.WPF.Controls.Dialogs;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices;
 using UiConnector;
 using UiConnector.Reactors;
 using UiConnector.Settings;
@@ -187,7 +187,7 @@ public static class MiteroStaticWindowsAndVaribles
     internal static WindowDialog NavigatorDialog { get; set; } = null;
 
     /// NavigatorContextMenu context
-    internal static ISimulationNavigatorContext NavigatorContext { get; set; } = null;
+    internal static UiConnector.MileZa.MiteroUiNavigatorContext NavigatorContext { get; set; } = null;
 
     /// The AnimationMenuDialog windows dialogs
     internal static Dictionary<ObjectId, WindowDialog> AnimationDialogs { get; set; } = new Dictionary<ObjectId, WindowDialog>();

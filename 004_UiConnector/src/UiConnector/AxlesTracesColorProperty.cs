@@ -51,7 +51,7 @@ namespace UiConnector
 
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
 
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;
@@ -67,7 +67,7 @@ namespace UiConnector
                             // Only the simulation bit is tested and other bits are ignored, so an
                             // analysis type that combines simulation with other flags still yields
                             // 1.
-                            bEnabled = (pSweptPathEntity.analysisType() & EAnalysisType.MiteroSimulation) == 0 ? 0 : 1;
+                            bEnabled = (pSweptPathEntity.analysisType() & EAnalysisType.eWheelsAnalysis) == 0 ? 0 : 1;
                         }
                     }
                     finally
@@ -107,7 +107,7 @@ namespace UiConnector
                 pVarData = 256;
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
 
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;
@@ -140,7 +140,7 @@ namespace UiConnector
                 int colorIndex = (int)varData;
 
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;
@@ -163,7 +163,7 @@ namespace UiConnector
                             ZenvaNexEntityMgd pSweptPathEntity = (trans.GetObject(objID, OpenMode.ForWrite) as ZenvaNexEntityMgd);
                             if (pSweptPathEntity != null)
                             {
-                                pSweptPathEntity.setAxlesTrailsColor(UiConnector.MiteroUtils.ColorFromTrueColor(rgb));
+                                pSweptPathEntity.setAxlesTrailsColor(MiteroUtils.ColorFromTrueColor(rgb));
                             }
                         }
                         finally

@@ -72,7 +72,7 @@ namespace UiConnector
                     // envelope and route analysis set gives 0 here, while adding axle traces gives
                     // 1.
                     if (pVelvoTix != null)
-                        bEnabled = ((pVelvoTix.analysisType() & VelvoTix.eAnalysisType.AXLE_TRACES) != 0) ? 1 : 0;
+                        bEnabled = ((pVelvoTix.analysisType() & VelvoTix.EAnalysisType.eWheelsAnalysis) != 0) ? 1 : 0;
                 }
                 finally
                 {

@@ -12,7 +12,6 @@ using Autodesk.AutoCAD.Colors;
 
 
 using Brimerix.OPM;
-using static Mitero.UIContext.IModels.IPropertyInfo.IKeyValuePropertyModel;
 
 namespace UiConnector
 {
@@ -133,7 +132,7 @@ namespace UiConnector
                     ZenvaNexEntityMgd? pKsp = transaction.GetObject(pEntityId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (pKsp != null)
                     {
-                        bEnabled = ((pKsp.analysisType() & EAnalysisMask.EnvelopeAnalysis) != 0) ? 1 : 0;
+                        bEnabled = ((pKsp.analysisType() & EAnalysisType.eEnvelopeAnalysis) != 0) ? 1 : 0;
                     }
                 }
                 finally
@@ -286,7 +285,7 @@ namespace UiConnector
                     ZenvaNexEntityMgd? pKsp = transaction.GetObject(pEntityId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (pKsp != null)
                     {
-                        bEnabled = ((pKsp.analysisType() & EAnalysisMask.PathAnalysis) != 0) ? 1 : 0;
+                        bEnabled = ((pKsp.analysisType() & EAnalysisType.eAxisAnalysis) != 0) ? 1 : 0;
                     }
                 }
                 finally

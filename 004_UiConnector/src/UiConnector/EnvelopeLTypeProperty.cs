@@ -72,7 +72,7 @@ namespace UiConnector
                     // entity with envelope and route analysis set gives 1 here and 0 in the
                     // axle-traces entry.
                     if (pVelvoTix != null)
-                        bEnabled = ((pVelvoTix.analysisType() & VelvoTix.eAnalysisType.VEHICLE_ENVELOPE) != 0) ? 1 : 0;
+                        bEnabled = ((pVelvoTix.analysisType() & VelvoTix.EAnalysisType.eEnvelopeAnalysis) != 0) ? 1 : 0;
                 }
                 finally
                 {

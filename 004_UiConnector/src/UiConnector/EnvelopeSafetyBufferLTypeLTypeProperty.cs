@@ -103,10 +103,10 @@ namespace UiConnector
                     var swept = tr.GetObject(objId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (swept != null)
                     {
-                        // Only the eEnvelopeSafetyBuffer bit is tested, so any other flags in the
-                        // analysis type do not matter. For example, eEnvelope |
-                        // eEnvelopeSafetyBuffer gives 1, while eEnvelope alone gives 0.
-                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.eEnvelopeSafetyBuffer) ? 1 : 0;
+                        // Only the eEnvelopeBufferAnalysis bit is tested, so any other flags in the
+                        // analysis type do not matter. For example, eEnvelopeAnalysis |
+                        // eEnvelopeBufferAnalysis gives 1, while eEnvelopeAnalysis alone gives 0.
+                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.eEnvelopeBufferAnalysis) ? 1 : 0;
                     }
                 }
                 finally

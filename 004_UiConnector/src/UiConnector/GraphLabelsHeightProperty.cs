@@ -67,7 +67,7 @@ namespace UiConnector
                 pVarData = (double)0;
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
 
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;
@@ -99,7 +99,7 @@ namespace UiConnector
                                         {
                                             // The factor depends on whether that generator's
                                             // library units are metric and on its drawing units.
-                                            scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(pSweptPath.generatorInfo(0).LibraryUnits == ELibraryUnits.Metric, pSweptPath.generatorInfo(0).DrawingUnits);
+                                            scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(pSweptPath.generatorInfo(0).LibraryUnits == ELibraryUnits.eMetric, pSweptPath.generatorInfo(0).DrawingUnits);
                                         }
                                     }
                                 }
@@ -120,7 +120,7 @@ namespace UiConnector
             public void SetCurrentValueData(object pUnk, object varData)
             {
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;
@@ -152,7 +152,7 @@ namespace UiConnector
                                                 // The factor is computed exactly as in the getter,
                                                 // so a value read and written back unchanged returns
                                                 // to the same stored height.
-                                                scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(pSweptPath.generatorInfo(0).LibraryUnits == ELibraryUnits.Metric, pSweptPath.generatorInfo(0).DrawingUnits);
+                                                scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(pSweptPath.generatorInfo(0).LibraryUnits == ELibraryUnits.eMetric, pSweptPath.generatorInfo(0).DrawingUnits);
                                             }
                                         }
                                     }

@@ -68,7 +68,7 @@ namespace UiConnector
                 pVarData = string.Empty;
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
 
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;

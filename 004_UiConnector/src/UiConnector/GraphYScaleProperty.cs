@@ -69,7 +69,7 @@ namespace UiConnector
                 pVarData = (double)0;
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
 
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;
@@ -97,7 +97,7 @@ namespace UiConnector
             public void SetCurrentValueData(object pUnk, object varData)
             {
                 Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-                ObjectId objID = UiConnector.MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
+                ObjectId objID = MiteroUtils.ComObjectToNetObjectId(pUnk, doc.Database);
                 if (objID.IsNull)
                 {
                     return;

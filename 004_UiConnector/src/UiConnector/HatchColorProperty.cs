@@ -59,7 +59,7 @@ namespace UiConnector
 						Txn.GetObject(selected, OpenMode.ForRead) as VelvoTix.ZenvaNexEntityMgd;
 
 					if (pSweptPath != null)
-						bEnabled = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH) == (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH) ? 1 : 0;
+						bEnabled = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.eHatchAnalysis) == (int)VelvoTix.EAnalysisType.eHatchAnalysis) ? 1 : 0;
 				}
 				finally
 				{

@@ -21,7 +21,7 @@ namespace UiConnector
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComDefaultInterface(typeof(Brimerix.OPM.IDynamicProperty2))]
 	[ComVisible(true)]
-	public class HatchPatternsProperty : BasicProperty, IDynamicEnumProperty, IDynamicProperty2
+	public partial class HatchPatternsProperty : BasicProperty, IDynamicEnumProperty, IDynamicProperty2
 	{
 		/// <summary>
 		/// Notify sink received in Connect and released in Disconnect.
@@ -70,7 +70,7 @@ namespace UiConnector
 					// The AND keeps only the hatch bit. With flags X|HATCH it leaves HATCH, the
 					// comparison holds and the entry is enabled. With X alone it gives 0.
 					if (pSweptPath != null)
-						bEnabled = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH) == (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH) ? 1 : 0;
+						bEnabled = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.eHatchAnalysis) == (int)VelvoTix.EAnalysisType.eHatchAnalysis) ? 1 : 0;
 				}
 				finally
 				{

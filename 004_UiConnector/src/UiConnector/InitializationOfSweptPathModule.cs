@@ -2,83 +2,21 @@ using Mitero.Licensing.SweptPath;
 using Mitero.SweptPathUI;
 using Mitero.UIContext;
 using EltaNo;
-using MiteroOPMNetExt;
 using VelvoTix;
-using VelvoTix.SweptPathStructures;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
 using System.Windows;
-using Teigha.DatabaseServices;
-using Teigha.Runtime;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
 using UiConnector.Reactors;
 using UiConnector.Settings;
 
-[assembly: Teigha.Runtime.ExtensionApplication(typeof(UiConnector.InitializationOfSweptPathModule))]
+[assembly: Autodesk.AutoCAD.Runtime.ExtensionApplication(typeof(UiConnector.InitializationOfSweptPathModule))]
 
 namespace UiConnector {
-	public class InitializationOfSweptPathModule : IExtensionApplication {
-		#region // __________________________ PROPERTIES ____________________________ //
-
-		// Colours
-		private EnvelopeColorProperty _envelopeColorProp = null;
-		private AxleColorProperty _axleColorProp = null;
-		private VehicleColorProperty _vehicleColorProp = null;
-		private AxlesTracesColorProperty _axlesTracesColorProp = null;
-
-		// Entity properties
-		private MiteroEntityNameProperty _entityNameProp = null;
-		private MiteroEntityDescProperty _entityDescProp = null;
-		private MiteroEntityShowEnvelopeProperty _entityShowEnvelope = null;
-		private MiteroEntityShowRouteProperty _entityShowRoute = null;
-		private MiteroEntityShowAxlesProperty _entityShowAxlesTraces = null;
-		private MiteroEntityShowHatchProperty _entityShowHatch = null;
-		private MiteroEntityHatchTransparencyProperty _entityHatchTransparency = null;
-		private HatchPatternsProperty _entityHatchPattern = null;
-		private HatchColorProperty _entityHatchColor = null;
-		private MiteroVehicleNameProperty _entityVehicleName = null;
-		
-		private ShowEnvelopeSafetyBufferProperty _entityShowBuffer = null;
-		private EnvelopeSafetyBufferProperty _entityBuffer = null;
-		private EnvelopeSafetyBufferColorProperty _entityBufferColor = null;
-		private MiteroEntityDisplayUnitsProperty _entityDisplayUnits = null;
-		private EnvelopeLTypeProperty _entityEnvelopeLType = null;
-		private AxlesTracesLTypeProperty _axlesTracesLType = null;
-		private PathLTypeProperty _pathLType = null;
-		private EnvelopeSafetyBufferLTypeLTypeProperty _envelopeSafetyBufferLType = null;
-		
-		private MiteroEntityExtractEnvelopeProperty _extractEnvelopeProperty = null;
-		private MiteroEntityExtractEnvelopeBufferProperty _extractEnvelopeBufferProperty = null;
-		private MiteroEntityExtractPathProperty _extractPathProperty = null;
-		private MiteroEntityExtractAxlesTracesProperty _extractAxlesTracesProperty = null;
-		private MiteroEntityExtractHatchProperty _extractHatchProperty = null;
-		
-		// Start - End - Direction Change Vehicle
-		private MiteroEntityShowStartVehicleProperty _vehicleStart = null;
-		private MiteroEntityShowEndVehicleProperty _vehicleEnd = null;
-		private MiteroEntityShowDirchangeVehicleProperty _vehicleDirchange = null;
-		
-		// Graph
-		private GraphOwnerNameProperty _graphOwnerName = null;
-		private GraphXScaleProperty _graphXScale = null;
-		private GraphYScaleProperty _graphYScale = null;
-		private GraphLabelsHeightProperty _graphLabelsHeight = null;
-		private GraphColorProperty _graphColorProp = null;
-
-		// Profile
-		private ProfileStyleGeneralProperty _profileGeneralShow = null;
-		private ProfileStyleAxlesProperty _profileAxlesShow = null;
-		private ProfileStyleSteeringProperty _profileSteeringShow = null;
-		private ProfileStyleCouplingsProperty _profileCouplingsShow = null;
-
-		private ProfileDimColorProperty _profileDimColor = null;
-		private ProfileDimTxtSizeProperty _profileDimTxtSize = null;
-		private ProfileTxtColorProperty _profileTxtColor = null;
-		private ProfileTxtSizeProperty _profileTxtSize = null;
-
-		#endregion
-
+	public partial class InitializationOfSweptPathModule : IExtensionApplication {
 		#region // _____________________________ methods ______________________________ //
 
 		/// <summary>
@@ -106,7 +44,7 @@ namespace UiConnector {
 			}
 
 			//Initializing CrossPlatform
-			StaticCrossPlatform._sCrossPlatform = new BsysPlatform();
+			StaticCrossPlatform._sCrossPlatform = new AcadPlatform();
 
 			// ZenvaNexGlobalPathsSettings
 			MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings = new Settings.ZenvaNexGlobalPathsSettings(MiteroStaticWindowsAndVaribles.GeneralSettingsPathsFilePath(), false);
@@ -156,11 +94,11 @@ namespace UiConnector {
 				System.Windows.MessageBox.Show(MiteroUiStrings.Instance().ErrorNoSettingsTemplates);
 			else {
 				// Always contain default metric and imperial template
-				Settings.ZenvaNexGlobalTemplateSettings imperialTemplate = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Find(x => x.Settings.LibraryUnits == Mitero.SweptPathStructures.SPUnits.Imperial);
+				Settings.ZenvaNexGlobalTemplateSettings imperialTemplate = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Find(x => x.Settings.LibraryUnits == (int)ELibraryUnits.eImperial);
 				if (imperialTemplate == null)
 					MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Add(Settings.ZenvaNexGlobalTemplateSettings.DefaultImperialTemplate(settingsDir));
 				// Always contain default metric and imperial template
-				Settings.ZenvaNexGlobalTemplateSettings metricTemplate = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Find(x => x.Settings.LibraryUnits == Mitero.SweptPathStructures.SPUnits.Metric);
+				Settings.ZenvaNexGlobalTemplateSettings metricTemplate = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Find(x => x.Settings.LibraryUnits == (int)ELibraryUnits.eMetric);
 				if (metricTemplate == null)
 					MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Add(Settings.ZenvaNexGlobalTemplateSettings.DefaultMetricTemplate(settingsDir));
 			}
@@ -172,7 +110,7 @@ namespace UiConnector {
 			}
 
 			//Register custom Entity                         
-			RXClass entityClass = (RXClass)Teigha.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexEntity");
+			RXClass entityClass = (RXClass)Autodesk.AutoCAD.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexEntity");
 			if (entityClass != null) {
 				//Access the OPM interface
 				Brimerix.OPM.IPropertyManager2 pm = Brimerix.OPM.xOPM.xGET_OPMPROPERTY_MANAGER(entityClass) as Brimerix.OPM.IPropertyManager2;
@@ -274,7 +212,7 @@ namespace UiConnector {
 			}
 
 			//Register custom graph	
-			RXClass graphClass = (RXClass)Teigha.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexGraph");
+			RXClass graphClass = (RXClass)Autodesk.AutoCAD.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexGraph");
 			if (graphClass != null) {
 				Brimerix.OPM.IPropertyManager2 gpm = Brimerix.OPM.xOPM.xGET_OPMPROPERTY_MANAGER(graphClass) as Brimerix.OPM.IPropertyManager2;
 
@@ -296,7 +234,7 @@ namespace UiConnector {
 
 
 			//Register profile style properties on block references
-			RXClass blockRefClass = (RXClass)Teigha.Runtime.SystemObjects.ClassDictionary.At("AcDbBlockReference");
+			RXClass blockRefClass = (RXClass)Autodesk.AutoCAD.Runtime.SystemObjects.ClassDictionary.At("AcDbBlockReference");
 			if (blockRefClass != null) {
 				// search for the openPM interface
 				Brimerix.OPM.IPropertyManager2 tipm = Brimerix.OPM.xOPM.xGET_OPMPROPERTY_MANAGER(blockRefClass) as Brimerix.OPM.IPropertyManager2;
@@ -408,22 +346,22 @@ namespace UiConnector {
 				// The partial menu is unloaded before the copy so the host no longer holds the
 				// user menu files while they are overwritten, then it is loaded again from the new
 				// copy.
-				Bricscad.ApplicationServices.Application.UnloadPartialMenu(cuiFilePath);
+				Autodesk.AutoCAD.ApplicationServices.Application.UnloadPartialMenu(cuiFilePath);
 				CopyNewFiles(acadCuiName, bcadCuiName, cuiDirectory);
-				Bricscad.ApplicationServices.Application.LoadPartialMenu(cuiFilePath);
+				Autodesk.AutoCAD.ApplicationServices.Application.LoadPartialMenu(cuiFilePath);
 			}
 
 			// Copy and load the menu again in case the user copy was deleted
 			if (!System.IO.File.Exists(cuiFilePath + ".cui")) {
 				CopyNewFiles(acadCuiName, bcadCuiName, cuiDirectory);
-				Bricscad.ApplicationServices.Application.LoadPartialMenu(cuiFilePath);
+				Autodesk.AutoCAD.ApplicationServices.Application.LoadPartialMenu(cuiFilePath);
 			}
 
 
 			// The menu group name, not the file path, tells whether the menu is loaded. This loads
 			// it on a normal start when neither branch above copied anything.
-			if (!Bricscad.ApplicationServices.Application.IsMenuGroupLoaded(cuiGroupName))
-				Bricscad.ApplicationServices.Application.LoadPartialMenu(cuiFilePath);
+			if (!Autodesk.AutoCAD.ApplicationServices.Application.IsMenuGroupLoaded(cuiGroupName))
+				Autodesk.AutoCAD.ApplicationServices.Application.LoadPartialMenu(cuiFilePath);
 		}
 
 		/// <summary>
@@ -459,41 +397,6 @@ namespace UiConnector {
 		}
 
 		/// <summary>
-		/// Mirrors the source tree into the target by replacing the source prefix in each path.
-		/// Folders are created before files so each file copy has its parent directory.
-		/// </summary>
-		private static void CopyFilesRecursively(string sourcePath, string targetPath) {
-			//Now Create all of the directories
-			foreach (string dirPath in System.IO.Directory.GetDirectories(sourcePath, "*", System.IO.SearchOption.AllDirectories)) {
-				try {
-					System.IO.Directory.CreateDirectory(dirPath.Replace(sourcePath, targetPath));
-				} catch { System.Windows.MessageBox.Show("Unable to create folder " + dirPath.Replace(sourcePath, targetPath)); }
-			}
-
-			//Copy all the files & Replaces any files with the same name
-			foreach (string newPath in System.IO.Directory.GetFiles(sourcePath, "*.*", System.IO.SearchOption.AllDirectories)) {
-				string targetFilePath = newPath.Replace(sourcePath, targetPath);
-
-				// An existing target file is replaced only when the source is strictly newer, so
-				// files the user changed later are kept.
-				if (System.IO.File.Exists(targetFilePath)) {
-					System.IO.FileInfo fi1 = new System.IO.FileInfo(newPath);
-					System.IO.FileInfo fi2 = new System.IO.FileInfo(targetFilePath);
-					// Copy only if the source file is newer
-					if (fi1.LastWriteTime > fi2.LastWriteTime) {
-						try {
-							System.IO.File.Copy(newPath, targetFilePath, true);
-						} catch { System.Windows.MessageBox.Show("Unable to copy file " + newPath + " to " + targetFilePath); }
-					}
-				} else {
-					try {
-						System.IO.File.Copy(newPath, targetFilePath, true);
-					} catch { System.Windows.MessageBox.Show("Unable to copy file " + newPath + " to " + targetFilePath); }
-				}
-			}
-		}
-
-		/// <summary>
 		/// Application wide termination.
 		/// Should be used for deleting of variables and special input strings.
 		/// </summary>
@@ -506,7 +409,7 @@ namespace UiConnector {
 			MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates = null;
 
 			// Unegistering Custom Entity
-			RXClass entityClass = (RXClass)Teigha.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexEntity");
+			RXClass entityClass = (RXClass)Autodesk.AutoCAD.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexEntity");
 			if (entityClass != null) {
 
 				Brimerix.OPM.IPropertyManager2 pm = (Brimerix.OPM.IPropertyManager2)Brimerix.OPM.xOPM.xGET_OPMPROPERTY_MANAGER(entityClass);
@@ -586,7 +489,7 @@ namespace UiConnector {
 			_vehicleDirchange = null;
 
 			// Unregistering Custom graph
-			RXClass graphClass = (RXClass)Teigha.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexGraph");
+			RXClass graphClass = (RXClass)Autodesk.AutoCAD.Runtime.SystemObjects.ClassDictionary.At("ZenvaNexGraph");
 			if (graphClass != null) {
 
 				Brimerix.OPM.IPropertyManager2 gpm = (Brimerix.OPM.IPropertyManager2)Brimerix.OPM.xOPM.xGET_OPMPROPERTY_MANAGER(graphClass);
@@ -605,7 +508,7 @@ namespace UiConnector {
 
 
 			// Unregistering profile style properties
-			RXClass blockRefClass = (RXClass)Teigha.Runtime.SystemObjects.ClassDictionary.At("AcDbBlockReference");
+			RXClass blockRefClass = (RXClass)Autodesk.AutoCAD.Runtime.SystemObjects.ClassDictionary.At("AcDbBlockReference");
 			if (blockRefClass != null) {
 
 				Brimerix.OPM.IPropertyManager2 tipm = (Brimerix.OPM.IPropertyManager2)Brimerix.OPM.xOPM.xGET_OPMPROPERTY_MANAGER(blockRefClass);

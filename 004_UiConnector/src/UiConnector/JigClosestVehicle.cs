@@ -57,7 +57,7 @@ namespace UiConnector
                             if (!(dVeh is null))
                             {
                                 Point3d _point = Point3d.Origin;
-                                if (generatorInfo.DriveDirection == EDriveDirection.DriveForward)
+                                if (generatorInfo.DriveDirection == EDriveDirection.eDriveForward)
                                     _point = dVeh.frontWheelbasePosition();
                                 else
                                     _point = dVeh.dynamicVehicleComposition().Last().rearWheelbasePosition();
@@ -148,8 +148,8 @@ namespace UiConnector
                 throw new Exception("Invalid Swept path entity id!");
             DrawPosition = 0;
             Plines = GeneratePath(SweptPathId);
-            ELibraryUnits lUnits = ELibraryUnits.LibMetric;
-            EDrawingUnits dUnits = EDrawingUnits.Unknown;
+            ELibraryUnits lUnits = ELibraryUnits.eMetric;
+            EDrawingUnits dUnits = EDrawingUnits.eUnitless;
             using (var tr = sweptPathId.Database.TransactionManager.StartTransaction())
             {
                 try
@@ -168,7 +168,7 @@ namespace UiConnector
                     tr?.Commit();
                 }
             }
-            ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor(lUnits == ELibraryUnits.LibMetric, dUnits);
+            ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor(lUnits == ELibraryUnits.eMetric, dUnits);
             _previousPosition = null;
         }
         /// <summary>

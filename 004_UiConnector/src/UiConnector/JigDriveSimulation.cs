@@ -57,8 +57,8 @@ namespace UiConnector
                 TurnPredictionBackward = false;
                 TurnPredictionForwardColor = Color.FromColorIndex(ColorMethod.ByLayer, 256);
                 TurnPredictionReverseColor = Color.FromColorIndex(ColorMethod.ByLayer, 256);
-                LibraryUnits = ELibraryUnits.eMetricData;
-                DrawingUnits = EDrawingUnits.eUndefinedUnit;
+                LibraryUnits = ELibraryUnits.eMetric;
+                DrawingUnits = EDrawingUnits.eUnitless;
                 DragFactor = 6;
                 EnvelopeBufferOffset = 0.1;
                 EnvelopeBufferColor = Color.FromColorIndex(ColorMethod.ByLayer, 256);
@@ -145,7 +145,7 @@ namespace UiConnector
                 DrawingUnits = miteroGeneratorInfo.DrawingUnits;
                 // Speed is stored in km/h for metric libraries and in mph otherwise, through the
                 // two conversion helpers.
-                Speed = LibraryUnits == ELibraryUnits.eMetricData ? VelvoTix.MiteroUtils.KilometersPerHour(miteroGeneratorInfo.Speed) : 
+                Speed = LibraryUnits == ELibraryUnits.eMetric ? VelvoTix.MiteroUtils.KilometersPerHour(miteroGeneratorInfo.Speed) : 
                     VelvoTix.MiteroUtils.MilesPerHour(miteroGeneratorInfo.Speed);
             }
             public double Speed { get; set; }
@@ -201,8 +201,8 @@ namespace UiConnector
                 // libraries and the second otherwise, and the chosen id becomes the block
                 // definition of every marker inserted on a hit.
                 Tuple<ObjectId, ObjectId> layers = MiteroInitialize.InitializeClashDetection(tr);
-                ObjectId clashLayer = LibraryUnits == ELibraryUnits.eMetricData ? layers.Item1 : layers.Item2;
-                double scale = VelvoTix.MiteroUtils.ScaleFactor(LibraryUnits == ELibraryUnits.eMetricData, DrawingUnits);
+                ObjectId clashLayer = LibraryUnits == ELibraryUnits.eMetric ? layers.Item1 : layers.Item2;
+                double scale = VelvoTix.MiteroUtils.ScaleFactor(LibraryUnits == ELibraryUnits.eMetric, DrawingUnits);
                 
                 foreach (Tuple<EClashOp, List<ObjectId>> clashOperation in clashObjects)
                 {
@@ -322,17 +322,17 @@ namespace UiConnector
                 {
                     // All three envelope sets are merged into one list, so the left, right and
                     // straight outlines share the same forward or reverse color and linetype.
-                    List<List<Point3d>> points = leftGenerator.generateAnalysis(EAnalysisType.eEnvelope, Settings.DragFactor, draw);
-                    points.AddRange(rightGenerator.generateAnalysis(EAnalysisType.eEnvelope, Settings.DragFactor, draw));
-                    points.AddRange(straightGenerator.generateAnalysis(EAnalysisType.eEnvelope, Settings.DragFactor, draw));
+                    List<List<Point3d>> points = leftGenerator.generateAnalysis(EAnalysisType.eEnvelopeAnalysis, Settings.DragFactor, draw);
+                    points.AddRange(rightGenerator.generateAnalysis(EAnalysisType.eEnvelopeAnalysis, Settings.DragFactor, draw));
+                    points.AddRange(straightGenerator.generateAnalysis(EAnalysisType.eEnvelopeAnalysis, Settings.DragFactor, draw));
 
                     foreach (List<Point3d> eachRoute in points)
                     {
                         // Create the route
                         Polyline polyline = new Polyline(eachRoute.Count);
-                        polyline.Color = eDriveDirection == EDriveDirection.eForward ?
+                        polyline.Color = eDriveDirection == EDriveDirection.eDriveForward ?
                             Settings.TurnPredictionForwardColor : Settings.TurnPredictionReverseColor;
-                        polyline.LinetypeId = eDriveDirection == EDriveDirection.eForward ?
+                        polyline.LinetypeId = eDriveDirection == EDriveDirection.eDriveForward ?
                             Settings.TurnPredictionForwardLinetype : Settings.TurnPredictionReverseLinetype;
 
                         foreach (Point3d point in eachRoute)
@@ -345,7 +345,7 @@ namespace UiConnector
                         // When the safety buffer style is on, each prediction outline is copied
                         // into a single-ring list and offset by EnvelopeBufferOffset, using the
                         // outline's own color.
-                        if ((Settings.GraphicStyle & (int)EAnalysisType.eSafetyBuffer) != 0)
+                        if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelopeBufferAnalysis) != 0)
                         {
                             List<List<Point3d>> clonedPolyline = [[]];
                             foreach (Point3d point in eachRoute)
@@ -360,9 +360,9 @@ namespace UiConnector
                             foreach (var offsetPoint in offsetPoints)
                             {
                                 Polyline offsetPoly = new Polyline(offsetPoint.Count);
-                                offsetPoly.Color = eDriveDirection == EDriveDirection.eForward ?
+                                offsetPoly.Color = eDriveDirection == EDriveDirection.eDriveForward ?
                                     Settings.TurnPredictionForwardColor : Settings.TurnPredictionReverseColor;
-                                offsetPoly.LinetypeId = eDriveDirection == EDriveDirection.eForward ?
+                                offsetPoly.LinetypeId = eDriveDirection == EDriveDirection.eDriveForward ?
                                     Settings.TurnPredictionForwardLinetype : Settings.TurnPredictionReverseLinetype;
 
                                 foreach (Point3d point in offsetPoint)
@@ -381,12 +381,12 @@ namespace UiConnector
             var allVehicles = dynamicVehicle.dynamicVehicleComposition();
 
             // Get the last one at maximum lock
-            int vehicleIndex = eDriveDirection == EDriveDirection.eForward ? 0 : allVehicles.Count - 1;
+            int vehicleIndex = eDriveDirection == EDriveDirection.eDriveForward ? 0 : allVehicles.Count - 1;
             // Forward uses the first vehicle of the composition and runs from its rear to its
             // front wheelbase point; reverse uses the last one and runs from front to rear. Either
             // way, endOfAnalysis is the leading point in the drive direction.
-            Point3d startOfAnalysis = eDriveDirection == EDriveDirection.eForward ? allVehicles[vehicleIndex].rearWheelbasePosition() : allVehicles[vehicleIndex].frontWheelbasePosition();
-            Point3d endOfAnalysis = eDriveDirection == EDriveDirection.eForward ? allVehicles[vehicleIndex].frontWheelbasePosition() : allVehicles[vehicleIndex].rearWheelbasePosition();
+            Point3d startOfAnalysis = eDriveDirection == EDriveDirection.eDriveForward ? allVehicles[vehicleIndex].rearWheelbasePosition() : allVehicles[vehicleIndex].frontWheelbasePosition();
+            Point3d endOfAnalysis = eDriveDirection == EDriveDirection.eDriveForward ? allVehicles[vehicleIndex].frontWheelbasePosition() : allVehicles[vehicleIndex].rearWheelbasePosition();
 
             // Minimum length
             double minArcLength = Math.PI * MiteroVehicleMgd.radiusFromSteeringAngle(allVehicles.First().vehicle().wheelbase(),
@@ -403,9 +403,9 @@ namespace UiConnector
             // along the vehicle's current heading.
             Vector3d direction = (endOfAnalysis - startOfAnalysis).GetNormal() * length;
             Line chassis = new Line(endOfAnalysis, endOfAnalysis.TransformBy(Matrix3d.Displacement(direction)));
-            chassis.Color = eDriveDirection == EDriveDirection.eForward ?
+            chassis.Color = eDriveDirection == EDriveDirection.eDriveForward ?
                 Settings.TurnPredictionForwardColor : Settings.TurnPredictionReverseColor;
-            chassis.LinetypeId = eDriveDirection == EDriveDirection.eForward ?
+            chassis.LinetypeId = eDriveDirection == EDriveDirection.eDriveForward ?
                 Settings.TurnPredictionForwardLinetype : Settings.TurnPredictionReverseLinetype;
 
             _generatedEntities.Add(chassis);
@@ -427,24 +427,24 @@ namespace UiConnector
             List<MiteroDynamicVehicleMgd> miteroDynamicVehicles = dynVehicle.dynamicVehicleComposition();
 
             // drivable direction changes to 
-            //      eForward means change from eReverse to eForward
-            //      eReverse means change from eForward to eReverse
-            MiteroDynamicVehicleMgd currMaxLockVehicle = eDriveDirection == EDriveDirection.eForward ? miteroDynamicVehicles.Last() : miteroDynamicVehicles.First();
+            //      eDriveForward means change from eDriveBackward to eDriveForward
+            //      eDriveBackward means change from eDriveForward to eDriveBackward
+            MiteroDynamicVehicleMgd currMaxLockVehicle = eDriveDirection == EDriveDirection.eDriveForward ? miteroDynamicVehicles.Last() : miteroDynamicVehicles.First();
             // For forward driving, the last vehicle of the composition is checked with its front
             // as the leading point. For reverse, the first vehicle is checked with its rear as the
             // leading point.
-            Autodesk.AutoCAD.Geometry.Point3d leadingPosition = eDriveDirection == EDriveDirection.eForward 
+            Autodesk.AutoCAD.Geometry.Point3d leadingPosition = eDriveDirection == EDriveDirection.eDriveForward 
                 ? currMaxLockVehicle.frontWheelbasePosition() : currMaxLockVehicle.rearWheelbasePosition();
-            Autodesk.AutoCAD.Geometry.Point3d trailingPosition = eDriveDirection == EDriveDirection.eForward 
+            Autodesk.AutoCAD.Geometry.Point3d trailingPosition = eDriveDirection == EDriveDirection.eDriveForward 
                 ? currMaxLockVehicle.rearWheelbasePosition() : currMaxLockVehicle.frontWheelbasePosition();
             // Seeds for the min or max search below: forward keeps the smallest rear axle offset,
             // and reverse keeps the largest front axle offset.
-            double axlesOffsets = eDriveDirection == EDriveDirection.eForward ? double.MaxValue : double.MinValue;
+            double axlesOffsets = eDriveDirection == EDriveDirection.eDriveForward ? double.MaxValue : double.MinValue;
 
-            MiteroAxlesMgd miteroAxles = eDriveDirection == EDriveDirection.eForward ? currMaxLockVehicle.vehicle().rearAxles() : currMaxLockVehicle.vehicle().frontAxles();
+            MiteroAxlesMgd miteroAxles = eDriveDirection == EDriveDirection.eDriveForward ? currMaxLockVehicle.vehicle().rearAxles() : currMaxLockVehicle.vehicle().frontAxles();
             for (int eachAxle = 0; eachAxle < miteroAxles.axlesCount(); eachAxle++)
             {
-                axlesOffsets = eDriveDirection == EDriveDirection.eForward ? Math.Min(axlesOffsets, miteroAxles.axleAt(eachAxle).offset())
+                axlesOffsets = eDriveDirection == EDriveDirection.eDriveForward ? Math.Min(axlesOffsets, miteroAxles.axleAt(eachAxle).offset())
                         : Math.Max(axlesOffsets, miteroAxles.axleAt(eachAxle).offset());
             }
 
@@ -458,7 +458,7 @@ namespace UiConnector
             // Half-width of the crossbar: half the widest axle's wheel track plus its left wheel
             // width, but never less than half the vehicle width. For example, a track of 2.0 with
             // 0.3 wheels gives 1.3, which beats half of a 2.5 width, so the crossbar is 2.6 long.
-            double wheelTrack = maxTrackAxle.wheeltrack() * 0.5 + maxTrackAxle.wheelsWidth(EWheelPosition.eLeftWheel);
+            double wheelTrack = maxTrackAxle.wheeltrack() * 0.5 + maxTrackAxle.wheelsWidth(EWheelPosition.eWheelLeft);
             wheelTrack = Math.Max(wheelTrack, dynVehicle.vehicle().width() * 0.5);
 
             // The crossbar ends lie a quarter turn either side of the heading, centred on the
@@ -492,7 +492,7 @@ namespace UiConnector
             // ScaleFactor maps library units to drawing units. Geometry is scaled by it about
             // Origin for display and clash tests, and by its inverse to return clash points to
             // library coordinates.
-            double scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(Settings.LibraryUnits == ELibraryUnits.eMetricData, Settings.DrawingUnits);
+            double scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(Settings.LibraryUnits == ELibraryUnits.eMetric, Settings.DrawingUnits);
             // No Generator, or a single dynamic vehicle, means there is no move yet.
             // VehicleEntities is then drawn as it is, in the vehicle color.
             if (Generator is null || Generator.dynamicVehiclesCount() < 2 )
@@ -545,7 +545,7 @@ namespace UiConnector
                 }
 
                 // The route keeps the generator's bulges, so its arcs stay arcs instead of chords.
-                if ((Settings.GraphicStyle & (int)EAnalysisType.eRoute) != 0)
+                if ((Settings.GraphicStyle & (int)EAnalysisType.eAxisAnalysis) != 0)
                 {
                     Polyline polyline = new Polyline(points.Count);
                     polyline.Color = Settings.RouteColor;
@@ -562,12 +562,12 @@ namespace UiConnector
 
             // The envelope is generated when either the envelope or the safety buffer style is on,
             // because the buffer is an offset of the envelope.
-            if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelope) != 0 ||
-                (Settings.GraphicStyle & (int)EAnalysisType.eSafetyBuffer) != 0)
+            if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelopeAnalysis) != 0 ||
+                (Settings.GraphicStyle & (int)EAnalysisType.eEnvelopeBufferAnalysis) != 0)
             {
                 // Gather envelopes
                 
-                List<List<Point3d>> envelopes = Generator.generateAnalysis(EAnalysisType.eEnvelope, Settings.DragFactor, draw);
+                List<List<Point3d>> envelopes = Generator.generateAnalysis(EAnalysisType.eEnvelopeAnalysis, Settings.DragFactor, draw);
 
                 // Are we cancelling?
                 if (draw.RegenAbort)
@@ -585,7 +585,7 @@ namespace UiConnector
                     List<List<Point3d>> clonedPoints = [];
                     foreach(List<Point3d> eachVehicle in envelopes)
                     {
-                        if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelope) != 0)
+                        if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelopeAnalysis) != 0)
                         {
                             // Create the route
                             Polyline polyline = new Polyline(eachVehicle.Count);
@@ -600,7 +600,7 @@ namespace UiConnector
                             _generatedEntities.Add(polyline);
                         }
 
-                        if ((Settings.GraphicStyle & (int)EAnalysisType.eSafetyBuffer) != 0)
+                        if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelopeBufferAnalysis) != 0)
                         {
                             clonedPoints.Add([]);
                             foreach (Point3d point in eachVehicle)
@@ -635,7 +635,7 @@ namespace UiConnector
                         // wheel path kinds are handled in their own blocks.
                         foreach (var operation in Settings.ClashOperations)
                         {
-                            if (operation.Item1 == EClashOp.eEnvelope)
+                            if (operation.Item1 == EClashOp.eClashEnvelope)
                             {
                                 Point3dCollection intersections = new Point3dCollection();
                                 // Every cloned entity is intersected with every envelope.
@@ -661,7 +661,7 @@ namespace UiConnector
                         }
                     }
 
-                    if ((Settings.GraphicStyle & (int)EAnalysisType.eSafetyBuffer) != 0)
+                    if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelopeBufferAnalysis) != 0)
                     {
                         List<List<Point3d>> offsetPoints = new List<List<Point3d>>();
                         // offsetEnvelope grows the envelope rings by EnvelopeBufferOffset, and
@@ -705,7 +705,7 @@ namespace UiConnector
 
                             foreach (var operation in Settings.ClashOperations)
                             {
-                                if (operation.Item1 == EClashOp.eSafetyBuffer)
+                                if (operation.Item1 == EClashOp.eClashEnvelopeBuffer)
                                 {
                                     Point3dCollection intersections = new Point3dCollection();
                                     foreach (Entity collection in operation.Item3)
@@ -728,11 +728,11 @@ namespace UiConnector
                 }
             }
 
-            if ((Settings.GraphicStyle & (int)EAnalysisType.eWheelPaths) != 0)
+            if ((Settings.GraphicStyle & (int)EAnalysisType.eWheelsAnalysis) != 0)
             {
                 // Wheel paths need their own analysis run and are drawn whenever that style is on,
                 // independent of the envelope styles.
-                List<List<Point3d>> axlesTraces = Generator.generateAnalysis(EAnalysisType.eWheelPaths, Settings.DragFactor, draw);
+                List<List<Point3d>> axlesTraces = Generator.generateAnalysis(EAnalysisType.eWheelsAnalysis, Settings.DragFactor, draw);
                 
                 if (axlesTraces != null)
                 {
@@ -772,7 +772,7 @@ namespace UiConnector
 
                         foreach (var operation in Settings.ClashOperations)
                         {
-                            if (operation.Item1 == EClashOp.eWheelPath)
+                            if (operation.Item1 == EClashOp.eClashWheeltrace)
                             {
                                 Point3dCollection intersections = new Point3dCollection();
                                 foreach (Entity collection in operation.Item3)
@@ -799,12 +799,12 @@ namespace UiConnector
             // directions may appear in the same frame.
             if (Settings.TurnPredictionForward)
             {
-                CalculateTurnPrediction(EDriveDirection.eForward, draw);
+                CalculateTurnPrediction(EDriveDirection.eDriveForward, draw);
             }
 
             if (Settings.TurnPredictionBackward)
             {
-                CalculateTurnPrediction(EDriveDirection.eReverse, draw);
+                CalculateTurnPrediction(EDriveDirection.eDriveBackward, draw);
             }
 
             // Are we cancelling?
@@ -887,10 +887,10 @@ namespace UiConnector
             // The first keyword is the one offered for switching, so it names the direction not in
             // use. When it is the forward keyword the vehicle is driving in reverse, and otherwise
             // forward; the switch below sends the opposite keyword in the same way.
-            EDriveDirection eDriveDirection = KeywordsData[0] == MiteroUiStrings.Instance().SimulationForwardKeyward ? EDriveDirection.eReverse : EDriveDirection.eForward;
+            EDriveDirection eDriveDirection = KeywordsData[0] == MiteroUiStrings.Instance().SimulationForwardKeyward ? EDriveDirection.eDriveBackward : EDriveDirection.eDriveForward;
 
             // Double check here if this is a scenario of drive direction changes
-            double scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(Settings.LibraryUnits == ELibraryUnits.eMetricData, Settings.DrawingUnits);
+            double scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(Settings.LibraryUnits == ELibraryUnits.eMetric, Settings.DrawingUnits);
             // The cursor is brought into library coordinates by the inverse scale about Origin,
             // the same space the vehicle and generators use.
             Point3d mousePt = _previousPosition.Value.TransformBy(Matrix3d.Scaling(1.0 / scaleFactor, Origin.Value));
@@ -899,7 +899,7 @@ namespace UiConnector
             // for this sample.
             if (IsDriveDirChange(MiteroDynamicVehicle, mousePt, eDriveDirection))
             {
-                string driveDir = $"{(eDriveDirection == EDriveDirection.eForward ? MiteroUiStrings.Instance().SimulationReverseKeyward : MiteroUiStrings.Instance().SimulationForwardKeyward)}\n";
+                string driveDir = $"{(eDriveDirection == EDriveDirection.eDriveForward ? MiteroUiStrings.Instance().SimulationReverseKeyward : MiteroUiStrings.Instance().SimulationForwardKeyward)}\n";
                 DialogContext.WorkingDocument.SendStringToExecute(driveDir, false, false, true);
                 return SamplerStatus.NoChange;
             }
@@ -910,7 +910,7 @@ namespace UiConnector
             // The spiral curve simulation, which also takes Speed, runs only when the second
             // keyword matches the spiral-less keyword and the vehicle drives forward. Reverse
             // moves always use the no-spiral simulation.
-            if (KeywordsData[1] == MiteroUiStrings.Instance().SimulationSpiralLessKeyward && eDriveDirection == EDriveDirection.eForward)
+            if (KeywordsData[1] == MiteroUiStrings.Instance().SimulationSpiralLessKeyward && eDriveDirection == EDriveDirection.eDriveForward)
             {
                 Generator = ZenvaNexRouteGeneratorMgd.SimulateSpiralCurve(Settings.Speed, Settings.Step, mousePt, MiteroDynamicVehicle);
             }

@@ -90,7 +90,7 @@ public class JigVehicleStartPosition : DrawJig
         // Reads the drawing units from the current global template, so a template change after
         // construction is not picked up by this jig.
         EDrawingUnits eDrawingUnits = (EDrawingUnits)MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate().Settings.DrawingUnits;
-        ScaleFactor = MiteroUtils.ScaleFactor(eLibraryUnits == ELibraryUnits.METRIC, eDrawingUnits);
+        ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor(eLibraryUnits == ELibraryUnits.eMetric, eDrawingUnits);
     }
 
     protected override bool WorldDraw(WorldDraw draw)
@@ -98,7 +98,7 @@ public class JigVehicleStartPosition : DrawJig
         var vehicles = new List<Curve>();
         // The vehicle fills the list with new curves on each redraw, and each curve is disposed
         // right after rendering.
-        if (DynamicVehicle.draw(vehicles, EDrawFlags.VEHICLE | EDrawFlags.CURVE | EDrawFlags.MEASURE | EDrawFlags.ANNOTATION, IsComposition))
+        if (DynamicVehicle.draw(vehicles, EDrawFlags.eAll, IsComposition))
         {
             foreach (var curve in vehicles)
             {

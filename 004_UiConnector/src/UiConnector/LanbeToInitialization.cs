@@ -17,10 +17,11 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using BrimeRix.ACADLib;
 using VelvoTix;
-using MiteroCoreMgd;
 using BrimeRix.Sweptpath;
-using static BrimeRix.ACADLib.MiteroHelper;
 using UiConnector.Settings;
+using Mitero.Licensing.SweptPath;
+
+[assembly: CommandClass(typeof(UiConnector.UiConnector))]
 
 namespace UiConnector
 {
@@ -375,7 +376,7 @@ namespace UiConnector
 
             // Guided drive and vertical clearance call the same entry point and differ only in the
             // ESweptPathType value; both pass null as the second argument.
-            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.E_SWEPT_PATH_VEHICLE,null);        
+            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eHorizontalSweptPath,null);        
         }
 
         ////////////////////////////////////////////////////////////////////////////
@@ -391,7 +392,7 @@ namespace UiConnector
             }
 
             // Same call as guided drive, with the profile type instead of the vehicle type.
-            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.E_SWEPT_PATH_PROFILE,null);
+            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eVerticalSweptPath,null);
         }
 
         ////////////////////////////////////////////////////////////////////////////

@@ -18,25 +18,18 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Windows;
-using Mitero.Licensing.SweptPath.Enums;
 using Mitero.SweptPathUI.Dialogs;
 using Mitero.SweptPathUI.Dialogs.ClashSettingsControl;
-using Mitero.SweptPathUI.Utils;
 using Mitero.UIContext.IDialogs;
 using Mitero.WPF;
 using Mitero.WPF.Utilities;
 using EltaNo;
-using MiteroOPMNetExt;
 using VelvoTix;
 using Newtonsoft.Json;
-using UiConnector.Models;
-using UiConnector.Models.Sync;
 using UiConnector.Settings;
-using UiConnector.Utils;
 using Colors = Autodesk.AutoCAD.Colors;
 using UiConnector.MileZa;
 using Mitero.Licensing.SweptPath;
-using Mitero.Licensing.SweptPath.Model;
 
 namespace UiConnector
 {
@@ -232,9 +225,9 @@ namespace UiConnector
             }
 
 
-            // Keeps every flag within the low nine bits except SteerableProjected, which is drawn
+            // Keeps every flag within the low nine bits except eWheels, which is drawn
             // separately below and added to the drawing instead of being shown as a preview.
-            var drawFlags = 511 & ~(int)EDrawFlags.SteerableProjected;
+            var drawFlags = 511 & ~(int)EDrawFlags.eWheels;
 
 
             var curves = new List<Curve>();
@@ -248,7 +241,7 @@ namespace UiConnector
 
             // Converts library units to drawing units; the points returned at the end are divided
             // by this same factor.
-            var scale = VelvoTix.MiteroUtils.ScaleFactor(units == ELibraryUnits.LIB_METERS,
+            var scale = VelvoTix.MiteroUtils.ScaleFactor(units == ELibraryUnits.eMetric,
                 (EDrawingUnits)templateSettings.Settings.DrawingUnits);
 
             // Each curve is moved by the start position and then scaled about it. With scale 1000,
@@ -262,9 +255,9 @@ namespace UiConnector
                 prevDraw.AddTransientObject(cur);
             }
 
-            // This second draw uses only the SteerableProjected flag, and its return value is not
+            // This second draw uses only the eWheels flag, and its return value is not
             // checked.
-            drawFlags = (int)EDrawFlags.SteerableProjected;
+            drawFlags = (int)EDrawFlags.eWheels;
 
             var pointsIds = new List<ObjectId>();
 
@@ -486,8 +479,8 @@ namespace UiConnector
         {
             var templateSettings = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate();
 
-            // Every type other than SWEPT_PATH_VERTICAL uses the horizontal settings.
-            var analysis = eSweptPathType == ESweptPathType.SWEPT_PATH_VERTICAL
+            // Every type other than eVerticalSweptPath uses the horizontal settings.
+            ZenvaNexAnalysisSettings analysis = eSweptPathType == ESweptPathType.eVerticalSweptPath
                 ? templateSettings.Settings.VerticalAnalysisSettings
                 : templateSettings.Settings.HorizontalAnalysisSettings;
 
@@ -510,7 +503,7 @@ namespace UiConnector
             // The axle-trails linetype comes from AxleTracesLineType for vertical analyses and
             // from WheelsOutlineLineType for horizontal ones.
             sweptPathEntity.setAxlesTrailsLinetype(MiteroUtils.LinetypeNameToId(tr, db,
-                eSweptPathType == ESweptPathType.SWEPT_PATH_VERTICAL
+                eSweptPathType == ESweptPathType.eVerticalSweptPath
                     ? analysis.AxleTracesLineType
                     : analysis.WheelsOutlineLineType));
             sweptPathEntity.setEnvelopeBufferLinetype(
@@ -568,7 +561,7 @@ namespace UiConnector
             }
 
             var templateSettings = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate();
-            var analysis = !isVertical
+            ZenvaNexAnalysisSettings analysis = !isVertical
                 ? templateSettings.Settings.HorizontalAnalysisSettings
                 : templateSettings.Settings.VerticalAnalysisSettings;
 
@@ -651,7 +644,7 @@ namespace UiConnector
             }
 
             var templateSettings = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate();
-            var analysis = eSweptPathType == ESweptPathType.SWEPT_PATH_VERTICAL
+            ZenvaNexAnalysisSettings analysis = eSweptPathType == ESweptPathType.eVerticalSweptPath
                 ? templateSettings.Settings.VerticalAnalysisSettings
                 : templateSettings.Settings.HorizontalAnalysisSettings;
 
@@ -715,7 +708,7 @@ namespace UiConnector
             // Uses the same ScaleFactor call as CreateVehicleBody but divides by it. The path is
             // scaled about its start point, so with scale 1000 a path 5000 drawing units long
             // becomes 5 units long and keeps its start.
-            double scale = VelvoTix.MiteroUtils.ScaleFactor(units == ELibraryUnits.LIB_METERS, drawmingUnits);
+            double scale = VelvoTix.MiteroUtils.ScaleFactor(units == ELibraryUnits.eMetric, drawmingUnits);
             pathEntity.TransformBy(Matrix3d.Scaling(1.0 / scale, ((Curve)pathEntity).StartPoint));
 
             //Create swept path entity
@@ -728,9 +721,9 @@ namespace UiConnector
 
                     //Erase bitmap flag until it will be fixed
                     var analysisType = (int)sweptPathEntity.analysisType();
-                    if ((analysisType & (int)EAnalysisType.kGenSwep2SmoothenTinSilhouette) != 0)
+                    if ((analysisType & (int)EAnalysisType.eHatchAnalysis) != 0)
                     {
-                        analysisType &= ~((int)EAnalysisType.kGenSwep2SmoothenTinSilhouette);
+                        analysisType &= ~((int)EAnalysisType.eHatchAnalysis);
                     }
 
                     sweptPathEntity.setAnalysisType((EAnalysisType)analysisType);

@@ -1,7 +1,7 @@
 /*
  * Adds a Boolean palette entry that switches extraction of axle traces on or off for a swept-path
- * entity. The entry is offered only when eAxleTrace is part of the entity's analysis type, and its
- * value is the eAxleTrace bit of extractType. Reading uses a plain transaction. Writing locks the
+ * entity. The entry is offered only when eWheelsAnalysis is part of the entity's analysis type, and its
+ * value is the eWheelsAnalysis bit of extractType. Reading uses a plain transaction. Writing locks the
  * document, updates just that bit on top of the stored flags, and commits so the change is kept.
  */
 namespace UiConnector
@@ -83,8 +83,8 @@ namespace UiConnector
                     var swept = tr.GetObject(objId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (swept != null)
                     {
-                        // Depends only on the eAxleTrace bit of the analysis type.
-                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.eAxleTrace) ? 1 : 0;
+                        // Depends only on the eWheelsAnalysis bit of the analysis type.
+                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.eWheelsAnalysis) ? 1 : 0;
                     }
                 }
                 finally
@@ -161,7 +161,7 @@ namespace UiConnector
                     {
                         // Shows the stored extraction choice, not the analysis flag that governs
                         // enabling.
-                        pVarData = swept.extractType().HasFlag(EAnalysisType.eAxleTrace);
+                        pVarData = swept.extractType().HasFlag(EAnalysisType.eWheelsAnalysis);
                     }
                 }
                 finally
@@ -204,13 +204,13 @@ namespace UiConnector
                             {
                                 // Setting the bit with OR changes nothing if axle trace extraction
                                 // is already on.
-                                flag |= (int)EAnalysisType.eAxleTrace;
+                                flag |= (int)EAnalysisType.eWheelsAnalysis;
                             }
                             else
                             {
-                                // Removes only eAxleTrace. For example, eEnvelope | eAxleTrace
-                                // becomes eEnvelope.
-                                flag &= ~(int)EAnalysisType.eAxleTrace;
+                                // Removes only eWheelsAnalysis. For example, eEnvelopeAnalysis | eWheelsAnalysis
+                                // becomes eEnvelopeAnalysis.
+                                flag &= ~(int)EAnalysisType.eWheelsAnalysis;
                             }
 
                             // Writes the updated flags back to the entity as one EAnalysisType

@@ -1,7 +1,7 @@
 /*
  * Adds a Boolean palette entry that switches extraction of the envelope safety buffer on or off
  * for a swept-path entity. The entry is enabled only when the entity's analysis type holds both
- * eEnvelope and eEnvelopeSafetyBuffer. The getter reports the eEnvelopeSafetyBuffer bit of
+ * eEnvelopeAnalysis and eEnvelopeBufferAnalysis. The getter reports the eEnvelopeBufferAnalysis bit of
  * extractType, and the setter reads extractType, changes only that bit and writes it back. The
  * write runs under a document lock and in its own transaction.
  */
@@ -86,9 +86,9 @@ namespace UiConnector
                     if (swept != null)
                     {
                         // Gives 1 only if both flags are present. For example, analysisType
-                        // eEnvelope alone makes the first test true and gives 0, and
-                        // eEnvelopeSafetyBuffer alone makes the second test true and also gives 0.
-                        bEnabled = !(swept.analysisType()).HasFlag(EAnalysisType.eEnvelopeSafetyBuffer) || !(swept.analysisType()).HasFlag(EAnalysisType.eEnvelope) ? 0 : 1;
+                        // eEnvelopeAnalysis alone makes the first test true and gives 0, and
+                        // eEnvelopeBufferAnalysis alone makes the second test true and also gives 0.
+                        bEnabled = !(swept.analysisType()).HasFlag(EAnalysisType.eEnvelopeBufferAnalysis) || !(swept.analysisType()).HasFlag(EAnalysisType.eEnvelopeAnalysis) ? 0 : 1;
                     }
                 }
                 finally
@@ -165,7 +165,7 @@ namespace UiConnector
                     {
                         // Reads extractType, which is the user's choice, not analysisType, which
                         // controls whether the entry is available.
-                        pVarData = swept.extractType().HasFlag(EAnalysisType.eEnvelopeSafetyBuffer);
+                        pVarData = swept.extractType().HasFlag(EAnalysisType.eEnvelopeBufferAnalysis);
                     }
                 }
                 finally
@@ -207,13 +207,13 @@ namespace UiConnector
                             if ((bool)varData)
                             {
                                 // OR sets the buffer bit and leaves it set if it was already on.
-                                flag |= (int)EAnalysisType.eEnvelopeSafetyBuffer;
+                                flag |= (int)EAnalysisType.eEnvelopeBufferAnalysis;
                             }
                             else
                             {
                                 // AND with the complement clears only the buffer bit. For example,
-                                // eEnvelope | eEnvelopeSafetyBuffer becomes eEnvelope.
-                                flag &= ~(int)EAnalysisType.eEnvelopeSafetyBuffer;
+                                // eEnvelopeAnalysis | eEnvelopeBufferAnalysis becomes eEnvelopeAnalysis.
+                                flag &= ~(int)EAnalysisType.eEnvelopeBufferAnalysis;
                             }
 
                             // The updated set is stored back as an EAnalysisType.

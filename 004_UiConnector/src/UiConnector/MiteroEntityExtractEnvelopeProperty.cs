@@ -1,7 +1,7 @@
 /*
  * Adds a Boolean palette entry that switches envelope extraction on or off for a swept-path
  * entity. Two flag sets on the entity are involved: analysisType decides whether the entry is
- * enabled, and extractType holds the user's choice. The getter reads the eEnvelope bit of
+ * enabled, and extractType holds the user's choice. The getter reads the eEnvelopeAnalysis bit of
  * extractType, and the setter changes only that bit and writes the whole value back. Reads run in
  * a plain transaction, while the write also takes the document lock.
  */
@@ -85,9 +85,9 @@ namespace UiConnector
                     var swept = tr.GetObject(objId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (swept != null)
                     {
-                        // The entry is enabled whenever the analysis type includes eEnvelope,
+                        // The entry is enabled whenever the analysis type includes eEnvelopeAnalysis,
                         // whatever other bits are set.
-                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.eEnvelope) ? 1 : 0;
+                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.eEnvelopeAnalysis) ? 1 : 0;
                     }
                 }
                 finally
@@ -166,7 +166,7 @@ namespace UiConnector
                     {
                         // Tests the user's extraction flags, not the analysis flags used for
                         // enabling, so the entry can be enabled while its value is false.
-                        pVarData = swept.extractType().HasFlag(EAnalysisType.eEnvelope);
+                        pVarData = swept.extractType().HasFlag(EAnalysisType.eEnvelopeAnalysis);
                     }
                 }
                 finally
@@ -201,7 +201,7 @@ namespace UiConnector
                         var swept = tr.GetObject(objId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
                         if (swept != null)
                         {
-                            // The current flags are read first so that only the eEnvelope bit
+                            // The current flags are read first so that only the eEnvelopeAnalysis bit
                             // changes and every other extraction choice is kept.
                             int flag = (int)swept.extractType();
                             // The unboxing cast expects a bool, in line with the VT_BOOL type
@@ -210,13 +210,13 @@ namespace UiConnector
                             {
                                 // Setting the bit with OR has no effect if it is already on, so
                                 // repeating true changes nothing.
-                                flag |= (int)EAnalysisType.eEnvelope;
+                                flag |= (int)EAnalysisType.eEnvelopeAnalysis;
                             }
                             else
                             {
-                                // Clears just this bit. For example, ePath | eEnvelope becomes
-                                // ePath, and the path extraction choice survives.
-                                flag &= ~(int)EAnalysisType.eEnvelope;
+                                // Clears just this bit. For example, eAxisAnalysis | eEnvelopeAnalysis becomes
+                                // eAxisAnalysis, and the path extraction choice survives.
+                                flag &= ~(int)EAnalysisType.eEnvelopeAnalysis;
                             }
 
                             // The int is cast back to the enum, and the whole set is written in

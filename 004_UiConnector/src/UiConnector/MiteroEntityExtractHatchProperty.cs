@@ -1,5 +1,5 @@
 /*
- * Exposes a checkbox that reads and writes the extractVehicles bit of a swept-path entity's
+ * Exposes a checkbox that reads and writes the eHatchAnalysis bit of a swept-path entity's
  * extract type. Each call hands over a COM object, which is mapped to an ObjectId in the active
  * drawing. The entity is then opened in a short transaction of its own, so no state is kept
  * between calls. Setting the value edits that one bit and leaves the other bits of the extract
@@ -79,7 +79,7 @@ public class MiteroEntityExtractHatchProperty : BasicProperty, IDynamicProperty2
             {
                 // Enablement tests the analysis type, not the extract type that the value itself
                 // reads and writes.
-                if ((entity.analysisType() & EAnalysisType.extractVehicles) != 0)
+                if ((entity.analysisType() & EAnalysisType.eHatchAnalysis) != 0)
                     bEnabled = 1; // enabled
             }
         }
@@ -120,7 +120,7 @@ public class MiteroEntityExtractHatchProperty : BasicProperty, IDynamicProperty2
         {
             var entity = t.GetObject(objectId, OpenMode.ForRead) as ZenvaNexEntityMgd;
             if (entity != null)
-                pVarData = ((entity.extractType() & EAnalysisType.extractVehicles) != 0); // istina ako je ukljucen atribut za extraction svakog hatch-a
+                pVarData = ((entity.extractType() & EAnalysisType.eHatchAnalysis) != 0); // istina ako je ukljucen atribut za extraction svakog hatch-a
         }
         finally
         {
@@ -152,14 +152,14 @@ public class MiteroEntityExtractHatchProperty : BasicProperty, IDynamicProperty2
                         // Ovo je nedostatak OPM-a sto moram ovo ovako da radim. Bilo je mnogo jednostavnije
                         // da sam mogao da vezem ovo property za int svojstvo entity-ja (sto je klasican nacin rada OPM-a
                         var extractType = (int)entity.extractType();
-                        // Only the extractVehicles bit moves: with a stored value of 0b0110 and a
+                        // Only the eHatchAnalysis bit moves: with a stored value of 0b0110 and a
                         // flag of 0b0010, clearing gives 0b0100 and setting gives 0b0110 again.
                         // The cast to bool expects the VT_BOOL value announced by
                         // GetCurrentValueType.
                         if ((bool)varData)
-                            extractType |= (int)EAnalysisType.extractVehicles;
+                            extractType |= (int)EAnalysisType.eHatchAnalysis;
                         else
-                            extractType &= ~((int)EAnalysisType.extractVehicles);
+                            extractType &= ~((int)EAnalysisType.eHatchAnalysis);
                         entity.setExtractType((EAnalysisType)extractType);
                     }
                 }

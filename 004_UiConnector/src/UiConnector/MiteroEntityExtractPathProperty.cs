@@ -1,8 +1,8 @@
 /*
  * Adds a Boolean palette entry that switches path extraction on or off for a swept-path entity.
- * The ePath bit of analysisType decides whether the entry is enabled, and the ePath bit of
+ * The eAxisAnalysis bit of analysisType decides whether the entry is enabled, and the eAxisAnalysis bit of
  * extractType is the value shown and edited. The setter reads the current extraction flags, sets
- * or clears ePath, and stores the result under a document lock so the other extraction choices
+ * or clears eAxisAnalysis, and stores the result under a document lock so the other extraction choices
  * stay as they were.
  */
 namespace UiConnector
@@ -84,9 +84,9 @@ namespace UiConnector
                     var swept = tr.GetObject(objId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (swept != null)
                     {
-                        // The entry is enabled only when ePath is part of the analysis type; no
+                        // The entry is enabled only when eAxisAnalysis is part of the analysis type; no
                         // other bit affects it.
-                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.ePath) ? 1 : 0;
+                        bEnabled = (swept.analysisType()).HasFlag(EAnalysisType.eAxisAnalysis) ? 1 : 0;
                     }
                 }
                 finally
@@ -163,7 +163,7 @@ namespace UiConnector
                     {
                         // The stored extraction choice is read here, separately from the analysis
                         // flags that enable the entry.
-                        pVarData = swept.extractType().HasFlag(EAnalysisType.ePath);
+                        pVarData = swept.extractType().HasFlag(EAnalysisType.eAxisAnalysis);
                     }
                 }
                 finally
@@ -198,19 +198,19 @@ namespace UiConnector
                         var swept = tr.GetObject(objId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
                         if (swept != null)
                         {
-                            // The existing flags are read so that only ePath changes.
+                            // The existing flags are read so that only eAxisAnalysis changes.
                             int flag = (int)swept.extractType();
                             // Expects a boxed bool, as promised by VT_BOOL.
                             if ((bool)varData)
                             {
-                                // OR turns ePath on, and does nothing if it is already set.
-                                flag |= (int)EAnalysisType.ePath;
+                                // OR turns eAxisAnalysis on, and does nothing if it is already set.
+                                flag |= (int)EAnalysisType.eAxisAnalysis;
                             }
                             else
                             {
-                                // Clears ePath alone. For example, ePath | eAxleTrace becomes
-                                // eAxleTrace.
-                                flag &= ~(int)EAnalysisType.ePath;
+                                // Clears eAxisAnalysis alone. For example, eAxisAnalysis | eWheelsAnalysis becomes
+                                // eWheelsAnalysis.
+                                flag &= ~(int)EAnalysisType.eAxisAnalysis;
                             }
 
                             // The whole updated flag set is written back in one call.

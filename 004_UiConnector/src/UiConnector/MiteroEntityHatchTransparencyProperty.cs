@@ -18,7 +18,7 @@ namespace UiConnector
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComDefaultInterface(typeof(Brimerix.OPM.IDynamicProperty2))]
 	[ComVisible(true)]
-	public class MiteroEntityHatchTransparencyProperty : BasicProperty, IDynamicProperty2
+	public partial class MiteroEntityHatchTransparencyProperty : BasicProperty, IDynamicProperty2
 	{
 		IDynamicPropertyNotify2 m_pSink;
 
@@ -56,7 +56,7 @@ namespace UiConnector
 						Txn.GetObject(selected, OpenMode.ForRead) as VelvoTix.ZenvaNexEntityMgd;
 
 					if (pSweptPath != null)
-						bEnabled = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH) == (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH) ? 1 : 0;
+						bEnabled = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.eHatchAnalysis) == (int)VelvoTix.EAnalysisType.eHatchAnalysis) ? 1 : 0;
 				}
 				finally
 				{

@@ -1,7 +1,7 @@
 /*
- * Shows and sets whether a swept-path entity draws its axle traces, kept as the eAxleTurnPath bit
+ * Shows and sets whether a swept-path entity draws its axle traces, kept as the eWheelsAnalysis bit
  * of its analysisType flags. Reading opens the entity in a read-only transaction and tests that
- * bit. Writing takes the document lock, opens the entity for write, and flips just eAxleTurnPath
+ * bit. Writing takes the document lock, opens the entity for write, and flips just eWheelsAnalysis
  * in the current flags before setAnalysisType stores them. The envelope and route properties
  * change other bits of the same value, and the read-modify-write keeps their settings intact.
  */
@@ -88,9 +88,9 @@ public class MiteroEntityShowAxlesProperty : BasicProperty, Brimerix.OPM.IDynami
           VelvoTix.ZenvaNexEntityMgd pEntity = tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as VelvoTix.ZenvaNexEntityMgd;
           if (pEntity != null)
           {
-            // Masking with eAxleTurnPath and comparing with zero reports that single bit, whatever
+            // Masking with eWheelsAnalysis and comparing with zero reports that single bit, whatever
             // the rest of the flags hold.
-            pVarData = (pEntity.analysisType() & VelvoTix.EAnalysisType.eAxleTurnPath) != 0;
+            pVarData = (pEntity.analysisType() & VelvoTix.EAnalysisType.eWheelsAnalysis) != 0;
           }
         }
         finally
@@ -126,13 +126,13 @@ public class MiteroEntityShowAxlesProperty : BasicProperty, Brimerix.OPM.IDynami
               // leaves the entity unchanged.
               if ((bool)varData)
               {
-                analysisType |= (int)VelvoTix.EAnalysisType.eAxleTurnPath;
+                analysisType |= (int)VelvoTix.EAnalysisType.eWheelsAnalysis;
               }
               else
               {
-                // Clearing affects eAxleTurnPath alone: flags of eAxleTurnPath and ePath become
-                // ePath.
-                analysisType &= ~(int)VelvoTix.EAnalysisType.eAxleTurnPath;
+                // Clearing affects eWheelsAnalysis alone: flags of eWheelsAnalysis and eAxisAnalysis become
+                // eAxisAnalysis.
+                analysisType &= ~(int)VelvoTix.EAnalysisType.eWheelsAnalysis;
               }
               pEntity.setAnalysisType((VelvoTix.EAnalysisType)analysisType);
             }

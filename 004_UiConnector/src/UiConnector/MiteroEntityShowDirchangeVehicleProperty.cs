@@ -1,6 +1,6 @@
 /*
  * Exposes a checkbox that shows or hides the vehicle at each change of direction along a swept
- * path, stored as the showVehicleAtDirchange bit of the entity's analysis type. Unlike the start
+ * path, stored as the ePathVehicleTracesDirchangeAnalysis bit of the entity's analysis type. Unlike the start
  * and end entries, the bit is fixed and does not depend on generator orientation. Reading and
  * writing still require at least one generator. Each call resolves the COM object to an ObjectId
  * in the active drawing and works in its own transaction.
@@ -84,7 +84,7 @@ public class MiteroEntityShowDirchangeVehicleProperty : BasicProperty, IDynamicP
             // The generator count is checked even though no generator is read, so the read agrees
             // with the write, which also skips entities without generators.
             if ((entity != null) && (entity.generatorsCount() > 0))
-                pVarData = ((entity.analysisType() & EAnalysisType.showVehicleAtDirchange) != 0) ? 1 : 0; // istina ako je ukljucen atribut za prikaz vozila pri promeni smera
+                pVarData = ((entity.analysisType() & EAnalysisType.ePathVehicleTracesDirchangeAnalysis) != 0) ? 1 : 0; // istina ako je ukljucen atribut za prikaz vozila pri promeni smera
         }
         finally
         {
@@ -114,7 +114,7 @@ public class MiteroEntityShowDirchangeVehicleProperty : BasicProperty, IDynamicP
                     {
                         // Fixed flag, so the same bit is toggled whatever the orientation of the
                         // first generator.
-                        var showVehicle = EAnalysisType.showVehicleAtDirchange;
+                        var showVehicle = EAnalysisType.ePathVehicleTracesDirchangeAnalysis;
 
                         // Objasnio bi zasto je ovo tesko radjeno. Problem je sto hocu da ovo property rade kao da su int vrednosti,
                         // odnosno da se ovde manipulise bit flag-om svojstva entity-ja a ne da se prave dodatna svojstva.

@@ -1,7 +1,7 @@
 /*
  * Exposes a checkbox that shows or hides the vehicle at the end of a swept path through one bit of
- * the entity's analysis type. A vertical first generator selects showEndVertVehicle, and any other
- * selects showEndHorizVehicle. Reading and writing apply the same rule, so the box always reflects
+ * the entity's analysis type. A vertical first generator selects ePathVehicleTracesVEndAnalysis, and any other
+ * selects ePathVehicleTracesHEndAnalysis. Reading and writing apply the same rule, so the box always reflects
  * the bit that a write would change. Every call maps the COM object to an ObjectId in the active
  * drawing and opens the entity in a transaction of its own.
  */
@@ -85,7 +85,7 @@ public class MiteroEntityShowEndVehicleProperty : BasicProperty, IDynamicPropert
             {
                 // The bit is chosen per entity: two paths whose first generators differ in
                 // IsVertical are read through different flags.
-                var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.showEndVertVehicle : EAnalysisType.showEndHorizVehicle;
+                var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.ePathVehicleTracesVEndAnalysis : EAnalysisType.ePathVehicleTracesHEndAnalysis;
 
                 pVarData = ((entity.analysisType() & showVehicle) != 0) ? 1 : 0; // istina ako je ukljucen atribut za prikaz vozila na krajnjoj poziciji
             }
@@ -117,7 +117,7 @@ public class MiteroEntityShowEndVehicleProperty : BasicProperty, IDynamicPropert
                     {
                         // Same selection as in GetCurrentValueData, so the write targets the bit
                         // the checkbox displayed.
-                        var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.showEndVertVehicle : EAnalysisType.showEndHorizVehicle;
+                        var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.ePathVehicleTracesVEndAnalysis : EAnalysisType.ePathVehicleTracesHEndAnalysis;
 
                         // Objasnio bi zasto je ovo tesko radjeno. Problem je sto hocu da ovo property rade kao da su int vrednosti,
                         // odnosno da se ovde manipulise bit flag-om svojstva entity-ja a ne da se prave dodatna svojstva.

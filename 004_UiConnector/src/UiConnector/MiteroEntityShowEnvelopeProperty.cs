@@ -1,5 +1,5 @@
 /*
- * Shows and sets whether a swept-path entity draws its envelope, kept as the eEnvelope bit of the
+ * Shows and sets whether a swept-path entity draws its envelope, kept as the eEnvelopeAnalysis bit of the
  * entity's analysisType flags. Reading tests that bit in a read-only transaction. Writing locks
  * the document, reads the whole flag set, changes only the bits concerned and writes the set back
  * with setAnalysisType. The route and axle-trace properties edit other bits of the same value with
@@ -88,9 +88,9 @@ public MiteroEntityShowEnvelopeProperty()
           VelvoTix.ZenvaNexEntityMgd pEntity = tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as VelvoTix.ZenvaNexEntityMgd;
           if (pEntity != null)
           {
-            // Masking with eEnvelope and comparing with zero gives true whenever that bit is set,
+            // Masking with eEnvelopeAnalysis and comparing with zero gives true whenever that bit is set,
             // whatever the other bits hold.
-            pVarData = (pEntity.analysisType() & VelvoTix.EAnalysisType.eEnvelope) != 0;
+            pVarData = (pEntity.analysisType() & VelvoTix.EAnalysisType.eEnvelopeAnalysis) != 0;
           }
         }
         finally
@@ -124,15 +124,15 @@ public MiteroEntityShowEnvelopeProperty()
               // block still commits with no flag changed.
               if((bool)varData)
               {
-                analysisType |= (int)VelvoTix.EAnalysisType.eEnvelope;
+                analysisType |= (int)VelvoTix.EAnalysisType.eEnvelopeAnalysis;
               }
               else
               {
-                // Turning the envelope off also clears eFloorProBrake: flags of eEnvelope,
-                // eFloorProBrake and ePath become ePath alone. Turning it on sets eEnvelope only
-                // and leaves eFloorProBrake as it was.
-                analysisType &= ~(int)VelvoTix.EAnalysisType.eEnvelope;
-                analysisType &= ~(int)VelvoTix.EAnalysisType.eFloorProBrake;
+                // Turning the envelope off also clears eEnvelopeBufferAnalysis: flags of eEnvelopeAnalysis,
+                // eEnvelopeBufferAnalysis and eAxisAnalysis become eAxisAnalysis alone. Turning it on sets eEnvelopeAnalysis only
+                // and leaves eEnvelopeBufferAnalysis as it was.
+                analysisType &= ~(int)VelvoTix.EAnalysisType.eEnvelopeAnalysis;
+                analysisType &= ~(int)VelvoTix.EAnalysisType.eEnvelopeBufferAnalysis;
               }
               pEntity.setAnalysisType((VelvoTix.EAnalysisType)analysisType);
             }  

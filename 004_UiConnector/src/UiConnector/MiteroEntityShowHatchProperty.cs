@@ -17,7 +17,7 @@ namespace UiConnector
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComDefaultInterface(typeof(Brimerix.OPM.IDynamicProperty2))]
 	[ComVisible(true)]
-	public class MiteroEntityShowHatchProperty : BasicProperty, IDynamicProperty2
+	public partial class MiteroEntityShowHatchProperty : BasicProperty, IDynamicProperty2
 	{
 		IDynamicPropertyNotify2 m_pSink;
 
@@ -78,7 +78,7 @@ namespace UiConnector
 
 					// The comparison yields a bool, which matches the VT_BOOL type reported above.
 					if (pSweptPath != null)
-						pVarData = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH) == (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH);
+						pVarData = (((int)pSweptPath.analysisType() & (int)VelvoTix.EAnalysisType.eHatchAnalysis) == (int)VelvoTix.EAnalysisType.eHatchAnalysis);
 				}
 				finally
 				{
@@ -113,9 +113,9 @@ namespace UiConnector
 							// flags X|HATCH, false gives X. With X, true gives X|HATCH. Other bits
 							// are untouched.
 							if ((bool)varData)
-								analysisType |= (int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH;
+								analysisType |= (int)VelvoTix.EAnalysisType.eHatchAnalysis;
 							else
-								analysisType &= ~((int)VelvoTix.EAnalysisType.ANALYSIS_TYPE_HATCH);
+								analysisType &= ~((int)VelvoTix.EAnalysisType.eHatchAnalysis);
 
 							// The int is cast back to the enum, so the other analysis flags are
 							// stored unchanged.

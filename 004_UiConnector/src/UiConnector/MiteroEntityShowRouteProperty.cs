@@ -1,8 +1,8 @@
 /*
- * Shows and sets whether a swept-path entity draws its route, held as the ePath bit of the
+ * Shows and sets whether a swept-path entity draws its route, held as the eAxisAnalysis bit of the
  * entity's analysisType flags. GetCurrentValueData opens the entity read-only and reports whether
  * that bit is set. SetCurrentValueData locks the document, opens the entity for write, and sets or
- * clears ePath in a copy of the current flags before storing them with setAnalysisType. Because
+ * clears eAxisAnalysis in a copy of the current flags before storing them with setAnalysisType. Because
  * the whole flag set is read and written back, the envelope and axle-trace bits that sibling
  * properties manage survive each edit.
  */
@@ -89,8 +89,8 @@ public class MiteroEntityShowRouteProperty : BasicProperty, Brimerix.OPM.IDynami
           VelvoTix.ZenvaNexEntityMgd pEntity = tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as VelvoTix.ZenvaNexEntityMgd;
           if (pEntity != null)
           {
-            // The mask isolates ePath, so the result ignores every other flag.
-            pVarData = (pEntity.analysisType() & VelvoTix.EAnalysisType.ePath) != 0;
+            // The mask isolates eAxisAnalysis, so the result ignores every other flag.
+            pVarData = (pEntity.analysisType() & VelvoTix.EAnalysisType.eAxisAnalysis) != 0;
           }
         }
         finally
@@ -119,20 +119,20 @@ public class MiteroEntityShowRouteProperty : BasicProperty, Brimerix.OPM.IDynami
             VelvoTix.ZenvaNexEntityMgd pEntity = tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as VelvoTix.ZenvaNexEntityMgd;
             if (pEntity != null)
             {
-              // The current flags are the starting point, so bits other than ePath come back
+              // The current flags are the starting point, so bits other than eAxisAnalysis come back
               // unchanged.
               int analysisType = (int)pEntity.analysisType();
               // A value that is not a boxed bool makes this cast throw; the finally block then
               // commits without any change.
               if((bool)varData)
               {
-                analysisType |= (int)VelvoTix.EAnalysisType.ePath;
+                analysisType |= (int)VelvoTix.EAnalysisType.eAxisAnalysis;
               }
               else
               {
-                // Only ePath is cleared: flags of ePath and eEnvelope become eEnvelope. No other
+                // Only eAxisAnalysis is cleared: flags of eAxisAnalysis and eEnvelopeAnalysis become eEnvelopeAnalysis. No other
                 // bit is touched, unlike the envelope property.
-                analysisType &= ~(int)VelvoTix.EAnalysisType.ePath;
+                analysisType &= ~(int)VelvoTix.EAnalysisType.eAxisAnalysis;
               }
               pEntity.setAnalysisType((VelvoTix.EAnalysisType)analysisType);
             }  

@@ -1,7 +1,7 @@
 /*
  * Exposes a checkbox that shows or hides the vehicle at the start of a swept path by toggling one
  * bit of the entity's analysis type. The bit depends on the first generator: when it is vertical
- * the entry maps to showStartVertVehicle, otherwise to showStartHorizVehicle. Both the read and
+ * the entry maps to ePathVehicleTracesVBeginAnalysis, otherwise to ePathVehicleTracesHBeginAnalysis. Both the read and
  * the write make that same choice. Each call resolves the COM object to an ObjectId in the active
  * drawing and works in its own transaction.
  */
@@ -85,9 +85,9 @@ public class MiteroEntityShowStartVehicleProperty : BasicProperty, IDynamicPrope
             // false.
             if ((entity != null) && (entity.generatorsCount() > 0))
             {
-                // Example: with a vertical generator 0, only showStartVertVehicle is tested, so a
-                // set showStartHorizVehicle bit on its own leaves the box unchecked.
-                var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.showStartVertVehicle : EAnalysisType.showStartHorizVehicle;
+                // Example: with a vertical generator 0, only ePathVehicleTracesVBeginAnalysis is tested, so a
+                // set ePathVehicleTracesHBeginAnalysis bit on its own leaves the box unchecked.
+                var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.ePathVehicleTracesVBeginAnalysis : EAnalysisType.ePathVehicleTracesHBeginAnalysis;
 
                 pVarData = ((entity.analysisType() & showVehicle) != 0) ? 1 : 0; // istina ako je ukljucen atribut za prikaz vozila na pocetnoj poziciji
             }
@@ -119,7 +119,7 @@ public class MiteroEntityShowStartVehicleProperty : BasicProperty, IDynamicPrope
                     // chosen for it.
                     if ((entity != null) && (entity.generatorsCount() > 0))
                     {
-                        var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.showStartVertVehicle : EAnalysisType.showStartHorizVehicle;
+                        var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.ePathVehicleTracesVBeginAnalysis : EAnalysisType.ePathVehicleTracesHBeginAnalysis;
 
                         // Objasnio bi zasto je ovo tesko radjeno. Problem je sto hocu da ovo property rade kao da su int vrednosti,
                         // odnosno da se ovde manipulise bit flag-om svojstva entity-ja a ne da se prave dodatna svojstva.

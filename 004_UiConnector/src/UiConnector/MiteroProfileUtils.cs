@@ -19,7 +19,6 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.PlottingServices;
 using VelvoTix;
 using Newtonsoft.Json;
 using UiConnector.Settings;
@@ -71,7 +70,7 @@ namespace UiConnector
                 // Scaling about the origin comes after the displacement, so the whole row grows or
                 // shrinks uniformly and the blocks still touch. The factor is the same on every
                 // pass because it depends only on the library and drawing units.
-                bool fromMetric = (eLibraryUnits == ELibraryUnits.ELIBRARYUNIT_METRIC);
+                bool fromMetric = (eLibraryUnits == ELibraryUnits.eMetric);
                 double scale = VelvoTix.MiteroUtils.ScaleFactor(fromMetric, eDrawingUnits);
                 insertRef.TransformBy(Matrix3d.Scaling(scale, Point3d.Origin));
                 innerEntities.Add(insertRef);
@@ -84,7 +83,7 @@ namespace UiConnector
         /// <summary>
         /// Builds the multi-line profile text for one vehicle of a composition. ProfileStyle bits
         /// select sections: 1 general data, 2 axles, 4 steering (only for types below
-        /// EVEHICLE_TRAILER), 8 coupling (only when the rear coupling is enabled). Numbers use "N3"
+        /// eBasicTrailer), 8 coupling (only when the rear coupling is enabled). Numbers use "N3"
         /// with the invariant culture, so 12345.6 prints as "12,345.600" on every machine.
         /// </summary>
         private static string CreateVehicleProfileTextData(MiteroVehicleMgd miteroVehicleMgd, ZenvaNexVehicleProfile settings)
@@ -93,14 +92,14 @@ namespace UiConnector
 
             // Picks the axle set shown under the front-axle heading. After a drawbar, the
             // drawbar's rear axles stand in for this vehicle's front axles. Types ordered below
-            // EVEHICLE_TRAILER also get the composition name and length, with their own front
+            // eBasicTrailer also get the composition name and length, with their own front
             // axles. Any other vehicle keeps null, which skips the front heading.
             MiteroAxlesMgd axles = null;
-            if (miteroVehicleMgd.parentVehicle() != null && miteroVehicleMgd.parentVehicle().type() == EVehicleType.EVEHICLE_DRAWBAR)
+            if (miteroVehicleMgd.parentVehicle() != null && miteroVehicleMgd.parentVehicle().type() == EVehicleType.eDrawbarTrailer)
             {
                 axles = miteroVehicleMgd.parentVehicle().rearAxles();
             }
-            else if (miteroVehicleMgd.type() < EVehicleType.EVEHICLE_TRAILER)
+            else if (miteroVehicleMgd.type() < EVehicleType.eBasicTrailer)
             {
                 // Length
                 textData += miteroVehicleMgd.compositionName() + Environment.NewLine;
@@ -157,7 +156,7 @@ namespace UiConnector
                             // Printed wheeltrack is the axle's wheeltrack plus the width of its
                             // left wheels. Example: 2.000 and 0.300 give "2.300".
                             double wheelTrack = axles.axleAt(i).wheeltrack() +
-                                                axles.axleAt(i).wheelsWidth(EWheelPosition.EWHEELPOSITION_LEFT);
+                                                axles.axleAt(i).wheelsWidth(EWheelPosition.eWheelLeft);
                             textData += wheelTrack.ToString("N3", CultureInfo.InvariantCulture) + Environment.NewLine;
 
                             // The first axle has no predecessor. Later axles show the absolute
@@ -199,7 +198,7 @@ namespace UiConnector
 
             // Both conditions must hold, so trailers never get a steering section, even when bit 4
             // is set.
-            if (miteroVehicleMgd.type() < EVehicleType.EVEHICLE_TRAILER && (settings.ProfileStyle & 4) != 0)
+            if (miteroVehicleMgd.type() < EVehicleType.eBasicTrailer && (settings.ProfileStyle & 4) != 0)
             {
                 textData += MiteroUiStrings.Instance().SweptPathVehicleProfileSteering + Environment.NewLine;
                 textData += MiteroUiStrings.Instance().SweptPathVehicleProfileLtL + ": ";
@@ -214,19 +213,19 @@ namespace UiConnector
                 // wall-to-wall values are printed as stored, with no unit sign.
                 switch (miteroVehicleMgd.steeringLimit().Type)
                 {
-                    case ESteeringLimit.ESTEERINGLIMIT_STEERING_ANGLE:
+                    case ESteeringLimit.eSteeringAngle:
                         steeringLimitText = MiteroUiStrings.Instance().SweptPathVehicleProfileMaxSteering;
                         steeringLimitValue = VelvoTix.MiteroUtils.ToDegrees(miteroVehicleMgd.steeringLimit().Value).ToString("N3", CultureInfo.InvariantCulture) + "°";
                         break;
-                    case ESteeringLimit.ESTEERINGLIMIT_WHEEL_ANGLE:
+                    case ESteeringLimit.eMaximumWheelAngle:
                         steeringLimitText = MiteroUiStrings.Instance().SweptPathVehicleProfileMaxWheelAngle;
                         steeringLimitValue = VelvoTix.MiteroUtils.ToDegrees(miteroVehicleMgd.steeringLimit().Value).ToString("N3", CultureInfo.InvariantCulture) + "°";
                         break;
-                    case ESteeringLimit.ESTEERINGLIMIT_CURB_TO_CURB:
+                    case ESteeringLimit.eCurbToCurbRadius:
                         steeringLimitText = MiteroUiStrings.Instance().SweptPathVehicleProfileCurbToCurb;
                         steeringLimitValue = miteroVehicleMgd.steeringLimit().Value.ToString("N3", CultureInfo.InvariantCulture);
                         break;
-                    case ESteeringLimit.ESTEERINGLIMIT_WALL_TO_WALL:
+                    case ESteeringLimit.eWallToWallRadius:
                         steeringLimitText = MiteroUiStrings.Instance().SweptPathVehicleProfileWallToWall;
                         steeringLimitValue = miteroVehicleMgd.steeringLimit().Value.ToString("N3", CultureInfo.InvariantCulture);
                         break;
@@ -602,7 +601,7 @@ namespace UiConnector
                                             // same order for the index to pick the right block.
                                             for (int i = 0; i < vehicles.Count; i++)
                                             {
-                                                if (vehicles[i].type() == EVehicleType.EVEHICLE_DRAWBAR)
+                                                if (vehicles[i].type() == EVehicleType.eDrawbarTrailer)
                                                 {
                                                     continue;
                                                 }

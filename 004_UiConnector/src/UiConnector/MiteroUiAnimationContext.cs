@@ -24,7 +24,6 @@ using VelvoTix;
 using System.Windows;
 
 using UiConnector.MileZa;
-using static Autodesk.AutoCAD.EditorInput.UserInputEvents;
 
 namespace UiConnector
 {
@@ -175,7 +174,7 @@ namespace UiConnector
 
                     // Vehicle-only mode switches the entity to Compact; otherwise the analysis
                     // type read at construction is restored.
-                    VelvoTix.EAnalysisType analysisType = vehicleOnly ? VelvoTix.EAnalysisType.Compact : AnalysisType;
+                    VelvoTix.EAnalysisType analysisType = vehicleOnly ? VelvoTix.EAnalysisType.eNoAnalysis : AnalysisType;
                     // The entity is opened for read and only upgraded once it is known to be a
                     // swept path.
                     path.UpgradeOpen();
@@ -234,8 +233,8 @@ namespace UiConnector
             _doc = MiteroUtils.DocFromDb(_db);
 
             // Get values to set up animation daialog
-            ELibraryUnits libraryUnits = ELibraryUnits.US;
-            EDrawingUnits drawingUnits = EDrawingUnits.Undefined;
+            ELibraryUnits libraryUnits = ELibraryUnits.eImperial;
+            EDrawingUnits drawingUnits = EDrawingUnits.eUnitless;
             using (Transaction trans = _db.TransactionManager.StartTransaction())
             {
                 try
@@ -279,7 +278,7 @@ namespace UiConnector
             SliderPosition = 0;
             Title = string.Empty;
             // The first argument is true only for US library units.
-            ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor(libraryUnits == ELibraryUnits.US, drawingUnits);
+            ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor(libraryUnits == ELibraryUnits.eImperial, drawingUnits);
             // Step 0 is drawn immediately, so the vehicle is visible before any playback.
             UpdateVehiclePosition((uint)SliderPosition);
         }

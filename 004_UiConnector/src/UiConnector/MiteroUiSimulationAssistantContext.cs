@@ -5,14 +5,10 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 using Mitero.UIContext.IDialogs;
 using Mitero.UIContext.IModels;
-using Mitero.UIContext.IModels.IPropertyInfo;
 using Mitero.UIContext.Events;
 using Mitero.UIContext.Enums;
-using Mitero.WPF.Styles.Settings;
 using VelvoTix;
-using Mitero.WPF.Styles.Events;
 
-using Mitero.WPF.Styles.IModels;
 using UiConnector.MileZa;
 using UiConnector.NorbeLio;
 using IDialog = Mitero.UIContext.IDialogs.IDialog;
@@ -46,7 +42,7 @@ namespace UiConnector
         public MiteroUiSimulationAssistantContext(ICombinationUnit selectedVehicle, MiteroVehicleLibraryCollectionMgd libraryCollection, double speed)
         {
             Speed = speed;
-            RadiusType = ECalculatedRadiusOrAngle.Centerline;
+            RadiusType = ECalculatedRadiusOrAngle.eCentral;
             _libraryCollection = libraryCollection;
             SelectedCombination = selectedVehicle;
         }
@@ -107,9 +103,9 @@ namespace UiConnector
 
             if (MiteroSimulationJig.Generator != null)
             {
-                if (MiteroSimulationJig.Generator.driveDirection() == EDriveDirection.Backward && value)
+                if (MiteroSimulationJig.Generator.driveDirection() == EDriveDirection.eDriveBackward && value)
                     return;
-                if (MiteroSimulationJig.Generator.driveDirection() == EDriveDirection.Forward && !value)
+                if (MiteroSimulationJig.Generator.driveDirection() == EDriveDirection.eDriveForward && !value)
                     return;
 
                 if (MiteroVehicleMgd != null && !MiteroVehicleMgd.isReverseDriveApplicable() && value)
@@ -143,7 +139,7 @@ namespace UiConnector
 
             if (value > 0)
             {
-                MiteroSimulationJig.Settings.Speed = MiteroSimulationJig.Settings.LibraryUnits == ELibraryUnits.Metric ?
+                MiteroSimulationJig.Settings.Speed = MiteroSimulationJig.Settings.LibraryUnits == ELibraryUnits.eMetric ?
                     VelvoTix.MiteroUtils.MetersPerSecond(value) : VelvoTix.MiteroUtils.FeetPerSecond(value);
                 Speed = value;
             }
@@ -219,7 +215,7 @@ namespace UiConnector
             ReadTurnWheelChanged?.Invoke(null, new BoolValueChangedArgs(isTurnOnSpot));
         }
 
-        public void SetWindowControlsEnabled(bool isEnabled)
+        public void SetWindowControlsEnabled(bool isEnabled = true)
         {
             EnableFunctionsChanged?.Invoke(null, new BoolValueChangedArgs(isEnabled));
         }
@@ -232,15 +228,15 @@ namespace UiConnector
         internal static ECalculatedRadiusOrAngle StringToRadiusType(string sRadius)
         {
             if (sRadius == Mitero.UIContext.Enums.RadiusType.Centerline)
-                return ECalculatedRadiusOrAngle.Centerline;
+                return ECalculatedRadiusOrAngle.eCentral;
             else if (sRadius == Mitero.UIContext.Enums.RadiusType.InnerTurn)
-                return ECalculatedRadiusOrAngle.InnerTurn;
+                return ECalculatedRadiusOrAngle.eMinimum;
             else if (sRadius == Mitero.UIContext.Enums.RadiusType.WallToWall)
-                return ECalculatedRadiusOrAngle.WallToWall;
+                return ECalculatedRadiusOrAngle.eWallToWall;
             else if (sRadius == Mitero.UIContext.Enums.RadiusType.CurbToCurb)
-                return ECalculatedRadiusOrAngle.CurbToCurb;
+                return ECalculatedRadiusOrAngle.eCurbToCurb;
 
-            return ECalculatedRadiusOrAngle.Centerline;
+            return ECalculatedRadiusOrAngle.eCentral;
            }
 
         public double GetLimitRadiusValue()

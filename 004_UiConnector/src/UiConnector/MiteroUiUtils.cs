@@ -27,6 +27,8 @@ using Mitero.WPF;
 
 using VelvoTix;
 using Autodesk.AutoCAD.Geometry;
+using Mitero.SweptPathUI;
+using Mitero.Licensing.SweptPath;
 
 namespace UiConnector
 {
@@ -306,11 +308,11 @@ namespace UiConnector
             }
 
             // validate returns a flag set, and each block below tests one bit, so one call can
-            // yield several reports; for example eInvalidWidth together with eInvalidHeight and
+            // yield several reports; for example eInvalidWidth together with eInvalidBodyHeight and
             // eBodyType yields two reports, width first then height, while the same flags with
             // eSteeringType yield an empty list.
             EVehicleError eVehicleErrors = kbVehMgd.validate();
-            if (eVehicleErrors == EVehicleError.eNone)
+            if (eVehicleErrors == EVehicleError.eErrorNone)
             {
                 // No error bits means no reports for any group.
                 return kbUiReports;
@@ -374,7 +376,7 @@ namespace UiConnector
                 });
             }
             // Height errors are reported only for the body group.
-            if ((eVehicleErrors & EVehicleError.eInvalidHeight) != 0 && eErrorType == EErrorType.eBodyType)
+            if ((eVehicleErrors & EVehicleError.eInvalidBodyHeight) != 0 && eErrorType == EErrorType.eBodyType)
             {
                 // Same pattern as the other body reports, differing only in message and property.
                 kbUiReports.Add(new MiteroUiValidationReport()
@@ -386,7 +388,7 @@ namespace UiConnector
             }
             // Ground clearance is the last body check, so its report, when present, comes after
             // the others in this group.
-            if ((eVehicleErrors & EVehicleError.eInvalidGroundClearance) != 0 && eErrorType == EErrorType.eBodyType)
+            if ((eVehicleErrors & EVehicleError.eInvalidGroundOffset) != 0 && eErrorType == EErrorType.eBodyType)
             {
                 // Tagged with IVehicleBodyData like the other body reports.
                 kbUiReports.Add(new MiteroUiValidationReport()
@@ -398,7 +400,7 @@ namespace UiConnector
             }
 
             // Add all steering error messages to the kbUiReports
-            if ((eVehicleErrors & EVehicleError.eInvalidSteering) != 0 && eErrorType == EErrorType.eSteeringType)
+            if ((eVehicleErrors & EVehicleError.eInvalidSteeringValue) != 0 && eErrorType == EErrorType.eSteeringType)
             {
                 // Steering errors are tagged with ISteeringData and only appear for the steering
                 // group.
@@ -410,7 +412,7 @@ namespace UiConnector
                 });
             }
             // Lock-to-lock is checked separately from the general steering flag.
-            if ((eVehicleErrors & EVehicleError.eInvalidLockToLock) != 0 && eErrorType == EErrorType.eSteeringType)
+            if ((eVehicleErrors & EVehicleError.eInvalidLockToLockTime) != 0 && eErrorType == EErrorType.eSteeringType)
             {
                 // This report, if present, always follows the steering report.
                 kbUiReports.Add(new MiteroUiValidationReport()
@@ -835,7 +837,7 @@ namespace UiConnector
                 // result.
                 return MiteroUiStrings.Instance().UnitsInches;
             }
-            else if (unit == EDrawingUnits.eMillimeters)
+            else if (unit == EDrawingUnits.eMilimeters)
             {
                 // Metric units follow inches in the same pattern.
                 return MiteroUiStrings.Instance().UnitsMillimeters;
@@ -878,7 +880,7 @@ namespace UiConnector
             else if (drawingUnitsName == MiteroUiStrings.Instance().UnitsMillimeters)
             {
                 // Each unit's display string maps back to that unit's int value.
-                return (int)EDrawingUnits.eMillimeters;
+                return (int)EDrawingUnits.eMilimeters;
             }
             else if (drawingUnitsName == MiteroUiStrings.Instance().UnitsCentimeters)
             {

@@ -71,7 +71,7 @@ namespace UiConnector
                     // Tests only the route flag: an entity whose analysis type has route and axle
                     // traces set gives 1 here and 0 in the envelope entry.
                     if (pVelvoTix != null)
-                        bEnabled = ((pVelvoTix.analysisType() & VelvoTix.eAnalysisType.ROUTE) != 0) ? 1 : 0;
+                        bEnabled = ((pVelvoTix.analysisType() & VelvoTix.EAnalysisType.eAxisAnalysis) != 0) ? 1 : 0;
                 }
                 finally
                 {

@@ -29,12 +29,11 @@ using System.Windows.Controls;
 using Autodesk.AutoCAD.GraphicsInterface;
 using System.Linq;
 using AcadApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
-using MiteroDebug = Mitero.MiteroDebug;
-using Mitero.WPF.MiteroStyleGlobals;
+using Mitero.WPF;
 using Mitero.WPF.Controls.Dialogs;
 using Mitero.SweptPathUI.Dialogs.SimulationAssistant;
 using Mitero.UIContext.IDialogs;
-using JigDriveSimulation;
+using static UiConnector.JigDriveSimulation;
 
 namespace UiConnector;
 
@@ -261,9 +260,9 @@ public class SimulationWpfDialogController
                 var genInfo = sp.generatorInfo(genIndex);
                 if (genInfo.Speed > 0)
                 {
-                    // The stored speed is converted by library units: METRIC_LIBRARY uses
+                    // The stored speed is converted by library units: eMetric uses
                     // KilometersPerHour, and anything else uses MilesPerHour.
-                    speed = genInfo.LibraryUnits == ELibraryUnits.METRIC_LIBRARY
+                    speed = genInfo.LibraryUnits == ELibraryUnits.eMetric
                         ? VelvoTix.MiteroUtils.KilometersPerHour(genInfo.Speed)
                         : VelvoTix.MiteroUtils.MilesPerHour(genInfo.Speed);
                 }
@@ -423,7 +422,7 @@ public class SimulationWpfDialogController
     private void DriveSimulation(ObjectId kbEntityId)
     {
         Autodesk.AutoCAD.EditorInput.PromptStatus pStatus = PromptStatus.OK;
-        ELibraryUnits unitsType = ELibraryUnits.METRIC_LIBRARY;
+        ELibraryUnits unitsType = ELibraryUnits.eMetric;
         MiteroGeneratorInfo genInfo = null;
         // For an existing entity, the last generator supplies the units and, later, the drive
         // direction and spiral state. An entity with no generators returns before any drive
@@ -482,7 +481,7 @@ public class SimulationWpfDialogController
                     // The new entity gets the settings' units and is added to model space. From
                     // then on kbEntityId is valid, so the rest of the method treats new and
                     // existing paths alike.
-                    pathObject = MiteroCommands.CreateNewSweptPathEntity(trans, MiteroStaticWindowsAndVaribles.SimulationContext.WorkingDocument.Database, ESweptPathType.ANALYSIS_SWEPT_PATH, settings.LibraryUnits);
+                    pathObject = MiteroCommands.CreateNewSweptPathEntity(trans, MiteroStaticWindowsAndVaribles.SimulationContext.WorkingDocument.Database, ESweptPathType.eHorizontalSweptPath, settings.LibraryUnits);
 
                     //new drive assistant, match linetype and lintetype scale with the curent object linetype and linetype scalefactor
                     settings.SetLinetypeFromEntity(pathObject);
@@ -502,7 +501,7 @@ public class SimulationWpfDialogController
                     BeginDynamicVehicle = pathObject.dynamicVehicleAt(lastGenerator, lastDynamicVehicle);
                     // When the last generator was not driving forward, slot 0 offers Forward, so
                     // the user can switch back.
-                    if (genInfo.DriveDirection != EDriveDirection.DRIVE_DIRECTION_FORWARD)
+                    if (genInfo.DriveDirection != EDriveDirection.eDriveForward)
                         keywordsData[0] = MiteroUiStrings.Instance().SimulationForwardKeyward;
                     origin = pathObject.dynamicVehicleAt(0, 0).frontWheelbasePosition();
                 }
@@ -547,7 +546,7 @@ public class SimulationWpfDialogController
         do
         {
             MiteroStaticWindowsAndVaribles.SimulationContext.MiteroSimulationJig =
-                new JigDriveSimulation.JigDriveSimulation(BeginDynamicVehicle)
+                new JigDriveSimulation(BeginDynamicVehicle)
                 {
                     Origin = origin,
                     DialogContext = MiteroStaticWindowsAndVaribles.SimulationContext,
@@ -573,7 +572,7 @@ public class SimulationWpfDialogController
             // units.
             BeginDynamicVehicle?.draw(jig.VehicleEntities);
 
-            var scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(settings.LibraryUnits == ELibraryUnits.METRIC_LIBRARY,
+            var scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(settings.LibraryUnits == ELibraryUnits.eMetric,
                 settings.DrawingUnits);
             foreach (var entity in jig.VehicleEntities)
             {
@@ -631,7 +630,7 @@ public class SimulationWpfDialogController
 
         // The steering angle override on the last jig's vehicle is reset to 0 as a calculated
         // angle.
-        MiteroStaticWindowsAndVaribles.SimulationContext.MiteroSimulationJig.MiteroDynamicVehicle.vehicle().overrideMaxSteeringAngle(0, ECalculatedRadiusOrAngle.CALCULATED_ANGLE);
+        MiteroStaticWindowsAndVaribles.SimulationContext.MiteroSimulationJig.MiteroDynamicVehicle.vehicle().overrideMaxSteeringAngle(0, ECalculatedRadiusOrAngle.eMinimum);
 
         if (kbEntityId.IsValid)
         {
@@ -652,7 +651,7 @@ public class SimulationWpfDialogController
     /// on/off keywords write the entity flag, undo removes the last generator, and every other
     /// keyword is treated as a direction or spiral toggle.
     /// </summary>
-    void HandleKeywordInput(PromptResult pr, ObjectId kbEntityId, Document doc, JigDriveSimulation.JigDriveSimulation jig, JigDriveSimulationSettings settings, Point3d origin)
+    void HandleKeywordInput(PromptResult pr, ObjectId kbEntityId, Document doc, JigDriveSimulation jig, JigDriveSimulationSettings settings, Point3d origin)
     {
         if (pr.StringResult == MiteroUiStrings.Instance().SimulationClashKeyward)
         {
@@ -812,14 +811,14 @@ public class SimulationWpfDialogController
                                     BeginDynamicVehicle = sweptPath.dynamicVehicleAt(genCount, lastDynamicVehicle);
 
                                     var genInfo = sweptPath.generatorInfo(genCount);
-                                    if (genInfo.DriveDirection != EDriveDirection.DRIVE_DIRECTION_REVERSE
+                                    if (genInfo.DriveDirection != EDriveDirection.eDriveBackward
                                         && genInfo.Speed > 0)
                                     {
                                         // Speed is restored only from a non-reverse generator with
                                         // a positive stored speed, converted to km/h or mph by its
                                         // library units.
                                         MiteroStaticWindowsAndVaribles.SimulationContext.Speed =
-                                            genInfo.LibraryUnits == ELibraryUnits.METRIC_LIBRARY
+                                            genInfo.LibraryUnits == ELibraryUnits.eMetric
                                                 ? VelvoTix.MiteroUtils.KilometersPerHour(genInfo.Speed)
                                                 : VelvoTix.MiteroUtils.MilesPerHour(genInfo.Speed);
                                     }
@@ -829,10 +828,10 @@ public class SimulationWpfDialogController
                                     // the spiral-less keyword when HasSpirals is true and the
                                     // spiral keyword when it is false.
                                     jig.KeywordsData[0] =
-                                        genInfo.DriveDirection == EDriveDirection.DRIVE_DIRECTION_REVERSE
+                                        genInfo.DriveDirection == EDriveDirection.eDriveBackward
                                             ? MiteroUiStrings.Instance().SimulationForwardKeyward
                                             : MiteroUiStrings.Instance().SimulationReverseKeyward;
-                                    if (genInfo.DriveDirection == EDriveDirection.DRIVE_DIRECTION_REVERSE)
+                                    if (genInfo.DriveDirection == EDriveDirection.eDriveBackward)
                                     {
                                         jig.KeywordsData[1] = string.Empty;
                                     }
@@ -846,7 +845,7 @@ public class SimulationWpfDialogController
                                     }
 
                                     MiteroStaticWindowsAndVaribles.SimulationContext.SetWindowToReverseDrive(genInfo.DriveDirection
-                                        == EDriveDirection.DRIVE_DIRECTION_REVERSE);
+                                        == EDriveDirection.eDriveBackward);
                                 }
 
                                 jig.VehicleEntities?.Dispose();
@@ -867,7 +866,7 @@ public class SimulationWpfDialogController
     /// a lock. It then moves the start pose to the generator's last dynamic vehicle; for example,
     /// with 12 vehicles it uses index 11.
     /// </summary>
-    void UpdateSweptPathEntityFromDrag(MiteroGeneratorSettingsMgd generator, Document doc, ObjectId kbEntityId)
+    void UpdateSweptPathEntityFromDrag(ZenvaNexGeneratorMgd generator, Document doc, ObjectId kbEntityId)
     {
         using (var docLock = doc.LockDocument())
         {
@@ -875,7 +874,7 @@ public class SimulationWpfDialogController
             {
                 try
                 {
-                    generator.generateAnalysis(EAnalysisType.ANALYSIS_PROFILE, 1, null);
+                    generator.generateAnalysis(EAnalysisType.eAllAnalysis, 1, null);
                     var sweptPath = trans.GetObject(kbEntityId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
                     if (sweptPath != null)
                         sweptPath.addGenerator(generator);

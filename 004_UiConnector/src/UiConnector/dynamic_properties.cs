@@ -222,7 +222,7 @@ namespace UiConnector
                     {
                         // HasFlag tests whether every bit of the double-side value is present, so
                         // any other bits in the analysis type do not affect the result.
-                        bEnabled = ZenvaNexEntity.analysisType().HasFlag(EAnalysisType.eAnalysisTypeEnvelopeSafetyDoubleSide) ? 1 : 0;
+                        bEnabled = ZenvaNexEntity.analysisType().HasFlag(EAnalysisType.eEnvelopeBufferAnalysis) ? 1 : 0;
                     }
                 }
                 finally
@@ -273,7 +273,7 @@ namespace UiConnector
                             // The result is analysisType() masked to the buffer bit. It equals
                             // that bit when the buffer is on and zero when it is off, and all
                             // other flags are stripped.
-                            pVarData = ZenvaNexEntity.analysisType() & EAnalysisType.eAnalysisTypeEnvelopeSafetyBuffer;
+                            pVarData = ZenvaNexEntity.analysisType() & EAnalysisType.eEnvelopeBufferAnalysis;
                         }
                     }
                     finally
@@ -316,9 +316,9 @@ namespace UiConnector
                             // example, DoubleSide|Buffer with the flag false becomes DoubleSide
                             // alone.
                             if (bFlag)
-                                EAnalysisTypeValue |= EAnalysisType.eAnalysisTypeEnvelopeSafetyBuffer;
+                                EAnalysisTypeValue |= EAnalysisType.eEnvelopeBufferAnalysis;
                             else
-                                EAnalysisTypeValue &= ~EAnalysisType.eAnalysisTypeEnvelopeSafetyBuffer;
+                                EAnalysisTypeValue &= ~EAnalysisType.eEnvelopeBufferAnalysis;
 
                             // The full value is written back in one call, so the entity receives
                             // the edited bit together with its untouched neighbours.
@@ -415,8 +415,8 @@ namespace UiConnector
                     var ZenvaNexEntity = Trans.GetObject(ObjId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (ZenvaNexEntity != null && ZenvaNexEntity.generatorsCount() > 0)
                     {
-                        bEnabled = (ZenvaNexEntity.analysisType() & EAnalysisType.eAnalysisTypeEnvelopeSafetyBuffer) == EAnalysisType.eAnalysisTypeEnvelopeSafetyBuffer
-                            && (ZenvaNexEntity.analysisType() & EAnalysisType.eAnalysisTypeEnvelopeSafetyDoubleSide) == EAnalysisType.eAnalysisTypeEnvelopeSafetyDoubleSide ? 1 : 0;
+                        bEnabled = (ZenvaNexEntity.analysisType() & EAnalysisType.eEnvelopeBufferAnalysis) == EAnalysisType.eEnvelopeBufferAnalysis
+                            && (ZenvaNexEntity.analysisType() & EAnalysisType.eEnvelopeBufferAnalysis) == EAnalysisType.eEnvelopeBufferAnalysis ? 1 : 0;
                     }
                 }
                 finally
@@ -469,7 +469,7 @@ namespace UiConnector
                             // The factor comes only from generatorInfo(0): a flag for whether its
                             // library units are metric, plus its drawing units. The
                             // generatorsCount check above guarantees that index 0 exists.
-                            double ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor((ZenvaNexEntity.generatorInfo(0).LibraryUnits == ELibraryUnits.eLibraryUnitsMetric), ZenvaNexEntity.generatorInfo(0).DrawingUnits);
+                            double ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor((ZenvaNexEntity.generatorInfo(0).LibraryUnits == ELibraryUnits.eMetric), ZenvaNexEntity.generatorInfo(0).DrawingUnits);
                             pVarData = ZenvaNexEntity.envelopeBufferOffset() * ScaleFactor;
                         }
                     }
@@ -502,7 +502,7 @@ namespace UiConnector
                         {
                             // The scale factor is rebuilt the same way as in GetCurrentValueData,
                             // so the read and the write stay inverses of each other.
-                            double ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor((ZenvaNexEntity.generatorInfo(0).LibraryUnits == ELibraryUnits.eLibraryUnitsMetric), ZenvaNexEntity.generatorInfo(0).DrawingUnits);
+                            double ScaleFactor = VelvoTix.MiteroUtils.ScaleFactor((ZenvaNexEntity.generatorInfo(0).LibraryUnits == ELibraryUnits.eMetric), ZenvaNexEntity.generatorInfo(0).DrawingUnits);
                             // Multiplying by the reciprocal undoes the display scaling. With a
                             // factor of 1000, an entry of 500 is stored as 0.5, which the palette
                             // then reads back as 500.
@@ -597,8 +597,8 @@ namespace UiConnector
                     var ZenvaNexEntity = Trans.GetObject(ObjId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                     if (ZenvaNexEntity != null && ZenvaNexEntity.generatorsCount() > 0)
                     {
-                        bEnabled = (ZenvaNexEntity.analysisType() & EAnalysisType.eAnalysisTypeEnvelopeSafetyBuffer) == EAnalysisType.eAnalysisTypeEnvelopeSafetyBuffer
-                            && (ZenvaNexEntity.analysisType() & EAnalysisType.eAnalysisTypeEnvelopeSafetyDoubleSide) == EAnalysisType.eAnalysisTypeEnvelopeSafetyDoubleSide ? 1 : 0;
+                        bEnabled = (ZenvaNexEntity.analysisType() & EAnalysisType.eEnvelopeBufferAnalysis) == EAnalysisType.eEnvelopeBufferAnalysis
+                            && (ZenvaNexEntity.analysisType() & EAnalysisType.eEnvelopeBufferAnalysis) == EAnalysisType.eEnvelopeBufferAnalysis ? 1 : 0;
                     }
                 }
                 finally

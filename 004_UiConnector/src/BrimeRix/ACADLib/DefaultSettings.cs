@@ -4,8 +4,8 @@ using System.Reflection;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using Mitero.Translations;
-using Bricscad.ApplicationServices;
-using Teigha.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
 
 namespace BrimeRix.ACADLib
 {
@@ -69,7 +69,7 @@ namespace BrimeRix.ACADLib
         /// </param>
         public DefaultSettings(string FileName, string DctKey, bool ShowMessages = true)
         {
-            var dm = Bricscad.ApplicationServices.Application.DocumentManager;
+            var dm = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager;
             _DctKey = DctKey;
             _FileName = FileName;
             _ShowMessages = ShowMessages;
@@ -115,7 +115,7 @@ namespace BrimeRix.ACADLib
                 // zapisujemy w słowniku
                 if (_DctKey != string.Empty)
                 {
-                    var dm = Bricscad.ApplicationServices.Application.DocumentManager;
+                    var dm = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager;
                     if (dm != null && dm.MdiActiveDocument != null)
                     {
                         var success = Dict.DctSet(dm.MdiActiveDocument, _GlobalDctSettingsKey, _DctKey, Json);

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Bricscad.ApplicationServices;
-using Teigha.DatabaseServices;
-using Teigha.Runtime;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
 using System.Windows.Forms;
 using System.Linq;
 
@@ -33,7 +33,7 @@ namespace BrimeRix.ACADLib
         /// <param name="nameDict">nazwa słownika tablicy w słownikach  "słownik0\słownik1\bazadanych"</param>
         /// <returns> <c>true</c> jeżeli usunięte; inaczej, <c>false</c> .</returns>
 
-        public static bool DctEraseKey(Bricscad.ApplicationServices.Document doc, string nameDict)
+        public static bool DctEraseKey(Autodesk.AutoCAD.ApplicationServices.Document doc, string nameDict)
         {
             Database db = doc.Database;
             using (Transaction tr = GetTransaction(db))
@@ -50,7 +50,7 @@ namespace BrimeRix.ACADLib
         /// <param name="nameDict">nazwa słownika tablicy w słownikach  "słownik0\słownik1\bazadanych"</param>
         /// <returns> <c>true</c> jeżeli usunięte; inaczej, <c>false</c> .</returns>
 
-        public static bool DctEraseKey(Transaction tr, Bricscad.ApplicationServices.Document doc, string nameDict)
+        public static bool DctEraseKey(Transaction tr, Autodesk.AutoCAD.ApplicationServices.Document doc, string nameDict)
         {
             try
             {
@@ -90,7 +90,7 @@ namespace BrimeRix.ACADLib
         /// </param>
         /// <returns> <c>true</c> jeżeli usunięty; inaczej, <c>false</c> .</returns>
 
-        public static bool DctEraseRecord(Bricscad.ApplicationServices.Document doc, string nameDict, string nameXrec)
+        public static bool DctEraseRecord(Autodesk.AutoCAD.ApplicationServices.Document doc, string nameDict, string nameXrec)
         {
             Database db = doc.Database;
             using (Transaction tr = GetTransaction(db))
@@ -111,7 +111,7 @@ namespace BrimeRix.ACADLib
         /// </param>
         /// <returns> <c>true</c> jeżeli usunięty; inaczej, <c>false</c> .</returns>
 
-        public static bool DctEraseRecord(Transaction tr, Bricscad.ApplicationServices.Document doc, string nameDict, string nameXrec)
+        public static bool DctEraseRecord(Transaction tr, Autodesk.AutoCAD.ApplicationServices.Document doc, string nameDict, string nameXrec)
         {
             try
             {
@@ -188,7 +188,7 @@ namespace BrimeRix.ACADLib
         /// <returns>utworzony lub istniejący słownik, głęboki do właściwej gałęzi</returns>
         /// 
 
-        private static DBDictionary SetOrGetDictionary(Bricscad.ApplicationServices.Document doc, Transaction tr, string nameDict)
+        private static DBDictionary SetOrGetDictionary(Autodesk.AutoCAD.ApplicationServices.Document doc, Transaction tr, string nameDict)
         {
             Database db = doc.Database;
 
@@ -225,7 +225,7 @@ namespace BrimeRix.ACADLib
         /// <returns> odczytany słownik. <c>null</c> jeżeli nie istnieje;.</returns>
         /// 
 
-        private static DBDictionary GetDictionary(Bricscad.ApplicationServices.Document doc, Transaction tr, string nameDict)
+        private static DBDictionary GetDictionary(Autodesk.AutoCAD.ApplicationServices.Document doc, Transaction tr, string nameDict)
         {
 
             ObjectId Id = GetDictionaryId(doc, tr, nameDict);
@@ -242,7 +242,7 @@ namespace BrimeRix.ACADLib
         ///<c>słownik0\słownik1\bazadanych</c> która przechoduje rekordy.</para></param>
         /// <returns> <c>ObjectId</c>.</returns>
 
-        private static ObjectId GetDictionaryId(Bricscad.ApplicationServices.Document doc, Transaction tr, string nameDict)
+        private static ObjectId GetDictionaryId(Autodesk.AutoCAD.ApplicationServices.Document doc, Transaction tr, string nameDict)
         {
 
             Database db = doc.Database;
@@ -294,7 +294,7 @@ namespace BrimeRix.ACADLib
         /// 
         /// <returns> <c>true</c> dopisano; inaczej, <c>false</c> .</returns>
         /// 
-        public static bool DctSet(Bricscad.ApplicationServices.Document doc, string nameDict, string nameXrec, object valXrec)
+        public static bool DctSet(Autodesk.AutoCAD.ApplicationServices.Document doc, string nameDict, string nameXrec, object valXrec)
         {
             bool retVar = false;
             Database db = doc.Database;
@@ -325,7 +325,7 @@ namespace BrimeRix.ACADLib
         /// 
         /// <returns> <c>true</c> dopisano; inaczej, <c>false</c> .</returns>
         /// 
-        public static bool DctSet(Transaction tr, Bricscad.ApplicationServices.Document doc, string nameDict, string nameXrec, object valXrec)
+        public static bool DctSet(Transaction tr, Autodesk.AutoCAD.ApplicationServices.Document doc, string nameDict, string nameXrec, object valXrec)
         {
             bool retVar = false;
             Database db = doc.Database;
@@ -427,7 +427,7 @@ namespace BrimeRix.ACADLib
         /// <remarks>Jeżeli wartość nie będzie rzutowana na typ int, double, long, Handle to wyrzucony zostanie wyjątek niezdefiniowanej wartości w tabeli.
         /// </remarks>
 
-        public static long DctGetObjects(Bricscad.ApplicationServices.Document doc,
+        public static long DctGetObjects(Autodesk.AutoCAD.ApplicationServices.Document doc,
             string nameDict, string nameXrec, ref List<object> valXrec)
         {
             long i = 0;
@@ -464,7 +464,7 @@ namespace BrimeRix.ACADLib
         /// </remarks>
 
 
-        public static long DctGetObjects(Transaction tr, Bricscad.ApplicationServices.Document doc,
+        public static long DctGetObjects(Transaction tr, Autodesk.AutoCAD.ApplicationServices.Document doc,
             string nameDict, string nameXrec, ref List<object> valXrec)
         {
             long retVal = 0;
@@ -554,7 +554,7 @@ namespace BrimeRix.ACADLib
         /// <remarks>Jeżeli wartość nie będzie rzutowana na typ int, double, long, Handle to wyrzucony zostanie wyjątek niezdefiniowanej wartości w tabeli.
         /// </remarks>
 
-        public static bool DctGetObject(Bricscad.ApplicationServices.Document doc,
+        public static bool DctGetObject(Autodesk.AutoCAD.ApplicationServices.Document doc,
                      string nameDict, string nameXrec, ref object valXrec)
         {
             List<object> collectionRetMember = new List<object>();
@@ -592,7 +592,7 @@ namespace BrimeRix.ACADLib
         /// <remarks>Jeżeli wartość nie będzie rzutowana na typ int, double, long, Handle to wyrzucony zostanie wyjątek niezdefiniowanej wartości w tabeli.
         /// </remarks>
         ///
-        public static bool DctGetObject(Transaction tr, Bricscad.ApplicationServices.Document doc,
+        public static bool DctGetObject(Transaction tr, Autodesk.AutoCAD.ApplicationServices.Document doc,
         string nameDict, string nameXrec, ref object valXrec)
         {
             List<object> collectionRetMember = new List<object>();
@@ -625,7 +625,7 @@ namespace BrimeRix.ACADLib
         /// <returns> <c>true</c> pobrano; inaczej, <c>false</c> .</returns>
         /// 
 
-        public static bool DctGet(Bricscad.ApplicationServices.Document doc,
+        public static bool DctGet(Autodesk.AutoCAD.ApplicationServices.Document doc,
                       string nameDict, string nameXrec, ref string valXrec)
         {
             object valXrecObj = null;
@@ -661,7 +661,7 @@ namespace BrimeRix.ACADLib
         /// <returns> <c>true</c> pobrano; inaczej, <c>false</c> .</returns>
         /// 
 
-        public static bool DctGet(Bricscad.ApplicationServices.Document doc,
+        public static bool DctGet(Autodesk.AutoCAD.ApplicationServices.Document doc,
             string nameDict, string nameXrec, ref double valXrec)
         {
             object valXrecObj = null;
@@ -696,7 +696,7 @@ namespace BrimeRix.ACADLib
         /// <returns> <c>true</c> pobrano; inaczej, <c>false</c> .</returns>
         /// 
 
-        public static bool DctGet(Bricscad.ApplicationServices.Document doc,
+        public static bool DctGet(Autodesk.AutoCAD.ApplicationServices.Document doc,
             string nameDict, string nameXrec, ref Handle valXrec)
         {
             object valXrecObj = null;
@@ -730,7 +730,7 @@ namespace BrimeRix.ACADLib
         /// <returns>Ilosc pobranych rekordów,  <c>0</c> jeżeli nie pobrano</returns>
         /// 
 
-        public static long DctGet(Bricscad.ApplicationServices.Document doc,
+        public static long DctGet(Autodesk.AutoCAD.ApplicationServices.Document doc,
         string nameDict, string nameXrec, ref List<Handle> valXrec)
         {
             List<object> valXrecObj = null;
@@ -780,7 +780,7 @@ namespace BrimeRix.ACADLib
         /// 
 
 
-        public static long DctGet(Bricscad.ApplicationServices.Document doc,
+        public static long DctGet(Autodesk.AutoCAD.ApplicationServices.Document doc,
                       string nameDict, string nameXrec, ref List<string> valXrec)
         {
             List<object> valXrecObj = null;
@@ -822,7 +822,7 @@ namespace BrimeRix.ACADLib
         /// 
 
 
-        public static long DctGet(Bricscad.ApplicationServices.Document doc,
+        public static long DctGet(Autodesk.AutoCAD.ApplicationServices.Document doc,
             string nameDict, string nameXrec, ref List<double> valXrec)
         {
             List<object> valXrecObj = null;
@@ -859,7 +859,7 @@ namespace BrimeRix.ACADLib
 
             // This always uses the active document. The rest of the class works on an explicit
             // document.
-            Bricscad.ApplicationServices.Document doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             using (Transaction tr = GetTransaction(db))
             {
@@ -880,7 +880,7 @@ namespace BrimeRix.ACADLib
         public static int GetKeys(Transaction tr, string nameDict, ref List<string> keys)
         {
             int i = 0;
-            Bricscad.ApplicationServices.Document doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
 
             // An empty path lists the top-level named-object dictionary itself.

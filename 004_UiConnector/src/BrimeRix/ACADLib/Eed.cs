@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Bricscad.ApplicationServices;
-using Teigha.DatabaseServices;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace BrimeRix.ACADLib;
 public class Eed

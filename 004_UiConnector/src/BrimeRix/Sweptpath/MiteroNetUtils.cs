@@ -1,7 +1,6 @@
-using Bricscad.ApplicationServices;
-using Bricscad.EditorInput;
-using Bricscad.Runtime;
-using Bricscad.Windows;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.Windows;
 using Mitero.Translations;
 using System;
 using System.Collections.Generic;
@@ -13,11 +12,11 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Forms;
-using Teigha.Colors;
-using Teigha.DatabaseServices;
-using Teigha.Geometry;
-using Teigha.Runtime;
-using Color = Teigha.Colors.Color;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using Color = Autodesk.AutoCAD.Colors.Color;
 
 namespace BrimeRix.Sweptpath
 {
@@ -39,7 +38,7 @@ namespace BrimeRix.Sweptpath
 
         public static bool IsCivil3D()
         {
-            return (Bricscad.Internal.Utils.IsCommandNameInUse("AeccToolSpace") != (Bricscad.Internal.CommandTypeFlags)4);
+            return (Autodesk.AutoCAD.Internal.Utils.IsCommandNameInUse("AeccToolSpace") != (Autodesk.AutoCAD.Internal.CommandTypeFlags)4);
         }
 
         public static Point3d To3D(this Point2d pt2D)
@@ -206,7 +205,7 @@ namespace BrimeRix.Sweptpath
         public static string[] GetExistingLayerNames()
         {
             Database db;
-            db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             List<string> items = new List<string>();
 
             #region get layer names of db
@@ -233,7 +232,7 @@ namespace BrimeRix.Sweptpath
         public static string[] GetExistingTextStyleNames(ref string currentStyle)
         {
             Database db;
-            db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             currentStyle = string.Empty;
 
             List<string> items = new List<string>();
@@ -276,7 +275,7 @@ namespace BrimeRix.Sweptpath
         public static List<string> GetExistingTableStyleNames()
         {
             Database db;
-            db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
 
             List<string> items = new List<string>();
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -305,7 +304,7 @@ namespace BrimeRix.Sweptpath
         /// </summary>
         public static ObjectId GetTextStyleId(Transaction tr, string name)
         {
-            Database database = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            Database database = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             TextStyleTableRecord textTableRecord = null;
             TextStyleTable textTable = tr.GetObject(database.TextStyleTableId, OpenMode.ForRead, false) as TextStyleTable;
 
@@ -568,7 +567,7 @@ namespace BrimeRix.Sweptpath
         public static void CreateLayer(string layerName, Color Color, bool isLocked, bool isHidden, bool isFrozen)
         {
             Database db;
-            db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -607,7 +606,7 @@ namespace BrimeRix.Sweptpath
         public static void CreateLayerCopy(ObjectId origLayerId, string newLayerName)
         {
             Database db;
-            db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
@@ -674,7 +673,7 @@ namespace BrimeRix.Sweptpath
         {
             string ret = "";
             string result = "";
-            string[] arr = Bricscad.ApplicationServices.Application.GetSystemVariable("ACADPREFIX").ToString().Split(';');
+            string[] arr = Autodesk.AutoCAD.ApplicationServices.Application.GetSystemVariable("ACADPREFIX").ToString().Split(';');
             foreach (string s in arr)
             {
                 // Every folder is checked and the last match wins, so a later folder in the search
@@ -691,7 +690,7 @@ namespace BrimeRix.Sweptpath
         public static Dictionary<string, ObjectId> GetNameDctFromCollection(ObjectIdCollection Collection)
         {
             Database db;
-            db = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
             Dictionary<string, ObjectId> lys = new Dictionary<string, ObjectId>();
 
             try
@@ -851,7 +850,7 @@ namespace BrimeRix.Sweptpath
 
             #region MenuGroup
 
-            dynamic acadApp = Bricscad.ApplicationServices.Application.AcadApplication;
+            dynamic acadApp = Autodesk.AutoCAD.ApplicationServices.Application.AcadApplication;
             try
             {
                 // Enumerate and report the names of all MenuGroups.
@@ -944,21 +943,21 @@ namespace BrimeRix.Sweptpath
             #region Ribbon
 
             RibbonControl ribbonControl = ComponentManager.Ribbon;
-            Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nRibbons:");
+            Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nRibbons:");
             if (ribbonControl != null)
             {
                 // And get the context tab collection
                 foreach (RibbonTab ribbonTab in ribbonControl.Tabs)
                 {
-                    Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + ribbonTab.Id);
+                    Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + ribbonTab.Id);
                 }
             }
             #endregion
 
             #region MenuGroup
 
-            dynamic acadApp = Bricscad.ApplicationServices.Application.AcadApplication;
-            Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nMenus:");
+            dynamic acadApp = Autodesk.AutoCAD.ApplicationServices.Application.AcadApplication;
+            Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nMenus:");
 
             try
             {
@@ -966,7 +965,7 @@ namespace BrimeRix.Sweptpath
 
                 foreach (dynamic menuGroup in acadApp.MenuGroups)
                 {
-                    Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + menuGroup.name);
+                    Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + menuGroup.name);
                 }
 
             }

@@ -40,7 +40,7 @@ namespace UiConnector.MileZa
                 // wheelsCount holds wheels from both sides, so half is shown; 4 wheels give 2 and
                 // 3 give 2 after Convert's banker's rounding of 1.5.
                 Wheels = Convert.ToInt32( miteroAxleMgd.wheelsCount() *0.5);
-                double leftWidth = miteroAxleMgd.wheelsWidth(EWheelPosition.eLeftWheel);
+                double leftWidth = miteroAxleMgd.wheelsWidth(EWheelPosition.eWheelLeft);
                 // The track shown adds the left wheel set width to the library wheeltrack value.
                 WheelTrack = miteroAxleMgd.wheeltrack()+leftWidth;
             }

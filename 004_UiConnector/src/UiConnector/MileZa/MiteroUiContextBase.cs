@@ -8,6 +8,7 @@ using Mitero.Shared;
 using Mitero.UIContext.IServices;
 using VelvoTix;
 using ILibraryService = Mitero.UIContext.IServices.ILibraryService;
+using Mitero.SweptPathUI;
 
 namespace UiConnector.MileZa
 {
@@ -15,7 +16,7 @@ namespace UiConnector.MileZa
     {
         protected MiteroUiContextBase()
         {
-            Id = MiteroUtils.GenerateRandomId();
+            Id = VelvoTix.MiteroUtils.GenerateRandomId();
             Title = string.Empty;
             LibService = SweptPathUIGlobals.LibService;
         }

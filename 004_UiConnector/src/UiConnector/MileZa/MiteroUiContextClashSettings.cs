@@ -5,7 +5,7 @@
  * FromZenvaNexClashOperations reads the operations back from the object named by Id and
  * rebuilds the selections and active flags. Save clears the object's operations, rebuilds them
  * from the current selections and sets the object's overall clash flag. The horizontal variant
- * adds a third group, axle traces, stored as ClashVertical operations, on top of the base envelope
+ * adds a third group, axle traces, stored as eClashWheeltrace operations, on top of the base envelope
  * and safety-buffer groups.
  */
 using System;
@@ -74,12 +74,12 @@ namespace UiConnector.MileZa
 
             // Metric units take Item1 and any other unit value takes Item2. Example: with units
             // Metric, every operation built below gets defaults.Item1.
-            ObjectId defVertProfileObjectId = units == ELibraryUnits.Metric ? defaults.Item1 : defaults.Item2;
+            ObjectId defVertProfileObjectId = units == ELibraryUnits.eMetric ? defaults.Item1 : defaults.Item2;
 
             // ReSharper disable once ConvertIfStatementToSwitchStatement
             if (ClashEnvelopContext.GetSelectedLayers().Count > 0)
             {
-                tmp.Add(new ZenvaNexClashOperationLayersMgd(EClashOp.Clash, ClashEnvelopContext.GetSelectedLayers(), defVertProfileObjectId, ClashEnvelopContext.IsActive));
+                tmp.Add(new ZenvaNexClashOperationLayersMgd(EClashOp.eClashEnvelope, ClashEnvelopContext.GetSelectedLayers(), defVertProfileObjectId, ClashEnvelopContext.IsActive));
             }
 
             // The count check runs before the filtering. A selection holding only erased or
@@ -96,14 +96,14 @@ namespace UiConnector.MileZa
                     objectIdList.Add(id);
                 }
 
-                tmp.Add(new ZenvaNexClashOperationObjectsMgd(EClashOp.Clash, objectIdList, defVertProfileObjectId, ClashEnvelopContext.IsActive));
+                tmp.Add(new ZenvaNexClashOperationObjectsMgd(EClashOp.eClashEnvelope, objectIdList, defVertProfileObjectId, ClashEnvelopContext.IsActive));
             }
 
-            // Follows the envelope pattern but is tagged EClashOp.ClashSafety and uses the buffer
+            // Follows the envelope pattern but is tagged EClashOp.eClashEnvelopeBuffer and uses the buffer
             // context's own active flag.
             if (ClashEnvelopBufferContext.GetSelectedLayers().Count > 0)
             {
-                tmp.Add(new ZenvaNexClashOperationLayersMgd(EClashOp.ClashSafety, ClashEnvelopBufferContext.GetSelectedLayers(), defVertProfileObjectId,
+                tmp.Add(new ZenvaNexClashOperationLayersMgd(EClashOp.eClashEnvelopeBuffer, ClashEnvelopBufferContext.GetSelectedLayers(), defVertProfileObjectId,
                     ClashEnvelopBufferContext.IsActive));
             }
 
@@ -117,7 +117,7 @@ namespace UiConnector.MileZa
                     objectIdList.Add(id);
                 }
 
-                tmp.Add(new ZenvaNexClashOperationObjectsMgd(EClashOp.ClashSafety, objectIdList, defVertProfileObjectId, ClashEnvelopBufferContext.IsActive));
+                tmp.Add(new ZenvaNexClashOperationObjectsMgd(EClashOp.eClashEnvelopeBuffer, objectIdList, defVertProfileObjectId, ClashEnvelopBufferContext.IsActive));
             }
 
             return tmp;
@@ -163,7 +163,7 @@ namespace UiConnector.MileZa
                     var clashEntitiesIds = new HashSet<object>();
                     var safetyEntitiesIds = new HashSet<object>();
 
-                    // Operations of other kinds, such as ClashVertical, fall through the switch
+                    // Operations of other kinds, such as eClashWheeltrace, fall through the switch
                     // and are left to subclasses.
                     for (uint j = 0; j < jMax; j++)
                     {
@@ -171,14 +171,14 @@ namespace UiConnector.MileZa
 
                         switch (clashOperation.clashOperation())
                         {
-                            case EClashOp.Clash:
+                            case EClashOp.eClashEnvelope:
                             {
                                 // Each matching operation overwrites the flag, so the last one
                                 // wins. Example: a disabled layer-based Clash followed by an
                                 // enabled object-based Clash leaves clashEnabled true; in the
                                 // reverse order it ends false.
                                 clashEnabled = clashOperation.isEnabled();
-                                if (clashOperation.clashSource() == EClashOpSource.Layers)
+                                if (clashOperation.clashSource() == EClashOpSource.eClashSourceLayer)
                                 {
                                     // The source kind decides the cast. Layers operations yield
                                     // layer-name strings; any other source is treated as an object
@@ -199,10 +199,10 @@ namespace UiConnector.MileZa
                                 }
                                 break;
                             }
-                            case EClashOp.ClashSafety:
+                            case EClashOp.eClashEnvelopeBuffer:
                             {
                                 safetyEnabled = clashOperation.isEnabled();
-                                if (clashOperation.clashSource() == EClashOpSource.Layers)
+                                if (clashOperation.clashSource() == EClashOpSource.eClashSourceLayer)
                                 {
                                     var hs = ((ZenvaNexClashOperationLayersMgd)clashOperation).clashSource();
                                     foreach (string temp in hs)
@@ -330,7 +330,7 @@ namespace UiConnector.MileZa
         }
 
         /// <summary>
-        /// Appends the axle-trace entries after the base entries, tagged EClashOp.ClashVertical,
+        /// Appends the axle-trace entries after the base entries, tagged EClashOp.eClashWheeltrace,
         /// and filters objects the same way as the base. InitializeClashDetection runs a second
         /// time here in a new transaction, after the base call has already run it once.
         /// </summary>
@@ -351,11 +351,11 @@ namespace UiConnector.MileZa
                 }
             }
 
-            ObjectId defVerProfileObjectId = units == ELibraryUnits.Metric ? defaults.Item1 : defaults.Item2;
+            ObjectId defVerProfileObjectId = units == ELibraryUnits.eMetric ? defaults.Item1 : defaults.Item2;
 
             if (ClashVehicleAxleContext.GetSelectedLayers().Count > 0)
             {
-                tmp.Add(new ZenvaNexClashOperationLayersMgd(EClashOp.ClashVertical, ClashVehicleAxleContext.GetSelectedLayers(), defVerProfileObjectId,
+                tmp.Add(new ZenvaNexClashOperationLayersMgd(EClashOp.eClashWheeltrace, ClashVehicleAxleContext.GetSelectedLayers(), defVerProfileObjectId,
                     ClashVehicleAxleContext.IsActive));
             }
 
@@ -369,7 +369,7 @@ namespace UiConnector.MileZa
                     objectIdList.Add(id);
                 }
 
-                tmp.Add(new ZenvaNexClashOperationObjectsMgd(EClashOp.ClashVertical, objectIdList, defVerProfileObjectId, ClashVehicleAxleContext.IsActive));
+                tmp.Add(new ZenvaNexClashOperationObjectsMgd(EClashOp.eClashWheeltrace, objectIdList, defVerProfileObjectId, ClashVehicleAxleContext.IsActive));
             }
 
             return tmp;
@@ -377,7 +377,7 @@ namespace UiConnector.MileZa
 
         /// <summary>
         /// The base pass fills the envelope and buffer groups first. This pass then reads the same
-        /// object again, looking only at ClashVertical operations. The return value comes from this
+        /// object again, looking only at eClashWheeltrace operations. The return value comes from this
         /// second read alone; the base result is not used.
         /// </summary>
         public override bool FromZenvaNexClashOperations()
@@ -413,12 +413,12 @@ namespace UiConnector.MileZa
 
                         switch (clashOperation.clashOperation())
                         {
-                            case EClashOp.ClashVertical:
+                            case EClashOp.eClashWheeltrace:
                             {
-                                // As in the base pass, the enabled state of the last ClashVertical
+                                // As in the base pass, the enabled state of the last eClashWheeltrace
                                 // operation wins.
                                 clashEnabled = clashOperation.isEnabled();
-                                if (clashOperation.clashSource() == EClashOpSource.Layers)
+                                if (clashOperation.clashSource() == EClashOpSource.eClashSourceLayer)
                                 {
                                     var hs = ((ZenvaNexClashOperationLayersMgd)clashOperation).clashSource();
                                     foreach (string temp in hs)
@@ -441,7 +441,7 @@ namespace UiConnector.MileZa
 
                     ((MiteroClashAxlesTracesData)ClashVehicleAxleContext).SetSelectedEntities(new List<object>(entitiesIds));
                     ((MiteroClashAxlesTracesData)ClashVehicleAxleContext).SetSelectedLayers(new List<string>(layerIds));
-                    // An axle group with no ClashVertical operation ends empty and inactive.
+                    // An axle group with no eClashWheeltrace operation ends empty and inactive.
                     ClashVehicleAxleContext.IsActive = clashEnabled;
                 }
                 finally

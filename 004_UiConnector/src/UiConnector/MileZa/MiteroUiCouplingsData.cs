@@ -3,7 +3,6 @@
  * with offsets measured from the frontmost front axle and angle limits passed through ToDegrees.
  */
 using System;
-using Mitero.UIContext.Controllers;
 using Mitero.UIContext.IModels;
 using VelvoTix;
 
@@ -22,8 +21,8 @@ namespace UiConnector.MileZa
             Height = 0.0;
             // The default articulation limit on both axes is Math.PI / 2, passed through
             // ToDegrees.
-            MaximumVerticalArticulationAngle = MiteroUtils.ToDegrees(Math.PI / 2);
-            MaximumHorizontalArticulationAngle = MiteroUtils.ToDegrees(Math.PI / 2);
+            MaximumVerticalArticulationAngle = VelvoTix.MiteroUtils.ToDegrees(Math.PI / 2);
+            MaximumHorizontalArticulationAngle = VelvoTix.MiteroUtils.ToDegrees(Math.PI / 2);
         }
 
         public MiteroUiCouplingsData(MiteroVehicleMgd miteroVehicleMgd)
@@ -33,8 +32,8 @@ namespace UiConnector.MileZa
             IsRearCoupling = false;
             RearCouplingOffset = 0.0;
             Height = 0.0;
-            MaximumVerticalArticulationAngle = MiteroUtils.ToDegrees(Math.PI / 2);
-            MaximumHorizontalArticulationAngle = MiteroUtils.ToDegrees(Math.PI / 2);
+            MaximumVerticalArticulationAngle = VelvoTix.MiteroUtils.ToDegrees(Math.PI / 2);
+            MaximumHorizontalArticulationAngle = VelvoTix.MiteroUtils.ToDegrees(Math.PI / 2);
 
             // b ends as the smallest front-axle offset. double.MaxValue marks that no axle was
             // seen and is reset to 0.0 below; this covers both a null axle set and an empty one.
@@ -63,8 +62,8 @@ namespace UiConnector.MileZa
 
             // Both angle limits and Height come from the rear coupling only. The front coupling
             // contributes just its enabled flag and offset.
-            MaximumVerticalArticulationAngle = MiteroUtils.ToDegrees(miteroVehicleMgd.rearCoupling().maxVAngle());
-            MaximumHorizontalArticulationAngle = MiteroUtils.ToDegrees(miteroVehicleMgd.rearCoupling().maxHAngle());
+            MaximumVerticalArticulationAngle = VelvoTix.MiteroUtils.ToDegrees(miteroVehicleMgd.rearCoupling().maxVAngle());
+            MaximumHorizontalArticulationAngle = VelvoTix.MiteroUtils.ToDegrees(miteroVehicleMgd.rearCoupling().maxHAngle());
             Height = miteroVehicleMgd.rearCoupling().groundOffset();
         }
 

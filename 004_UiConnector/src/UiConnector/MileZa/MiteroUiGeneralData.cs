@@ -36,30 +36,30 @@ namespace UiConnector.MileZa
         public string VehicleBlock { get; set; }
 
         /// <summary>
-        /// Only an exact match with SteeringKind.FRONTAXLE gives FrontAxle. Any other string,
-        /// including an empty one or null, maps to RealAxle.
+        /// Only an exact match with SteeringKind.FRONTAXLE gives eFrontSteering. Any other string,
+        /// including an empty one or null, maps to eRearSteering.
         /// </summary>
         public static ESteeringType SteeringTypeFromString(string sType)
         {
             if (sType == SteeringKind.FRONTAXLE)
             {
-                return ESteeringType.FrontAxle;
+                return ESteeringType.eFrontSteering;
             }
             else
             {
-                return ESteeringType.RealAxle;
+                return ESteeringType.eRearSteering;
             }
         }
 
         /// <summary>
-        /// Every value other than FrontAxle maps to SteeringKind.REALAXLE, so a round trip through
-        /// both helpers can only yield FrontAxle or RealAxle.
+        /// Every value other than eFrontSteering maps to SteeringKind.REALAXLE, so a round trip through
+        /// both helpers can only yield eFrontSteering or eRearSteering.
         /// </summary>
         public static string StringFromSteeringType(ESteeringType sType)
         {
             return sType switch
             {
-                ESteeringType.FrontAxle => SteeringKind.FRONTAXLE,
+                ESteeringType.eFrontSteering => SteeringKind.FRONTAXLE,
                 _ => SteeringKind.REALAXLE,
             };
         }

@@ -31,7 +31,7 @@ namespace UiConnector.MileZa
             IsBuiltInLibrary = miteroVehicleLibraryMgd.isBuildInLibrary();
             IsChecked = miteroVehicleLibraryMgd.isChecked();
             // Any unit system other than Metric gives false.
-            IsMetric = miteroVehicleLibraryMgd.units() == ELibraryUnits.Metric;
+            IsMetric = miteroVehicleLibraryMgd.units() == ELibraryUnits.eMetric;
         }
 
         public string Country { get; set; }

@@ -94,17 +94,17 @@ namespace UiConnector.MileZa
                         // units.
                         if (contexts[vehicleIndex].SteeringData.AngleFrom != Mitero.UIContext.Enums.AngleFrom.MAXIMUMWHEELANGLE || contexts[vehicleIndex].SteeringData.CalculateMaxSteeringAngle)
                         {
-                            contexts[vehicleIndex].SteeringData.MaxWheelAngle = VelvoTix.MiteroUtils.ToDegrees(miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eRadiusOrAngleMaximumWheelAngle, false));
+                            contexts[vehicleIndex].SteeringData.MaxWheelAngle = VelvoTix.MiteroUtils.ToDegrees(miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eMinimum, false));
                         }
 
                         if (contexts[vehicleIndex].SteeringData.AngleFrom != Mitero.UIContext.Enums.AngleFrom.CURBTOCURBRADIUS || contexts[vehicleIndex].SteeringData.CalculateMaxSteeringAngle)
                         {
-                            contexts[vehicleIndex].SteeringData.CurbToCurbRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eRadiusOrAngleCurbToCurb, true);
+                            contexts[vehicleIndex].SteeringData.CurbToCurbRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eCurbToCurb, true);
                         }
 
                         if (contexts[vehicleIndex].SteeringData.AngleFrom != Mitero.UIContext.Enums.AngleFrom.WALLTOWALLRADIUS || contexts[vehicleIndex].SteeringData.CalculateMaxSteeringAngle)
                         {
-                            contexts[vehicleIndex].SteeringData.WallToWallRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eRadiusOrAngleWallToWall, true);
+                            contexts[vehicleIndex].SteeringData.WallToWallRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eWallToWall, true);
                         }
 
                         // When the maximum angle is not calculated, it is refreshed in degrees

@@ -40,17 +40,17 @@ namespace UiConnector.MileZa
             // The limit type picks which field is the user's source, and any other type marks the
             // maximum steering angle as calculated. Angles are stored in degrees through
             // ToDegrees, while radii keep the library's units.
-            if (miteroVehicleMgd.steeringLimit().Type == ESteeringLimit.eSteeringLimitWheelAngle)
+            if (miteroVehicleMgd.steeringLimit().Type == ESteeringLimit.eMaximumWheelAngle)
             {
                 AngleFrom = Mitero.UIContext.Enums.AngleFrom.MAXIMUMWHEELANGLE;
                 MaxWheelAngle = VelvoTix.MiteroUtils.ToDegrees(miteroVehicleMgd.steeringLimit().Value);
             }
-            else if (miteroVehicleMgd.steeringLimit().Type == ESteeringLimit.eSteeringLimitCurbToCurb)
+            else if (miteroVehicleMgd.steeringLimit().Type == ESteeringLimit.eCurbToCurbRadius)
             {
                 AngleFrom = Mitero.UIContext.Enums.AngleFrom.CURBTOCURBRADIUS;
                 CurbToCurbRadius = miteroVehicleMgd.steeringLimit().Value;
             }
-            else if (miteroVehicleMgd.steeringLimit().Type == ESteeringLimit.eSteeringLimitWallToWall)
+            else if (miteroVehicleMgd.steeringLimit().Type == ESteeringLimit.eWallToWallRadius)
             {
                 AngleFrom = Mitero.UIContext.Enums.AngleFrom.WALLTOWALLRADIUS;
                 WallToWallRadius = miteroVehicleMgd.steeringLimit().Value;
@@ -105,9 +105,9 @@ namespace UiConnector.MileZa
             using (MiteroDynamicVehicleMgd miteroDynamicVehicleMgd = new MiteroDynamicVehicleMgd(miteroVehicleMgd))
             {
                 miteroDynamicVehicleMgd.setBicycleWheelAngle(miteroVehicleMgd.maxSteeringAngle());
-                MaxWheelAngle = VelvoTix.MiteroUtils.ToDegrees(miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eRadiusOrAngleMaximumWheelAngle, false));
-                CurbToCurbRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eRadiusOrAngleCurbToCurb, true);
-                WallToWallRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eRadiusOrAngleWallToWall, true);
+                MaxWheelAngle = VelvoTix.MiteroUtils.ToDegrees(miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eMinimum, false));
+                CurbToCurbRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eCurbToCurb, true);
+                WallToWallRadius = miteroDynamicVehicleMgd.radiusOrAngle(ECalculatedRadiusOrAngle.eWallToWall, true);
             }
         }
     }

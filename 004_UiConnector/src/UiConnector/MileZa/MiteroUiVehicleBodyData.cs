@@ -37,9 +37,9 @@ namespace UiConnector.MileZa
             MiteroVehicleMgd librkm  = ((MiteroUiLibraryService)LibService).CreateClonedLibServiceVehicle(this, out isImperial, settingsContextModels, indexToCheck);
 
             if (_kbHBody != null && _kbHBody.Count > 0)
-                librkm.setUserDefinedBody(ESweptPathType.eHorizontal, _kbHBody);
+                librkm.setUserDefinedBody(ESweptPathType.eHorizontalSweptPath, _kbHBody);
             if (_kbVBody != null && _kbVBody.Count > 0)
-                librkm.setUserDefinedBody(ESweptPathType.eVertical, _kbVBody);
+                librkm.setUserDefinedBody(ESweptPathType.eVerticalSweptPath, _kbVBody);
 
             return librkm;
         }
@@ -83,8 +83,8 @@ namespace UiConnector.MileZa
                 frontAxleTotalOffset = 0;
             }
             FrontOverHang = kbVehicleMgd.frontOverhang() - frontAxleTotalOffset;
-            _kbHBody = kbVehicleMgd.userDefinedBody(ESweptPathType.eHorizontal);
-            _kbVBody = kbVehicleMgd.userDefinedBody(ESweptPathType.eVertical);
+            _kbHBody = kbVehicleMgd.userDefinedBody(ESweptPathType.eHorizontalSweptPath);
+            _kbVBody = kbVehicleMgd.userDefinedBody(ESweptPathType.eVerticalSweptPath);
             // The style follows the outline: an empty outline means generated data, any points
             // mean user-defined.
             if (_kbHBody.Count == 0)
@@ -99,7 +99,7 @@ namespace UiConnector.MileZa
             Width = kbVehicleMgd.width();
             // For a truck tractor, CabinLength becomes the length minus the cabin length. Example:
             // Length 6 and bodyCabinLength 2 give 4.
-            if (kbVehicleMgd.type() == EVehicleType.eTruckTractor)
+            if (kbVehicleMgd.type() == EVehicleType.eTractor)
             {
                 CabinLength = Length - kbVehicleMgd.bodyCabinLength();
             }

@@ -88,13 +88,13 @@ namespace UiConnector.MileZa
             // horizontal swept path analysis. VerticalClearance below does the same for the
             // vertical analysis.
             MiteroVehicleMgd miteroVehicleMgd = MiteroUiUtils.MiteroVehicleMgdFromCombinationLibService(selectedCombination, LibService, out int outSettingsCounter, out int outAxle);
-            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eHorizontal, miteroVehicleMgd);
+            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eHorizontalSweptPath, miteroVehicleMgd);
         }    
         
         public void VerticalClearance(ICombinationUnit selectedCombination)
         {
             MiteroVehicleMgd miteroVehicleMgd = MiteroUiUtils.MiteroVehicleMgdFromCombinationLibService(selectedCombination, LibService, out int outSettingsCounter, out int outAxle);
-            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eVertical, miteroVehicleMgd);
+            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eVerticalSweptPath, miteroVehicleMgd);
         }
     }
 }

@@ -14,6 +14,7 @@ using Mitero.Shared;
 using Mitero.UIContext.Enums;
 using Mitero.UIContext.IModels;
 using Mitero.WPF.Helpers;
+using DebuggingMethods = Mitero.WPF.Helpers.DebuggingMethods;
 using VelvoTix;
 using System.Collections.Generic;
 using System.Linq;
@@ -234,19 +235,19 @@ namespace UiConnector.NorbeLio
                     // no branch matches, the member keeps the limit it already had.
                     if (steeringData.CalculateMaxSteeringAngle)
                     {
-                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(VelvoTix.MiteroUtils.ToRadians(steeringData.MaximumSteeringAngle), ESteeringLimit.NONE));
+                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(VelvoTix.MiteroUtils.ToRadians(steeringData.MaximumSteeringAngle), ESteeringLimit.eSteeringAngle));
                     }
                     else if (steeringData.AngleFrom == AngleFrom.WALLTOWALLRADIUS)
                     {
-                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(steeringData.WallToWallRadius, ESteeringLimit.TURNING_CIRCLE));
+                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(steeringData.WallToWallRadius, ESteeringLimit.eWallToWallRadius));
                     }
                     else if (steeringData.AngleFrom == AngleFrom.CURBTOCURBRADIUS)
                     {
-                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(steeringData.CurbToCurbRadius, ESteeringLimit.CURB));
+                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(steeringData.CurbToCurbRadius, ESteeringLimit.eCurbToCurbRadius));
                     }
                     else if (steeringData.AngleFrom == AngleFrom.MAXIMUMWHEELANGLE && !steeringData.CalculateMaxSteeringAngle)
                     {
-                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(VelvoTix.MiteroUtils.ToRadians(steeringData.MaxWheelAngle), ESteeringLimit.WHEEL_ANGLE));
+                        currentChild.setSteeringLimit(new MiteroSteeringLimitMgd(VelvoTix.MiteroUtils.ToRadians(steeringData.MaxWheelAngle), ESteeringLimit.eMaximumWheelAngle));
                     }
                     // The lock-to-lock time is the forward value whichever steering mode was
                     // chosen.
@@ -263,7 +264,7 @@ namespace UiConnector.NorbeLio
                         frontOffset += front.OffsetFromPreviousAxle;
                     }
                     frontOffset *= -0.5;
-                    AssignAxlesAndWheels(frontAxles, currentChild.frontAxles(), frontOffset, EAxlePosition.FRONT);
+                    AssignAxlesAndWheels(frontAxles, currentChild.frontAxles(), frontOffset, EAxlePosition.eFrontAxle);
                     settings = vehicleSettings;
                 }
                 else
@@ -290,20 +291,20 @@ namespace UiConnector.NorbeLio
                 currentChild.setBodyMaxHeight(bodyData.Height);
                 currentChild.setBodyMinGroundOffset(bodyData.GroundClearance);
                 // Cabin length and chassis width are kept only when both exceed Epsilon and the
-                // type is VEHICLE_BIG_WARREN or VEHICLE_SEDAN_CARACS; in every other case both are
+                // type is eTruckLarge or eTractor; in every other case both are
                 // zeroed on the UI record itself as well as sent to the engine as 0.
                 if (System.Math.Abs(bodyData.CabinLength) < MiteroStaticWindowsAndVaribles.Epsilon || System.Math.Abs(bodyData.ChassisWidth) < MiteroStaticWindowsAndVaribles.Epsilon || 
-                    (currentChild.type() != VelvoTix.EVehicleType.VEHICLE_BIG_WARREN && 
-                    currentChild.type() != VelvoTix.EVehicleType.VEHICLE_SEDAN_CARACS))
+                    (currentChild.type() != VelvoTix.EVehicleType.eTruckLarge && 
+                    currentChild.type() != VelvoTix.EVehicleType.eTractor))
                 {
                     bodyData.CabinLength = 0;
                     bodyData.ChassisWidth = 0;
                 }
                 currentChild.setBodyCabinLength(bodyData.CabinLength);
                 currentChild.setBodyChassisWidth(bodyData.ChassisWidth);
-                // For VEHICLE_SEDAN_CARACS the engine gets the rest of the body instead, so Length
+                // For eTractor the engine gets the rest of the body instead, so Length
                 // 5.0 with CabinLength 1.5 sends 3.5.
-                if (currentChild.type() == VelvoTix.EVehicleType.VEHICLE_SEDAN_CARACS)
+                if (currentChild.type() == VelvoTix.EVehicleType.eTractor)
                 {
                     currentChild.setBodyCabinLength(bodyData.Length - bodyData.CabinLength);
                 }
@@ -312,37 +313,37 @@ namespace UiConnector.NorbeLio
                 // outline it held.
                 if (bodyData.PlanStyle == BodyStyle.USERDEFINED && (bodyData as MiteroUiVehicleBodyData)._kbHBody.Count > 2)
                 {
-                    currentChild.setUserDefinedBody(ESweptPathType.HORIZONTAL_SWEPT_PATH, (bodyData as MiteroUiVehicleBodyData)._kbHBody);
+                    currentChild.setUserDefinedBody(ESweptPathType.eHorizontalSweptPath, (bodyData as MiteroUiVehicleBodyData)._kbHBody);
                 }
                 else
                 {
-                    currentChild.setUserDefinedBody(ESweptPathType.HORIZONTAL_SWEPT_PATH, []);
+                    currentChild.setUserDefinedBody(ESweptPathType.eHorizontalSweptPath, []);
                 }
                 if (bodyData.VerticalStyle == BodyStyle.USERDEFINED && (bodyData as MiteroUiVehicleBodyData)._kbVBody.Count > 2)
                 {
-                    currentChild.setUserDefinedBody(ESweptPathType.VERTICAL_SWEPT_PATH, (bodyData as MiteroUiVehicleBodyData)._kbVBody);
+                    currentChild.setUserDefinedBody(ESweptPathType.eVerticalSweptPath, (bodyData as MiteroUiVehicleBodyData)._kbVBody);
                 }
                 else
                 {
-                    currentChild.setUserDefinedBody(ESweptPathType.VERTICAL_SWEPT_PATH, []);
+                    currentChild.setUserDefinedBody(ESweptPathType.eVerticalSweptPath, []);
                 }
                 // Only the two axle-switch bits are touched, and every other draw flag keeps the
                 // value the engine member already had. Kargo clears the horizontal bit and sets
                 // the vertical one, truck sets the vertical one, and all other types clear the
                 // vertical one.
                 var drawflags = currentChild.drawFlags();
-                if (currentChild.type() == EVehicleType.VEHICLE_USER_DEFINED_KARGO)
+                if (currentChild.type() == EVehicleType.eVan)
                 {
-                    drawflags &= ~EDrawFlags.kDFHWSwitchOnAxle;
-                    drawflags |= EDrawFlags.kDFVWSwitchOnAxle;
+                    drawflags &= ~EDrawFlags.eWheelbase;
+                    drawflags |= EDrawFlags.eVerticalWheelbase;
                 }
-                else if (currentChild.type() == EVehicleType.VEHICLE_USER_DEFINED_TRUCK)
+                else if (currentChild.type() == EVehicleType.eTruckMedium)
                 {
-                    drawflags |= EDrawFlags.kDFVWSwitchOnAxle;
+                    drawflags |= EDrawFlags.eVerticalWheelbase;
                 }
                 else
                 {
-                    drawflags &= ~EDrawFlags.kDFVWSwitchOnAxle;
+                    drawflags &= ~EDrawFlags.eVerticalWheelbase;
                 }
                 currentChild.setDrawFlags(drawflags);
                 // Rear Axles
@@ -385,7 +386,7 @@ namespace UiConnector.NorbeLio
                 {
                     rearOffset = rearAxles.First().EffectiveWheelBase - bodyData.Wheelbase;
                 }
-                AssignAxlesAndWheels(rearAxles, currentChild.rearAxles(), rearOffset, EAxlePosition.REAR);
+                AssignAxlesAndWheels(rearAxles, currentChild.rearAxles(), rearOffset, EAxlePosition.eRearAxle);
                 // With a fixed group the wheelbase is body wheelbase plus rearOffset minus
                 // frontOffset; 5, 4.65 and -0.7 give 10.35, and a body wheelbase at or below
                 // Epsilon leaves it 0. Without a fixed group it is the first rear axle's effective
@@ -415,9 +416,9 @@ namespace UiConnector.NorbeLio
                 if (frontOverhang == double.MinValue)
                     frontOverhang = 0;
                 currentChild.setFrontOverhang(frontOverhang + bodyData.FrontOverHang);
-                // VEHICLE_USER_DEFINED_KARGO replaces that value with the negated body length plus
+                // eVan replaces that value with the negated body length plus
                 // the cargo section length.
-                if (currentChild.type() == EVehicleType.VEHICLE_USER_DEFINED_KARGO)
+                if (currentChild.type() == EVehicleType.eVan)
                 {
                     currentChild.setFrontOverhang(-bodyData.Length + bodyData.CargoSectionLength);
                 }
@@ -531,7 +532,7 @@ namespace UiConnector.NorbeLio
             miteroAxlesMgd.removeAllAxles();
             for (int i = 0; i < axleData.Count(); i++)
             {
-                offset += axlesPosition == EAxlePosition.REAR ?
+                offset += axlesPosition == EAxlePosition.eRearAxle ?
                     -axleData.ElementAt(i).OffsetFromPreviousAxle : axleData.ElementAt(i).OffsetFromPreviousAxle;
                 MiteroAxleMgd mgdRearAxle = new MiteroAxleMgd(axlesPosition);
                 miteroAxlesMgd.addAxle(mgdRearAxle);
@@ -548,7 +549,7 @@ namespace UiConnector.NorbeLio
                 for (int j = 0; j < count; j++)
                 {
 
-                    var wheelMgd = new MiteroWheelMgd(EWheelPosition.Left);
+                    var wheelMgd = new MiteroWheelMgd(EWheelPosition.eWheelLeft);
                     wheelMgd.setTireWidth(axleData.ElementAt(i).TyerWidth);
                     wheelMgd.setTireDiameter(axleData.ElementAt(i).TyerDiameter);
                     if (j > 0)
@@ -559,12 +560,12 @@ namespace UiConnector.NorbeLio
                     // The right wheel starts as a clone of the left one and only its side is
                     // changed.
                     wheelMgd = wheelMgd.clone();
-                    wheelMgd.setWheelPosition(EWheelPosition.Right);
+                    wheelMgd.setWheelPosition(EWheelPosition.eWheelRight);
                     mgdRearAxle.addWheel(wheelMgd);
                 }
                 // The engine's wheeltrack ends up as the entered track minus the total wheel width
                 // on the left side.
-                var width = mgdRearAxle.wheelsWidth(EWheelPosition.Left);
+                var width = mgdRearAxle.wheelsWidth(EWheelPosition.eWheelLeft);
                 mgdRearAxle.setWheeltrack(mgdRearAxle.wheeltrack() - width);
             }
         }
@@ -650,7 +651,7 @@ namespace UiConnector.NorbeLio
                 mgdLib.setName(library.Title);
                 mgdLib.setDescription(library.Description);
                 mgdLib.setCountry(library.Country);
-                mgdLib.setUnits(library.IsMetric ? ELibraryUnits.Metrics : ELibraryUnits.Imperial);
+                mgdLib.setUnits(library.IsMetric ? ELibraryUnits.eMetric : ELibraryUnits.eImperial);
             }
             return MiteroGlobalVehicleLibraryCollection.write(libIdx);
         }
@@ -1334,7 +1335,7 @@ namespace UiConnector.NorbeLio
         /// </summary>
         public ITrailer GetNewTrailer(ICombinationUnit sourceCombinationUnitData)
         {
-            var newTrailer = VelvoTix.MiteroVehicleMgd.CreateBasicVehicle("New Trailer", VelvoTix.EVehicleType.VEHICLE_TRAILER, 7.8, 2.0745, 2.49, 7, 0.25, 0.875, 1.82, 3.98);
+            var newTrailer = VelvoTix.MiteroVehicleMgd.CreateBasicVehicle("New Trailer", VelvoTix.EVehicleType.eBasicTrailer, 7.8, 2.0745, 2.49, 7, 0.25, 0.875, 1.82, 3.98);
             var trailer = new MiteroUiTrailer(newTrailer)
             {
                 LibService = this

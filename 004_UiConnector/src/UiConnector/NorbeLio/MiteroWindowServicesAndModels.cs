@@ -15,37 +15,20 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
-using Mitero.SettingsData.Language;
-using Mitero.SettingsData.SettingsFormat;
 using Mitero.Shared;
 using Mitero.Shared.Langs;
-using Mitero.SweptPath.SubEntities;
-using Mitero.SweptPath.SweptPathDimensions.Labels;
-using Mitero.SweptPath.VehicleLibraryIO;
 using Mitero.SweptPathUI.Dialogs.SettingsControls;
-using Mitero.SweptPathUI.Dialogs.SettingsControls.Dimensions;
 using Mitero.SweptPathUI.Dialogs.SettingsControls.Models;
-using Mitero.SweptPathUI.Dialogs.SwetpUiWindow;
 using Mitero.Translations;
 using Mitero.UIContext.Enums;
 using Mitero.UIContext.Events;
 using Mitero.UIContext.IDialogs;
 using Mitero.UIContext.IModels;
 using Mitero.UIContext.IServices;
-using Mitero.UIDataBase;
-using Mitero.UiServices;
 using Mitero.WPF;
-using Mitero.WPF.Commands;
-using Mitero.WPF.Models;
 using Mitero.WPF.Services;
-using Mitero.WPF.SettingsData.Language;
-using Mitero.WPF.SweptPathToolControls;
-using Mitero.WPF.Utils;
-using MiteroOPMGen;
 using VelvoTix;
-using MiteroUiFramework.Properties;
-using MiteroUITransitionMgd;
-using Newtonsoft.Json.Mitero;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +40,6 @@ using UiConnector;
 using UiConnector.Settings;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using Rectangle = System.Windows.Shapes.Rectangle;
-using sLangManager = Mitero.WPF.SettingsData.Language.sLangManager;
 
 namespace UiConnector.NorbeLio
 {
@@ -77,11 +59,11 @@ namespace UiConnector.NorbeLio
             List<string> sizes = new List<string>();
             if (!metric)
             {
-                sizes.AddRange(new[] { MiteroUiUtils.StringFromDrawingUnits((EDrawingUnits)(-1)), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.Inch) });
+                sizes.AddRange(new[] { MiteroUiUtils.StringFromDrawingUnits((EDrawingUnits)(-1)), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.eInches) });
             }
             else
             {
-                sizes.AddRange(new[] { MiteroUiUtils.StringFromDrawingUnits((EDrawingUnits)(-1)), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.Foot), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.Yard), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.Mile), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.Meeter) });
+                sizes.AddRange(new[] { MiteroUiUtils.StringFromDrawingUnits((EDrawingUnits)(-1)), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.eMilimeters), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.eCentimeters), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.eDecimeters), MiteroUiUtils.StringFromDrawingUnits(EDrawingUnits.eMeters) });
             }
 
             return sizes;
@@ -207,7 +189,7 @@ namespace UiConnector.NorbeLio
                     MiteroVehicleLibraryMgd lib = MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibraryAt(i);
                     int selectedindex = -1;
                     if (lib.findVehicleIndex(MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings.DefaultVehicleId, ref selectedindex) &&
-                        lib.units() == ELibraryUnits.Metric == selectedTemplates.IsMetric)
+                        lib.units() == ELibraryUnits.eMetric == selectedTemplates.IsMetric)
                     {
                         selectedVehicle = lib.vehicleAt(selectedindex);
                         break;
@@ -221,7 +203,7 @@ namespace UiConnector.NorbeLio
                     // The fallback takes the first vehicle of the first non-empty library with the
                     // template's units, then does the same over libraries of the other units. An
                     // empty library is skipped rather than ending the search.
-                    var librs = MiteroGlobalVehicleLibraryCollection.LibraryCollection.findLibreriesByUnits(selectedTemplates.IsMetric ? ELibraryUnits.Metric : ELibraryUnits.Inch);
+                    var librs = MiteroGlobalVehicleLibraryCollection.LibraryCollection.findLibreriesByUnits(selectedTemplates.IsMetric ? ELibraryUnits.eMetric : ELibraryUnits.eImperial);
 
                     for (int i = 0; i < librs.Count; i++)
                     {
@@ -236,7 +218,7 @@ namespace UiConnector.NorbeLio
 
                     if (selectedVehicle == null)
                     {
-                        librs = MiteroGlobalVehicleLibraryCollection.LibraryCollection.findLibreriesByUnits(selectedTemplates.IsMetric ? ELibraryUnits.Inch : ELibraryUnits.Metric);
+                        librs = MiteroGlobalVehicleLibraryCollection.LibraryCollection.findLibreriesByUnits(selectedTemplates.IsMetric ? ELibraryUnits.eImperial : ELibraryUnits.eMetric);
 
                         for (int i = 0; i < librs.Count; i++)
                         {
@@ -335,7 +317,7 @@ namespace UiConnector.NorbeLio
         {
             string infoBoxMessage = Statics.DEMOMESSAGE;
             MiteroStyleGlobals.Msgservice.AlertUser(Autodesk.AutoCAD.ApplicationServices.Core.Application.MainWindow.Handle,
-              Statics.INFO, infoBoxMessage, new[] { Statics.OK }, MessageType.Information);
+              Statics.INFO, infoBoxMessage, new[] { Statics.OK }, MessageType.Info);
         }
 
         /// <summary>
@@ -353,7 +335,7 @@ namespace UiConnector.NorbeLio
                 {
                     result = JsonConvert.DeserializeObject<T>(File.ReadAllText(fileInfo.FullName));
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
 
                 }
@@ -376,7 +358,7 @@ namespace UiConnector.NorbeLio
                 File.WriteAllText(fileInfo.FullName, JsonConvert.SerializeObject(settingsObject, Formatting.Indented));
                 return true;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
 
             }

@@ -16,7 +16,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Mitero.UIContext.IModels;
 using UiConnector.MileZa;
 using UiConnector.NorbeLio;
-using UiConnector.Dialogs;
 using VelvoTix;
 
 #pragma warning disable CS0168 //Declared but never used
@@ -205,7 +204,7 @@ namespace UiConnector.Reactors
                               MiteroGeneratorInfo generatorInfo = miteroSwPathEntity.generatorInfo(0);
                               // The factor comes from whether the library uses metric units and
                               // from the drawing units. A factor of 1 means no rescale.
-                              double scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(generatorInfo.LibraryUnits == ELibraryUnits.eMetricUnits, generatorInfo.DrawingUnits);
+                              double scaleFactor = VelvoTix.MiteroUtils.ScaleFactor(generatorInfo.LibraryUnits == ELibraryUnits.eMetric, generatorInfo.DrawingUnits);
 
                               Entity newPath = baseEntity;
 
@@ -284,7 +283,7 @@ namespace UiConnector.Reactors
                               // vehicle, vertical or horizontal type and units that the entity
                               // already had.
                               miteroSwPathEntity.initialize(newPath, generatorInfo.Step, generatorInfo.Speed, miteroSwPathEntity.vehicle(),
-                                                  generatorInfo.IsVertical ? ESweptPathType.eSweptPathVertical : ESweptPathType.eSweptPathHorizontal,
+                                                  generatorInfo.IsVertical ? ESweptPathType.eVerticalSweptPath : ESweptPathType.eHorizontalSweptPath,
                                                   generatorInfo.LibraryUnits, generatorInfo.DrawingUnits);
                               // Marking the id lets later clash records in this pass skip a path
                               // that has just been rebuilt.
@@ -421,9 +420,9 @@ namespace UiConnector.Reactors
             for (uint i = 0; i < zenvaNexEntityMgd.clashOperationsCount(); ++i)
             {
                var op = zenvaNexEntityMgd.clashOperationAt(i);
-               if (op.clashSource() == EClashOpSource.eCurveObject)
+               if (op.clashSource() == EClashOpSource.eClashSourceObjectId)
                {
-                  // An operation whose source is eCurveObject is cast to the objects type and
+                  // An operation whose source is eClashSourceObjectId is cast to the objects type and
                   // yields object ids.
                   foreach (ObjectId objectId in (op as ZenvaNexClashOperationObjectsMgd).clashSource())
                   {
@@ -435,9 +434,9 @@ namespace UiConnector.Reactors
                      clashEntitiesCount++;
                   }
                }
-               else if (op.clashSource() == EClashOpSource.eCurveLayer)
+               else if (op.clashSource() == EClashOpSource.eClashSourceLayer)
                {
-                  // An operation whose source is eCurveLayer is cast to the layers type and yields
+                  // An operation whose source is eClashSourceLayer is cast to the layers type and yields
                   // layer names.
                   foreach (String layer in (op as ZenvaNexClashOperationLayersMgd).clashSource())
                   {
@@ -545,7 +544,7 @@ namespace UiConnector.Reactors
                      var op = miteroSwPathEntity.clashOperationAt(i);
                      // Each clash kind is filled only when its own map started empty, which
                      // matches the skip rule above.
-                     if (clashEntities == 0 && op.clashSource() == EClashOpSource.eCurveObject)
+                     if (clashEntities == 0 && op.clashSource() == EClashOpSource.eClashSourceObjectId)
                      {
                         foreach (ObjectId value in (op as ZenvaNexClashOperationObjectsMgd).clashSource())
                         {
@@ -557,7 +556,7 @@ namespace UiConnector.Reactors
                            sweptPathEntities++;
                         }
                      }
-                     else if (clashLayers == 0 && op.clashSource() == EClashOpSource.eCurveLayer)
+                     else if (clashLayers == 0 && op.clashSource() == EClashOpSource.eClashSourceLayer)
                      {
                         foreach (String layer in (op as ZenvaNexClashOperationLayersMgd).clashSource())
                         {
@@ -826,7 +825,7 @@ namespace UiConnector.Reactors
                   MiteroStaticWindowsAndVaribles.NavigatorContext.AddNewSweptPath(zenvaNexEntityMgd);
                   // The navigator entry is looked up by the object's old id pointer, and its clash
                   // settings are copied from the entity.
-                  MiteroUiSweptPath path = MiteroStaticWindowsAndVaribles.NavigatorContext.LibService.GetSweptPath(zenvaNexEntityMgd.ObjectId.OldIdPtr) as MiteroUiSweptPath;
+                  MiteroUiSweptPath path = (MiteroStaticWindowsAndVaribles.NavigatorContext.LibService as MiteroUiLibraryService).GetSweptPath((ulong)zenvaNexEntityMgd.ObjectId.OldIdPtr) as MiteroUiSweptPath;
                   if (path != null)
                   {
                      path.EnableClashDetection(zenvaNexEntityMgd.hasEnabledOperation());
@@ -876,7 +875,7 @@ namespace UiConnector.Reactors
 
                // The entry is added before it is looked up, so the lookup below can find it.
                MiteroStaticWindowsAndVaribles.NavigatorContext.AddNewSweptPath(zenvaNexEntityMgd);
-               MiteroUiSweptPath path = MiteroStaticWindowsAndVaribles.NavigatorContext.LibService.GetSweptPath(zenvaNexEntityMgd.ObjectId.OldIdPtr) as MiteroUiSweptPath;
+               MiteroUiSweptPath path = (MiteroStaticWindowsAndVaribles.NavigatorContext.LibService as MiteroUiLibraryService).GetSweptPath((ulong)zenvaNexEntityMgd.ObjectId.OldIdPtr) as MiteroUiSweptPath;
                if (path != null)
                {
                   path.EnableClashDetection(zenvaNexEntityMgd.hasEnabledOperation());

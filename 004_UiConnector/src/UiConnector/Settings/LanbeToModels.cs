@@ -10,6 +10,7 @@
 using BrimeRix.ACADLib;
 using VelvoTix;
 using Autodesk.AutoCAD.Colors;
+using Mitero.SweptPathUI;
 
 namespace UiConnector.Settings
 {
@@ -258,7 +259,7 @@ namespace UiConnector.Settings
                       VehicleSpeed = 5.0,
                       VehicleStep = 0.25,
                       DrawingUnits = -1,
-                      LibraryUnits = (int)MiteroVehicleLibraryUnits.E_METRIC_M,
+                      LibraryUnits = (int)ELibraryUnits.eMetric,
                       DuplicateCombinationPrefix = "New",
                       MidOrdinateDistance = 0.1,
 
@@ -288,7 +289,7 @@ namespace UiConnector.Settings
                       VehicleSpeed = 5.0,
                       VehicleStep = 0.75,
                       DrawingUnits = -1,
-                      LibraryUnits = (int)MiteroVehicleLibraryUnits.E_IMPERIAL_F,
+                      LibraryUnits = (int)ELibraryUnits.eImperial,
                       DuplicateCombinationPrefix = "New",
                       MidOrdinateDistance = 0.3,
 
@@ -510,7 +511,7 @@ namespace UiConnector.Settings
             VerticalAnalysisSettings = new ZenvaNexVerticalAnalysisSettings();
             HorizontalAnalysisSettings = new ZenvaNexHorizontalAnalysisSettings();
             DrawingUnits = -1;
-            LibraryUnits = (int)MiteroVehicleLibraryUnits.E_METRIC_M;
+            LibraryUnits = (int)ELibraryUnits.eMetric;
             DuplicateCombinationPrefix = "New";
             MidOrdinateDistance = .1;
             VehicleProfile = new ZenvaNexVehicleProfile();
@@ -531,7 +532,7 @@ namespace UiConnector.Settings
         public ZenvaNexHorizontalAnalysisSettings HorizontalAnalysisSettings { get; set; }
 
         /// <summary>
-        /// Holds a MiteroVehicleLibraryUnits value cast to int; currentTemplate compares it with
+        /// Holds an ELibraryUnits value cast to int; currentTemplate compares it with
         /// each library's units() cast the same way.
         /// </summary>
         public int LibraryUnits { get; set; }

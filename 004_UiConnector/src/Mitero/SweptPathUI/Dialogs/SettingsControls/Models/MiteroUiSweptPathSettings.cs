@@ -5,7 +5,6 @@
  * template touches the disk, by deleting its JSON file. The Validate methods test a candidate
  * folder, and the vehicle library check briefly repoints global library state before restoring it.
  */
-using Mitero.SweptPathUI.Dialogs.SettingsControls.Views;
 using Mitero.UIContext.IModels;
 using Mitero.UIContext.IServices;
 using VelvoTix;

@@ -28,13 +28,13 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.Models
             this.Title = settings.Name;
             this.VehicleSpeed = settings.VehicleSpeed;
             this.VehicleStep = settings.VehicleStep;
-            this.DrawingUnits = MiteroUiUtils.StringFromDrawingUnits(settings.DrawingUnits);
+            this.DrawingUnits = MiteroUiUtils.StringFromDrawingUnits((VelvoTix.EDrawingUnits)settings.DrawingUnits);
             this.DuplicateCombinationPrefix = settings.DuplicateCombinationPrefix;
             this.MidOrdinateDistance = settings.MidOrdinateDistance;
             this.IsBuiltIn = settings.IsReadOnly;
             // Any LibraryUnits other than eMetric reads as false here and is written back as
-            // eEnglish.
-            this.IsMetric = settings.LibraryUnits == VelvoTix.ELibraryUnits.eMetric;
+            // eImperial.
+            this.IsMetric = settings.LibraryUnits == (int)VelvoTix.ELibraryUnits.eMetric;
             VerticalAnalysisSettings = new MiteroUiVerticalAnalysisSettings(settings.VerticalAnalysisSettings);
             HorizontalAnalysisSettings = new MiteroUiHorizontalAnalysisSettings(settings.HorizontalAnalysisSettings);
             VehicleReportsSettings = new MiteroUiVehicleReportsSettings(settings.VehicleProfile);
@@ -59,7 +59,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.Models
             settings.DuplicateCombinationPrefix = this.DuplicateCombinationPrefix;
             settings.MidOrdinateDistance = this.MidOrdinateDistance;
             settings.IsReadOnly = this.IsBuiltIn;
-            settings.LibraryUnits = this.IsMetric ? VelvoTix.ELibraryUnits.eMetric : VelvoTix.ELibraryUnits.eEnglish;
+            settings.LibraryUnits = (int)(this.IsMetric ? VelvoTix.ELibraryUnits.eMetric : VelvoTix.ELibraryUnits.eImperial);
             // A missing analysis object is created first, so the child models have a target to
             // write into.
             if (settings.VerticalAnalysisSettings == null)
