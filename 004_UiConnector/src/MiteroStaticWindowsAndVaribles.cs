@@ -181,19 +181,29 @@ public static class MiteroStaticWindowsAndVaribles
     internal static ZenvaNexRector _sTrafficReactors = null;
 
     /// Library Dialog
-    internal static WindowDialog LibraryDialog = null;
+    internal static WindowDialog LibraryDialog { get => WpfWindows.LibraryDialog; set => WpfWindows.LibraryDialog = value; }
 
     /// NavigatorContextMenu Dialog
-    internal static WindowDialog NavigatorDialog { get; set; } = null;
+    internal static WindowDialog NavigatorDialog { get => WpfWindows.NavigatorDialog; set => WpfWindows.NavigatorDialog = value; }
 
     /// NavigatorContextMenu context
     internal static UiConnector.MileZa.MiteroUiNavigatorContext NavigatorContext { get; set; } = null;
 
     /// The AnimationMenuDialog windows dialogs
-    internal static Dictionary<ObjectId, WindowDialog> AnimationDialogs { get; set; } = new Dictionary<ObjectId, WindowDialog>();
+    internal static Dictionary<ObjectId, WindowDialog> AnimationDialogs { get => WpfWindows.AnimationDialogs; set => WpfWindows.AnimationDialogs = value; }
 
     /// The Simulation dialog
-    internal static WindowDialog SimulationDialog { get; set; } = null;
+    internal static WindowDialog SimulationDialog { get => WpfWindows.SimulationDialog; set => WpfWindows.SimulationDialog = value; }
+
+    /// The windows themselves are kept apart, so that this class loads where WPF can't (Mono):
+    /// a class with a field of a WPF type fails to load there as a whole.
+    internal static class WpfWindows
+    {
+        internal static WindowDialog LibraryDialog = null;
+        internal static WindowDialog NavigatorDialog = null;
+        internal static Dictionary<ObjectId, WindowDialog> AnimationDialogs = new Dictionary<ObjectId, WindowDialog>();
+        internal static WindowDialog SimulationDialog = null;
+    }
 
     /// The Simulation context
     internal static MiteroUiSimulationAssistantContext SimulationContext { get; set; } = null;

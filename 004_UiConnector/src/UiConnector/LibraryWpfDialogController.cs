@@ -37,7 +37,7 @@ namespace UiConnector
             var context = new MiteroUiVehicleLibraryContext { IsViewOnly = _isViewOnly, LibService = libService };
             VehicleLibraryDialog dialog = new VehicleLibraryDialog(libService, context);
 
-            bool? result = MiteroStyleGlobals.Msgservice.ShowWindow(Application.MainWindow.Handle, dialog, ref MiteroStaticWindowsAndVaribles.LibraryDialog);
+            bool? result = MiteroStyleGlobals.Msgservice.ShowWindow(Application.MainWindow.Handle, dialog, ref MiteroStaticWindowsAndVaribles.WpfWindows.LibraryDialog);
             MiteroStaticWindowsAndVaribles.LibraryDialog = null;
 
             if (result != true || context.SelectedCombinationUnit == null)
