@@ -20,6 +20,15 @@ namespace UiConnector {
 		#region // _____________________________ methods ______________________________ //
 
 		/// <summary>
+		/// WPF's message boxes, kept out of Initialize so that Initialize itself loads where WPF
+		/// can't (Mono), which only fails when a message is shown.
+		/// </summary>
+		private static void ShowMessage(string text) => System.Windows.MessageBox.Show(text);
+
+		private static void ShowWarning(string text, string caption) =>
+			System.Windows.MessageBox.Show(text, caption, MessageBoxButton.OK, MessageBoxImage.Warning);
+
+		/// <summary>
 		/// Application wide initialization.
 		/// Should be performed only once.
 		/// </summary>
@@ -32,7 +41,7 @@ namespace UiConnector {
 			try {
 				settings = new InitLanguage(MiteroStaticWindowsAndVaribles.ZenvaNexLanguageDirectory() + "Mitero_LanguageSettings", false);
 			} catch {
-				System.Windows.MessageBox.Show("Language file missing!");
+				ShowMessage("Language file missing!");
 			}
 			// Both translation calls share one handler, so if setting the product throws, the
 			// current language is not set either.
@@ -40,7 +49,7 @@ namespace UiConnector {
 				Mitero.Translations.TranslationManager.Instance.SetProduct("ZenvaNex", MiteroStaticWindowsAndVaribles.ZenvaNexLanguageDirectory());
 				Mitero.Translations.TranslationManager.Instance.SetCurrentLanguage(settings.Settings.CurrentLanguage);
 			} catch {
-				System.Windows.MessageBox.Show("Translation module not loaded!");
+				ShowMessage("Translation module not loaded!");
 			}
 
 			//Initializing CrossPlatform
@@ -58,7 +67,7 @@ namespace UiConnector {
 			if (string.IsNullOrEmpty(settingsDir) || !System.IO.Directory.Exists(settingsDir)) {
 				// Settings directory changed or deleted
 				if (!System.IO.Directory.Exists(settingsDir) && System.IO.Directory.Exists(MiteroStaticWindowsAndVaribles.ZenvaNexSettingsDirectory()))
-                    System.Windows.MessageBox.Show(MiteroUiStrings.Instance().WarningSettingsDirChanged + " " + MiteroStaticWindowsAndVaribles.ZenvaNexSettingsDirectory(), MiteroUiStrings.Instance().WarningDialogMessage, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
+                    ShowWarning(MiteroUiStrings.Instance().WarningSettingsDirChanged + " " + MiteroStaticWindowsAndVaribles.ZenvaNexSettingsDirectory(), MiteroUiStrings.Instance().WarningDialogMessage);
                 MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings.SettingsDirectory = MiteroStaticWindowsAndVaribles.ZenvaNexSettingsDirectory();
 				MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.SaveSettings();
 				// The path is read back from the saved settings so the template search below uses
@@ -91,7 +100,7 @@ namespace UiConnector {
 
 			// Warn if no templates could be loaded, otherwise make sure default templates are present
 			if (MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates == null || MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Count == 0)
-				System.Windows.MessageBox.Show(MiteroUiStrings.Instance().ErrorNoSettingsTemplates);
+				ShowMessage(MiteroUiStrings.Instance().ErrorNoSettingsTemplates);
 			else {
 				// Always contain default metric and imperial template
 				Settings.ZenvaNexGlobalTemplateSettings imperialTemplate = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Find(x => x.Settings.LibraryUnits == (int)ELibraryUnits.eImperial);
@@ -303,7 +312,7 @@ namespace UiConnector {
 				// Reactor creation is wrapped so a failure shows a message and does not stop the
 				// rest of startup. The reactor field then stays unset.
 				MiteroStaticWindowsAndVaribles._sTrafficReactors = new Reactors.ZenvaNexRector();
-			} catch { System.Windows.MessageBox.Show("Reactor initialization failed!"); }
+			} catch { ShowMessage("Reactor initialization failed!"); }
 			
 			
 			try {
@@ -317,7 +326,7 @@ namespace UiConnector {
 				MiteroTranslatorMgd.AddMessage("Forward", MiteroUiStrings.Instance().SweptPathUnmgdDirectionForward);
 				MiteroTranslatorMgd.AddMessage("Reverse", MiteroUiStrings.Instance().SweptPathUnmgdDirectionReverse);
 
-			} catch { System.Windows.MessageBox.Show("Loading unmanaged libraries failed!"); }
+			} catch { ShowMessage("Loading unmanaged libraries failed!"); }
 		}
 
 		/// <summary>
