@@ -24,7 +24,17 @@ public static class MiteroStaticWindowsAndVaribles
 
     /// Mitero Swept Path Bundle Directory in Environment.SpecialFolder.ProgramFiles.
     /// @return The directory.
-    internal static String ZenvaNexBundleDirectory() => Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\BrimeRix\ZenvaNexForBricsCAD.bundle\";
+    internal static String ZenvaNexBundleDirectory() => ProgramFilesDirectory() + @"\BrimeRix\ZenvaNexForBricsCAD.bundle\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
+
+    /// The programs folder (Environment.SpecialFolder.ProgramFiles); where the system has none (Mono on
+    /// Linux), the plug-in's own folder, beside which the build puts the bundle's shipped files.
+    /// The folder names below are written with backslashes and take the system's separator.
+    /// @return The directory.
+    internal static String ProgramFilesDirectory()
+    {
+        String folder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+        return folder.Length > 0 ? folder : System.IO.Path.GetDirectoryName(typeof(MiteroStaticWindowsAndVaribles).Assembly.Location);
+    }
 
     /// Mitero Swept Path Resources Directory in the bundle directory.
     /// @return The directory.
@@ -92,7 +102,7 @@ public static class MiteroStaticWindowsAndVaribles
     #region Varaibles
 
     //Current User Folders
-    private static readonly String ZenvaNexDir = @"\BrimeRix\SweptPath\";
+    private static readonly String ZenvaNexDir = @"\BrimeRix\SweptPath\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
     /// <summary>
     /// Prefix and paths file name combine as prefix + "." + name, giving
@@ -108,29 +118,29 @@ public static class MiteroStaticWindowsAndVaribles
     /// The reports directory resolves to this "Blocks" folder, so report files share it with
     /// anything else stored under that name.
     /// </summary>
-    private static readonly String ZenvaNexReportsDir = @"Blocks\";
+    private static readonly String ZenvaNexReportsDir = @"Blocks\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
     /// <summary>
     /// Every sub-folder value ends with a backslash and carries no leading one, because callers
     /// append names directly to the root, which already ends with a backslash.
     /// </summary>
-    private static readonly String ZenvaNexLibraryDir = @"Library\";
+    private static readonly String ZenvaNexLibraryDir = @"Library\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
     /// <summary>
     /// Settings, UI settings, library, reports and clash markers all hang off the per-user root;
     /// dropping a trailing backslash would merge the folder name into the next segment.
     /// </summary>
-    private static readonly String ZenvaNexSettingsDir = @"Settings\";
-    private static readonly String ZenvaNexUISettingsDir = @"UISettings\";
+    private static readonly String ZenvaNexSettingsDir = @"Settings\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
+    private static readonly String ZenvaNexUISettingsDir = @"UISettings\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
     /// <summary>
     /// The language folder lives under the install bundle's resources, not the per-user root, so it
     /// is read from the installation location.
     /// </summary>
-    private static readonly String ZenvaNexLanguageDir = @"Language\";
-    private static readonly String ZenvaNexClashMarkerDir = @"ClashMarkers\";
+    private static readonly String ZenvaNexLanguageDir = @"Language\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
+    private static readonly String ZenvaNexClashMarkerDir = @"ClashMarkers\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
     /// <summary>
     /// Two levels deep below the bundle folder; the language path is bundle + "Contents\Resources\"
     /// + "Language\".
     /// </summary>
-    private static readonly String ZenvaNexResourcesDir = @"Contents\Resources\";
+    private static readonly String ZenvaNexResourcesDir = @"Contents\Resources\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
     /// Opm Category Id.
     public static readonly Int32 OpmCategoryId = 100000;
@@ -189,11 +199,12 @@ public static class MiteroStaticWindowsAndVaribles
     /// NavigatorContextMenu context
     internal static UiConnector.MileZa.MiteroUiNavigatorContext NavigatorContext { get; set; } = null;
 
-    /// The AnimationMenuDialog windows dialogs
-    internal static Dictionary<ObjectId, WindowDialog> AnimationDialogs { get => WpfWindows.AnimationDialogs; set => WpfWindows.AnimationDialogs = value; }
+    /// The AnimationMenuDialog windows dialogs (WindowDialog values), kept as objects so that the
+    /// registry can be asked and cleared where WPF can't load (Mono)
+    internal static Dictionary<ObjectId, object> AnimationDialogs { get; set; } = new Dictionary<ObjectId, object>();
 
-    /// The Simulation dialog
-    internal static WindowDialog SimulationDialog { get => WpfWindows.SimulationDialog; set => WpfWindows.SimulationDialog = value; }
+    /// The Simulation dialog (a WindowDialog), kept as an object for the same reason
+    internal static object SimulationDialog { get; set; } = null;
 
     /// The windows themselves are kept apart, so that this class loads where WPF can't (Mono):
     /// a class with a field of a WPF type fails to load there as a whole.
@@ -201,8 +212,6 @@ public static class MiteroStaticWindowsAndVaribles
     {
         internal static WindowDialog LibraryDialog = null;
         internal static WindowDialog NavigatorDialog = null;
-        internal static Dictionary<ObjectId, WindowDialog> AnimationDialogs = new Dictionary<ObjectId, WindowDialog>();
-        internal static WindowDialog SimulationDialog = null;
     }
 
     /// The Simulation context

@@ -4,9 +4,9 @@
  * [assembly: ExtensionApplication], then reads standard input line by line. A command name runs that
  * [CommandMethod] (an instance method on a new instance of its class, a static one directly);
  * "(NAME "a" "b")" runs that [LispFunction] with a ResultBuffer of the values (quoted text as Text,
- * numbers as Int16/Double); the lines that follow answer the command's prompts (format: see
- * EditorInput.cs of the host stand-in). What a command throws is printed and the loop goes on. At the
- * end of input Terminate() runs.
+ * numbers as Int16/Double; null without values, as the host passes it); the lines that follow
+ * answer the command's prompts (format: see EditorInput.cs of the host stand-in). What a command
+ * throws is printed and the loop goes on. At the end of input Terminate() runs.
  */
 using System;
 using System.Collections.Generic;
@@ -97,6 +97,8 @@ namespace AcadHost
             doc.OnCommandWillStart(name);
             bool ok = Run(name, () => method.Invoke(method.IsStatic ? null : Activator.CreateInstance(method.DeclaringType, true), null));
             doc.Editor.SetImpliedSelection(new ObjectId[0]);
+            // The host's message loop, between commands: the plug-in's modeless WinForms windows draw and take clicks.
+            if (System.Windows.Forms.Application.OpenForms.Count > 0) System.Windows.Forms.Application.DoEvents();
             if (ok) doc.OnCommandEnded(name);
             else doc.OnCommandFailed(name);
         }
@@ -118,7 +120,7 @@ namespace AcadHost
                 else rb.Add(new TypedValue((int)LispDataType.Text, t.Key));
             }
             object result = null;
-            if (Run(tokens[0].Key, () => result = method.Invoke(method.IsStatic ? null : Activator.CreateInstance(method.DeclaringType, true), new object[] { rb })))
+            if (Run(tokens[0].Key, () => result = method.Invoke(method.IsStatic ? null : Activator.CreateInstance(method.DeclaringType, true), new object[] { tokens.Count > 1 ? rb : null })))
                 Editor.Output.WriteLine(result is ResultBuffer r ? r.ToString() : result?.ToString() ?? "nil");
         }
 

@@ -19,8 +19,9 @@ namespace Autodesk.AutoCAD.Colors
     {
         private static readonly int[] palette = BuildPalette();
 
-        /// <summary>The raw value: colour method in the high byte, then red, green, blue (or the index in the low bytes).</summary>
-        public EntityColor(int value) { TrueColor = value; }
+        /// <summary>The raw value: colour method in the high byte, then red, green, blue (or the index in the low bytes); a value
+        /// without a method (as LookUpRgb gives) is red, green, blue.</summary>
+        public EntityColor(int value) { TrueColor = (value >> 24) == 0 ? ((int)ColorMethod.ByColor << 24) | value : value; }
         public EntityColor(ColorMethod method, short value) { TrueColor = ((int)method << 24) | (value & 0xFFFF); }
         public EntityColor(byte red, byte green, byte blue) { TrueColor = ((int)ColorMethod.ByColor << 24) | (red << 16) | (green << 8) | blue; }
 

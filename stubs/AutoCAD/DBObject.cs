@@ -314,7 +314,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         protected override bool SubWorldDraw(WorldDraw wd)
         {
             wd.SubEntityTraits.TrueColor = color.EntityColor;
-            wd.Geometry.Draw(this);
             return true;
         }
     }

@@ -415,7 +415,8 @@ namespace Autodesk.AutoCAD.EditorInput
             var line = Next();
             var res = editor.ParseAnswer(line, options.Keywords, (options.UserInputControls & UserInputControls.NullResponseAccepted) != 0, null,
                 text => Editor.TryParsePoint(text, options.UseBasePoint ? options.BasePoint : editor.LastPoint, out var p) ? (object)p : null);
-            var r = new PromptPointResult(res.Key, res.Key == PromptStatus.Keyword ? (string)res.Value : line, res.Key == PromptStatus.OK ? (Point3d)res.Value : Point3d.Origin);
+            // A keyword or Enter leaves the cursor where the last point put it.
+            var r = new PromptPointResult(res.Key, res.Key == PromptStatus.Keyword ? (string)res.Value : line, res.Key == PromptStatus.OK ? (Point3d)res.Value : editor.LastPoint);
             if (r.Status == PromptStatus.OK) editor.LastPoint = r.Value;
             Last = r;
             return r;

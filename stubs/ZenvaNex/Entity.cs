@@ -74,8 +74,8 @@ namespace ZenvaNex
         }
 
         /// <summary>
-        /// Builds the swept path: one generator that drives the vehicle along the route, which is
-        /// taken backwards when the guided path is reversed.
+        /// Builds the swept path: one generator that drives the vehicle along the route as given (the
+        /// caller hands a reversed guided path over already reversed).
         /// </summary>
         public bool Initialize(List<MiteroPointBulgeData> route, double step, double speed, VehicleData vehicle, ESweptPathType type,
             ELibraryUnits libraryUnits, EDrawingUnits drawingUnits)
@@ -83,10 +83,6 @@ namespace ZenvaNex
             if (route == null || route.Count < 2 || vehicle == null || step <= 0)
             {
                 return false;
-            }
-            if (IsGuidedPathReversed)
-            {
-                route = Reversed(route);
             }
             var g = GeneratorData.AlongRoute(vehicle, route, step, speed, EDriveDirection.eDriveForward, type == ESweptPathType.eVerticalSweptPath);
             g.LibraryUnits = libraryUnits;
@@ -103,8 +99,9 @@ namespace ZenvaNex
         }
 
         /// <summary>
-        /// What the entity shows, in drawing units: the route, the analyses of its analysis type
-        /// and the vehicles at the drawn steps, scaled from library units about the route start.
+        /// What the entity shows, in drawing units: the route (the path bit, eAxisAnalysis), the analyses of its analysis type
+        /// and the vehicles at the drawn steps (and at the start, end and direction changes when asked), scaled from
+        /// library units about the route start.
         /// </summary>
         public List<MiteroOutline> Display()
         {
@@ -118,7 +115,7 @@ namespace ZenvaNex
             double scale = Module1.bgm(first.LibraryUnits == ELibraryUnits.eMetric, first.DrawingUnits);
             foreach (var g in Generators.Generators)
             {
-                if (g.Segments.Count > 1)
+                if (g.Segments.Count > 1 && (AnalysisType & EAnalysisType.eAxisAnalysis) != 0)
                 {
                     list.Add(new MiteroOutline { Points = g.Segments.Select(v => v.Position).ToList(), Bulges = g.Segments.Select(v => v.Bulge).ToList(), Style = (int)EEntityStyle.Route });
                 }
@@ -126,7 +123,6 @@ namespace ZenvaNex
                 {
                     Tuple.Create(EAnalysisType.eEnvelopeAnalysis, EEntityStyle.Envelope),
                     Tuple.Create(EAnalysisType.eWheelsAnalysis, EEntityStyle.AxlesTrails),
-                    Tuple.Create(EAnalysisType.eAxisAnalysis, EEntityStyle.AxlesTrails),
                 })
                 {
                     if ((AnalysisType & pair.Item1) == 0)
@@ -145,7 +141,26 @@ namespace ZenvaNex
                     list.AddRange(buffer.Select(points => new MiteroOutline { Points = points, Bulges = points.Select(p => 0.0).ToList(), Style = (int)EEntityStyle.EnvelopeBuffer }));
                 }
             }
-            foreach (var step in DrawnVehicles)
+            // The vehicle at the start, at the end and where the drive direction changes, as the analysis type asks.
+            var shown = new SortedSet<uint>(DrawnVehicles);
+            var gens = Generators.Generators;
+            uint at = 0;
+            for (int i = 0; i < gens.Count; at += (uint)gens[i].Steps.Count, i++)
+            {
+                if (i > 0 && gens[i].Direction != gens[i - 1].Direction && (AnalysisType & EAnalysisType.ePathVehicleTracesDirchangeAnalysis) != 0)
+                {
+                    shown.Add(at);
+                }
+            }
+            if ((AnalysisType & (EAnalysisType.ePathVehicleTracesHBeginAnalysis | EAnalysisType.ePathVehicleTracesVBeginAnalysis)) != 0)
+            {
+                shown.Add(0);
+            }
+            if (at > 0 && (AnalysisType & (EAnalysisType.ePathVehicleTracesHEndAnalysis | EAnalysisType.ePathVehicleTracesVEndAnalysis)) != 0)
+            {
+                shown.Add(at - 1);
+            }
+            foreach (var step in shown)
             {
                 var d = StepAt(step);
                 if (d != null)
@@ -156,17 +171,6 @@ namespace ZenvaNex
             foreach (var o in list)
             {
                 o.Points = o.Points.Select(p => new AcGePoint3d(origin.x + (p.x - origin.x) * scale, origin.y + (p.y - origin.y) * scale, 0)).ToList();
-            }
-            return list;
-        }
-
-        public static List<MiteroPointBulgeData> Reversed(List<MiteroPointBulgeData> route)
-        {
-            var list = new List<MiteroPointBulgeData>();
-            for (int i = route.Count - 1; i >= 0; i--)
-            {
-                double bulge = i > 0 ? -route[i - 1].Bulge : 0;
-                list.Add(new MiteroPointBulgeData(route[i].Position, bulge));
             }
             return list;
         }

@@ -433,6 +433,8 @@ public static unsafe class Module1
 
     public static IntPtr ZenvaNexGraph_sweptPathId(ZenvaNexGraph* g) { return G(g).SweptPathId; }
     public static AcCmColor* ZenvaNexGraph_viewColor(ZenvaNexGraph* g) { return HostBridge.Pointer(G(g).ViewColor); }
+    public static AcGePoint3d ZenvaNexGraph_position(ZenvaNexGraph* g) { return G(g).Position; }
+    public static bool ZenvaNexGraph_setPosition(ZenvaNexGraph* g, AcGePoint3d position) { G(g).Position = position; return true; }
     #endregion
 
     #region Library

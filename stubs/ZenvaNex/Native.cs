@@ -133,7 +133,9 @@ namespace ZenvaNex
     public enum EAnalysisType
     {
         eNoAnalysis = 0, eEnvelopeAnalysis = 1, eWheelsAnalysis = 2, eAxisAnalysis = 4, eHatchAnalysis = 8,
-        eEnvelopeBufferAnalysis = 16, eAllAnalysis = 31
+        eEnvelopeBufferAnalysis = 16, eAllAnalysis = 31,
+        ePathVehicleTracesVBeginAnalysis = 32, ePathVehicleTracesVEndAnalysis = 64, ePathVehicleTracesHBeginAnalysis = 128,
+        ePathVehicleTracesHEndAnalysis = 256, ePathVehicleTracesDirchangeAnalysis = 512
     }
 }
 

@@ -282,10 +282,10 @@ namespace UiConnector {
 			// copy new generation userdata cache
 			// ZenvaNexForBricsCAD.bundle/Contents/Resources/UserDataCache
 
-			string installPath = "\\BrimeRix\\ZenvaNexForBricsCAD.bundle\\Contents\\Resources\\";
-			string miteroPath = installPath + "UserDataCache\\";
+			string installPath = "\\BrimeRix\\ZenvaNexForBricsCAD.bundle\\Contents\\Resources\\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
+			string miteroPath = installPath + "UserDataCache\\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
-			InitSettings installInitSettings = new InitSettings(System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + installPath + "Mitero_SPUDCInitSettings", false);
+			InitSettings installInitSettings = new InitSettings(MiteroStaticWindowsAndVaribles.ProgramFilesDirectory() + installPath + "Mitero_SPUDCInitSettings", false);
 			// The cache copy runs only when the installed cache version is strictly greater than
 			// the one recorded for this user. The recorded version is raised only after the copy,
 			// so a user at version 3 with an installed version of 4 gets one copy and later starts
@@ -293,8 +293,8 @@ namespace UiConnector {
 			if (settingsInit.Settings.UserDataCacheVersion < installInitSettings.Settings.UserDataCacheVersion) {
 				// Update UserDataCache
 				CopyFilesRecursively(
-					System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + miteroPath,
-					System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BrimeRix\SweptPath\");
+					MiteroStaticWindowsAndVaribles.ProgramFilesDirectory() + miteroPath,
+					System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BrimeRix\SweptPath\".Replace('\\', System.IO.Path.DirectorySeparatorChar));
 
 				// Update version of cached application data
 				settingsInit.Settings.UserDataCacheVersion = installInitSettings.Settings.UserDataCacheVersion;
@@ -342,10 +342,10 @@ namespace UiConnector {
 			string bcadCuiName = acadCuiName;
 
 			string cuiGroupName = "Mitero_SweptPath";
-			string cuiDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BrimeRix\Menus\";
+			string cuiDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BrimeRix\Menus\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
 			string cuiFilePath = cuiDirectory + bcadCuiName;
 			// 20.04.2020. Reverted menu paths to be installed in program files as before
-			string cuiInstallFilePath = GetSetupFolder() + @"\Contents\Resources\" + bcadCuiName + ".cui";
+			string cuiInstallFilePath = GetSetupFolder() + @"\Contents\Resources\".Replace('\\', System.IO.Path.DirectorySeparatorChar) + bcadCuiName + ".cui";
 
 			DateTime installationCuiLast = System.IO.File.GetLastWriteTime(cuiInstallFilePath);
 			DateTime loadedCuiLast = System.IO.File.GetLastWriteTime(cuiFilePath + ".cui");
@@ -378,7 +378,7 @@ namespace UiConnector {
 		/// </summary>
 		/// <returns></returns>
 		private string GetSetupFolder() {
-            return System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\BrimeRix\ZenvaNexForBricsCAD.bundle";
+            return MiteroStaticWindowsAndVaribles.ProgramFilesDirectory() + @"\BrimeRix\ZenvaNexForBricsCAD.bundle".Replace('\\', System.IO.Path.DirectorySeparatorChar);
         }
 
 		// We need to copy cui and mnl files to user folder
@@ -388,8 +388,8 @@ namespace UiConnector {
 			// for a missing directory.
 			System.IO.Directory.CreateDirectory(path);
 			// 27.10.2020. Reverted to bundle due to access issues in ProgramFiles in Windows 7
-			string acadSetupFolder = GetSetupFolder() + @"\Contents\Resources\";
-			string bcadSetupFolder = GetSetupFolder() + @"\Contents\Resources\";
+			string acadSetupFolder = GetSetupFolder() + @"\Contents\Resources\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
+			string bcadSetupFolder = GetSetupFolder() + @"\Contents\Resources\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
 			try {
 				System.IO.File.Copy(bcadSetupFolder + bcadCuiName + ".cui", bcadCuiInstallFilePath + ".cui", true);

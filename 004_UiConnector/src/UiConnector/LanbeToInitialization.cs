@@ -164,7 +164,7 @@ namespace UiConnector
                 }
                 catch
                 {
-                    MessageBox.Show("Unable to create folder " + dirPath.Replace(sourcePath, targetPath));
+                    ShowMessage("Unable to create folder " + dirPath.Replace(sourcePath, targetPath));
                 }
             }
 
@@ -189,7 +189,7 @@ namespace UiConnector
                         }
                         catch
                         {
-                            MessageBox.Show("Unable to copy file " + newPath + " to " + destFile);
+                            ShowMessage("Unable to copy file " + newPath + " to " + destFile);
                         }
                     }
                 }
@@ -202,7 +202,7 @@ namespace UiConnector
                     }
                     catch
                     {
-                       MessageBox.Show("Unable to copy file " + newPath + " to " + destFile);
+                       ShowMessage("Unable to copy file " + newPath + " to " + destFile);
                     }
                 }
             }

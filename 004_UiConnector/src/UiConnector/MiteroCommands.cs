@@ -840,7 +840,7 @@ namespace UiConnector
                 // application window otherwise.
                 MiteroStyleGlobals.Msgservice.ShowWindow(
                     isSimulation
-                        ? MiteroStaticWindowsAndVaribles.SimulationDialog.Handle()
+                        ? ((Mitero.WPF.Controls.Dialogs.WindowDialog)MiteroStaticWindowsAndVaribles.SimulationDialog).Handle()
                         : Application.MainWindow.Handle,
                     dlgClashDetection);
             }

@@ -291,7 +291,7 @@ namespace UiConnector
             {
                 return;
             }
-            Mitero.WPF.Controls.Dialogs.WindowDialog animation = MiteroStaticWindowsAndVaribles.AnimationDialogs[SweptPathId];
+            Mitero.WPF.Controls.Dialogs.WindowDialog animation = (Mitero.WPF.Controls.Dialogs.WindowDialog)MiteroStaticWindowsAndVaribles.AnimationDialogs[SweptPathId];
             using (_doc?.Editor.StartUserInteraction(animation))
             {
                 // The dialog is hidden during the pick and shown again afterwards, whatever the

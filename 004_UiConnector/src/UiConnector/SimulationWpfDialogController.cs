@@ -48,7 +48,7 @@ public class SimulationWpfDialogController
     /// last step of an existing entity, after every accepted drag, and by undo. It stays null in
     /// the continue overload until DriveSimulation reads it from the entity.
     /// </summary>
-    private MiteroDynamicVehicleMgd BeginDynamicVehicle { get; set; }
+    internal MiteroDynamicVehicleMgd BeginDynamicVehicle { get; set; }
 
     /// <summary>
     /// Initialization runs on construction, so every doit overload can assume it has already
@@ -419,7 +419,7 @@ public class SimulationWpfDialogController
     /// setting up clash operations. It then repeats drag jigs until None or Cancel, erases the
     /// entity if no generator was kept, and finally closes the dialog.
     /// </summary>
-    private void DriveSimulation(ObjectId kbEntityId)
+    internal void DriveSimulation(ObjectId kbEntityId)
     {
         Autodesk.AutoCAD.EditorInput.PromptStatus pStatus = PromptStatus.OK;
         ELibraryUnits unitsType = ELibraryUnits.eMetric;
@@ -897,9 +897,16 @@ public class SimulationWpfDialogController
     {
         if (MiteroStaticWindowsAndVaribles.SimulationDialog != null)
         {
-            MiteroStaticWindowsAndVaribles.SimulationDialog.Close();
+            CloseWindow();
             MiteroStaticWindowsAndVaribles.SimulationDialog = null;
         }
         MiteroStaticWindowsAndVaribles.SimulationContext = null;
     }
+
+    /// <summary>
+    /// The WPF window is closed in a method of its own, so that CloseDialog runs where WPF can't
+    /// (Mono), where no window is ever open.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private void CloseWindow() => ((WindowDialog)MiteroStaticWindowsAndVaribles.SimulationDialog).Close();
 }

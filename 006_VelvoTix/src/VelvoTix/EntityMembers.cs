@@ -277,6 +277,27 @@ namespace VelvoTix
         {
             return MiteroUtils.ToColor(Module1.ZenvaNexGraph_viewColor(GetImpObj()));
         }
+
+        /// <summary>
+        /// Moves the graph's position (its insertion point) with the transform.
+        /// </summary>
+        public override unsafe void TransformBy(Matrix3d transform)
+        {
+            Point3d position = MiteroUtils.ToAcPoint3d(Module1.ZenvaNexGraph_position(GetImpObj())).TransformBy(transform);
+            Module1.ZenvaNexGraph_setPosition(GetImpObj(), MiteroUtils.ToAcGePoint3d(position));
+        }
+
+        /// <summary>
+        /// The graph's position.
+        /// </summary>
+        public override unsafe Extents3d GeometricExtents
+        {
+            get
+            {
+                Point3d position = MiteroUtils.ToAcPoint3d(Module1.ZenvaNexGraph_position(GetImpObj()));
+                return new Extents3d(position, position);
+            }
+        }
     }
 
     /// <summary>

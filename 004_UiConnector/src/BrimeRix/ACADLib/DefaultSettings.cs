@@ -126,10 +126,10 @@ namespace BrimeRix.ACADLib
                 // zapisujemy w pliku jeżeli nie podano w filename / to w systemowym katalogu
                 try
                 {
-                    // A name containing a backslash is used as a full path without its extension,
+                    // A name containing the directory separator (a backslash on Windows) is used as a full path without its extension,
                     // so "C:\cfg\opts" becomes "C:\cfg\opts.json". Any other name goes to
                     // "%APPDATA%\BrimeRix\opts.json".
-                    if (_FileName.Contains(@"\") == true)
+                    if (_FileName.Contains(Path.DirectorySeparatorChar.ToString()) == true)
                     {
                         // CreateDirectory does nothing if the folder already exists, so the write
                         // below does not fail on a missing folder.
@@ -141,9 +141,9 @@ namespace BrimeRix.ACADLib
                     else
                     {
                         string f = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                        f = f + "\\BrimeRix";
+                        f = f + Path.DirectorySeparatorChar + "BrimeRix";
                         Directory.CreateDirectory(f);
-                        f = f +"\\" + _FileName + ".json";
+                        f = f + Path.DirectorySeparatorChar + _FileName + ".json";
                         File.WriteAllText(f, Json);
                     }
                 }
@@ -167,7 +167,7 @@ namespace BrimeRix.ACADLib
             string myString = string.Empty;
             // szukamy w pliku jeżeli nie podano w filename / to w systemowym katalogu
                         
-            if (_FileName.Contains(@"\") == true)
+            if (_FileName.Contains(Path.DirectorySeparatorChar.ToString()) == true)
             {
                 // This path rule must stay the same as the one in SaveSettings, or saved settings
                 // will not be found on the next load.
@@ -176,7 +176,7 @@ namespace BrimeRix.ACADLib
             else
             {
                 FileName = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                FileName = FileName + "\\BrimeRix" + "\\" + _FileName + ".json";
+                FileName = FileName + Path.DirectorySeparatorChar + "BrimeRix" + Path.DirectorySeparatorChar + _FileName + ".json";
             }
 
             if (File.Exists(FileName) == true)

@@ -49,7 +49,7 @@ public static class MiteroSetupUtils
     private static MiteroBuildInfo LoadBuildInfo() // FROM BUNDLE : MiteroToolkitBuild.json
     {
         MiteroBuildInfo buildInfo = new();
-        string path = ResourcesFolder + "\\MiteroToolkitBuild.json";
+        string path = ResourcesFolder + "\\MiteroToolkitBuild.json".Replace('\\', System.IO.Path.DirectorySeparatorChar);
         // A missing file only shows a message. Reading it next then throws, and that catch returns
         // null.
         if (!System.IO.File.Exists(path))
@@ -79,10 +79,11 @@ public static class MiteroSetupUtils
         get
         {
             string folder;
-            // The path is fixed under Program Files, so it is correct only when the bundle is
-            // installed in that location.
-            folder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-            folder += @"\BrimeRix\ZenvaNexForBricsCAD.bundle";
+            // The path is fixed under Program Files (or what stands for it, see
+            // MiteroStaticWindowsAndVaribles.ProgramFilesDirectory), so it is correct only when the
+            // bundle is installed in that location.
+            folder = MiteroStaticWindowsAndVaribles.ProgramFilesDirectory();
+            folder += @"\BrimeRix\ZenvaNexForBricsCAD.bundle".Replace('\\', System.IO.Path.DirectorySeparatorChar);
             return folder;
         }
     }
@@ -93,7 +94,7 @@ public static class MiteroSetupUtils
     {
         get
         {
-            return BundleFolder + @"\Contents\Resources";
+            return BundleFolder + @"\Contents\Resources".Replace('\\', System.IO.Path.DirectorySeparatorChar);
         }
     }
     /// <summary>
@@ -103,7 +104,7 @@ public static class MiteroSetupUtils
     {
         get
         {
-            return ResourcesFolder + @"\Language";
+            return ResourcesFolder + @"\Language".Replace('\\', System.IO.Path.DirectorySeparatorChar);
         }
     }
     #endregion
@@ -116,7 +117,7 @@ public static class MiteroSetupUtils
 
             // The per-user roaming application-data folder, which is not created here.
             folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            folder += @"\BrimeRix";
+            folder += @"\BrimeRix".Replace('\\', System.IO.Path.DirectorySeparatorChar);
             return folder;
         }
     }

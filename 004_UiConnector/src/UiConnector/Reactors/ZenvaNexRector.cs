@@ -590,6 +590,11 @@ namespace UiConnector.Reactors
       #region Event callbacks
       //==================================================================================================
 
+      // The navigator's WPF window, asked in a method of its own so that the callbacks load where
+      // WPF can't (Mono); they ask it only when a navigator context exists.
+      [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+      private static bool IsNavigatorOpen() => MiteroStaticWindowsAndVaribles.NavigatorDialog != null;
+
       //==================================================================================================
       internal ZenvaNexRector()
       {
@@ -659,7 +664,7 @@ namespace UiConnector.Reactors
                   e.Document.Database.ObjectModified += new ObjectEventHandler(callback_ObjectModified);
                }
 
-               if (MiteroStaticWindowsAndVaribles.NavigatorDialog != null && MiteroStaticWindowsAndVaribles.NavigatorContext != null)
+               if (MiteroStaticWindowsAndVaribles.NavigatorContext != null && IsNavigatorOpen())
                {
                   // A null-id add-all record is queued and Update is run at once, rather than at
                   // the next command end, so the navigator shows the new document's paths straight
@@ -695,7 +700,7 @@ namespace UiConnector.Reactors
             }
 
             // The navigator is cleared so it shows only the paths of the active document.
-            if (MiteroStaticWindowsAndVaribles.NavigatorDialog != null && MiteroStaticWindowsAndVaribles.NavigatorContext != null)
+            if (MiteroStaticWindowsAndVaribles.NavigatorContext != null && IsNavigatorOpen())
             {
                m_updateList.Add(new Tuple<ObjectId, Database, ETypeOfUpdate, string>(ObjectId.Null, e.Document.Database, ETypeOfUpdate.eNavigatorEraseAllEntities, string.Empty));
                Update();
@@ -810,7 +815,7 @@ namespace UiConnector.Reactors
             }
 
             ZenvaNexEntityMgd zenvaNexEntityMgd = e.DBObject as ZenvaNexEntityMgd;
-            if (MiteroStaticWindowsAndVaribles.NavigatorDialog != null && MiteroStaticWindowsAndVaribles.NavigatorContext != null)
+            if (MiteroStaticWindowsAndVaribles.NavigatorContext != null && IsNavigatorOpen())
             {
               // An erase event raised during an undo re-adds the path to the navigator, as an
               // append would. Otherwise the path is removed.
@@ -864,7 +869,7 @@ namespace UiConnector.Reactors
          ZenvaNexEntityMgd zenvaNexEntityMgd = e.DBObject as ZenvaNexEntityMgd;
          try
          {
-            if (MiteroStaticWindowsAndVaribles.NavigatorDialog != null && MiteroStaticWindowsAndVaribles.NavigatorContext != null)
+            if (MiteroStaticWindowsAndVaribles.NavigatorContext != null && IsNavigatorOpen())
             {
                // This return also skips the map registration below, which otherwise runs even when
                // the navigator is closed.
@@ -937,7 +942,7 @@ namespace UiConnector.Reactors
             try
             {
                UpdateClashData(e.DBObject as ZenvaNexEntityMgd);
-               if (MiteroStaticWindowsAndVaribles.NavigatorDialog != null && MiteroStaticWindowsAndVaribles.NavigatorContext != null &&
+               if (MiteroStaticWindowsAndVaribles.NavigatorContext != null && IsNavigatorOpen() &&
                    e.DBObject.OwnerId == SymbolUtilityServices.GetBlockModelSpaceId(Application.DocumentManager.CurrentDocument.Database))
                {
                   m_updateList.Add(new Tuple<ObjectId, Database, ETypeOfUpdate, string>(e.DBObject.ObjectId, e.DBObject.Database, ETypeOfUpdate.eNavigatorContextUpdate, string.Empty));

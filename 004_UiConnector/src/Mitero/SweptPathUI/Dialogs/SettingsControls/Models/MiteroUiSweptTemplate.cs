@@ -81,6 +81,17 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.Models
             
         }
 
+        /// <summary>
+        /// The copy gets its own child models, read back from a template model this one is
+        /// written into, so editing a duplicated template leaves its source as it was.
+        /// </summary>
+        public override T Clone<T>()
+        {
+            var settings = new ZenvaNexGlobalSettingsTemplateModel();
+            ToZenvaNex(settings);
+            return (T)(object)new MiteroUiSweptTemplate(settings);
+        }
+
         public double VehicleSpeed { get; set; }
 
         public double VehicleStep { get; set; }

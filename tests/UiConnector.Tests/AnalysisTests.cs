@@ -1,0 +1,322 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
+using UiConnector.Settings;
+using VelvoTix;
+using Xunit;
+
+namespace UiConnector.Tests
+{
+    /// <summary>
+    /// The analyses in the drawing, run behind the licence gate as the commands run them: guided
+    /// drive, vertical clearance, graph and profile.
+    /// </summary>
+    [Collection("Host")]
+    public class AnalysisTests
+    {
+        internal static Document Doc => Application.DocumentManager.MdiActiveDocument;
+
+        internal static ZenvaNexAnalysisSettings Settings(bool vertical)
+        {
+            var template = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate();
+            return vertical ? template.Settings.VerticalAnalysisSettings : template.Settings.HorizontalAnalysisSettings;
+        }
+
+        /// <summary>
+        /// A vehicle as the library dialog hands it to the command: from the library service's
+        /// collection, loaded from the library folder.
+        /// </summary>
+        internal static MiteroVehicleMgd Vehicle(ELibraryUnits units, string name)
+        {
+            MiteroInitialize.Initialize();
+            var libraries = MiteroGlobalVehicleLibraryCollection.LibraryCollection;
+            for (int i = 0; i < libraries.vehicleLibrariesCount(); i++)
+            {
+                var library = libraries.vehicleLibraryAt(i);
+                for (int j = 0; library.units() == units && j < library.vehiclesCount(); j++)
+                {
+                    if (library.vehicleAt(j).name() == name)
+                    {
+                        return library.vehicleAt(j);
+                    }
+                }
+            }
+
+            throw new InvalidOperationException("No " + name + " in the library.");
+        }
+
+        internal static ObjectId Add(Entity entity)
+        {
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(Doc.Database), OpenMode.ForWrite);
+                var id = ms.AppendEntity(entity);
+                tr.AddNewlyCreatedDBObject(entity, true);
+                tr.Commit();
+                return id;
+            }
+        }
+
+        /// <summary>A polyline through the points; a bulge per vertex (0 for a line).</summary>
+        internal static Polyline Path(double scale, params double[] xyb)
+        {
+            var polyline = new Polyline();
+            for (int i = 0; i < xyb.Length / 3; i++)
+            {
+                polyline.AddVertexAt(i, new Point2d(xyb[3 * i] * scale, xyb[3 * i + 1] * scale), xyb[3 * i + 2], 0, 0);
+            }
+
+            return polyline;
+        }
+
+        /// <summary>Two lines joined by a half circle: the path of the guided drives.</summary>
+        internal static Polyline UTurn(double scale = 1) => Path(scale, 0, 0, 0, 30, 0, 1, 30, 30, 0, 0, 30, 0);
+
+        internal static void Open<T>(ObjectId id, Action<T> check) where T : DBObject
+        {
+            using (var tr = id.Database.TransactionManager.StartTransaction())
+            {
+                check((T)tr.GetObject(id, OpenMode.ForRead));
+                tr.Commit();
+            }
+        }
+
+        internal static List<ObjectId> ModelSpace()
+        {
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(Doc.Database), OpenMode.ForRead);
+                var ids = ms.Cast<ObjectId>().ToList();
+                tr.Commit();
+                return ids;
+            }
+        }
+
+        /// <summary>The analyses that follow the path.</summary>
+        internal static List<ObjectId> AnalysesOf(ObjectId pathId)
+        {
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                var ids = ModelSpace().Where(id => tr.GetObject(id, OpenMode.ForRead) is ZenvaNexEntityMgd sp && sp.guidedPathId() == pathId).ToList();
+                tr.Commit();
+                return ids;
+            }
+        }
+
+        /// <summary>Runs the command's job: the pick (handle and picked point) and the offset come from the editor's input.</summary>
+        internal static ObjectId Analyse(ESweptPathType type, MiteroVehicleMgd vehicle, ObjectId pathId, Point3d pick, double offset)
+        {
+            HostFixture.Input(pathId.Handle + " " + pick.X + "," + pick.Y, offset.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            MiteroCommands.CreateSweptPathAnalysis(type, vehicle);
+            return AnalysesOf(pathId).Single();
+        }
+
+        /// <summary>What the entity draws, by colour.</summary>
+        internal static List<Point3d> Drawn(Entity entity, Color color)
+        {
+            var wd = new WorldDraw();
+            entity.WorldDraw(wd);
+            return wd.Geometry.Recorded.Where(p => p.Color.TrueColor == color.EntityColor.TrueColor).SelectMany(p => p.Points).ToList();
+        }
+
+        [Theory]
+        [InlineData(ELibraryUnits.eMetric, 1.0, false)]
+        [InlineData(ELibraryUnits.eImperial, 0.0, true)]
+        public void GuidedDriveFollowsThePickedPath(ELibraryUnits units, double offset, bool pickAtEnd)
+        {
+            var path = UTurn();
+            var pathId = Add(path);
+            var vehicle = Vehicle(units, "Truck");
+            var start = pickAtEnd ? path.EndPoint : path.StartPoint;
+            var end = pickAtEnd ? path.StartPoint : path.EndPoint;
+
+            var paths = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings;
+            ulong defaultVehicle = paths.DefaultVehicleId;
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, vehicle, pathId, start + new Vector3d(0.5, 0.5, 0), offset);
+            // The command keeps the vehicle as the default one; the other tests drive the default of the start.
+            Assert.Equal(vehicle.id(), paths.DefaultVehicleId);
+            paths.DefaultVehicleId = defaultVehicle;
+
+            var analysis = Settings(false);
+            Open<ZenvaNexEntityMgd>(id, sp =>
+            {
+                Assert.Equal(pathId, sp.guidedPathId());
+                Assert.Equal(pickAtEnd, sp.isGuidedPathReversed());
+                Assert.Equal(offset, sp.guidedPathOffset());
+                Assert.Equal(vehicle.id(), sp.vehicle().id());
+                Assert.Equal(1u, sp.generatorsCount());
+                Assert.Equal(units, sp.generatorInfo(0).LibraryUnits);
+                Assert.False(sp.generatorInfo(0).IsVertical);
+
+                // The route is the picked path, offset as given.
+                var routeStart = sp.routePoints(0)[0].Position;
+                Assert.Equal(offset, path.GetClosestPointTo(routeStart, false).DistanceTo(routeStart), 6);
+
+                // Steps from one end of the path to the other, one step apart.
+                uint steps = sp.dynamicStepsCount(0);
+                Assert.True(steps >= path.GetLength() / sp.generatorInfo(0).Step);
+                Assert.True(sp.dynamicVehicleAt(0, 0).frontWheelbasePosition().DistanceTo(start) <= offset + 1e-6);
+                Assert.True(sp.dynamicVehicleAt(0, steps - 1).frontWheelbasePosition().DistanceTo(end) <= offset + 1e-6);
+
+                // The template's look.
+                Assert.Equal(new EntityColor(analysis.EnvelopeColor).TrueColor, sp.envelopeColor().EntityColor.TrueColor);
+                Assert.Equal(new EntityColor(analysis.AxlesTracesColor).TrueColor, sp.axlesTrailsColor().EntityColor.TrueColor);
+                Assert.Equal(new EntityColor(analysis.RouteColor).TrueColor, sp.routeColor().EntityColor.TrueColor);
+                Assert.Equal(analysis.HatchPattern, sp.hatchPattern());
+                Assert.Equal((EAnalysisType)analysis.GraphicsStyle & ~EAnalysisType.eHatchAnalysis, sp.analysisType());
+                using (var tr = Doc.Database.TransactionManager.StartTransaction())
+                {
+                    Assert.Equal(analysis.EnvelopLineType, ((LinetypeTableRecord)tr.GetObject(sp.envelopeLinetype(), OpenMode.ForRead)).Name);
+                    tr.Commit();
+                }
+
+                // The envelope covers the path; it and the axle traces (the wheelbase ends of every step) stay beside the
+                // path (or its extension where the vehicle stands behind the start), within twice the vehicle's width.
+                double width = vehicle.width();
+                var envelope = Drawn(sp, sp.envelopeColor());
+                var traces = Enumerable.Range(0, (int)steps).Select(k => sp.dynamicVehicleAt(0, (uint)k))
+                    .SelectMany(v => v.dynamicVehicleComposition()).SelectMany(u => new[] { u.frontWheelbasePosition(), u.rearWheelbasePosition() }).ToList();
+                Assert.NotEmpty(envelope);
+                Assert.NotEmpty(Drawn(sp, sp.routeColor()));
+                Assert.All(envelope.Concat(traces), p => Assert.True(path.GetClosestPointTo(p, true).DistanceTo(p) < 2 * width));
+                var box = new Extents3d(envelope.Aggregate((a, b) => new Point3d(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), 0)),
+                    envelope.Aggregate((a, b) => new Point3d(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), 0)));
+                Assert.True(box.MinPoint.X <= 0 && box.MinPoint.Y <= 0 && box.MaxPoint.X >= 45 && box.MaxPoint.Y >= 30);
+            });
+        }
+
+        [Fact]
+        public void VerticalClearanceUsesTheVerticalSettings()
+        {
+            var path = Path(1, 0, 0, 0, 40, 0, 0, 60, 3, 0);
+            var pathId = Add(path);
+
+            var id = Analyse(ESweptPathType.eVerticalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, new Point3d(1, 0, 0), 0);
+
+            var analysis = Settings(true);
+            Open<ZenvaNexEntityMgd>(id, sp =>
+            {
+                Assert.True(sp.generatorInfo(0).IsVertical);
+                Assert.True(sp.dynamicStepsCount(0) >= path.GetLength() / sp.generatorInfo(0).Step);
+                Assert.Equal((EAnalysisType)analysis.GraphicsStyle & ~EAnalysisType.eHatchAnalysis, sp.analysisType());
+                Assert.Equal(new EntityColor(analysis.EnvelopeColor).TrueColor, sp.envelopeColor().EntityColor.TrueColor);
+                Assert.NotEmpty(Drawn(sp, sp.envelopeColor()));
+            });
+        }
+
+        [Fact]
+        public void AnObjectThatIsNotAPathIsRefusedAndThePickGoesOn()
+        {
+            var textId = Add(new DBText { Position = new Point3d(5, 5, 0), TextString = "kerb" });
+            var pathId = Add(UTurn());
+            HostFixture.Input(textId.Handle + " 5,5", pathId.Handle + " 0,0", "0");
+
+            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"));
+
+            Assert.Single(AnalysesOf(pathId));
+            Assert.Empty(AnalysesOf(textId));
+        }
+
+        [Fact]
+        public void DrawingUnitsScaleThePathToLibraryUnits()
+        {
+            var template = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate();
+            int units = template.Settings.DrawingUnits;
+            template.Settings.DrawingUnits = (int)EDrawingUnits.eMilimeters;
+            try
+            {
+                var path = UTurn(1000);
+                var pathId = Add(path);
+
+                var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, new Point3d(0, 0, 0), 0);
+
+                Open<ZenvaNexEntityMgd>(id, sp =>
+                {
+                    // The route is in metres (scaled about its start); the drawing is in millimetres again.
+                    Assert.Equal(EDrawingUnits.eMilimeters, sp.generatorInfo(0).DrawingUnits);
+                    var route = sp.routePoints(0);
+                    Assert.Equal(new Point3d(30, 0, 0), route[1].Position);
+                    Assert.Equal(new Point3d(30, 30, 0), route[2].Position);
+                    Assert.Contains(Drawn(sp, sp.envelopeColor()), p => p.X > 40000);
+                    Assert.All(Drawn(sp, sp.envelopeColor()), p => Assert.True(path.GetClosestPointTo(p, false).DistanceTo(p) < 25000));
+                });
+            }
+            finally
+            {
+                template.Settings.DrawingUnits = units;
+            }
+        }
+
+        [Fact]
+        public void GraphIsDraggedToThePointAndLinkedToTheAnalysis()
+        {
+            var pathId = Add(UTurn());
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, Point3d.Origin, 0);
+            var before = ModelSpace();
+            HostFixture.Input("~10,10", "50,60");
+
+            Assert.True(MiteroCommands.CreateGraph(id));
+
+            var analysis = Settings(false);
+            Open<ZenvaNexGraphMgd>(ModelSpace().Except(before).Single(), graph =>
+            {
+                Assert.Equal(id, graph.sweptPathId());
+                Assert.Equal(new Point3d(50, 60, 0), graph.GeometricExtents.MinPoint);
+                Assert.Equal(analysis.GraphXScale, graph.xScale());
+                Assert.Equal(analysis.GraphYScale, graph.yScale());
+                Assert.Equal(analysis.GraphLabelsHeight, graph.labelsHeight());
+                Assert.Equal(new EntityColor(analysis.GraphViewColor).TrueColor, graph.viewColor().EntityColor.TrueColor);
+                Assert.Equal(0x2D, graph.labelFlags());
+            });
+        }
+
+        [Fact]
+        public void GraphRefusesWhatIsNoAnalysisAndACancelledDrag()
+        {
+            var pathId = Add(UTurn());
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, Point3d.Origin, 0);
+            int count = ModelSpace().Count;
+
+            Assert.False(MiteroCommands.CreateGraph(ObjectId.Null));
+            Assert.False(MiteroCommands.CreateGraph(pathId));
+            HostFixture.Input("~10,10", "*Cancel*");
+            Assert.False(MiteroCommands.CreateGraph(id));
+            Assert.Equal(count, ModelSpace().Count);
+        }
+
+        [Fact]
+        public void ProfileIsPlacedWithTheDefaultTemplatesStyle()
+        {
+            var pathId = Add(UTurn());
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, Point3d.Origin, 0);
+            var before = ModelSpace();
+            HostFixture.Input("~10,10", "80,60");
+
+            Assert.True(MiteroCommands.CreateProfile(id));
+
+            var style = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates
+                .Find(t => t.Settings.Name == MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings.DefaultTemplateSettings)
+                .Settings.VehicleProfile.ProfileStyle;
+            var added = ModelSpace().Except(before).ToList();
+            Assert.NotEmpty(added);
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                foreach (var entityId in added)
+                {
+                    var entity = (Entity)tr.GetObject(entityId, OpenMode.ForRead);
+                    var profile = MiteroProfileUtils.MiteroVehicleProfileFromExtensionDictionary(tr, entity, out ObjectId parentId);
+                    Assert.Equal(id, parentId);
+                    Assert.Equal(style, profile.ProfileStyle);
+                }
+
+                Assert.Contains(added, e => ((Entity)tr.GetObject(e, OpenMode.ForRead)).GeometricExtents.MinPoint.DistanceTo(new Point3d(80, 60, 0)) < 1);
+                tr.Commit();
+            }
+        }
+    }
+}
