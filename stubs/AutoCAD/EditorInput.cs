@@ -509,6 +509,9 @@ namespace Autodesk.AutoCAD.EditorInput
 
         internal static void QueueInput(IEnumerable<string> lines) { lock (queued) foreach (var l in lines) queued.Enqueue(l); }
 
+        /// <summary>Drops the lines SendStringToExecute queued and nothing has read yet.</summary>
+        public static void ClearQueuedInput() { lock (queued) queued.Clear(); }
+
         public Document Document { get; }
         public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
         public bool IsQuiescent => string.IsNullOrEmpty(Document.CommandInProgress);

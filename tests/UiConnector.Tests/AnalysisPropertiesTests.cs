@@ -64,7 +64,8 @@ namespace UiConnector.Tests
             }
 
             Assert.Equal(40, written.Count);
-            Assert.Equal("Truck and trailer", PropertyManager.GetValue(id, "MiteroVehicleNameProperty"));
+            // Demo mode: the analysis holds the demo vehicle.
+            Assert.Equal("Truck and trailer (Demo)", PropertyManager.GetValue(id, "MiteroVehicleNameProperty"));
             Assert.Equal("Name 1", PropertyManager.GetValue(graphId, "GraphOwnerNameProperty"));
         }
 

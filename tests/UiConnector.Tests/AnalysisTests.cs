@@ -138,9 +138,9 @@ namespace UiConnector.Tests
             var paths = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings;
             ulong defaultVehicle = paths.DefaultVehicleId;
             var id = Analyse(ESweptPathType.eHorizontalSweptPath, vehicle, pathId, start + new Vector3d(0.5, 0.5, 0), offset);
-            // The command keeps the vehicle as the default one; the other tests drive the default of the start.
-            Assert.Equal(vehicle.id(), paths.DefaultVehicleId);
-            paths.DefaultVehicleId = defaultVehicle;
+            // Demo mode (the licence stand-in's): the demo vehicle drives and the default vehicle stays as it is.
+            Assert.Equal(defaultVehicle, paths.DefaultVehicleId);
+            vehicle = MiteroUiUtils.CreateDemoVehicleIfNeeded();
 
             var analysis = Settings(false);
             Open<ZenvaNexEntityMgd>(id, sp =>
@@ -150,7 +150,7 @@ namespace UiConnector.Tests
                 Assert.Equal(offset, sp.guidedPathOffset());
                 Assert.Equal(vehicle.id(), sp.vehicle().id());
                 Assert.Equal(1u, sp.generatorsCount());
-                Assert.Equal(units, sp.generatorInfo(0).LibraryUnits);
+                Assert.Equal(vehicle.Parent.units(), sp.generatorInfo(0).LibraryUnits);
                 Assert.False(sp.generatorInfo(0).IsVertical);
 
                 // The route is the picked path, offset as given.
@@ -176,17 +176,33 @@ namespace UiConnector.Tests
                 }
 
                 // The envelope covers the path; it and the axle traces (the wheelbase ends of every step) stay beside the
-                // path (or its extension where the vehicle stands behind the start), within twice the vehicle's width.
+                // path (or its extension where the vehicle stands behind the start), within three times the vehicle's width
+                // (the demo truck's trailer cuts well inside the tight turn).
                 double width = vehicle.width();
                 var envelope = Drawn(sp, sp.envelopeColor());
                 var traces = Enumerable.Range(0, (int)steps).Select(k => sp.dynamicVehicleAt(0, (uint)k))
                     .SelectMany(v => v.dynamicVehicleComposition()).SelectMany(u => new[] { u.frontWheelbasePosition(), u.rearWheelbasePosition() }).ToList();
                 Assert.NotEmpty(envelope);
                 Assert.NotEmpty(Drawn(sp, sp.routeColor()));
-                Assert.All(envelope.Concat(traces), p => Assert.True(path.GetClosestPointTo(p, true).DistanceTo(p) < 2 * width));
+                Assert.All(envelope.Concat(traces), p => Assert.True(path.GetClosestPointTo(p, true).DistanceTo(p) < 3 * width));
                 var box = new Extents3d(envelope.Aggregate((a, b) => new Point3d(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), 0)),
                     envelope.Aggregate((a, b) => new Point3d(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), 0)));
                 Assert.True(box.MinPoint.X <= 0 && box.MinPoint.Y <= 0 && box.MaxPoint.X >= 45 && box.MaxPoint.Y >= 30);
+            });
+        }
+
+        [Fact]
+        public void DemoModeDrivesTheDemoVehicle()
+        {
+            var pathId = Add(UTurn());
+
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eImperial, "Truck"), pathId, Point3d.Origin, 0);
+
+            // The licence stand-in is always in demo mode: the demo library's copy of the built-in truck drives, with its trailer.
+            Open<ZenvaNexEntityMgd>(id, sp =>
+            {
+                Assert.Equal("Truck and trailer (Demo)", sp.vehicle().compositionName());
+                Assert.Equal(new[] { "Truck (Demo)", "Trailer (Demo)" }, sp.vehicle().vehicleComposition().Select(v => v.name()));
             });
         }
 

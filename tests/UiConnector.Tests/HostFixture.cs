@@ -30,6 +30,8 @@ namespace UiConnector.Tests
             Document = Application.DocumentManager.Add();
             Module = new InitializationOfSweptPathModule();
             Module.Initialize();
+            // The demo dialog is WPF and shows once a session: the tests begin where it was shown; demo mode itself stays on.
+            MiteroStaticWindowsAndVaribles.IsDemoModeCalled = true;
         }
 
         /// <summary>The temporary ApplicationData folder; the plug-in's settings are in BrimeRix/SweptPath below it.</summary>
@@ -42,10 +44,11 @@ namespace UiConnector.Tests
 
         /// <summary>
         /// Feeds these lines, one a prompt, to the Editor (format: stubs/AutoCAD/EditorInput.cs);
-        /// after the last one every prompt gets Cancel.
+        /// lines queued by an earlier SendStringToExecute are dropped; after the last one every prompt gets Cancel.
         /// </summary>
         public static void Input(params string[] lines)
         {
+            Editor.ClearQueuedInput();
             Editor.Input = new StringReader(string.Join("\n", lines) + "\n");
         }
 

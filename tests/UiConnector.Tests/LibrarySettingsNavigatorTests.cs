@@ -186,12 +186,7 @@ namespace UiConnector.Tests
                 MiteroUtils.AddToModelSpace(tr, db, path);
                 tr.Commit();
             }
-            // Lines an earlier job queued with SendStringToExecute come before the input; the host
-            // would have run them as commands.
-            HostFixture.Input("-", path.ObjectId.Handle + " 1,0", "0");
-            while (Autodesk.AutoCAD.EditorInput.Editor.ReadInputLine() != "-")
-            {
-            }
+            HostFixture.Input(path.ObjectId.Handle + " 1,0", "0");
             MiteroCommands.CreateSweptPathAnalysis(type, MiteroGlobalVehicleLibraryCollection.LibraryCollection.findLibreriesByUnits(ELibraryUnits.eMetric)[0].vehicleAt(0));
             using (var tr = db.TransactionManager.StartTransaction())
             {
@@ -226,7 +221,8 @@ namespace UiConnector.Tests
 
             var path = (MiteroUiSweptPath)service.GetSweptPath((ulong)horizontal.OldIdPtr);
             var vehicleInformation = path.GetCombinationSettings();
-            Assert.Equal("Truck and trailer", vehicleInformation.GetCombinations(vehicleInformation.GetLibraries().Last().Id).Last().Title);
+            // Demo mode: the analysis holds the demo vehicle.
+            Assert.Equal("Truck and trailer (Demo)", vehicleInformation.GetCombinations(vehicleInformation.GetLibraries().Last().Id).Last().Title);
 
             path.Delete();
             using (var tr = horizontal.Database.TransactionManager.StartTransaction())
