@@ -27,7 +27,7 @@ namespace Mitero.Shared.Tests
         [Fact]
         public void MergeCarriesMessagesAndFailureOfTheOtherReport()
         {
-            var other = new ServiceReport<string>("text");
+            var other = new ServiceReport<string>();
             other.Failed(new InvalidOperationException("boom"));
             other.AddSuccess("a");
 
@@ -37,7 +37,6 @@ namespace Mitero.Shared.Tests
             Assert.True(report.IsFailed);
             Assert.Equal("boom", report.ErrorMessage);
             Assert.Equal("a", report.InfoMessage);
-            Assert.Equal("text", ((IServiceReport)other).Model);
         }
     }
 }

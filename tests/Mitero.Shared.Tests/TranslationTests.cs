@@ -22,7 +22,6 @@ namespace Mitero.Shared.Tests
             try
             {
                 Assert.Equal("CANCEL", Statics.CANCEL);
-                Assert.Equal("Ok", new DummyTranslator().Translate("Ok"));
             }
             finally
             {

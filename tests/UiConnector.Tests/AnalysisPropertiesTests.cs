@@ -9,7 +9,7 @@ using Brimerix.OPM;
 using Newtonsoft.Json;
 using VelvoTix;
 using Xunit;
-using static UiConnector.Tests.AnalysisTests;
+using static UiConnector.Tests.HostFixture;
 
 namespace UiConnector.Tests
 {

@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Geometry;
 using UiConnector.Reactors;
 using VelvoTix;
 using Xunit;
-using static UiConnector.Tests.AnalysisTests;
+using static UiConnector.Tests.HostFixture;
 
 namespace UiConnector.Tests
 {
@@ -17,15 +17,6 @@ namespace UiConnector.Tests
     [Collection("Host")]
     public class AnalysisReactorTests
     {
-        private static void Edit<T>(ObjectId id, Action<T> edit) where T : DBObject
-        {
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                edit((T)tr.GetObject(id, OpenMode.ForWrite));
-                tr.Commit();
-            }
-        }
-
         private static List<ZenvaNexRector.ETypeOfUpdate> Queued(ObjectId id) =>
             ZenvaNexRector.m_updateList.Where(r => r.Item1 == id).Select(r => r.Item3).ToList();
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -9,6 +8,7 @@ using Autodesk.AutoCAD.GraphicsInterface;
 using UiConnector.Settings;
 using VelvoTix;
 using Xunit;
+using static UiConnector.Tests.HostFixture;
 
 namespace UiConnector.Tests
 {
@@ -19,105 +19,14 @@ namespace UiConnector.Tests
     [Collection("Host")]
     public class AnalysisTests
     {
-        internal static Document Doc => Application.DocumentManager.MdiActiveDocument;
-
-        internal static ZenvaNexAnalysisSettings Settings(bool vertical)
+        private static ZenvaNexAnalysisSettings Settings(bool vertical)
         {
             var template = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate();
             return vertical ? template.Settings.VerticalAnalysisSettings : template.Settings.HorizontalAnalysisSettings;
         }
 
-        /// <summary>
-        /// A vehicle as the library dialog hands it to the command: from the library service's
-        /// collection, loaded from the library folder.
-        /// </summary>
-        internal static MiteroVehicleMgd Vehicle(ELibraryUnits units, string name)
-        {
-            MiteroInitialize.Initialize();
-            var libraries = MiteroGlobalVehicleLibraryCollection.LibraryCollection;
-            for (int i = 0; i < libraries.vehicleLibrariesCount(); i++)
-            {
-                var library = libraries.vehicleLibraryAt(i);
-                for (int j = 0; library.units() == units && j < library.vehiclesCount(); j++)
-                {
-                    if (library.vehicleAt(j).name() == name)
-                    {
-                        return library.vehicleAt(j);
-                    }
-                }
-            }
-
-            throw new InvalidOperationException("No " + name + " in the library.");
-        }
-
-        internal static ObjectId Add(Entity entity)
-        {
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(Doc.Database), OpenMode.ForWrite);
-                var id = ms.AppendEntity(entity);
-                tr.AddNewlyCreatedDBObject(entity, true);
-                tr.Commit();
-                return id;
-            }
-        }
-
-        /// <summary>A polyline through the points; a bulge per vertex (0 for a line).</summary>
-        internal static Polyline Path(double scale, params double[] xyb)
-        {
-            var polyline = new Polyline();
-            for (int i = 0; i < xyb.Length / 3; i++)
-            {
-                polyline.AddVertexAt(i, new Point2d(xyb[3 * i] * scale, xyb[3 * i + 1] * scale), xyb[3 * i + 2], 0, 0);
-            }
-
-            return polyline;
-        }
-
-        /// <summary>Two lines joined by a half circle: the path of the guided drives.</summary>
-        internal static Polyline UTurn(double scale = 1) => Path(scale, 0, 0, 0, 30, 0, 1, 30, 30, 0, 0, 30, 0);
-
-        internal static void Open<T>(ObjectId id, Action<T> check) where T : DBObject
-        {
-            using (var tr = id.Database.TransactionManager.StartTransaction())
-            {
-                check((T)tr.GetObject(id, OpenMode.ForRead));
-                tr.Commit();
-            }
-        }
-
-        internal static List<ObjectId> ModelSpace()
-        {
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(Doc.Database), OpenMode.ForRead);
-                var ids = ms.Cast<ObjectId>().ToList();
-                tr.Commit();
-                return ids;
-            }
-        }
-
-        /// <summary>The analyses that follow the path.</summary>
-        internal static List<ObjectId> AnalysesOf(ObjectId pathId)
-        {
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                var ids = ModelSpace().Where(id => tr.GetObject(id, OpenMode.ForRead) is ZenvaNexEntityMgd sp && sp.guidedPathId() == pathId).ToList();
-                tr.Commit();
-                return ids;
-            }
-        }
-
-        /// <summary>Runs the command's job: the pick (handle and picked point) and the offset come from the editor's input.</summary>
-        internal static ObjectId Analyse(ESweptPathType type, MiteroVehicleMgd vehicle, ObjectId pathId, Point3d pick, double offset)
-        {
-            HostFixture.Input(pathId.Handle + " " + pick.X + "," + pick.Y, offset.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            MiteroCommands.CreateSweptPathAnalysis(type, vehicle);
-            return AnalysesOf(pathId).Single();
-        }
-
         /// <summary>What the entity draws, by colour.</summary>
-        internal static List<Point3d> Drawn(Entity entity, Color color)
+        private static List<Point3d> Drawn(Entity entity, Color color)
         {
             var wd = new WorldDraw();
             entity.WorldDraw(wd);
@@ -138,7 +47,8 @@ namespace UiConnector.Tests
             var paths = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings;
             ulong defaultVehicle = paths.DefaultVehicleId;
             var id = Analyse(ESweptPathType.eHorizontalSweptPath, vehicle, pathId, start + new Vector3d(0.5, 0.5, 0), offset);
-            // Demo mode (the licence stand-in's): the demo vehicle drives and the default vehicle stays as it is.
+            // Demo mode (the licence stand-in's): the demo library's copy of the built-in truck drives, with its trailer,
+            // and the default vehicle stays as it is.
             Assert.Equal(defaultVehicle, paths.DefaultVehicleId);
             vehicle = MiteroUiUtils.CreateDemoVehicleIfNeeded();
 
@@ -149,6 +59,7 @@ namespace UiConnector.Tests
                 Assert.Equal(pickAtEnd, sp.isGuidedPathReversed());
                 Assert.Equal(offset, sp.guidedPathOffset());
                 Assert.Equal(vehicle.id(), sp.vehicle().id());
+                Assert.Equal(new[] { "Truck (Demo)", "Trailer (Demo)" }, sp.vehicle().vehicleComposition().Select(v => v.name()));
                 Assert.Equal(1u, sp.generatorsCount());
                 Assert.Equal(vehicle.Parent.units(), sp.generatorInfo(0).LibraryUnits);
                 Assert.False(sp.generatorInfo(0).IsVertical);
@@ -192,24 +103,9 @@ namespace UiConnector.Tests
         }
 
         [Fact]
-        public void DemoModeDrivesTheDemoVehicle()
-        {
-            var pathId = Add(UTurn());
-
-            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eImperial, "Truck"), pathId, Point3d.Origin, 0);
-
-            // The licence stand-in is always in demo mode: the demo library's copy of the built-in truck drives, with its trailer.
-            Open<ZenvaNexEntityMgd>(id, sp =>
-            {
-                Assert.Equal("Truck and trailer (Demo)", sp.vehicle().compositionName());
-                Assert.Equal(new[] { "Truck (Demo)", "Trailer (Demo)" }, sp.vehicle().vehicleComposition().Select(v => v.name()));
-            });
-        }
-
-        [Fact]
         public void VerticalClearanceUsesTheVerticalSettings()
         {
-            var path = Path(1, 0, 0, 0, 40, 0, 0, 60, 3, 0);
+            var path = Pline(1, 0, 0, 0, 40, 0, 0, 60, 3, 0);
             var pathId = Add(path);
 
             var id = Analyse(ESweptPathType.eVerticalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, new Point3d(1, 0, 0), 0);

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
@@ -14,14 +13,13 @@ using UiConnector.MileZa;
 using UiConnector.NorbeLio;
 using VelvoTix;
 using Xunit;
+using static UiConnector.Tests.HostFixture;
 
 namespace UiConnector.Tests
 {
     [Collection("Host")]
     public class DriveAnimationClashTests
     {
-        private static Document Doc => Application.DocumentManager.MdiActiveDocument;
-
         /// <summary>
         /// The drive as the simulation controller runs it after its dialog has opened: a new path from
         /// the library's default vehicle standing at the origin (kbEntityId null), or the given path
@@ -43,46 +41,12 @@ namespace UiConnector.Tests
             HostFixture.Input(lines);
             controller.DriveSimulation(kbEntityId);
             Assert.Null(MiteroStaticWindowsAndVaribles.SimulationContext);
-            return LastSweptPath();
-        }
-
-        private static ObjectId LastSweptPath()
-        {
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(Doc.Database), OpenMode.ForRead);
-                var id = ms.Cast<ObjectId>().Last(o => tr.GetObject(o, OpenMode.ForRead) is ZenvaNexEntityMgd);
-                tr.Commit();
-                return id;
-            }
-        }
-
-        private static T Read<T>(ObjectId id, Func<ZenvaNexEntityMgd, T> read)
-        {
-            using (var tr = id.Database.TransactionManager.StartTransaction())
-            {
-                var result = read((ZenvaNexEntityMgd)tr.GetObject(id, OpenMode.ForRead));
-                tr.Commit();
-                return result;
-            }
+            return Analyses().Last();
         }
 
         private static Point3d Front(ZenvaNexEntityMgd sp, uint generator, uint step) => sp.dynamicVehicleAt(generator, step).frontWheelbasePosition();
 
         private static Point3d LastFront(ZenvaNexEntityMgd sp) => Front(sp, sp.generatorsCount() - 1, sp.dynamicStepsCount(sp.generatorsCount() - 1) - 1);
-
-        private static ObjectId AddLine(Point3d from, Point3d to)
-        {
-            using (var tr = Doc.Database.TransactionManager.StartTransaction())
-            {
-                var ms = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(Doc.Database), OpenMode.ForWrite);
-                var line = new Line(from, to);
-                var id = ms.AppendEntity(line);
-                tr.AddNewlyCreatedDBObject(line, true);
-                tr.Commit();
-                return id;
-            }
-        }
 
         [Fact]
         public void DriveOfTwoDragsAndAnUndo()
@@ -98,7 +62,7 @@ namespace UiConnector.Tests
         public void ContinuedDriveGoesOnFromTheLastStepAndMarksClashes()
         {
             var id = Drive(ObjectId.Null, "20,5", "");
-            var wall = AddLine(new Point3d(30, -10, 0), new Point3d(30, 30, 0));
+            var wall = Add(new Line(new Point3d(30, -10, 0), new Point3d(30, 30, 0)));
             using (var tr = Doc.Database.TransactionManager.StartTransaction())
             {
                 var sp = (ZenvaNexEntityMgd)tr.GetObject(id, OpenMode.ForWrite);
@@ -121,17 +85,16 @@ namespace UiConnector.Tests
         [Fact]
         public void ContinueDriveRejectsAnAnalysisThatIsNoSimulation()
         {
-            var guide = AddLine(new Point3d(0, 50, 0), new Point3d(30, 50, 0));
-            Assert.True(MiteroUiUtils.FindDefaultVehicle(out int lib, out int unit));
-            HostFixture.Input(guide.Handle + " 1,50", "");
-            MiteroCommands.CreateSweptPathAnalysis(ESweptPathType.eHorizontalSweptPath, MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibraryAt(lib).vehicleAt(unit));
+            var guide = Add(new Line(new Point3d(0, 50, 0), new Point3d(30, 50, 0)));
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), guide, new Point3d(1, 50, 0), 0);
 
-            Assert.False(new SimulationWpfDialogController().doit(LastSweptPath()));
+            Assert.False(new SimulationWpfDialogController().doit(id));
         }
 
         [Fact]
         public void AnimationShowsTheVehicleAtTheSliderStep()
         {
+            Assert.Throws<ArgumentException>(() => new MiteroUiAnimationContext(ObjectId.Null));
             var id = Drive(ObjectId.Null, "20,5", "");
             var transients = TransientManager.CurrentTransientManager.Transients;
             var animation = new MiteroUiAnimationContext(id);
@@ -149,16 +112,10 @@ namespace UiConnector.Tests
         }
 
         [Fact]
-        public void AnimationNeedsAnAnalysis()
-        {
-            Assert.Throws<ArgumentException>(() => new MiteroUiAnimationContext(ObjectId.Null));
-        }
-
-        [Fact]
         public void ClashOperationAddedAndRemoved()
         {
             var id = Drive(ObjectId.Null, "20,5", "");
-            var wall = AddLine(new Point3d(10, -10, 0), new Point3d(10, 10, 0));
+            var wall = Add(new Line(new Point3d(10, -10, 0), new Point3d(10, 10, 0)));
             var clashes = new MiteroClashHorizontalSettingsData { Id = (ulong)id.OldIdPtr };
             Assert.False(clashes.FromZenvaNexClashOperations());
             clashes.ClashEnvelopContext.GetWindowHandle += (s, e) => { };

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Mitero.SweptPathUI;
@@ -14,6 +13,7 @@ using UiConnector.NorbeLio;
 using UiConnector.Settings;
 using VelvoTix;
 using Xunit;
+using static UiConnector.Tests.HostFixture;
 
 namespace UiConnector.Tests
 {
@@ -175,30 +175,12 @@ namespace UiConnector.Tests
             Assert.True(isImperial);
         }
 
-        private static ObjectId Analysis(ESweptPathType type)
-        {
-            var db = Application.DocumentManager.MdiActiveDocument.Database;
-            var path = new Polyline();
-            path.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
-            path.AddVertexAt(1, new Point2d(30, 0), 0, 0, 0);
-            using (var tr = db.TransactionManager.StartTransaction())
-            {
-                MiteroUtils.AddToModelSpace(tr, db, path);
-                tr.Commit();
-            }
-            HostFixture.Input(path.ObjectId.Handle + " 1,0", "0");
-            MiteroCommands.CreateSweptPathAnalysis(type, MiteroGlobalVehicleLibraryCollection.LibraryCollection.findLibreriesByUnits(ELibraryUnits.eMetric)[0].vehicleAt(0));
-            using (var tr = db.TransactionManager.StartTransaction())
-            {
-                var modelSpace = (BlockTableRecord)tr.GetObject(SymbolUtilityServices.GetBlockModelSpaceId(db), OpenMode.ForRead);
-                return modelSpace.Cast<ObjectId>().Last();
-            }
-        }
+        private static ObjectId Analysis(ESweptPathType type) =>
+            Analyse(type, Vehicle(ELibraryUnits.eMetric, "Truck"), Add(Pline(1, 0, 0, 0, 30, 0, 0)), new Point3d(1, 0, 0), 0);
 
         [Fact]
         public void NavigatorGroupsFollowTheDrawingsAnalyses()
         {
-            MiteroInitialize.Initialize();
             var horizontal = Analysis(ESweptPathType.eHorizontalSweptPath);
             var vertical = Analysis(ESweptPathType.eVerticalSweptPath);
 

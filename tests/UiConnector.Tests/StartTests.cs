@@ -34,7 +34,8 @@ namespace UiConnector.Tests
             Assert.Equal(settings, first.GetData("SettingsDirectory"));
             Assert.Equal("30 5 8 / 0 0 0", first.GetData("Properties"));
             Assert.True(File.Exists(Path.Combine(root, "BrimeRix", "SweptPath", "MITERO_SweptPath.PathsSettings.json")));
-            Assert.True(File.Exists(Path.Combine(settings, "MITERO_SweptPath.Imperial.json")));
+            Assert.Equal("Imperial 5, Metric 5", first.GetData("Templates"));
+            Assert.Equal(new[] { "MITERO_SweptPath.Imperial.json", "MITERO_SweptPath.Metric.json" }, Directory.GetFiles(settings).Select(Path.GetFileName).OrderBy(x => x));
             Assert.True(File.Exists(Path.Combine(root, "BrimeRix", "Menus", "BrimeRix_SweptPathBrics.cui")));
             AppDomain.Unload(first);
 
@@ -72,19 +73,6 @@ namespace UiConnector.Tests
             AppDomain.Unload(domain);
             Assert.Equal(settings, (string)JObject.Parse(File.ReadAllText(paths))["SettingsDirectory"]);
             Assert.True(File.Exists(Path.Combine(settings, "MITERO_SweptPath.Metric.json")));
-        }
-
-        [Fact]
-        public void EmptyTemplateFolderGetsTheDefaultTemplates()
-        {
-            string root = NewRoot();
-            string settings = Path.Combine(root, "BrimeRix", "SweptPath", "Settings");
-            Directory.CreateDirectory(settings);
-
-            AppDomain domain = StartApart(root);
-            Assert.Equal("Imperial 5, Metric 5", domain.GetData("Templates"));
-            AppDomain.Unload(domain);
-            Assert.Equal(new[] { "MITERO_SweptPath.Imperial.json", "MITERO_SweptPath.Metric.json" }, Directory.GetFiles(settings).Select(Path.GetFileName).OrderBy(x => x));
         }
 
         [Fact]
