@@ -94,13 +94,11 @@ namespace AcadHost
                 Editor.Output.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".");
                 return;
             }
-            doc.OnCommandWillStart(name);
             bool ok = Run(name, () => method.Invoke(method.IsStatic ? null : Activator.CreateInstance(method.DeclaringType, true), null));
             doc.Editor.SetImpliedSelection(new ObjectId[0]);
             // The host's message loop, between commands: the plug-in's modeless WinForms windows draw and take clicks.
             if (System.Windows.Forms.Application.OpenForms.Count > 0) System.Windows.Forms.Application.DoEvents();
             if (ok) doc.OnCommandEnded(name);
-            else doc.OnCommandFailed(name);
         }
 
         private static void RunLisp(string line)

@@ -110,7 +110,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Document CurrentDocument => active;
         public int Count => documents.Count;
-        public bool IsApplicationContext => false;
 
         public event DocumentCollectionEventHandler DocumentCreated;
         public event DocumentCollectionEventHandler DocumentActivated;
@@ -136,7 +135,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             if (active == doc) MdiActiveDocument = documents.LastOrDefault();
         }
 
-        public Document GetDocument(Database db) => documents.FirstOrDefault(d => d.Database == db);
         public IEnumerator GetEnumerator() => documents.ToList().GetEnumerator();
     }
 
@@ -156,22 +154,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public string Context { get; }
     }
 
-    public enum DocumentLockMode
-    {
-        NotLocked = 0,
-        AutoWrite = 1,
-        NotLockedAtAll = 2,
-        Write = 4,
-        ProtectedAutoWrite = 20,
-        Read = 32,
-        ExclusiveWrite = 64,
-    }
-
     public sealed partial class DocumentLock : IDisposable
     {
-        private readonly Document document;
-        internal DocumentLock(Document document) { this.document = document; document.LockCount++; }
-        public void Dispose() { if (document.LockCount > 0) document.LockCount--; }
+        internal DocumentLock() { }
+        public void Dispose() { }
     }
 
     public sealed partial class Document
@@ -188,19 +174,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Editor Editor { get; }
         public Windows.Window Window { get; }
         public string Name { get; }
-        public string CommandInProgress { get; private set; } = "";
-        public DocumentLockMode LockMode => LockCount > 0 ? DocumentLockMode.Write : DocumentLockMode.NotLocked;
-        internal int LockCount { get; set; }
 
-        public event CommandEventHandler CommandWillStart;
         public event CommandEventHandler CommandEnded;
-        public event CommandEventHandler CommandCancelled;
-        public event CommandEventHandler CommandFailed;
-        public event ModelessOperationEventHandler ModelessOperationWillStart;
         public event ModelessOperationEventHandler ModelessOperationEnded;
 
-        public DocumentLock LockDocument() => new DocumentLock(this);
-        public DocumentLock LockDocument(DocumentLockMode lockMode, string globalCommandName, string localCommandName, bool promptIfFails) => new DocumentLock(this);
+        public DocumentLock LockDocument() => new DocumentLock();
 
         /// <summary>
         /// Queues the text as typed input: the host reads it before its own input. Each newline (or a
@@ -222,11 +200,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         // Host hooks: the host calls these around what it runs, as the real host raises the events.
-        public void OnCommandWillStart(string name) { CommandInProgress = name; CommandWillStart?.Invoke(this, new CommandEventArgs(name)); }
-        public void OnCommandEnded(string name) { CommandInProgress = ""; CommandEnded?.Invoke(this, new CommandEventArgs(name)); }
-        public void OnCommandCancelled(string name) { CommandInProgress = ""; CommandCancelled?.Invoke(this, new CommandEventArgs(name)); }
-        public void OnCommandFailed(string name) { CommandInProgress = ""; CommandFailed?.Invoke(this, new CommandEventArgs(name)); }
-        public void OnModelessOperationWillStart(string context) => ModelessOperationWillStart?.Invoke(this, new ModelessOperationEventArgs(context));
+        public void OnCommandEnded(string name) => CommandEnded?.Invoke(this, new CommandEventArgs(name));
         public void OnModelessOperationEnded(string context) => ModelessOperationEnded?.Invoke(this, new ModelessOperationEventArgs(context));
     }
 }
@@ -248,7 +222,6 @@ namespace Autodesk.AutoCAD.Windows
     {
         public ColorDialog() { }
         public Colors.Color Color { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, 7);
-        public bool IncludeByBlockByLayer { get; set; }
 
         public System.Windows.Forms.DialogResult ShowDialog()
         {
@@ -291,12 +264,7 @@ namespace Autodesk.AutoCAD.Internal
         public static void AddCommand(string cmdGroupName, string cmdGlobalName, string cmdLocalName, CommandFlags cmdFlags, CommandCallback func) =>
             commands[cmdGlobalName] = new KeyValuePair<CommandTypeFlags, CommandCallback>(CommandTypeFlags.ArxCmd, func);
 
-        public static void RemoveCommand(string cmdGroupName, string cmdGlobalName) => commands.Remove(cmdGlobalName);
-
         public static CommandTypeFlags IsCommandNameInUse(string name) => commands.TryGetValue(name, out var c) ? c.Key : CommandTypeFlags.NoneCmd;
-
-        /// <summary>The callback registered for the name (host side), or null.</summary>
-        public static CommandCallback GetCommand(string name) => commands.TryGetValue(name, out var c) ? c.Value : null;
 
         public static void FlushGraphics() { }
         public static void PostCommandPrompt() => Editor.Output.Write("\nCommand: ");

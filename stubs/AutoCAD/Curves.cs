@@ -178,7 +178,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal virtual bool ClosedCore => false;
         public bool Closed => ClosedCore;
-        public virtual bool IsPeriodic => false;
 
         /// <summary>Parameter of position t (0..1) on piece i; polylines count one per piece.</summary>
         internal virtual double ParamOf(int i, double t) => i + t;
@@ -191,26 +190,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public virtual Point3d StartPoint { get { var p = Pieces(); return p.Count == 0 ? Point3d.Origin : p[0].Start; } set => throw new Runtime.Exception(ErrorStatus.NotApplicable); }
         public virtual Point3d EndPoint { get { var p = Pieces(); return p.Count == 0 ? Point3d.Origin : p[p.Count - 1].End; } set => throw new Runtime.Exception(ErrorStatus.NotApplicable); }
-        public double StartParam => ParamOf(0, 0);
-        public double EndParam => ParamOf(Math.Max(0, Pieces().Count - 1), 1);
-
-        public double Area
-        {
-            get
-            {
-                // shoelace over the pieces, plus the circular segments of arcs
-                double a = 0;
-                foreach (var s in Pieces())
-                {
-                    a += (s.Start.X * s.End.Y - s.End.X * s.Start.Y) / 2;
-                    if (s.IsArc) a += s.Radius * s.Radius * (s.Sweep - Math.Sin(s.Sweep)) / 2;
-                }
-                if (Pieces().Count > 0 && !Closed) a += (EndPoint.X * StartPoint.Y - StartPoint.X * EndPoint.Y) / 2;
-                return Math.Abs(a);
-            }
-        }
-
-        public Point3d GetPointAtParameter(double value) { PieceOf(value, out int i, out double t); return Pieces()[i].At(t); }
 
         public double GetParameterAtPoint(Point3d point)
         {
@@ -223,27 +202,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             throw new Runtime.Exception(ErrorStatus.InvalidInput, "ePointNotOnEntity");
         }
 
-        public double GetDistanceAtParameter(double value)
-        {
-            PieceOf(value, out int i, out double t);
-            var pcs = Pieces();
-            return pcs.Take(i).Sum(s => s.Length) + pcs[i].Length * t;
-        }
-
-        public double GetParameterAtDistance(double dist)
-        {
-            var pcs = Pieces();
-            for (int i = 0; i < pcs.Count; i++)
-            {
-                double l = pcs[i].Length;
-                if (dist <= l + 1e-9 || i == pcs.Count - 1) return ParamOf(i, l == 0 ? 0 : Math.Min(1, Math.Max(0, dist / l)));
-                dist -= l;
-            }
-            return StartParam;
-        }
-
-        public Point3d GetPointAtDist(double value) => GetPointAtParameter(GetParameterAtDistance(value));
-        public double GetDistAtPoint(Point3d point) => GetDistanceAtParameter(GetParameterAtPoint(point));
         public Vector3d GetFirstDerivative(double value) { PieceOf(value, out int i, out double t); return Pieces()[i].Tangent(t); }
         public Vector3d GetFirstDerivative(Point3d point) => GetFirstDerivative(GetParameterAtPoint(point));
 
@@ -428,7 +386,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public double Thickness { get; set; }
         public double Diameter { get => 2 * Radius; set => Radius = value / 2; }
-        public double Circumference => 2 * Math.PI * Radius;
         internal override bool ClosedCore => true;
 
         internal override List<Segment> Pieces() => new List<Segment> { Segment.Arc(Center, Radius, 0, 2 * Math.PI) };
@@ -471,22 +428,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Elevation { get; set; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public double Thickness { get; set; }
-        public double ConstantWidth { get; set; }
-        public bool HasBulges => vertices.Any(v => v.Bulge != 0);
-        public bool Plinegen { get; set; }
         public double Length => GetLength();
-        public bool IsOnlyLines => !HasBulges;
 
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
             vertices.Insert(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
-        public void RemoveVertexAt(int index) => vertices.RemoveAt(index);
-        public Point2d GetPoint2dAt(int index) => vertices[index].Point;
         public Point3d GetPoint3dAt(int index) => new Point3d(vertices[index].Point.X, vertices[index].Point.Y, Elevation);
         public void SetPointAt(int index, Point2d pt) { var v = vertices[index]; v.Point = pt; vertices[index] = v; }
         public double GetBulgeAt(int index) => vertices[index].Bulge;
-        public void SetBulgeAt(int index, double bulge) { var v = vertices[index]; v.Bulge = bulge; vertices[index] = v; }
-        public double GetStartWidthAt(int index) => vertices[index].StartWidth;
-        public double GetEndWidthAt(int index) => vertices[index].EndWidth;
         public SegmentType GetSegmentType(int index)
         {
             if (index >= vertices.Count || (!closed && index == vertices.Count - 1)) return SegmentType.Empty;

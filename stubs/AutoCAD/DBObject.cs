@@ -31,7 +31,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Handle Handle => objectId.Handle;
         public bool IsErased { get => isErased; internal set => isErased = value; }
         public bool IsWriteEnabled { get => isWriteEnabled; internal set => isWriteEnabled = value; }
-        public bool IsReadEnabled => !IsDisposed;
         public bool IsNewObject { get => isNewObject; internal set => isNewObject = value; }
         public bool IsUndoing => false;
         public bool IsAProxy => false;
@@ -237,11 +236,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int ColorIndex { get => color.ColorIndex; set => color = Color.FromColorIndex(value == 256 ? ColorMethod.ByLayer : value == 0 ? ColorMethod.ByBlock : ColorMethod.ByAci, (short)value); }
         public EntityColor EntityColor => color.EntityColor;
         public string Layer { get => layer; set => layer = value; }
-        public ObjectId LayerId
-        {
-            get { var db = Database ?? HostApplicationServices.WorkingDatabase; var lt = db?.LayerTableId.Target as LayerTable; return lt != null && lt.Has(layer) ? lt[layer] : ObjectId.Null; }
-            set { if (value.Target is LayerTableRecord r) layer = r.Name; }
-        }
         public string Linetype { get => linetype; set => linetype = value; }
         public ObjectId LinetypeId
         {
@@ -252,7 +246,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public LineWeight LineWeight { get; set; } = LineWeight.ByLayer;
         public Transparency Transparency { get; set; }
         public bool Visible { get; set; } = true;
-        public ObjectId BlockId => OwnerId;
         public string BlockName => OwnerId.Target is BlockTableRecord b ? b.Name : "";
 
         public void SetDatabaseDefaults() => SetDatabaseDefaults(Database ?? HostApplicationServices.WorkingDatabase);

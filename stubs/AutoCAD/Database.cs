@@ -60,7 +60,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal DBObject Target => Database.Find(id);
         public bool IsValid => Target != null;
         public bool IsErased => Target?.IsErased ?? false;
-        public bool IsEffectivelyErased => IsErased;
         public Database Database => Target?.Database;
         public Handle Handle => new Handle(id);
         public RXClass ObjectClass => Target == null ? null : RXObject.GetClass(Target.GetType());
@@ -153,8 +152,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId Tablestyle { get; set; }
         public Colors.Color Cecolor { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByLayer, 256);
         public double Celtscale { get; set; } = 1;
-        public double Ltscale { get; set; } = 1;
-        public double Textsize { get; set; } = 2.5;
         public int Saveproxygraphics { get; set; } = 1;
         public string Filename { get; private set; } = "";
 
@@ -245,7 +242,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal Database Database { get; }
         public Transaction TopTransaction => stack.Count == 0 ? null : stack[stack.Count - 1];
-        public int NumberOfActiveTransactions => stack.Count;
 
         public Transaction StartTransaction() { var t = new Transaction(this); stack.Add(t); return t; }
         public OpenCloseTransaction StartOpenCloseTransaction() { var t = new OpenCloseTransaction(this); stack.Add(t); return t; }
@@ -262,7 +258,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public void AddNewlyCreatedDBObject(DBObject obj, bool add) => TopTransaction?.AddNewlyCreatedDBObject(obj, add);
-        public void QueueForGraphicsFlush() { }
 
         internal void End(Transaction t) { stack.Remove(t); }
     }
@@ -380,7 +375,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public static partial class SymbolUtilityServices
     {
         public static ObjectId GetBlockModelSpaceId(Database db) => db.CurrentSpaceId;
-        public static ObjectId GetLinetypeContinuousId(Database db) => db.ContinuousLinetype;
 
         /// <summary>Throws eInvalidInput for names with characters symbol names may not hold.</summary>
         public static void ValidateSymbolName(string name, bool allowVerticalBar)
@@ -389,7 +383,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 throw new Runtime.Exception(ErrorStatus.InvalidInput, "eInvalidInput");
         }
 
-        public static bool IsCompatibilityMode(Database db) => false;
     }
 
     /// <summary>Host services: the working database and file search (in the current and the working directory).</summary>

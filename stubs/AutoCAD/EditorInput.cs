@@ -107,11 +107,9 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptEntityOptions(string message) : base(message) { }
         public PromptEntityOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
         public bool AllowNone { get; set; }
-        public bool AllowObjectOnLockedLayer { get; set; }
         internal string RejectMessage { get; private set; } = "";
         public void SetRejectMessage(string message) => RejectMessage = message;
         public void AddAllowedClass(Type type, bool exactMatch) => allowed.Add(new KeyValuePair<Type, bool>(type, exactMatch));
-        public void RemoveAllowedClass(Type type) => allowed.RemoveAll(kv => kv.Key == type);
         internal bool Allows(DBObject o) => allowed.Count == 0 || allowed.Any(kv => kv.Value ? o.GetType() == kv.Key : kv.Key.IsInstanceOfType(o));
     }
 
@@ -124,7 +122,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public bool UseBasePoint { get; set; }
         public Point3d BasePoint { get; set; }
         public bool UseDashedLine { get; set; }
-        public bool LimitsChecked { get; set; }
     }
 
     public partial class PromptDistanceOptions : PromptOptions
@@ -139,7 +136,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public bool UseBasePoint { get; set; }
         public Point3d BasePoint { get; set; }
         public bool UseDashedLine { get; set; }
-        public bool Only2d { get; set; }
     }
 
     public partial class PromptDoubleOptions : PromptOptions
@@ -150,18 +146,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public bool AllowZero { get; set; } = true;
         public double DefaultValue { get; set; }
         public bool UseDefaultValue { get; set; }
-    }
-
-    public partial class PromptIntegerOptions : PromptOptions
-    {
-        public PromptIntegerOptions(string message) : base(message) { }
-        public bool AllowNone { get; set; }
-        public bool AllowNegative { get; set; } = true;
-        public bool AllowZero { get; set; } = true;
-        public int DefaultValue { get; set; }
-        public bool UseDefaultValue { get; set; }
-        public int LowerLimit { get; set; } = int.MinValue;
-        public int UpperLimit { get; set; } = int.MaxValue;
     }
 
     public partial class PromptStringOptions : PromptOptions
@@ -184,11 +168,7 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         public PromptSelectionOptions() { }
         public bool SingleOnly { get; set; }
-        public bool SinglePickInSpace { get; set; }
-        public bool AllowDuplicates { get; set; }
-        public bool RejectObjectsOnLockedLayers { get; set; }
         public string MessageForAdding { get; set; } = "\nSelect objects: ";
-        public string MessageForRemoval { get; set; } = "\nRemove objects: ";
         public KeywordCollection Keywords { get; } = new KeywordCollection();
     }
 
@@ -219,12 +199,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public double Value { get; }
     }
 
-    public partial class PromptIntegerResult : PromptResult
-    {
-        internal PromptIntegerResult(PromptStatus status, string stringResult, int value) : base(status, stringResult) { Value = value; }
-        public int Value { get; }
-    }
-
     public partial class PromptSelectionResult
     {
         internal PromptSelectionResult(PromptStatus status, SelectionSet value) { Status = status; Value = value; }
@@ -245,7 +219,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public int Count => ids.Count;
         public SelectedObject this[int index] => new SelectedObject(ids[index]);
         public ObjectId[] GetObjectIds() => ids.ToArray();
-        public static SelectionSet FromObjectIds(ObjectId[] ids) => new SelectionSet(ids);
         public IEnumerator<SelectedObject> GetEnumerator() => ids.Select(i => new SelectedObject(i)).ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -255,7 +228,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private readonly TypedValue[] values;
         public SelectionFilter(TypedValue[] value) { values = value ?? new TypedValue[0]; }
-        public TypedValue[] GetFilter() => values;
 
         internal bool Matches(Entity e)
         {
@@ -385,13 +357,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public double DefaultValue { get; set; }
     }
 
-    public partial class JigPromptDistanceOptions : JigPromptGeometryOptions
-    {
-        public JigPromptDistanceOptions() { }
-        public JigPromptDistanceOptions(string message) : base(message) { }
-        public double DefaultValue { get; set; }
-    }
-
     /// <summary>What a jig's Sampler asks for: each call takes the next input line.</summary>
     public partial class JigPrompts
     {
@@ -439,20 +404,6 @@ namespace Autodesk.AutoCAD.EditorInput
             return r;
         }
 
-        public PromptDoubleResult AcquireDistance(JigPromptDistanceOptions options)
-        {
-            editor.Prompt(options.FullMessage);
-            var line = Next();
-            var res = editor.ParseAnswer(line, options.Keywords, (options.UserInputControls & UserInputControls.NullResponseAccepted) != 0, options.DefaultValue, text =>
-            {
-                if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double d)) return d;
-                if (Editor.TryParsePoint(text, options.BasePoint, out var p)) return p.DistanceTo(options.BasePoint);
-                return null;
-            });
-            var r = new PromptDoubleResult(res.Key, res.Key == PromptStatus.Keyword ? (string)res.Value : line, res.Key == PromptStatus.OK ? Convert.ToDouble(res.Value) : 0);
-            Last = r;
-            return r;
-        }
     }
 
     public abstract partial class Jig
@@ -472,11 +423,6 @@ namespace Autodesk.AutoCAD.EditorInput
         protected EntityJig(Entity entity) { Entity = entity; }
         public Entity Entity { get; }
         protected internal abstract bool Update();
-    }
-
-    /// <summary>Imported by the plug-in with using static; no member is used.</summary>
-    public static partial class UserInputEvents
-    {
     }
 
     public sealed partial class EditorUserInteraction : IDisposable
@@ -514,7 +460,6 @@ namespace Autodesk.AutoCAD.EditorInput
 
         public Document Document { get; }
         public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
-        public bool IsQuiescent => string.IsNullOrEmpty(Document.CommandInProgress);
         internal Point3d LastPoint { get; set; }
         private ViewTableRecord view = new ViewTableRecord { Height = 100, Width = 150 };
 
@@ -634,14 +579,6 @@ namespace Autodesk.AutoCAD.EditorInput
             return new PromptDoubleResult(res.Key, res.Key == PromptStatus.Keyword ? (string)res.Value : line, res.Key == PromptStatus.OK ? Convert.ToDouble(res.Value) : 0);
         }
 
-        public PromptIntegerResult GetInteger(PromptIntegerOptions options)
-        {
-            var res = Ask(options.FullMessage, options.Keywords, options.AllowNone, options.UseDefaultValue ? (object)options.DefaultValue : null, text =>
-                int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int d) && d >= options.LowerLimit && d <= options.UpperLimit
-                && (d >= 0 || options.AllowNegative) && (d != 0 || options.AllowZero) ? (object)d : null, out string line);
-            return new PromptIntegerResult(res.Key, res.Key == PromptStatus.Keyword ? (string)res.Value : line, res.Key == PromptStatus.OK ? Convert.ToInt32(res.Value) : 0);
-        }
-
         public PromptResult GetString(string message) => GetString(new PromptStringOptions(message));
 
         public PromptResult GetString(PromptStringOptions options)
@@ -749,7 +686,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public EditorUserInteraction StartUserInteraction(IntPtr hwnd) => new EditorUserInteraction();
         public EditorUserInteraction StartUserInteraction(object window) => new EditorUserInteraction();
         public void UpdateScreen() { }
-        public void Regen() { }
         public void PostCommandPrompt() => WriteMessage("\nCommand: ");
     }
 }

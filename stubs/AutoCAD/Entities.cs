@@ -1,5 +1,5 @@
 // Stand-in of the host's (AutoCAD's) .NET API, namespace Autodesk.AutoCAD.DatabaseServices: the non-curve entities
-// (BlockReference, text, dimensions, hatch); they keep their properties and move with TransformBy.
+// (BlockReference, text, dimensions); they keep their properties and move with TransformBy.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Scale3d ScaleFactors { get; set; } = new Scale3d(1);
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public string Name => BlockTableRecord.Target is BlockTableRecord b ? b.Name : "";
-        public ObjectId DynamicBlockTableRecord => BlockTableRecord;
 
         /// <summary>Block coordinates to world coordinates (origin of the definition to Position).</summary>
         public Matrix3d BlockTransform
@@ -78,19 +77,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public enum AttachmentPoint
-    {
-        TopLeft = 1,
-        TopCenter = 2,
-        TopRight = 3,
-        MiddleLeft = 4,
-        MiddleCenter = 5,
-        MiddleRight = 6,
-        BottomLeft = 7,
-        BottomCenter = 8,
-        BottomRight = 9,
-    }
-
     public partial class MText : Entity
     {
         public MText() { }
@@ -100,7 +86,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Width { get; set; }
         public double Rotation { get; set; }
         public Point3d Location { get; set; }
-        public AttachmentPoint Attachment { get; set; } = AttachmentPoint.TopLeft;
         public ObjectId TextStyleId { get; set; }
 
         public override void TransformBy(Matrix3d transform)
@@ -193,73 +178,5 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public double Rotation { get; set; }
         public override double Measurement => Math.Abs((XLine2Point - XLine1Point).DotProduct(new Vector3d(Math.Cos(Rotation), Math.Sin(Rotation), 0)));
-    }
-
-    public enum HatchPatternType
-    {
-        UserDefined = 0,
-        PreDefined = 1,
-        CustomDefined = 2,
-    }
-
-    [Flags]
-    public enum HatchLoopTypes
-    {
-        Default = 0,
-        External = 1,
-        Polyline = 2,
-        Derived = 4,
-        Textbox = 8,
-        Outermost = 16,
-    }
-
-    /// <summary>A hatch keeps its pattern and its loops (the ids of the boundary curves).</summary>
-    public partial class Hatch : Entity
-    {
-        private List<ObjectIdCollection> loops = new List<ObjectIdCollection>();
-
-        public Hatch() { }
-        public string PatternName { get; private set; } = "SOLID";
-        public HatchPatternType PatternType { get; private set; } = HatchPatternType.PreDefined;
-        public double PatternScale { get; set; } = 1;
-        public double PatternAngle { get; set; }
-        public bool Associative { get; set; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Elevation { get; set; }
-        public int NumberOfLoops => loops.Count;
-
-        public void SetHatchPattern(HatchPatternType patType, string patName) { PatternType = patType; PatternName = patName; }
-        public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds) => loops.Add(dbObjIds);
-        public void EvaluateHatch(bool underestimateNumLines) { }
-
-        public override void TransformBy(Matrix3d transform) { }
-
-        internal override List<Segment> Pieces() =>
-            loops.SelectMany(l => l.Cast<ObjectId>()).Select(i => i.Target).OfType<Entity>().SelectMany(e => e.Pieces()).ToList();
-
-        protected override bool SubWorldDraw(WorldDraw wd)
-        {
-            wd.SubEntityTraits.TrueColor = Color.EntityColor;
-            foreach (var s in Pieces()) wd.Geometry.Record("Polygon", s.Tessellate());
-            return true;
-        }
-
-        protected override void CopyDeepState() { loops = new List<ObjectIdCollection>(loops); }
-    }
-}
-
-namespace Autodesk.AutoCAD.PlottingServices
-{
-    public enum ProcessPlotState
-    {
-        NotPlotting = 0,
-        ForegroundPlotting = 1,
-        BackgroundPlotting = 2,
-    }
-
-    /// <summary>Nothing plots in the host stand-in.</summary>
-    public static partial class PlotFactory
-    {
-        public static ProcessPlotState ProcessPlotState => ProcessPlotState.NotPlotting;
     }
 }

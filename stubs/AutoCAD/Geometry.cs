@@ -50,7 +50,6 @@ namespace Autodesk.AutoCAD.Geometry
         public bool IsEqualTo(Point2d p) => GetDistanceTo(p) <= Tolerance.Global.EqualPoint;
         public bool IsEqualTo(Point2d p, Tolerance t) => GetDistanceTo(p) <= t.EqualPoint;
         public Vector2d GetAsVector() => new Vector2d(X, Y);
-        public Point3d Convert3d(Plane plane) => plane.PointOf(this);
         public static Point2d operator +(Point2d p, Vector2d v) => new Point2d(p.X + v.X, p.Y + v.Y);
         public static Point2d operator -(Point2d p, Vector2d v) => new Point2d(p.X - v.X, p.Y - v.Y);
         public static Vector2d operator -(Point2d a, Point2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
@@ -74,7 +73,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector3d GetNormal() { double l = Length; return l == 0 ? this : new Vector3d(X / l, Y / l, Z / l); }
         public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
-        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
         public bool IsEqualTo(Vector3d v) => (this - v).Length <= Tolerance.Global.EqualVector;
         /// <summary>Unsigned angle between the two vectors, 0..pi.</summary>
         public double GetAngleTo(Vector3d v)
@@ -161,13 +159,6 @@ namespace Autodesk.AutoCAD.Geometry
             var rot = new Matrix3d(r);
             return Displacement(center.GetAsVector()) * rot * Displacement(-center.GetAsVector());
         }
-        public static Matrix3d Mirroring(Point3d p) => Scaling(-1, p);
-        public static Matrix3d AlignCoordinateSystem(Point3d fromOrigin, Vector3d fromX, Vector3d fromY, Vector3d fromZ, Point3d toOrigin, Vector3d toX, Vector3d toY, Vector3d toZ)
-        {
-            var from = new Matrix3d(new double[] { fromX.X, fromY.X, fromZ.X, fromOrigin.X, fromX.Y, fromY.Y, fromZ.Y, fromOrigin.Y, fromX.Z, fromY.Z, fromZ.Z, fromOrigin.Z, 0, 0, 0, 1 });
-            var to = new Matrix3d(new double[] { toX.X, toY.X, toZ.X, toOrigin.X, toX.Y, toY.Y, toZ.Y, toOrigin.Y, toX.Z, toY.Z, toZ.Z, toOrigin.Z, 0, 0, 0, 1 });
-            return to * from.Inverse();
-        }
         public static Matrix3d operator *(Matrix3d a, Matrix3d b)
         {
             var x = a.E; var y = b.E; var r = new double[16];
@@ -180,10 +171,6 @@ namespace Autodesk.AutoCAD.Geometry
                 }
             return new Matrix3d(r);
         }
-        public Matrix3d PreMultiplyBy(Matrix3d left) => left * this;
-        public Matrix3d PostMultiplyBy(Matrix3d right) => this * right;
-        /// <summary>Uniform scale of the matrix (length of the image of a unit X vector).</summary>
-        public double GetScale() => Apply(Vector3d.XAxis).Length;
         public Matrix3d Inverse()
         {
             // Gauss-Jordan on the 4x4 matrix
@@ -228,15 +215,6 @@ namespace Autodesk.AutoCAD.Geometry
         public override string ToString() => "(" + string.Join(",", E) + ")";
     }
 
-    public partial class CoordinateSystem3d
-    {
-        public CoordinateSystem3d(Point3d origin, Vector3d xAxis, Vector3d yAxis) { Origin = origin; Xaxis = xAxis; Yaxis = yAxis; Zaxis = xAxis.CrossProduct(yAxis); }
-        public Point3d Origin { get; }
-        public Vector3d Xaxis { get; }
-        public Vector3d Yaxis { get; }
-        public Vector3d Zaxis { get; }
-    }
-
     /// <summary>A plane through an origin with a normal; 2d coordinates are taken in its own X/Y axes (world XY for the default plane).</summary>
     public partial class Plane
     {
@@ -254,7 +232,6 @@ namespace Autodesk.AutoCAD.Geometry
         internal Vector3d YAxis { get; }
         internal Point2d ParameterOf(Point3d p) { var v = p - PointOnPlane; return new Point2d(v.DotProduct(XAxis), v.DotProduct(YAxis)); }
         internal Vector3d VectorOf(Vector3d v) => new Vector3d(v.DotProduct(XAxis), v.DotProduct(YAxis), v.DotProduct(Normal));
-        internal Point3d PointOf(Point2d p) => PointOnPlane + XAxis * p.X + YAxis * p.Y;
     }
 
     public partial class Point3dCollection : List<Point3d>
@@ -304,7 +281,6 @@ namespace Autodesk.AutoCAD.Geometry
             }
         }
         public int NumberOfIntersectionPoints => points.Count;
-        public Point2d GetIntersectionPoint(int index) => points[index];
     }
 
     /// <summary>Plane (XY) intersection helpers shared by the 2d and 3d curves.</summary>

@@ -51,7 +51,6 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         public short Color { get => TrueColor.ColorIndex; set => TrueColor = new EntityColor(ColorMethod.ByAci, value); }
         public ObjectId Layer { get; set; }
         public ObjectId LineType { get; set; }
-        public double LineTypeScale { get; set; } = 1;
         public LineWeight LineWeight { get; set; } = LineWeight.ByLayer;
         public Transparency Transparency { get; set; }
     }
@@ -115,7 +114,6 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         public SubEntityTraits SubEntityTraits { get; } = new SubEntityTraits();
         public bool RegenAbort { get; set; }
         public bool IsDragging { get; set; }
-        public double Deviation(int deviationType, Point3d pointOnCurve) => 0.01;
     }
 
     public enum TransientDrawingMode
@@ -142,13 +140,5 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         }
 
         public bool EraseTransient(Drawable drawable, IntegerCollection viewportNumbers) => Transients.Remove(drawable);
-
-        public bool EraseTransients(TransientDrawingMode mode, int subDrawingMode, IntegerCollection viewportNumbers)
-        {
-            Transients.Clear();
-            return true;
-        }
-
-        public void UpdateTransient(Drawable drawable, IntegerCollection viewportNumbers) { }
     }
 }

@@ -150,8 +150,6 @@ namespace Autodesk.AutoCAD.Runtime
         public static DisposableWrapper FromUnmanagedObject(IntPtr unmanagedObject) =>
             GCHandle.FromIntPtr(unmanagedObject).Target as DisposableWrapper;
 
-        protected internal void SetUnmanagedObject(IntPtr value) { unmanagedObject = value; }
-
         /// <summary>After a MemberwiseClone: a managed-side copy gets its own handle (an engine handle stays shared).</summary>
         internal void ResetWrapper()
         {
@@ -182,7 +180,6 @@ namespace Autodesk.AutoCAD.Runtime
         protected internal RXObject(IntPtr unmanagedObject, bool autoDelete) : base(unmanagedObject, autoDelete) { }
 
         public static RXClass GetClass(Type type) => RXClass.For(type);
-        public virtual RXClass GetRXClass() => RXClass.For(GetType());
     }
 
     /// <summary>Runtime class of a managed type: stand-in types are named AcDb + type name, wrapped types by their [Wrapper] name.</summary>
@@ -200,7 +197,6 @@ namespace Autodesk.AutoCAD.Runtime
             { typeof(DatabaseServices.BlockReference), "INSERT" },
             { typeof(DatabaseServices.MText), "MTEXT" },
             { typeof(DatabaseServices.DBText), "TEXT" },
-            { typeof(DatabaseServices.Hatch), "HATCH" },
             { typeof(DatabaseServices.Dimension), "DIMENSION" },
             { typeof(DatabaseServices.Xrecord), "XRECORD" },
             { typeof(DatabaseServices.DBDictionary), "DICTIONARY" },
@@ -217,7 +213,6 @@ namespace Autodesk.AutoCAD.Runtime
         internal Type Type { get; }
         public string Name { get; }
         public string DxfName { get; }
-        public RXClass MyParent => Type.BaseType == null ? null : For(Type.BaseType);
         public bool IsDerivedFrom(RXClass other) => other != null && other.Type.IsAssignableFrom(Type);
 
         internal static RXClass For(Type type)

@@ -210,7 +210,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private ResultBuffer data;
         public Xrecord() { }
         public ResultBuffer Data { get => data == null ? null : new ResultBuffer(data.AsArray()); set => data = value == null ? null : new ResultBuffer(value.AsArray()); }
-        public bool XlateReferences { get; set; } = true;
     }
 
     public partial struct DBDictionaryEntry
@@ -240,8 +239,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (i < 0) throw new Runtime.Exception(ErrorStatus.KeyNotFound);
             return entries[i].m_value;
         }
-
-        public string NameAt(ObjectId id) => entries.FirstOrDefault(e => e.m_value == id).m_key;
 
         /// <summary>Adds (or replaces) the entry; a new object joins this dictionary's drawing.</summary>
         public ObjectId SetAt(string searchKey, DBObject newValue)
@@ -283,7 +280,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public abstract partial class SymbolTableRecord : DBObject
     {
         public string Name { get; set; } = "";
-        public bool IsDependent => Name.Contains("|");
     }
 
     /// <summary>Records by name (without case); enumerates the ObjectIds of records not erased.</summary>
@@ -334,8 +330,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d Origin { get; set; }
         public string Comments { get; set; } = "";
         public bool IsLayout => Name.StartsWith("*Model_Space", StringComparison.OrdinalIgnoreCase) || Name.StartsWith("*Paper_Space", StringComparison.OrdinalIgnoreCase);
-        public bool IsAnonymous => Name.StartsWith("*") && !IsLayout;
-        public bool HasAttributeDefinitions => false;
 
         public ObjectId AppendEntity(Entity entity)
         {
@@ -369,17 +363,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public string AsciiDescription { get; set; } = "";
         public string Comments { get => AsciiDescription; set => AsciiDescription = value; }
-        public double PatternLength { get; set; }
-        public int NumDashes { get; set; }
     }
 
     public partial class TextStyleTableRecord : SymbolTableRecord
     {
         public double TextSize { get; set; }
         public string FileName { get; set; } = "txt";
-        public string BigFontFileName { get; set; } = "";
         public double XScale { get; set; } = 1;
-        public double ObliquingAngle { get; set; }
     }
 
     public partial class RegAppTableRecord : SymbolTableRecord { }
@@ -392,34 +382,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Height { get; set; }
         public double Width { get; set; }
         public Point3d Target { get; set; }
-        public Vector3d ViewDirection { get; set; } = Vector3d.ZAxis;
     }
 
     public partial class TableStyle : DBObject
     {
         public TableStyle() { }
         public string Name { get; set; } = "";
-        public ObjectId TextStyle(RowType rowType) => textStyles.TryGetValue(rowType, out var id) ? id : Database?.Textstyle ?? ObjectId.Null;
-        public void SetTextStyle(ObjectId id, int rowTypes) { foreach (RowType r in Enum.GetValues(typeof(RowType))) if (((int)r & rowTypes) != 0) textStyles[r] = id; }
-        public double TextHeight(RowType rowType) => textHeights.TryGetValue(rowType, out var h) ? h : 0.18;
-        public void SetTextHeight(double height, int rowTypes) { foreach (RowType r in Enum.GetValues(typeof(RowType))) if (((int)r & rowTypes) != 0) textHeights[r] = height; }
-        public ObjectId PostTableStyleToDatabase(Database database, string styleName)
-        {
-            Name = styleName;
-            var dict = (DBDictionary)database.TableStyleDictionaryId.Target;
-            return dict.SetAt(styleName, this);
-        }
-        private Dictionary<RowType, ObjectId> textStyles = new Dictionary<RowType, ObjectId>();
-        private Dictionary<RowType, double> textHeights = new Dictionary<RowType, double>();
-        protected override void CopyDeepState() { textStyles = new Dictionary<RowType, ObjectId>(textStyles); textHeights = new Dictionary<RowType, double>(textHeights); }
-    }
-
-    [Flags]
-    public enum RowType
-    {
-        Unknown = 0,
-        DataRow = 1,
-        TitleRow = 2,
-        HeaderRow = 4,
     }
 }

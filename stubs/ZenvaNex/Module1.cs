@@ -217,7 +217,6 @@ public static unsafe class Module1
     public static List<string> ZenvaNexClashOperation_layers(ZenvaNexClashOperation* o) { return new List<string>(O(o).Layers); }
     public static List<IntPtr> ZenvaNexClashOperation_objects(ZenvaNexClashOperation* o) { return new List<IntPtr>(O(o).Objects); }
     public static IntPtr ZenvaNexClashOperation_markerBlockId(ZenvaNexClashOperation* o) { return O(o).MarkerBlockId; }
-    public static bool ZenvaNexClashOperation_setIsEnabled(ZenvaNexClashOperation* o, bool value) { O(o).IsEnabled = value; return true; }
     #endregion
 
     #region Entity

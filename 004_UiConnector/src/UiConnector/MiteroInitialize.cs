@@ -30,11 +30,6 @@ namespace UiConnector
         /// </summary>
         public static void Initialize()
         {
-            if (SweptPathUIGlobals.SweptSettingsService == null)
-            {
-                InitializeSettingsService();
-            }
-
             InitializeDefaultUnits();
             InitializeLibrary(true);
         }

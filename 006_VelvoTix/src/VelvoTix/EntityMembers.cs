@@ -322,16 +322,9 @@ namespace VelvoTix
             return ret;
         }
 
-        public ObjectId markerBlockId()
-        {
-            var ret = new ObjectId(Module1.ZenvaNexClashOperation_markerBlockId(UnmanagedObject));
-            GC.KeepAlive(this);
-            return ret;
-        }
-
         public override ZenvaNexClashOperationMgd clone()
         {
-            return new ZenvaNexClashOperationLayersMgd(clashOperation(), clashSource(), markerBlockId(), isEnabled());
+            return new ZenvaNexClashOperationLayersMgd(clashOperation(), clashSource(), new ObjectId(Module1.ZenvaNexClashOperation_markerBlockId(UnmanagedObject)), isEnabled());
         }
     }
 
@@ -358,16 +351,9 @@ namespace VelvoTix
             return ret;
         }
 
-        public ObjectId markerBlockId()
-        {
-            var ret = new ObjectId(Module1.ZenvaNexClashOperation_markerBlockId(UnmanagedObject));
-            GC.KeepAlive(this);
-            return ret;
-        }
-
         public override ZenvaNexClashOperationMgd clone()
         {
-            return new ZenvaNexClashOperationObjectsMgd(clashOperation(), clashSource(), markerBlockId(), isEnabled());
+            return new ZenvaNexClashOperationObjectsMgd(clashOperation(), clashSource(), new ObjectId(Module1.ZenvaNexClashOperation_markerBlockId(UnmanagedObject)), isEnabled());
         }
     }
 

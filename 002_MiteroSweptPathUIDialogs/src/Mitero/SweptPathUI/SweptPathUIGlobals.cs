@@ -18,6 +18,6 @@ namespace Mitero.SweptPathUI
         /// <summary>
         /// The user's application data folder, the root of the default settings folders.
         /// </summary>
-        public static string AppUserPath { get; set; } = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+        public static string AppUserPath { get; } = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
     }
 }

@@ -3,7 +3,7 @@
  * in the product's translation file for that language (a TranslationModel stored as JSON in the
  * language folder given by SetProduct), then in the shared text tables of Mitero.Shared, whose
  * English table is matched by value and read from the table of the same key in the current
- * language. A text found nowhere stays English and is recorded as missing.
+ * language. A text found nowhere stays English.
  */
 using System;
 using System.Collections.Generic;
@@ -39,9 +39,9 @@ namespace Mitero.Translations
 
         public static TranslationManager Instance => _instance ??= new TranslationManager();
 
-        public string Product { get; private set; } = string.Empty;
+        private string Product { get; set; } = string.Empty;
 
-        public string LanguageDirectory { get; private set; } = string.Empty;
+        private string LanguageDirectory { get; set; } = string.Empty;
 
         public SupportedLanguages CurrentLanguage { get; private set; } = SupportedLanguages.English;
 
@@ -55,8 +55,6 @@ namespace Mitero.Translations
         /// The English text of every table key of Mitero.Shared, so a text can be found by value.
         /// </summary>
         private Dictionary<string, string> _sharedKeys;
-
-        public TranslationModel Translation { get; private set; }
 
         private TranslationManager()
         {
@@ -79,7 +77,7 @@ namespace Mitero.Translations
         /// <summary>
         /// Path of the product's translation file for a language, e.g. ZenvaNex.German.json.
         /// </summary>
-        public string TranslationFilePath(SupportedLanguages language) =>
+        private string TranslationFilePath(SupportedLanguages language) =>
             Path.Combine(LanguageDirectory, Product + "." + language + ".json");
 
         public string Translate(string key, params object[] args)
@@ -95,10 +93,6 @@ namespace Mitero.Translations
                 if (!_messages.TryGetValue(key, out text) && !TryTranslateShared(key, out text))
                 {
                     text = key;
-                    if (Translation != null && !Translation.Missing.Contains(key))
-                    {
-                        Translation.Missing.Add(key);
-                    }
                 }
             }
 
@@ -108,13 +102,11 @@ namespace Mitero.Translations
         private void LoadTranslation()
         {
             _messages = new Dictionary<string, string>();
-            Translation = null;
             if (CurrentLanguage == SupportedLanguages.English)
             {
                 return;
             }
 
-            Translation = new TranslationModel { Language = CurrentLanguage.ToString(), Product = Product };
             string path = TranslationFilePath(CurrentLanguage);
             if (!File.Exists(path))
             {
@@ -127,7 +119,6 @@ namespace Mitero.Translations
                 return;
             }
 
-            Translation = model;
             foreach (MessageModel message in model.Messages.Where(x => !string.IsNullOrEmpty(x.Key)))
             {
                 _messages[message.Key] = message.Value;
