@@ -202,6 +202,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             throw new Runtime.Exception(ErrorStatus.InvalidInput, "ePointNotOnEntity");
         }
 
+        public double EndParam { get { var pcs = Pieces(); return pcs.Count == 0 ? 0 : ParamOf(pcs.Count - 1, 1); } }
+        public Point3d GetPointAtParameter(double value) { PieceOf(value, out int i, out double t); return Pieces()[i].At(t); }
+
         public Vector3d GetFirstDerivative(double value) { PieceOf(value, out int i, out double t); return Pieces()[i].Tangent(t); }
         public Vector3d GetFirstDerivative(Point3d point) => GetFirstDerivative(GetParameterAtPoint(point));
 

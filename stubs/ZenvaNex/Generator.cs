@@ -105,6 +105,31 @@ namespace ZenvaNex
             return Math.Max(0, Math.Min(m_s.Count - 2, i));
         }
 
+        /// <summary>
+        /// Position on the route behind 'from' whose point lies at distance 'chord' from (px, py); before its start the route
+        /// runs on straight.
+        /// </summary>
+        public double Behind(double from, double px, double py, double chord)
+        {
+            double x, y, t;
+            At(from, out x, out y, out t);
+            double hi = from - Math.Sqrt((x - px) * (x - px) + (y - py) * (y - py)), lo = hi - 2 * chord - 1;
+            for (int i = 0; i < 60; i++)
+            {
+                double mid = (lo + hi) / 2;
+                At(mid, out x, out y, out t);
+                if ((x - px) * (x - px) + (y - py) * (y - py) > chord * chord)
+                {
+                    lo = mid;
+                }
+                else
+                {
+                    hi = mid;
+                }
+            }
+            return hi;
+        }
+
         public void At(double s, out double x, out double y, out double tangent)
         {
             if (m_x.Count < 2)
@@ -165,7 +190,8 @@ namespace ZenvaNex
 
         /// <summary>
         /// Drives along a route: forward, the front wheelbase position follows the route; in reverse,
-        /// the rear one does, with the vehicle facing away from the direction of travel.
+        /// the rear one does, with the vehicle facing away from the direction of travel. A vertical
+        /// analysis stands the composition on the route (a profile) by its wheels at every step.
         /// </summary>
         public static GeneratorData AlongRoute(VehicleData vehicle, List<MiteroPointBulgeData> vertices, double step, double speed,
             EDriveDirection direction, bool isVertical)
@@ -180,8 +206,17 @@ namespace ZenvaNex
             DynamicVehicleData moving;
             var g = Begin(start, step, speed, direction, out moving);
             g.Segments = new List<MiteroPointBulgeData>(vertices);
-            g.Record(moving);
             double fine = g.FineStep, next = g.Step, length = route.Length;
+            for (int k = 0; isVertical; k++)
+            {
+                moving.StandOn(route, Math.Min(k * g.Step, length));
+                g.Record(moving);
+                if (k * g.Step >= length - 1e-9)
+                {
+                    return g;
+                }
+            }
+            g.Record(moving);
             int count = (int)Math.Ceiling(length / fine - 1e-9);
             for (int k = 1; k <= count; k++)
             {

@@ -65,10 +65,54 @@ namespace ZenvaNex
             return list;
         }
 
-        /// <summary>Rear coupling point, where the next unit is hitched.</summary>
+        /// <summary>Rear coupling point, where the next unit is hitched: its offset is measured back from the front wheelbase position.</summary>
         public AcGePoint3d RearCouplingPoint()
         {
-            return Local(-Vehicle.Wheelbase - Vehicle.RearCoupling.Offset, 0);
+            return Local(-Vehicle.RearCoupling.Offset, 0);
+        }
+
+        /// <summary>Side of a vertical unit that is up: the left of its heading, or the right when it drives towards -X.</summary>
+        public double Up { get { return Cos >= 0 ? 1 : -1; } }
+
+        /// <summary>Radius of the wheels a unit stands on in a vertical analysis (front ones, or rear ones of a trailer).</summary>
+        public double WheelRadius
+        {
+            get
+            {
+                var axles = Vehicle.FrontAxles.Axles.Count > 0 ? Vehicle.FrontAxles : Vehicle.RearAxles;
+                return axles.Axles.SelectMany(a => a.Wheels).Select(w => w.TireDiameter / 2).DefaultIfEmpty(0).Max();
+            }
+        }
+
+        /// <summary>
+        /// Stands a vertical composition on a profile route: the front wheels of the first unit touch the route at 'at', the
+        /// rear wheels of every unit touch it behind, at their distance from the front wheels or from the ground under the hitch.
+        /// </summary>
+        public void StandOn(DenseRoute route, double at)
+        {
+            double x, y, t;
+            route.At(at, out x, out y, out t);
+            StandOn(route, at, x, y, Vehicle.Wheelbase);
+            for (var d = this; d.Child != null; d = d.Child)
+            {
+                var c = d.Child;
+                var h = d.RearCouplingPoint();
+                double r = d.WheelRadius * d.Up;
+                c.StandOn(route, at, h.x + r * d.Sin, h.y - r * d.Cos, c.Vehicle.FrontCoupling.Offset + c.Vehicle.Wheelbase);
+                c.Articulation = NormalizeAngle(d.Heading - c.Heading);
+            }
+        }
+
+        /// <summary>Sets the unit on the line from its rear wheels' ground point on the route to (qx, qy), which lies 'length' ahead of it.</summary>
+        private void StandOn(DenseRoute route, double at, double qx, double qy, double length)
+        {
+            double cx, cy, t;
+            route.At(route.Behind(at, qx, qy, length), out cx, out cy, out t);
+            Heading = Math.Atan2(qy - cy, qx - cx);
+            double r = WheelRadius * Up;
+            X = cx - r * Sin + Vehicle.Wheelbase * Cos;
+            Y = cy + r * Cos + Vehicle.Wheelbase * Sin;
+            Delta = 0;
         }
 
         /// <summary>Places the towed units behind this one, each at its own heading.</summary>
@@ -179,10 +223,23 @@ namespace ZenvaNex
             IsVertical = o.IsVertical;
         }
 
-        /// <summary>Body outline: the user-defined one if there is one, else the overhangs and the width.</summary>
+        /// <summary>
+        /// Body outline: the user-defined one if there is one, else the overhangs and the width; seen from the side in a
+        /// vertical analysis, from the body's underside up to its top above the ground the wheels stand on.
+        /// </summary>
         public List<AcGePoint3d> BodyOutline()
         {
             var v = Vehicle;
+            if (IsVertical)
+            {
+                if (v.VerticalBody.Count >= 3)
+                {
+                    return v.VerticalBody.Select(p => Local(p.x, p.y * Up)).ToList();
+                }
+                double low = (v.BodyMinGroundOffset - WheelRadius) * Up, high = (v.BodyMaxHeight - WheelRadius) * Up;
+                return new List<AcGePoint3d> { Local(v.FrontOverhang, high), Local(-v.Wheelbase - v.RearOverhang, high),
+                    Local(-v.Wheelbase - v.RearOverhang, low), Local(v.FrontOverhang, low) };
+            }
             if (v.HorizontalBody.Count >= 3)
             {
                 return v.HorizontalBody.Select(p => Local(p.x, p.y)).ToList();
@@ -239,9 +296,9 @@ namespace ZenvaNex
                 double baseAlong = front ? 0 : -Vehicle.Wheelbase;
                 foreach (var a in axles.Axles)
                 {
-                    foreach (var w in a.Wheels)
+                    foreach (var w in IsVertical ? a.Wheels.Take(1) : a.Wheels)
                     {
-                        double left = (w.Position == EWheelPosition.eWheelLeft ? 1 : -1) * a.WheelCentre(w);
+                        double left = IsVertical ? 0 : (w.Position == EWheelPosition.eWheelLeft ? 1 : -1) * a.WheelCentre(w);
                         bool steered = front ? !Vehicle.IsTrailer && Vehicle.SteeringType == ESteeringType.eFrontSteering
                                              : Vehicle.SteeringType == ESteeringType.eRearSteering && !a.IsFixed;
                         double angle = steered ? WheelAngle(left) * (front ? 1 : -1) : 0;
@@ -269,16 +326,17 @@ namespace ZenvaNex
             {
                 list.Add(Closed(EDrawFlags.eBody, BodyOutline()));
             }
-            if ((flags & EDrawFlags.eWheelbase) != 0)
+            var wheelbaseFlag = IsVertical ? EDrawFlags.eVerticalWheelbase : EDrawFlags.eWheelbase;
+            if ((flags & wheelbaseFlag) != 0)
             {
-                list.Add(Line(EDrawFlags.eWheelbase, Local(0, 0), Local(-v.Wheelbase, 0)));
+                list.Add(Line(wheelbaseFlag, Local(0, 0), Local(-v.Wheelbase, 0)));
             }
             foreach (var front in new[] { true, false })
             {
                 var axles = front ? v.FrontAxles : v.RearAxles;
                 var axleFlag = front ? EDrawFlags.eFrontAxles : EDrawFlags.eRearAxles;
                 double baseAlong = front ? 0 : -v.Wheelbase;
-                if ((flags & axleFlag) != 0)
+                if ((flags & axleFlag) != 0 && !IsVertical)
                 {
                     foreach (var a in axles.Axles)
                     {
@@ -291,6 +349,11 @@ namespace ZenvaNex
                 var wheelFlag = w.Item4 ? EDrawFlags.eFrontWheels : EDrawFlags.eRearWheels;
                 if ((flags & wheelFlag) == 0)
                 {
+                    continue;
+                }
+                if (IsVertical)
+                {
+                    list.Add(Circle(wheelFlag, w.Item1, w.Item3.TireDiameter / 2));
                     continue;
                 }
                 double h = Heading + w.Item2, c = Math.Cos(h), s = Math.Sin(h);

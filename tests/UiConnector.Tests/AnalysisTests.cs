@@ -105,10 +105,11 @@ namespace UiConnector.Tests
         [Fact]
         public void VerticalClearanceUsesTheVerticalSettings()
         {
-            var path = Pline(1, 0, 0, 0, 40, 0, 0, 60, 3, 0);
+            // a level profile over a crest
+            var path = Pline(1, 0, 0, 0, 30, 0, -0.1, 60, 0, 0, 90, 0, 0);
             var pathId = Add(path);
 
-            var id = Analyse(ESweptPathType.eVerticalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, new Point3d(1, 0, 0), 0);
+            var id = Analyse(ESweptPathType.eVerticalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, new Point3d(0, 0, 0), 0);
 
             var analysis = Settings(true);
             Open<ZenvaNexEntityMgd>(id, sp =>
@@ -117,7 +118,31 @@ namespace UiConnector.Tests
                 Assert.True(sp.dynamicStepsCount(0) >= path.GetLength() / sp.generatorInfo(0).Step);
                 Assert.Equal((EAnalysisType)analysis.GraphicsStyle & ~EAnalysisType.eHatchAnalysis, sp.analysisType());
                 Assert.Equal(new EntityColor(analysis.EnvelopeColor).TrueColor, sp.envelopeColor().EntityColor.TrueColor);
-                Assert.NotEmpty(Drawn(sp, sp.envelopeColor()));
+                // the side of the body stands on the profile: on the level part from its underside up to its top, higher over the crest
+                var envelope = Drawn(sp, sp.envelopeColor());
+                Assert.Equal(sp.vehicle().bodyMinGroundOffset(), envelope.Where(p => p.X < 10).Min(p => p.Y), 6);
+                Assert.Equal(sp.vehicle().bodyMaxHeight(), envelope.Where(p => p.X < 10).Max(p => p.Y), 6);
+                Assert.True(envelope.Max(p => p.Y) > 1.5 + sp.vehicle().bodyMaxHeight() - 0.1);
+            });
+        }
+
+        [Fact]
+        public void ACirclePathIsDrivenRound()
+        {
+            var centre = new Point3d(0, 100, 0);
+            var circleId = Add(new Circle(centre, Vector3d.ZAxis, 20));
+
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), circleId, new Point3d(20, 100, 0), 0);
+
+            Open<ZenvaNexEntityMgd>(id, sp =>
+            {
+                uint steps = sp.dynamicStepsCount(0);
+                Assert.True(steps >= 2 * Math.PI * 20 / sp.generatorInfo(0).Step);
+                for (uint step = 0; step < steps; step++)
+                {
+                    Assert.Equal(20, sp.dynamicVehicleAt(0, step).frontWheelbasePosition().DistanceTo(centre), 2);
+                }
+                Assert.Equal(0, sp.dynamicVehicleAt(0, steps - 1).frontWheelbasePosition().DistanceTo(sp.dynamicVehicleAt(0, 0).frontWheelbasePosition()), 6);
             });
         }
 
