@@ -434,6 +434,12 @@ public static unsafe class Module1
     public static AcCmColor* ZenvaNexGraph_viewColor(ZenvaNexGraph* g) { return HostBridge.Pointer(G(g).ViewColor); }
     public static AcGePoint3d ZenvaNexGraph_position(ZenvaNexGraph* g) { return G(g).Position; }
     public static bool ZenvaNexGraph_setPosition(ZenvaNexGraph* g, AcGePoint3d position) { G(g).Position = position; return true; }
+
+    /// <summary>The graph of the analysis e as it is now, in drawing units (see GraphData.Draw); message translates the labels.</summary>
+    public static List<MiteroGraphPrimitive> ZenvaNexGraph_worldDraw(ZenvaNexGraph* g, ZenvaNexEntity* e, Func<string, string> message)
+    {
+        return G(g).Draw(E(e), message);
+    }
     #endregion
 
     #region Library
