@@ -288,15 +288,37 @@ namespace VelvoTix
         }
 
         /// <summary>
-        /// The graph's position.
+        /// Draws the graph of the linked analysis as it is now (nothing when it is gone): the axes, the angle curves and
+        /// the labels that the label flags choose, each in its colour.
         /// </summary>
-        public override unsafe Extents3d GeometricExtents
+        protected override unsafe bool SubWorldDraw(Autodesk.AutoCAD.GraphicsInterface.WorldDraw wd)
         {
-            get
+            ObjectId id = sweptPathId();
+            if (!id.IsValid || id.IsErased)
             {
-                Point3d position = MiteroUtils.ToAcPoint3d(Module1.ZenvaNexGraph_position(GetImpObj()));
-                return new Extents3d(position, position);
+                return true;
             }
+            using (var tr = id.Database.TransactionManager.StartOpenCloseTransaction())
+            {
+                if (tr.GetObject(id, OpenMode.ForRead) is ZenvaNexEntityMgd analysis)
+                {
+                    foreach (var item in Module1.ZenvaNexGraph_worldDraw(GetImpObj(), analysis.GetImpObj(), MiteroTranslatorMgd.Message))
+                    {
+                        wd.SubEntityTraits.TrueColor = MiteroUtils.ToColor((AcCmColor*)item.Color).EntityColor;
+                        var points = new Point3dCollection(MiteroUtils.ToAcPoint3d(item.Points).ToArray());
+                        if (item.Text != null)
+                        {
+                            wd.Geometry.Text(points[0], Vector3d.ZAxis, Vector3d.XAxis, item.Height, 1, 0, item.Text);
+                        }
+                        else
+                        {
+                            wd.Geometry.Polyline(points, Vector3d.ZAxis, IntPtr.Zero);
+                        }
+                    }
+                }
+                tr.Commit();
+            }
+            return true;
         }
     }
 
