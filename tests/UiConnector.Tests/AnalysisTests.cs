@@ -175,15 +175,53 @@ namespace UiConnector.Tests
             Assert.True(MiteroCommands.CreateGraph(id));
 
             var analysis = Settings(false);
-            Open<ZenvaNexGraphMgd>(ModelSpace().Except(before).Single(), graph =>
+            // The steering curve from the analysis: the steering angle in degrees against the distance its front wheelbase
+            // position travels, by the graph's scales and the analysis's drawing scale, from the picked point.
+            var curve = new List<Point3d>();
+            double scale = 0, travelled = 0;
+            Open<ZenvaNexEntityMgd>(id, sp =>
+            {
+                scale = VelvoTix.MiteroUtils.ScaleFactor(sp.generatorInfo(0).LibraryUnits == ELibraryUnits.eMetric, sp.generatorInfo(0).DrawingUnits);
+                for (uint i = 0; sp.dynamicVehicleAt(0, i) != null; i++)
+                {
+                    var step = sp.dynamicVehicleAt(0, i);
+                    travelled += i == 0 ? 0 : step.frontWheelbasePosition().DistanceTo(sp.dynamicVehicleAt(0, i - 1).frontWheelbasePosition());
+                    curve.Add(new Point3d(50 + travelled * analysis.GraphXScale * scale, 60 + VelvoTix.MiteroUtils.ToDegrees(step.bicycleWheelAngle()) * analysis.GraphYScale * scale, 0));
+                }
+            });
+            var graphId = ModelSpace().Except(before).Single();
+            List<DrawnPrimitive> drawn = null;
+            Open<ZenvaNexGraphMgd>(graphId, graph =>
             {
                 Assert.Equal(id, graph.sweptPathId());
-                Assert.Equal(new Point3d(50, 60, 0), graph.GeometricExtents.MinPoint);
                 Assert.Equal(analysis.GraphXScale, graph.xScale());
                 Assert.Equal(analysis.GraphYScale, graph.yScale());
                 Assert.Equal(analysis.GraphLabelsHeight, graph.labelsHeight());
                 Assert.Equal(new EntityColor(analysis.GraphViewColor).TrueColor, graph.viewColor().EntityColor.TrueColor);
                 Assert.Equal(0x2D, graph.labelFlags());
+                var wd = new WorldDraw();
+                graph.WorldDraw(wd);
+                drawn = wd.Geometry.Recorded;
+            });
+
+            // The X axis, the Y axis, then the steering curve and the trailer's articulation curve; labels of the label height.
+            var lines = drawn.Where(p => p.Kind == "Polyline").ToList();
+            Assert.Equal(4, lines.Count);
+            Assert.Equal(new[] { new Point3d(50, 60, 0), new Point3d(curve.Last().X, 60, 0) }, lines[0].Points);
+            Assert.Equal(curve.Count, lines[2].Points.Length);
+            Assert.All(curve.Zip(lines[2].Points, (a, b) => a.DistanceTo(b)), d => Assert.True(d < 1e-6));
+            Assert.Contains(curve, p => Math.Abs(p.Y - 60) > 1);
+            var labels = drawn.Where(p => p.Kind == "Text").ToList();
+            Assert.Contains(labels, p => p.Text == MiteroUiStrings.Instance().SweptPathUnmgdDistancePrefix + " " + travelled.ToString("0.00"));
+            Assert.All(labels, p => Assert.Equal(analysis.GraphLabelsHeight * scale, p.Radius, 9));
+
+            Edit<ZenvaNexGraphMgd>(graphId, graph => graph.TransformBy(Matrix3d.Displacement(new Vector3d(5, -5, 0))));
+            Open<ZenvaNexGraphMgd>(graphId, graph =>
+            {
+                var wd = new WorldDraw();
+                graph.WorldDraw(wd);
+                var moved = wd.Geometry.Recorded.Where(p => p.Kind == "Polyline").ElementAt(2).Points;
+                Assert.All(lines[2].Points.Zip(moved, (a, b) => a + new Vector3d(5, -5, 0) - b), v => Assert.True(v.Length < 1e-9));
             });
         }
 
