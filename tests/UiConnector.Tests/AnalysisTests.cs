@@ -227,6 +227,28 @@ namespace UiConnector.Tests
                 }
 
                 Assert.Contains(added, e => ((Entity)tr.GetObject(e, OpenMode.ForRead)).GeometricExtents.MinPoint.DistanceTo(new Point3d(80, 60, 0)) < 1);
+
+                // The truck, then its trailer left of it, each facing +x: the rear wheel a rear overhang from the
+                // body's left end, the truck's front wheel a front overhang from its right end.
+                var vehicles = Read(id, sp => sp.vehicle().vehicleComposition());
+                var bodies = new List<Extents3d>();
+                for (int i = 0; i < vehicles.Count; i++)
+                {
+                    var block = (BlockReference)tr.GetObject(added[i], OpenMode.ForRead);
+                    var inBlock = ((BlockTableRecord)tr.GetObject(block.BlockTableRecord, OpenMode.ForRead)).Cast<ObjectId>().Select(e => tr.GetObject(e, OpenMode.ForRead)).ToList();
+                    var wheels = inBlock.OfType<Circle>().Select(c => c.Center.TransformBy(block.BlockTransform).X).OrderBy(x => x).ToList();
+                    var outline = inBlock.OfType<Polyline>().Single().GeometricExtents;
+                    var body = new Extents3d(outline.MinPoint.TransformBy(block.BlockTransform), outline.MaxPoint.TransformBy(block.BlockTransform));
+                    bodies.Add(body);
+                    Assert.Equal(body.MinPoint.X + vehicles[i].rearOverhang(), wheels.First(), 6);
+                    if (vehicles[i].frontAxles().axlesCount() > 0)
+                    {
+                        Assert.Equal(body.MaxPoint.X - vehicles[i].frontOverhang(), wheels.Last(), 6);
+                    }
+                }
+
+                Assert.Equal(2, bodies.Count);
+                Assert.True(bodies[1].MaxPoint.X < bodies[0].MinPoint.X);
                 tr.Commit();
             }
         }

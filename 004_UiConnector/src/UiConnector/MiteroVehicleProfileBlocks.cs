@@ -19,8 +19,9 @@ namespace UiConnector
     {
         /// <summary>
         /// Creates one profile block per vehicle of the composition, drawbars left out, and
-        /// returns each block's id with its extents in the block's own coordinates. The front of
-        /// the vehicle is at the origin and it extends along +X, its wheels standing on the X axis.
+        /// returns each block's id with its extents in the block's own coordinates. The rear of
+        /// the vehicle is at the origin and it faces +X, its wheels standing on the X axis, as
+        /// CreateVehicleProfile puts each towed vehicle's block left of the previous one.
         /// </summary>
         internal static List<Tuple<ObjectId, Extents3d>> CreateNewVehicleProfile(Database db, MiteroVehicleMgd miteroVehicleMgd, ZenvaNexVehicleProfile settings)
         {
@@ -89,17 +90,17 @@ namespace UiConnector
             for (int i = 0; i < vehicle.frontAxles().axlesCount(); i++)
             {
                 MiteroAxleMgd axle = vehicle.frontAxles().axleAt(i);
-                AddWheel(tr, record, axle, frontOverhang + axle.offset() - frontReference);
+                AddWheel(tr, record, axle, length - frontOverhang - axle.offset() + frontReference);
             }
 
             for (int i = 0; i < vehicle.rearAxles().axlesCount(); i++)
             {
                 MiteroAxleMgd axle = vehicle.rearAxles().axleAt(i);
-                AddWheel(tr, record, axle, frontOverhang + wheelbase + axle.offset());
+                AddWheel(tr, record, axle, length - frontOverhang - wheelbase - axle.offset());
             }
 
             AddDimension(tr, record, settings, new Point3d(0, 0, 0), new Point3d(length, 0, 0), new Point3d(0, -2 * dimOffset, 0), 0);
-            AddDimension(tr, record, settings, new Point3d(frontOverhang, 0, 0), new Point3d(frontOverhang + wheelbase, 0, 0), new Point3d(0, -dimOffset, 0), 0);
+            AddDimension(tr, record, settings, new Point3d(length - frontOverhang - wheelbase, 0, 0), new Point3d(length - frontOverhang, 0, 0), new Point3d(0, -dimOffset, 0), 0);
             AddDimension(tr, record, settings, new Point3d(0, 0, 0), new Point3d(0, height, 0), new Point3d(-dimOffset, 0, 0), Math.PI / 2);
 
             string text = CreateVehicleProfileTextData(vehicle, settings);
