@@ -45,7 +45,8 @@ namespace UiConnector.Tests
         {
             var path = UTurn();
             var pathId = Add(path);
-            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, pickAtEnd ? path.EndPoint : path.StartPoint, 0);
+            // Picked near its end, the path is reversed, then offset 2 inside the bend.
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, pickAtEnd ? path.EndPoint : path.StartPoint, pickAtEnd ? 2 : 0);
 
             Edit<Polyline>(pathId, p =>
             {
@@ -59,12 +60,13 @@ namespace UiConnector.Tests
             Open<ZenvaNexEntityMgd>(id, sp =>
             {
                 var route = sp.routePoints(0).Select(r => r.Position).ToList();
-                var expected = new[] { new Point3d(0, 0, 0), new Point3d(45, 0, 0), new Point3d(45, 30, 0), new Point3d(0, 30, 0) };
+                double inset = pickAtEnd ? 2 : 0;
+                var expected = new[] { new Point3d(0, inset, 0), new Point3d(45, inset, 0), new Point3d(45, 30 - inset, 0), new Point3d(0, 30 - inset, 0) };
                 Assert.Equal(pickAtEnd ? Enumerable.Reverse(expected).ToArray() : expected, route);
                 Assert.Equal(pathId, sp.guidedPathId());
                 var last = sp.dynamicVehicleAt(0, sp.dynamicStepsCount(0) - 1).frontWheelbasePosition();
                 Assert.True(last.DistanceTo(pickAtEnd ? expected[0] : expected[3]) < 1e-6);
-                Assert.True(sp.dynamicStepsCount(0) >= path.GetLength() / sp.generatorInfo(0).Step);
+                Assert.True(sp.dynamicStepsCount(0) >= (90 + Math.PI * (15 - inset)) / sp.generatorInfo(0).Step);
             });
 
             // The same path again: queued, but the analysis is left as it is.

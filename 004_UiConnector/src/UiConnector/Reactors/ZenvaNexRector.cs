@@ -211,7 +211,21 @@ namespace UiConnector.Reactors
                               bool reversePath = miteroSwPathEntity.isGuidedPathReversed();
                               List<MiteroPointBulge> scaledSegs, existingSegs;
 
-                              // An offset is applied only when its magnitude exceeds Epsilon.
+                              // Cloning before any reverse or scale keeps baseEntity unchanged for
+                              // the next follower in the loop.
+                              if (!scaleFactor.AlmostEqualTo(1, MiteroStaticWindowsAndVaribles.Epsilon) || reversePath)
+                              {
+                                 newPath = (newPath.Clone()) as Entity;
+                              }
+
+                              if (miteroSwPathEntity.isGuidedPathReversed())
+                              {
+                                 ((Curve)newPath).ReverseCurve();
+                              }
+
+                              // The offset follows the reverse, as the command builds the path, so
+                              // the rebuilt path keeps its side. It is applied only when its
+                              // magnitude exceeds Epsilon.
                               // GetOffsetCurves may return several pieces; the offset is used only
                               // when there is exactly one, and otherwise the un-offset curve is
                               // kept.
@@ -221,21 +235,7 @@ namespace UiConnector.Reactors
                                  if (offsetCurves.Count == 1)
                                  {
                                     newPath = offsetCurves[0] as Entity;
-                                    reversePath = false; //offset curve cannot be reversed
                                  }
-                              }
-
-                              // Cloning before any reverse or scale keeps baseEntity unchanged for
-                              // the next follower in the loop. A successful offset already yields
-                              // a separate curve.
-                              if (!scaleFactor.AlmostEqualTo(1, MiteroStaticWindowsAndVaribles.Epsilon) || reversePath)
-                              {
-                                 newPath = (newPath.Clone()) as Entity;
-                              }
-
-                              if (miteroSwPathEntity.isGuidedPathReversed())
-                              {
-                                 ((Curve)newPath).ReverseCurve();
                               }
 
                               if (!scaleFactor.AlmostEqualTo(1, MiteroStaticWindowsAndVaribles.Epsilon))
