@@ -59,6 +59,39 @@ namespace UiConnector.Tests
         }
 
         [Fact]
+        public void SpiralDriveAtTheTemplatesSpeedMovesForwardsToTheCursor()
+        {
+            var template = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.currentTemplate().Settings;
+            var paths = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings;
+            double speed = template.VehicleSpeed;
+            bool turnOnStop = paths.TurnWheelsOnStopForward;
+            template.VehicleSpeed = 15;
+            paths.TurnWheelsOnStopForward = false;
+            try
+            {
+                var id = Drive(ObjectId.Null, "~20,-5", "60,-20", "");
+
+                Open<ZenvaNexEntityMgd>(id, sp =>
+                {
+                    Assert.True(sp.generatorInfo(0).HasSpirals);
+                    Assert.Equal(15 / 3.6, sp.generatorInfo(0).Speed, 9);
+                    for (uint step = 1; step < sp.dynamicStepsCount(0); step++)
+                    {
+                        var from = sp.dynamicVehicleAt(0, step - 1);
+                        var to = sp.dynamicVehicleAt(0, step);
+                        Assert.True((to.rearWheelbasePosition() - from.rearWheelbasePosition()).DotProduct(from.frontWheelbasePosition() - from.rearWheelbasePosition()) > 0);
+                    }
+                    Assert.True(LastFront(sp).DistanceTo(new Point3d(60, -20, 0)) < 0.1);
+                });
+            }
+            finally
+            {
+                template.VehicleSpeed = speed;
+                paths.TurnWheelsOnStopForward = turnOnStop;
+            }
+        }
+
+        [Fact]
         public void ContinuedDriveGoesOnFromTheLastStepAndMarksClashes()
         {
             var id = Drive(ObjectId.Null, "20,5", "");
