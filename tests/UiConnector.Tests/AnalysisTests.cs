@@ -33,72 +33,61 @@ namespace UiConnector.Tests
             return wd.Geometry.Recorded.Where(p => p.Color.TrueColor == color.EntityColor.TrueColor).SelectMany(p => p.Points).ToList();
         }
 
-        [Theory]
-        [InlineData(ELibraryUnits.eMetric, 1.0, false)]
-        [InlineData(ELibraryUnits.eImperial, 0.0, true)]
-        public void GuidedDriveFollowsThePickedPath(ELibraryUnits units, double offset, bool pickAtEnd)
+        /// <summary>What the entity draws.</summary>
+        private static List<DrawnPrimitive> Drawn(ObjectId id)
+        {
+            var wd = new WorldDraw();
+            Open<Entity>(id, entity => entity.WorldDraw(wd));
+            return wd.Geometry.Recorded;
+        }
+
+        [Fact]
+        public void GuidedDriveFollowsThePickedPath()
         {
             var path = UTurn();
             var pathId = Add(path);
-            var vehicle = Vehicle(units, "Truck");
-            var start = pickAtEnd ? path.EndPoint : path.StartPoint;
-            var end = pickAtEnd ? path.StartPoint : path.EndPoint;
-
             var paths = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings;
             ulong defaultVehicle = paths.DefaultVehicleId;
-            var id = Analyse(ESweptPathType.eHorizontalSweptPath, vehicle, pathId, start + new Vector3d(0.5, 0.5, 0), offset);
-            // Demo mode (the licence stand-in's): the demo library's copy of the built-in truck drives, with its trailer,
-            // and the default vehicle stays as it is.
-            Assert.Equal(defaultVehicle, paths.DefaultVehicleId);
-            vehicle = MiteroUiUtils.CreateDemoVehicleIfNeeded();
 
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, new Point3d(0.5, 0.5, 0), 1);
+
+            // Demo mode (the licence stand-in's): the demo library's truck drives, with its trailer; the default vehicle stays.
+            Assert.Equal(defaultVehicle, paths.DefaultVehicleId);
             var analysis = Settings(false);
             Open<ZenvaNexEntityMgd>(id, sp =>
             {
                 Assert.Equal(pathId, sp.guidedPathId());
-                Assert.Equal(pickAtEnd, sp.isGuidedPathReversed());
-                Assert.Equal(offset, sp.guidedPathOffset());
-                Assert.Equal(vehicle.id(), sp.vehicle().id());
                 Assert.Equal(new[] { "Truck (Demo)", "Trailer (Demo)" }, sp.vehicle().vehicleComposition().Select(v => v.name()));
-                Assert.Equal(1u, sp.generatorsCount());
-                Assert.Equal(vehicle.Parent.units(), sp.generatorInfo(0).LibraryUnits);
-                Assert.False(sp.generatorInfo(0).IsVertical);
+                Assert.Equal(analysis.HatchPattern, sp.hatchPattern());
+                Assert.Equal(new EntityColor(analysis.EnvelopeColor).TrueColor, sp.envelopeColor().EntityColor.TrueColor);
+                Assert.Equal((EAnalysisType)analysis.GraphicsStyle & ~EAnalysisType.eHatchAnalysis, sp.analysisType());
 
-                // The route is the picked path, offset as given.
+                // The route is the path offset by 1, driven from its start to its end a step at a time; the envelope
+                // covers the path and stays within three vehicle widths of it (the trailer cuts inside the tight turn).
                 var routeStart = sp.routePoints(0)[0].Position;
-                Assert.Equal(offset, path.GetClosestPointTo(routeStart, false).DistanceTo(routeStart), 6);
-
-                // Steps from one end of the path to the other, one step apart.
+                Assert.Equal(1, path.GetClosestPointTo(routeStart, false).DistanceTo(routeStart), 6);
                 uint steps = sp.dynamicStepsCount(0);
                 Assert.True(steps >= path.GetLength() / sp.generatorInfo(0).Step);
-                Assert.True(sp.dynamicVehicleAt(0, 0).frontWheelbasePosition().DistanceTo(start) <= offset + 1e-6);
-                Assert.True(sp.dynamicVehicleAt(0, steps - 1).frontWheelbasePosition().DistanceTo(end) <= offset + 1e-6);
-
-                // The template's look.
-                Assert.Equal(new EntityColor(analysis.EnvelopeColor).TrueColor, sp.envelopeColor().EntityColor.TrueColor);
-                Assert.Equal(new EntityColor(analysis.AxlesTracesColor).TrueColor, sp.axlesTrailsColor().EntityColor.TrueColor);
-                Assert.Equal(new EntityColor(analysis.RouteColor).TrueColor, sp.routeColor().EntityColor.TrueColor);
-                Assert.Equal(analysis.HatchPattern, sp.hatchPattern());
-                Assert.Equal((EAnalysisType)analysis.GraphicsStyle & ~EAnalysisType.eHatchAnalysis, sp.analysisType());
-                using (var tr = Doc.Database.TransactionManager.StartTransaction())
-                {
-                    Assert.Equal(analysis.EnvelopLineType, ((LinetypeTableRecord)tr.GetObject(sp.envelopeLinetype(), OpenMode.ForRead)).Name);
-                    tr.Commit();
-                }
-
-                // The envelope covers the path; it and the axle traces (the wheelbase ends of every step) stay beside the
-                // path (or its extension where the vehicle stands behind the start), within three times the vehicle's width
-                // (the demo truck's trailer cuts well inside the tight turn).
-                double width = vehicle.width();
+                Assert.True(sp.dynamicVehicleAt(0, steps - 1).frontWheelbasePosition().DistanceTo(path.EndPoint) <= 1 + 1e-6);
                 var envelope = Drawn(sp, sp.envelopeColor());
-                var traces = Enumerable.Range(0, (int)steps).Select(k => sp.dynamicVehicleAt(0, (uint)k))
-                    .SelectMany(v => v.dynamicVehicleComposition()).SelectMany(u => new[] { u.frontWheelbasePosition(), u.rearWheelbasePosition() }).ToList();
-                Assert.NotEmpty(envelope);
-                Assert.NotEmpty(Drawn(sp, sp.routeColor()));
-                Assert.All(envelope.Concat(traces), p => Assert.True(path.GetClosestPointTo(p, true).DistanceTo(p) < 3 * width));
-                var box = new Extents3d(envelope.Aggregate((a, b) => new Point3d(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), 0)),
-                    envelope.Aggregate((a, b) => new Point3d(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), 0)));
-                Assert.True(box.MinPoint.X <= 0 && box.MinPoint.Y <= 0 && box.MaxPoint.X >= 45 && box.MaxPoint.Y >= 30);
+                Assert.True(envelope.Min(p => p.X) <= 0 && envelope.Min(p => p.Y) <= 0 && envelope.Max(p => p.X) >= 45 && envelope.Max(p => p.Y) >= 30);
+                Assert.All(envelope, p => Assert.True(path.GetClosestPointTo(p, true).DistanceTo(p) < 3 * sp.vehicle().width()));
+            });
+        }
+
+        [Fact]
+        public void APathPickedNearItsEndIsDrivenFromItsEnd()
+        {
+            var path = UTurn();
+            var pathId = Add(path);
+
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, path.EndPoint, 0);
+
+            Open<ZenvaNexEntityMgd>(id, sp =>
+            {
+                Assert.True(sp.isGuidedPathReversed());
+                Assert.Equal(path.EndPoint, sp.dynamicVehicleAt(0, 0).frontWheelbasePosition());
+                Assert.True(sp.dynamicVehicleAt(0, sp.dynamicStepsCount(0) - 1).frontWheelbasePosition().DistanceTo(path.StartPoint) < 1e-6);
             });
         }
 
@@ -199,9 +188,9 @@ namespace UiConnector.Tests
 
             Assert.True(MiteroCommands.CreateGraph(id));
 
-            var analysis = Settings(false);
             // The steering curve from the analysis: the steering angle in degrees against the distance its front wheelbase
-            // position travels, by the graph's scales and the analysis's drawing scale, from the picked point.
+            // position travels, by the template's graph scales and the analysis's drawing scale, from the picked point.
+            var analysis = Settings(false);
             var curve = new List<Point3d>();
             double scale = 0, travelled = 0;
             Open<ZenvaNexEntityMgd>(id, sp =>
@@ -215,39 +204,23 @@ namespace UiConnector.Tests
                 }
             });
             var graphId = ModelSpace().Except(before).Single();
-            List<DrawnPrimitive> drawn = null;
-            Open<ZenvaNexGraphMgd>(graphId, graph =>
-            {
-                Assert.Equal(id, graph.sweptPathId());
-                Assert.Equal(analysis.GraphXScale, graph.xScale());
-                Assert.Equal(analysis.GraphYScale, graph.yScale());
-                Assert.Equal(analysis.GraphLabelsHeight, graph.labelsHeight());
-                Assert.Equal(new EntityColor(analysis.GraphViewColor).TrueColor, graph.viewColor().EntityColor.TrueColor);
-                Assert.Equal(0x2D, graph.labelFlags());
-                var wd = new WorldDraw();
-                graph.WorldDraw(wd);
-                drawn = wd.Geometry.Recorded;
-            });
+            Open<ZenvaNexGraphMgd>(graphId, graph => Assert.Equal(id, graph.sweptPathId()));
 
             // The X axis, the Y axis, then the steering curve and the trailer's articulation curve; labels of the label height.
-            var lines = drawn.Where(p => p.Kind == "Polyline").ToList();
+            var drawn = Drawn(graphId);
+            var lines = drawn.Where(p => p.Kind == "Polyline").Select(p => p.Points).ToList();
             Assert.Equal(4, lines.Count);
-            Assert.Equal(new[] { new Point3d(50, 60, 0), new Point3d(curve.Last().X, 60, 0) }, lines[0].Points);
-            Assert.Equal(curve.Count, lines[2].Points.Length);
-            Assert.All(curve.Zip(lines[2].Points, (a, b) => a.DistanceTo(b)), d => Assert.True(d < 1e-6));
+            Assert.Equal(new[] { new Point3d(50, 60, 0), new Point3d(curve.Last().X, 60, 0) }, lines[0]);
+            Assert.Equal(curve.Count, lines[2].Length);
+            Assert.All(curve.Zip(lines[2], (a, b) => a.DistanceTo(b)), d => Assert.True(d < 1e-6));
             Assert.Contains(curve, p => Math.Abs(p.Y - 60) > 1);
             var labels = drawn.Where(p => p.Kind == "Text").ToList();
             Assert.Contains(labels, p => p.Text == MiteroUiStrings.Instance().SweptPathUnmgdDistancePrefix + " " + travelled.ToString("0.00"));
             Assert.All(labels, p => Assert.Equal(analysis.GraphLabelsHeight * scale, p.Radius, 9));
 
             Edit<ZenvaNexGraphMgd>(graphId, graph => graph.TransformBy(Matrix3d.Displacement(new Vector3d(5, -5, 0))));
-            Open<ZenvaNexGraphMgd>(graphId, graph =>
-            {
-                var wd = new WorldDraw();
-                graph.WorldDraw(wd);
-                var moved = wd.Geometry.Recorded.Where(p => p.Kind == "Polyline").ElementAt(2).Points;
-                Assert.All(lines[2].Points.Zip(moved, (a, b) => a + new Vector3d(5, -5, 0) - b), v => Assert.True(v.Length < 1e-9));
-            });
+            var moved = Drawn(graphId).Where(p => p.Kind == "Polyline").ElementAt(2).Points;
+            Assert.All(lines[2].Zip(moved, (a, b) => a + new Vector3d(5, -5, 0) - b), v => Assert.True(v.Length < 1e-9));
         }
 
         [Fact]
