@@ -1,5 +1,5 @@
 /*
- * The plug-in's start and end, and the jobs that need no licence: the licence gate, the e-mail Lisp
+ * The plug-in's start and end, the licence gate, and the jobs that need no licence: the e-mail Lisp
  * function and the build info of the About form. The starts under test run in an application
  * domain of their own, with a temporary ApplicationData folder, so that the shared start of the
  * other tests (its statics, reactor and palette entries) stays as it is.
@@ -78,11 +78,17 @@ namespace UiConnector.Tests
         [Fact]
         public void LicensedCommandStopsAtTheLicenceGate()
         {
-            HostFixture.Input("1,1");
-            // The gate's message box is WPF, which Mono can't load: the command ends there, before
-            // its first prompt.
-            Assert.Throws<FileNotFoundException>(() => new global::UiConnector.UiConnector().ZenvaNexPlanAnalysis());
-            Assert.Equal("1,1", Editor.ReadInputLine());
+            var pathId = HostFixture.Add(HostFixture.UTurn());
+            var id = HostFixture.Analyse(VelvoTix.ESweptPathType.eHorizontalSweptPath, HostFixture.Vehicle(VelvoTix.ELibraryUnits.eMetric, "Truck"), pathId, default, 0);
+            var before = HostFixture.ModelSpace();
+            HostFixture.Input(id.Handle.ToString(), "50,60");
+
+            // Run as the host runs a command: on a new instance of its class, going on after what it throws (under
+            // Mono, the gate's WPF message box). Past the gate it would read the analysis and the point and add a graph.
+            Record.Exception(() => new global::UiConnector.UiConnector().ZenvaNexGraph());
+
+            Assert.Equal(id.Handle.ToString(), Editor.ReadInputLine());
+            Assert.Equal(before, HostFixture.ModelSpace());
         }
 
         [Fact]
@@ -118,8 +124,21 @@ namespace UiConnector.Tests
         [Fact]
         public void AboutFormReadsBrandAndVersionFromTheBuildInfoFile()
         {
-            // Without the file the code shows a WinForms message box, which throws without a display.
-            Assert.Equal(("MITERO", 2020, 0, 0), (MiteroSetupUtils.Brand, MiteroSetupUtils.Version, MiteroSetupUtils.Subversion, MiteroSetupUtils.Build));
+            // The build info is read once a domain: a new one reads the bundle's file, here with other values than the code's defaults.
+            string file = Path.Combine(MiteroSetupUtils.ResourcesFolder, "MiteroToolkitBuild.json");
+            string shipped = File.ReadAllText(file);
+            File.WriteAllText(file, new JObject { ["Version"] = 2031, ["Subversion"] = 4, ["Build"] = 17, ["Brand"] = "ACME" }.ToString());
+            AppDomain domain = AppDomain.CreateDomain("about", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(ReportBuildInfo);
+                Assert.Equal("ACME 2031.4.17", domain.GetData("BuildInfo"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                File.WriteAllText(file, shipped);
+            }
         }
 
         private string NewRoot()
@@ -168,6 +187,9 @@ namespace UiConnector.Tests
             module.Terminate();
             AppDomain.CurrentDomain.SetData("Properties", properties + " / " + PropertyCounts());
         }
+
+        private static void ReportBuildInfo() =>
+            AppDomain.CurrentDomain.SetData("BuildInfo", MiteroSetupUtils.Brand + " " + MiteroSetupUtils.Version + "." + MiteroSetupUtils.Subversion + "." + MiteroSetupUtils.Build);
 
         private static string PropertyCounts() => string.Join(" ", new[] { "ZenvaNexEntity", "ZenvaNexGraph", "AcDbBlockReference" }
             .Select(name => ((Brimerix.OPM.PropertyManager)Brimerix.OPM.xOPM.xGET_OPMPROPERTY_MANAGER((RXClass)SystemObjects.ClassDictionary.At(name))).Properties.Count));
