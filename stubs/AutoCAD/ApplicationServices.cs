@@ -30,14 +30,10 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
         /// <summary>The documents; the first use opens one empty drawing.</summary>
         public static DocumentCollection DocumentManager => documentManager ?? (documentManager = new DocumentCollection());
 
-        public static Windows.Window MainWindow { get; } = new Windows.Window("Host");
+        public static Windows.Window MainWindow { get; } = new Windows.Window();
 
         public static object GetSystemVariable(string name) =>
             systemVariables.TryGetValue(name, out var v) ? v : throw new ArgumentException("eInvalidInput: unknown system variable " + name);
-
-        public static void SetSystemVariable(string name, object value) => systemVariables[name] = value;
-
-        public static void ShowAlertDialog(string message) => Editor.Output.WriteLine(message);
     }
 }
 
@@ -48,8 +44,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static DocumentCollection DocumentManager => Core.Application.DocumentManager;
         public static Windows.Window MainWindow => Core.Application.MainWindow;
         public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
-        public static void SetSystemVariable(string name, object value) => Core.Application.SetSystemVariable(name, value);
-        public static void ShowAlertDialog(string message) => Core.Application.ShowAlertDialog(message);
 
         private static readonly List<string> menuGroups = new List<string>();
 
@@ -109,7 +103,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         public Document CurrentDocument => active;
-        public int Count => documents.Count;
 
         public event DocumentCollectionEventHandler DocumentCreated;
         public event DocumentCollectionEventHandler DocumentActivated;
@@ -119,20 +112,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>Opens a new empty drawing and makes it the active one.</summary>
         public Document Add()
         {
-            var doc = new Document(new Database(true, false), "Drawing" + (documents.Count + 1) + ".dwg");
+            var doc = new Document(new Database(true, false));
             documents.Add(doc);
             DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(doc));
             MdiActiveDocument = doc;
             return doc;
-        }
-
-        public Document Add(string templateFileName) => Add();
-
-        public void Close(Document doc)
-        {
-            DocumentToBeDestroyed?.Invoke(this, new DocumentCollectionEventArgs(doc));
-            documents.Remove(doc);
-            if (active == doc) MdiActiveDocument = documents.LastOrDefault();
         }
 
         public IEnumerator GetEnumerator() => documents.ToList().GetEnumerator();
@@ -143,9 +127,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public partial class CommandEventArgs : EventArgs
     {
-        public CommandEventArgs() { GlobalCommandName = ""; }
-        public CommandEventArgs(string globalCommandName) { GlobalCommandName = globalCommandName; }
-        public string GlobalCommandName { get; }
     }
 
     public partial class ModelessOperationEventArgs : EventArgs
@@ -162,18 +143,16 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public sealed partial class Document
     {
-        internal Document(Database database, string name)
+        internal Document(Database database)
         {
             Database = database;
-            Name = name;
             Editor = new Editor(this);
-            Window = new Windows.Window(name);
+            Window = new Windows.Window();
         }
 
         public Database Database { get; }
         public Editor Editor { get; }
         public Windows.Window Window { get; }
-        public string Name { get; }
 
         public event CommandEventHandler CommandEnded;
         public event ModelessOperationEventHandler ModelessOperationEnded;
@@ -200,7 +179,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         // Host hooks: the host calls these around what it runs, as the real host raises the events.
-        public void OnCommandEnded(string name) => CommandEnded?.Invoke(this, new CommandEventArgs(name));
+        public void OnCommandEnded(string name) => CommandEnded?.Invoke(this, new CommandEventArgs());
         public void OnModelessOperationEnded(string context) => ModelessOperationEnded?.Invoke(this, new ModelessOperationEventArgs(context));
     }
 }
@@ -210,10 +189,8 @@ namespace Autodesk.AutoCAD.Windows
     /// <summary>A host window: it has a (zero) handle and can take the focus; nothing is shown.</summary>
     public partial class Window
     {
-        internal Window(string text) { Text = text; }
+        internal Window() { }
         public IntPtr Handle => IntPtr.Zero;
-        public string Text { get; set; }
-        public bool Visible { get; set; } = true;
         public void Focus() { }
     }
 
@@ -247,10 +224,7 @@ namespace Autodesk.AutoCAD.Internal
     public enum CommandTypeFlags
     {
         NoneCmd = 0,
-        CoreCmd = 1,
         ArxCmd = 2,
-        ExternalCmd = 4,
-        LispCmd = 8,
     }
 
     public delegate void CommandCallback();

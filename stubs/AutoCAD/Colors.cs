@@ -10,9 +10,6 @@ namespace Autodesk.AutoCAD.Colors
         ByBlock = 0xC1,
         ByColor = 0xC2,
         ByAci = 0xC3,
-        ByPen = 0xC4,
-        Foreground = 0xC5,
-        None = 0xC8,
     }
 
     public partial struct EntityColor
@@ -91,7 +88,6 @@ namespace Autodesk.AutoCAD.Colors
         private Color(EntityColor entityColor) { EntityColor = entityColor; }
 
         public EntityColor EntityColor { get; }
-        public ColorMethod ColorMethod => EntityColor.ColorMethod;
         public short ColorIndex => EntityColor.ColorIndex;
         public byte Red => EntityColor.Red;
         public byte Green => EntityColor.Green;

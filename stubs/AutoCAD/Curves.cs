@@ -48,13 +48,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return new Point3d(Center.X + Radius * Math.Cos(a), Center.Y + Radius * Math.Sin(a), Center.Z);
         }
 
-        public Vector3d Tangent(double t)
-        {
-            if (!IsArc) return End - Start;
-            double a = StartAngle + Sweep * t;
-            return new Vector3d(-Math.Sin(a), Math.Cos(a), 0) * (Radius * Sweep);
-        }
-
         /// <summary>Parameter 0..1 of the point nearest p (unbounded: may leave 0..1 for lines; arcs are taken as full circles).</summary>
         public double Closest(Point3d p, bool bounded)
         {
@@ -174,7 +167,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public abstract partial class Curve : Entity
     {
         protected Curve() { }
-        protected internal Curve(IntPtr unmanagedObject, bool autoDelete) : base(unmanagedObject, autoDelete) { }
 
         internal virtual bool ClosedCore => false;
         public bool Closed => ClosedCore;
@@ -205,9 +197,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double EndParam { get { var pcs = Pieces(); return pcs.Count == 0 ? 0 : ParamOf(pcs.Count - 1, 1); } }
         public Point3d GetPointAtParameter(double value) { PieceOf(value, out int i, out double t); return Pieces()[i].At(t); }
 
-        public Vector3d GetFirstDerivative(double value) { PieceOf(value, out int i, out double t); return Pieces()[i].Tangent(t); }
-        public Vector3d GetFirstDerivative(Point3d point) => GetFirstDerivative(GetParameterAtPoint(point));
-
         public Point3d GetClosestPointTo(Point3d givenPoint, bool extend)
         {
             var pcs = Pieces();
@@ -227,8 +216,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             return best;
         }
-
-        public Point3d GetClosestPointTo(Point3d givenPoint, Vector3d direction, bool extend) => GetClosestPointTo(givenPoint, extend);
 
         /// <summary>The curve moved sideways by offsetDist (see the file comment for the side).</summary>
         public virtual DBObjectCollection GetOffsetCurves(double offsetDist) => throw new Runtime.Exception(ErrorStatus.NotApplicable);
@@ -308,16 +295,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private Point3d start, end;
 
-        public Line() { }
         public Line(Point3d pointer1, Point3d pointer2) { start = pointer1; end = pointer2; }
 
         public override Point3d StartPoint { get => start; set => start = value; }
         public override Point3d EndPoint { get => end; set => end = value; }
         public double Length => start.DistanceTo(end);
-        public Vector3d Delta => end - start;
-        public double Angle { get { double a = Math.Atan2(end.Y - start.Y, end.X - start.X); return a < 0 ? a + 2 * Math.PI : a; } }
-        public Vector3d Normal => Vector3d.ZAxis;
-        public double Thickness { get; set; }
 
         internal override List<Segment> Pieces() => new List<Segment> { Segment.Line(start, end) };
         internal override double ParamOf(int i, double t) => t * Length;
@@ -335,18 +317,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial class Arc : Curve
     {
-        public Arc() { }
-        public Arc(Point3d center, double radius, double startAngle, double endAngle) { Center = center; Radius = radius; StartAngle = startAngle; EndAngle = endAngle; }
-        public Arc(Point3d center, Vector3d normal, double radius, double startAngle, double endAngle) : this(center, radius, startAngle, endAngle) { Normal = normal; }
-
         public Point3d Center { get; set; }
         public double Radius { get; set; }
         public double StartAngle { get; set; }
         public double EndAngle { get; set; }
         public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Thickness { get; set; }
         public double TotalAngle { get { double s = EndAngle - StartAngle; while (s <= 0) s += 2 * Math.PI; while (s > 2 * Math.PI) s -= 2 * Math.PI; return s; } }
-        public double Length => Radius * TotalAngle;
         private bool Clockwise => Normal.Z < 0;
 
         // With normal -Z the arc's own X axis is the world's -X (arbitrary axis rule), so it runs clockwise in the world.
@@ -381,14 +357,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial class Circle : Curve
     {
-        public Circle() { }
-        public Circle(Point3d center, Vector3d normal, double radius) { Center = center; Normal = normal; Radius = radius; }
+        public Circle(Point3d center, Vector3d normal, double radius) { Center = center; Radius = radius; }
 
         public Point3d Center { get; set; }
         public double Radius { get; set; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Thickness { get; set; }
-        public double Diameter { get => 2 * Radius; set => Radius = value / 2; }
         internal override bool ClosedCore => true;
 
         internal override List<Segment> Pieces() => new List<Segment> { Segment.Arc(Center, Radius, 0, 2 * Math.PI) };
@@ -409,18 +381,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         Line = 0,
         Arc = 1,
-        Coincident = 2,
-        Point = 3,
         Empty = 4,
     }
 
-    /// <summary>Lightweight polyline: 2d vertices with bulges and widths at an elevation.</summary>
+    /// <summary>Lightweight polyline: 2d vertices with bulges at an elevation.</summary>
     public partial class Polyline : Curve
     {
         private List<Vertex> vertices = new List<Vertex>();
         private bool closed;
 
-        private struct Vertex { public Point2d Point; public double Bulge, StartWidth, EndWidth; }
+        private struct Vertex { public Point2d Point; public double Bulge; }
 
         public Polyline() { }
         public Polyline(int vertices) { this.vertices.Capacity = vertices; }
@@ -429,12 +399,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public new bool Closed { get => closed; set => closed = value; }
         internal override bool ClosedCore => closed;
         public double Elevation { get; set; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public double Thickness { get; set; }
-        public double Length => GetLength();
 
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth) =>
-            vertices.Insert(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
+            vertices.Insert(index, new Vertex { Point = pt, Bulge = bulge });
         public Point3d GetPoint3dAt(int index) => new Point3d(vertices[index].Point.X, vertices[index].Point.Y, Elevation);
         public void SetPointAt(int index, Point2d pt) { var v = vertices[index]; v.Point = pt; vertices[index] = v; }
         public double GetBulgeAt(int index) => vertices[index].Bulge;
@@ -461,9 +428,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         private void SetFromPieces(List<Segment> pieces, bool isClosed)
         {
-            var keep = vertices.Count > 0 ? vertices[0] : default(Vertex);
             vertices = new List<Vertex>();
-            foreach (var s in pieces) vertices.Add(new Vertex { Point = new Point2d(s.Start.X, s.Start.Y), Bulge = s.Bulge, StartWidth = keep.StartWidth, EndWidth = keep.StartWidth });
+            foreach (var s in pieces) vertices.Add(new Vertex { Point = new Point2d(s.Start.X, s.Start.Y), Bulge = s.Bulge });
             if (!isClosed && pieces.Count > 0) vertices.Add(new Vertex { Point = new Point2d(pieces[pieces.Count - 1].End.X, pieces[pieces.Count - 1].End.Y) });
             closed = isClosed;
             if (pieces.Count > 0) Elevation = pieces[0].Start.Z;
@@ -505,12 +471,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private List<KeyValuePair<Point3d, double>> vertices = new List<KeyValuePair<Point3d, double>>();
         private bool closed;
 
-        public Polyline2d() { }
         public new bool Closed { get => closed; set => closed = value; }
         internal override bool ClosedCore => closed;
-        public double Elevation { get; set; }
-
-        public void AppendVertex(Point3d point, double bulge) => vertices.Add(new KeyValuePair<Point3d, double>(point, bulge));
 
         internal override List<Segment> Pieces()
         {
@@ -534,19 +496,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class Polyline3d : Curve
     {
         private List<Point3d> vertices = new List<Point3d>();
-        private bool closed;
-
-        public Polyline3d() { }
-        public new bool Closed { get => closed; set => closed = value; }
-        internal override bool ClosedCore => closed;
-
-        public void AppendVertex(Point3d point) => vertices.Add(point);
 
         internal override List<Segment> Pieces()
         {
             var res = new List<Segment>();
-            int n = vertices.Count;
-            for (int i = 0; i < (closed ? n : n - 1); i++) res.Add(Segment.Line(vertices[i], vertices[(i + 1) % n]));
+            for (int i = 0; i < vertices.Count - 1; i++) res.Add(Segment.Line(vertices[i], vertices[i + 1]));
             return res;
         }
 

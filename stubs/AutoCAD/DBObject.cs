@@ -16,8 +16,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         // identity and open state; everything else is the object's data (snapshot/restore for Abort)
         private ObjectId objectId, ownerId;
         private Database database;
-        private bool isErased, isWriteEnabled, isNewObject;
-        private static readonly HashSet<string> identityFields = new HashSet<string> { nameof(objectId), nameof(ownerId), nameof(database), nameof(isErased), nameof(isWriteEnabled), nameof(isNewObject) };
+        private bool isErased, isWriteEnabled;
+        private static readonly HashSet<string> identityFields = new HashSet<string> { nameof(objectId), nameof(ownerId), nameof(database), nameof(isErased), nameof(isWriteEnabled) };
 
         private List<KeyValuePair<string, List<TypedValue>>> xdata = new List<KeyValuePair<string, List<TypedValue>>>();
 
@@ -28,10 +28,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId Id => objectId;
         public ObjectId OwnerId { get => ownerId; internal set => ownerId = value; }
         public Database Database { get => database; internal set => database = value; }
-        public Handle Handle => objectId.Handle;
         public bool IsErased { get => isErased; internal set => isErased = value; }
         public bool IsWriteEnabled { get => isWriteEnabled; internal set => isWriteEnabled = value; }
-        public bool IsNewObject { get => isNewObject; internal set => isNewObject = value; }
         public bool IsUndoing => false;
         public bool IsAProxy => false;
         public ObjectId ExtensionDictionary { get; private set; }
@@ -116,7 +114,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             var c = (DBObject)MemberwiseClone();
             c.objectId = ObjectId.Null; c.ownerId = ObjectId.Null; c.database = null;
-            c.isErased = false; c.isWriteEnabled = true; c.isNewObject = false;
+            c.isErased = false; c.isWriteEnabled = true;
             c.ExtensionDictionary = ObjectId.Null;
             c.ResetWrapper();
             c.xdata = xdata.Select(kv => new KeyValuePair<string, List<TypedValue>>(kv.Key, new List<TypedValue>(kv.Value))).ToList();
@@ -152,42 +150,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial struct Transparency
     {
-        public Transparency(byte alpha) { Alpha = alpha; IsByAlpha = true; }
-        public byte Alpha { get; }
-        public bool IsByAlpha { get; }
-        public bool IsByLayer => !IsByAlpha;
-        public override string ToString() => IsByAlpha ? Alpha.ToString() : "ByLayer";
     }
 
     public enum LineWeight
     {
         ByLineWeightDefault = -3,
-        ByBlock = -2,
         ByLayer = -1,
         LineWeight000 = 0,
-        LineWeight005 = 5,
-        LineWeight009 = 9,
-        LineWeight013 = 13,
-        LineWeight015 = 15,
-        LineWeight018 = 18,
-        LineWeight020 = 20,
-        LineWeight025 = 25,
-        LineWeight030 = 30,
-        LineWeight035 = 35,
-        LineWeight040 = 40,
-        LineWeight050 = 50,
-        LineWeight053 = 53,
-        LineWeight060 = 60,
-        LineWeight070 = 70,
-        LineWeight080 = 80,
-        LineWeight090 = 90,
-        LineWeight100 = 100,
-        LineWeight106 = 106,
-        LineWeight120 = 120,
-        LineWeight140 = 140,
-        LineWeight158 = 158,
-        LineWeight200 = 200,
-        LineWeight211 = 211,
     }
 
     public enum Intersect
@@ -214,12 +183,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public void AddExtents(Extents3d other) { AddPoint(other.MinPoint); AddPoint(other.MaxPoint); }
-        public void TransformBy(Matrix3d m)
-        {
-            var a = MinPoint; var b = MaxPoint; hasPoints = false; MinPoint = MaxPoint = Point3d.Origin;
-            foreach (var x in new[] { a.X, b.X }) foreach (var y in new[] { a.Y, b.Y }) foreach (var z in new[] { a.Z, b.Z })
-                AddPoint(new Point3d(x, y, z).TransformBy(m));
-        }
         public override string ToString() => $"({MinPoint},{MaxPoint})";
     }
 
@@ -234,21 +197,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Color Color { get => color; set => color = value ?? color; }
         public int ColorIndex { get => color.ColorIndex; set => color = Color.FromColorIndex(value == 256 ? ColorMethod.ByLayer : value == 0 ? ColorMethod.ByBlock : ColorMethod.ByAci, (short)value); }
-        public EntityColor EntityColor => color.EntityColor;
         public string Layer { get => layer; set => layer = value; }
-        public string Linetype { get => linetype; set => linetype = value; }
         public ObjectId LinetypeId
         {
             get { var db = Database ?? HostApplicationServices.WorkingDatabase; var lt = db?.LinetypeTableId.Target as LinetypeTable; return lt != null && lt.Has(linetype) ? lt[linetype] : ObjectId.Null; }
             set { if (value.Target is LinetypeTableRecord r) linetype = r.Name; }
         }
-        public double LinetypeScale { get; set; } = 1;
         public LineWeight LineWeight { get; set; } = LineWeight.ByLayer;
-        public Transparency Transparency { get; set; }
         public bool Visible { get; set; } = true;
-        public string BlockName => OwnerId.Target is BlockTableRecord b ? b.Name : "";
-
-        public void SetDatabaseDefaults() => SetDatabaseDefaults(Database ?? HostApplicationServices.WorkingDatabase);
 
         public void SetDatabaseDefaults(Database db)
         {
@@ -256,7 +212,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (db.Clayer.Target is LayerTableRecord l) layer = l.Name;
             if (db.Celtype.Target is LinetypeTableRecord t) linetype = t.Name;
             color = db.Cecolor;
-            LinetypeScale = db.Celtscale;
         }
 
         /// <summary>Tells the display the entity changed; nothing is displayed here.</summary>
@@ -296,13 +251,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
                         if (!points.Any(q => q.DistanceTo(p) < 1e-9)) points.Add(p);
         }
 
-        public void IntersectWith(Entity entityPointer, Intersect intersectType, Point3dCollection points, long thisGraphicSystemMarker, long otherGraphicSystemMarker) =>
-            IntersectWith(entityPointer, intersectType, points, IntPtr.Zero, IntPtr.Zero);
-
         /// <summary>The entity's line and arc pieces (for intersections); none for entities without curve geometry.</summary>
         internal virtual List<Segment> Pieces() => new List<Segment>();
-
-        public virtual void Explode(DBObjectCollection entitySet) => throw new Runtime.Exception(ErrorStatus.NotApplicable);
 
         protected override bool SubWorldDraw(WorldDraw wd)
         {

@@ -12,28 +12,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         ForRead = 0,
         ForWrite = 1,
-        ForNotify = 2,
     }
 
     public enum FileOpenMode
     {
-        OpenForReadAndReadShare = 1,
-        OpenForReadAndWriteNoShare = 2,
         OpenForReadAndAllShare = 3,
-        OpenTryForReadShare = 4,
     }
 
     public enum FindFileHint
     {
-        Default = 0,
-        FontFile = 1,
-        CompiledShapeFile = 2,
-        TrueTypeFontFile = 3,
-        EmbeddedImageFile = 4,
-        XRefDrawing = 5,
         PatternFile = 6,
-        ArxApplication = 7,
-        FontMapFile = 8,
     }
 
     /// <summary>Handle of an object: in this stand-in the same number as its ObjectId, unique over all databases.</summary>
@@ -41,8 +29,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public Handle(long value) { Value = value; }
         public long Value { get; }
-        public static bool operator ==(Handle a, Handle b) => a.Value == b.Value;
-        public static bool operator !=(Handle a, Handle b) => a.Value != b.Value;
         public override bool Equals(object obj) => obj is Handle h && h.Value == Value;
         public override int GetHashCode() => Value.GetHashCode();
         public override string ToString() => Value.ToString("X");
@@ -76,8 +62,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int CompareTo(ObjectId other) => id.CompareTo(other.id);
         public static bool operator ==(ObjectId a, ObjectId b) => a.id == b.id;
         public static bool operator !=(ObjectId a, ObjectId b) => a.id != b.id;
-        public static bool operator <(ObjectId a, ObjectId b) => a.id < b.id;
-        public static bool operator >(ObjectId a, ObjectId b) => a.id > b.id;
         public override bool Equals(object obj) => obj is ObjectId o && o.id == id;
         public override int GetHashCode() => id.GetHashCode();
         public override string ToString() => "(" + id + ")";
@@ -94,9 +78,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial class ObjectErasedEventArgs : EventArgs
     {
-        public ObjectErasedEventArgs(DBObject dbObject, bool erased) { DBObject = dbObject; Erased = erased; }
+        public ObjectErasedEventArgs(DBObject dbObject, bool erased) { DBObject = dbObject; }
         public DBObject DBObject { get; }
-        public bool Erased { get; }
     }
 
     public sealed partial class Database : DisposableWrapper
@@ -105,19 +88,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private static long nextId = 0x20;
         private readonly Dictionary<long, DBObject> objects = new Dictionary<long, DBObject>();
 
-        public Database() : this(true, false) { }
-
         /// <summary>buildDefaultDrawing: tables with layer 0, the standard linetypes, text style, model and paper space.</summary>
         public Database(bool buildDefaultDrawing, bool noDocument)
         {
-            TransactionManager = new TransactionManager(this);
+            TransactionManager = new TransactionManager();
             var bt = new BlockTable(); BlockTableId = AddObject(bt, ObjectId.Null);
             var lt = new LayerTable(); LayerTableId = AddObject(lt, ObjectId.Null);
             var ltt = new LinetypeTable(); LinetypeTableId = AddObject(ltt, ObjectId.Null);
             var tst = new TextStyleTable(); TextStyleTableId = AddObject(tst, ObjectId.Null);
             var rat = new RegAppTable(); RegAppTableId = AddObject(rat, ObjectId.Null);
-            var dst = new DimStyleTable(); DimStyleTableId = AddObject(dst, ObjectId.Null);
-            var vt = new ViewTable(); ViewTableId = AddObject(vt, ObjectId.Null);
             var nod = new DBDictionary(); NamedObjectsDictionaryId = AddObject(nod, ObjectId.Null);
             var tsd = new DBDictionary(); TableStyleDictionaryId = nod.SetAt("ACAD_TABLESTYLE", tsd);
             if (!buildDefaultDrawing) return;
@@ -125,12 +104,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             bt.Add(new BlockTableRecord { Name = BlockTableRecord.PaperSpace });
             Celtype = ltt.Add(new LinetypeTableRecord { Name = "ByLayer" });
             ltt.Add(new LinetypeTableRecord { Name = "ByBlock" });
-            ContinuousLinetype = ltt.Add(new LinetypeTableRecord { Name = "Continuous", AsciiDescription = "Solid line" });
+            ContinuousLinetype = ltt.Add(new LinetypeTableRecord { Name = "Continuous" });
             Clayer = lt.Add(new LayerTableRecord { Name = "0", LinetypeObjectId = ContinuousLinetype });
             Textstyle = tst.Add(new TextStyleTableRecord { Name = "Standard" });
-            Dimstyle = dst.Add(new DimStyleTableRecord { Name = "Standard" });
             rat.Add(new RegAppTableRecord { Name = "ACAD" });
-            Tablestyle = tsd.SetAt("Standard", new TableStyle { Name = "Standard" });
+            tsd.SetAt("Standard", new TableStyle { Name = "Standard" });
         }
 
         public TransactionManager TransactionManager { get; }
@@ -139,8 +117,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId LinetypeTableId { get; }
         public ObjectId TextStyleTableId { get; }
         public ObjectId RegAppTableId { get; }
-        public ObjectId DimStyleTableId { get; }
-        public ObjectId ViewTableId { get; }
         public ObjectId NamedObjectsDictionaryId { get; }
         public ObjectId TableStyleDictionaryId { get; }
         public ObjectId CurrentSpaceId => ((BlockTable)BlockTableId.Target)[BlockTableRecord.ModelSpace];
@@ -148,12 +124,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId Clayer { get; set; }
         public ObjectId Celtype { get; set; }
         public ObjectId Textstyle { get; set; }
-        public ObjectId Dimstyle { get; set; }
-        public ObjectId Tablestyle { get; set; }
         public Colors.Color Cecolor { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByLayer, 256);
-        public double Celtscale { get; set; } = 1;
         public int Saveproxygraphics { get; set; } = 1;
-        public string Filename { get; private set; } = "";
 
         public event ObjectEventHandler ObjectAppended;
         public event ObjectEventHandler ObjectModified;
@@ -171,7 +143,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             obj.ObjectId = new ObjectId(id);
             obj.Database = this;
             obj.OwnerId = owner;
-            obj.IsNewObject = true;
             TransactionManager.TopTransaction?.Created(obj);
             ObjectAppended?.Invoke(this, new ObjectEventArgs(obj));
             return obj.ObjectId;
@@ -238,9 +209,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private readonly List<Transaction> stack = new List<Transaction>();
 
-        internal TransactionManager(Database db) { Database = db; }
-
-        internal Database Database { get; }
+        internal TransactionManager() { }
         public Transaction TopTransaction => stack.Count == 0 ? null : stack[stack.Count - 1];
 
         public Transaction StartTransaction() { var t = new Transaction(this); stack.Add(t); return t; }
@@ -256,8 +225,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (mode == OpenMode.ForWrite) obj.OpenForWrite();
             return obj;
         }
-
-        public void AddNewlyCreatedDBObject(DBObject obj, bool add) => TopTransaction?.AddNewlyCreatedDBObject(obj, add);
 
         internal void End(Transaction t) { stack.Remove(t); }
     }
@@ -276,7 +243,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public DBObject GetObject(ObjectId id, OpenMode mode) => TransactionManager.GetObject(id, mode, false, false);
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => TransactionManager.GetObject(id, mode, openErased, false);
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer) => TransactionManager.GetObject(id, mode, openErased, forceOpenOnLockedLayer);
 
         public void AddNewlyCreatedDBObject(DBObject obj, bool add)
         {
@@ -308,7 +274,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 foreach (var kv in erasedBefore) parent.ErasedChanged(kv.Key, kv.Value);
                 return;
             }
-            foreach (var o in created) { o.IsNewObject = false; o.IsWriteEnabled = false; }
+            foreach (var o in created) o.IsWriteEnabled = false;
             foreach (var o in opened.Keys)
             {
                 o.IsWriteEnabled = false;
@@ -348,8 +314,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int Count => items.Count;
         public DBObject this[int index] { get => items[index]; set => items[index] = value; }
         public int Add(DBObject value) { items.Add(value); return items.Count - 1; }
-        public void Remove(DBObject value) => items.Remove(value);
-        public bool Contains(DBObject value) => items.Contains(value);
         public void Clear() => items.Clear();
         public IEnumerator<DBObject> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -358,16 +322,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class ObjectIdCollection : DisposableWrapper, IEnumerable<ObjectId>
     {
         private readonly List<ObjectId> items = new List<ObjectId>();
-        public ObjectIdCollection() { }
-        public ObjectIdCollection(ObjectId[] ids) { items.AddRange(ids); }
-        public int Count => items.Count;
-        public ObjectId this[int index] { get => items[index]; set => items[index] = value; }
-        public int Add(ObjectId value) { items.Add(value); return items.Count - 1; }
-        public void Remove(ObjectId value) => items.Remove(value);
-        public bool Contains(ObjectId value) => items.Contains(value);
-        public int IndexOf(ObjectId value) => items.IndexOf(value);
-        public void Clear() => items.Clear();
-        public void CopyTo(ObjectId[] array, int index) => items.CopyTo(array, index);
         public IEnumerator<ObjectId> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -6,10 +6,9 @@
 //   point             "10,20" or "10,20,5"; "@5,0" is relative to the base point (or the last point)
 //   entity            the handle in hex, e.g. "2A"; optionally followed by a space and the picked point: "2A 10,20"
 //   selection         handles in hex separated by spaces, e.g. "2A 2B"; "all" selects everything the filter lets through
-//   distance, number  "12.5"
+//   distance          "12.5"
 //   angle (jigs)      degrees, e.g. "90", or a point (angle from the base point)
 //   keyword           the keyword (global or local name, any case, or a unique start of it)
-//   string            the line as typed
 //   empty line        None (Enter); the default value where the prompt has one
 //   "*Cancel*" or end of input   Cancel (Esc)
 // Editor.Drag(jig): each line is one cursor input given to the jig's Sampler, followed by WorldDraw; a line starting
@@ -32,7 +31,6 @@ namespace Autodesk.AutoCAD.EditorInput
     public enum PromptStatus
     {
         None = 5000,
-        Modeless = 5027,
         Other = 5028,
         OK = 5100,
         Keyword = -5005,
@@ -48,15 +46,12 @@ namespace Autodesk.AutoCAD.EditorInput
         public string DisplayName { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
-        public bool IsReadOnly => false;
     }
 
     public partial class KeywordCollection : IEnumerable
     {
         private readonly List<Keyword> items = new List<Keyword>();
         public int Count => items.Count;
-        public Keyword this[int index] => items[index];
-        public string Default { get; set; }
         public void Add(string globalName) => Add(globalName, globalName, globalName);
         public void Add(string globalName, string localName) => Add(globalName, localName, localName);
         public void Add(string globalName, string localName, string displayName) => items.Add(new Keyword(globalName, localName, displayName));
@@ -85,7 +80,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public string Message { get; set; }
         public KeywordCollection Keywords { get; } = new KeywordCollection();
         public bool AppendKeywordsToMessage { get; set; }
-        public bool IsReadOnly => false;
 
         /// <summary>Message with the keywords in brackets, e.g. "\nPick [Undo/Exit]: " with global names "Undo Exit".</summary>
         public void SetMessageAndKeywords(string messageAndKeywords, string globalKeywords)
@@ -105,7 +99,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private readonly List<KeyValuePair<Type, bool>> allowed = new List<KeyValuePair<Type, bool>>();
         public PromptEntityOptions(string message) : base(message) { }
-        public PromptEntityOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
         public bool AllowNone { get; set; }
         internal string RejectMessage { get; private set; } = "";
         public void SetRejectMessage(string message) => RejectMessage = message;
@@ -116,9 +109,7 @@ namespace Autodesk.AutoCAD.EditorInput
     public partial class PromptPointOptions : PromptOptions
     {
         public PromptPointOptions(string message) : base(message) { }
-        public PromptPointOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
         public bool AllowNone { get; set; }
-        public bool AllowArbitraryInput { get; set; }
         public bool UseBasePoint { get; set; }
         public Point3d BasePoint { get; set; }
         public bool UseDashedLine { get; set; }
@@ -127,41 +118,16 @@ namespace Autodesk.AutoCAD.EditorInput
     public partial class PromptDistanceOptions : PromptOptions
     {
         public PromptDistanceOptions(string message) : base(message) { }
-        public PromptDistanceOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
         public bool AllowNone { get; set; }
         public bool AllowNegative { get; set; }
         public bool AllowZero { get; set; } = true;
         public double DefaultValue { get; set; }
         public bool UseDefaultValue { get; set; }
-        public bool UseBasePoint { get; set; }
-        public Point3d BasePoint { get; set; }
-        public bool UseDashedLine { get; set; }
-    }
-
-    public partial class PromptDoubleOptions : PromptOptions
-    {
-        public PromptDoubleOptions(string message) : base(message) { }
-        public bool AllowNone { get; set; }
-        public bool AllowNegative { get; set; } = true;
-        public bool AllowZero { get; set; } = true;
-        public double DefaultValue { get; set; }
-        public bool UseDefaultValue { get; set; }
-    }
-
-    public partial class PromptStringOptions : PromptOptions
-    {
-        public PromptStringOptions(string message) : base(message) { }
-        public bool AllowSpaces { get; set; } = true;
-        public string DefaultValue { get; set; } = "";
-        public bool UseDefaultValue { get; set; }
     }
 
     public partial class PromptKeywordOptions : PromptOptions
     {
-        public PromptKeywordOptions(string message) : base(message) { AppendKeywordsToMessage = true; }
         public PromptKeywordOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords) { }
-        public bool AllowNone { get; set; }
-        public bool AllowArbitraryInput { get; set; }
     }
 
     public partial class PromptSelectionOptions
@@ -169,7 +135,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptSelectionOptions() { }
         public bool SingleOnly { get; set; }
         public string MessageForAdding { get; set; } = "\nSelect objects: ";
-        public KeywordCollection Keywords { get; } = new KeywordCollection();
     }
 
     public partial class PromptResult
@@ -281,43 +246,16 @@ namespace Autodesk.AutoCAD.EditorInput
     public enum UserInputControls
     {
         Accept3dCoordinates = 0x80,
-        AcceptMouseUpAsPoint = 0x100,
-        AcceptOtherInputString = 0x800,
-        AnyBlankTerminatesInput = 0x200,
-        DoNotEchoCancelForCtrlC = 4,
-        DoNotUpdateLastPoint = 8,
-        GovernedByOrthoMode = 1,
-        GovernedByUCSDetect = 0x1000,
-        InitialBlankTerminatesInput = 0x400,
-        NoDwgLimitsChecking = 0x10,
-        NoNegativeResponseAccepted = 0x40,
-        NoZDirectionOrtho = 0x2000,
-        NoZeroResponseAccepted = 0x20,
         NullResponseAccepted = 2,
-        UseBasePointElevation = 0x4000,
     }
 
     public enum CursorType
     {
-        NoSpecialCursor = -1,
-        Crosshair = 0,
-        RectangularCursor = 1,
         RubberBand = 2,
-        NotRotated = 3,
-        TargetBox = 4,
-        RotatedCrosshair = 5,
-        CrosshairNoRotate = 6,
-        Invisible = 7,
-        EntitySelect = 8,
-        Parallelogram = 9,
-        EntitySelectNoPersp = 10,
-        PkfirstOrGrips = 11,
-        CrosshairDashed = 12,
     }
 
     public abstract partial class JigPromptOptions
     {
-        protected JigPromptOptions() { }
         protected JigPromptOptions(string message) { Message = message ?? ""; }
         public string Message { get; set; } = "";
         public KeywordCollection Keywords { get; } = new KeywordCollection();
@@ -337,7 +275,6 @@ namespace Autodesk.AutoCAD.EditorInput
 
     public abstract partial class JigPromptGeometryOptions : JigPromptOptions
     {
-        protected JigPromptGeometryOptions() { }
         protected JigPromptGeometryOptions(string message) : base(message) { }
         public Point3d BasePoint { get; set; }
         public bool UseBasePoint { get; set; }
@@ -346,13 +283,11 @@ namespace Autodesk.AutoCAD.EditorInput
 
     public partial class JigPromptPointOptions : JigPromptGeometryOptions
     {
-        public JigPromptPointOptions() { }
         public JigPromptPointOptions(string message) : base(message) { }
     }
 
     public partial class JigPromptAngleOptions : JigPromptGeometryOptions
     {
-        public JigPromptAngleOptions() { }
         public JigPromptAngleOptions(string message) : base(message) { }
         public double DefaultValue { get; set; }
     }
@@ -372,8 +307,6 @@ namespace Autodesk.AutoCAD.EditorInput
             return MoveOnly ? line.Substring(1) : line;
         }
 
-        public PromptPointResult AcquirePoint(string message) => AcquirePoint(new JigPromptPointOptions(message));
-
         public PromptPointResult AcquirePoint(JigPromptPointOptions options)
         {
             editor.Prompt(options.FullMessage);
@@ -386,8 +319,6 @@ namespace Autodesk.AutoCAD.EditorInput
             Last = r;
             return r;
         }
-
-        public PromptDoubleResult AcquireAngle(string message) => AcquireAngle(new JigPromptAngleOptions(message));
 
         public PromptDoubleResult AcquireAngle(JigPromptAngleOptions options)
         {
@@ -418,17 +349,9 @@ namespace Autodesk.AutoCAD.EditorInput
         protected internal abstract bool WorldDraw(WorldDraw draw);
     }
 
-    public abstract partial class EntityJig : Jig
-    {
-        protected EntityJig(Entity entity) { Entity = entity; }
-        public Entity Entity { get; }
-        protected internal abstract bool Update();
-    }
-
     public sealed partial class EditorUserInteraction : IDisposable
     {
         internal EditorUserInteraction() { }
-        public void End() { }
         public void Dispose() { }
     }
 
@@ -461,7 +384,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public Document Document { get; }
         public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
         internal Point3d LastPoint { get; set; }
-        private ViewTableRecord view = new ViewTableRecord { Height = 100, Width = 150 };
 
         /// <summary>What the last Drag drew (the jig's WorldDraw after its last input).</summary>
         public WorldDraw LastDragDraw { get; private set; }
@@ -524,8 +446,6 @@ namespace Autodesk.AutoCAD.EditorInput
             return Document.Database.TryGetObjectId(new Handle(h), out var id) && !id.IsErased ? id.Target : null;
         }
 
-        public PromptPointResult GetPoint(string message) => GetPoint(new PromptPointOptions(message));
-
         public PromptPointResult GetPoint(PromptPointOptions options)
         {
             var res = Ask(options.FullMessage, options.Keywords, options.AllowNone, null,
@@ -534,8 +454,6 @@ namespace Autodesk.AutoCAD.EditorInput
             if (r.Status == PromptStatus.OK) LastPoint = r.Value;
             return r;
         }
-
-        public PromptEntityResult GetEntity(string message) => GetEntity(new PromptEntityOptions(message));
 
         public PromptEntityResult GetEntity(PromptEntityOptions options)
         {
@@ -559,8 +477,6 @@ namespace Autodesk.AutoCAD.EditorInput
             }
         }
 
-        public PromptDoubleResult GetDistance(string message) => GetDistance(new PromptDistanceOptions(message));
-
         public PromptDoubleResult GetDistance(PromptDistanceOptions options)
         {
             var res = Ask(options.FullMessage, options.Keywords, options.AllowNone, options.UseDefaultValue ? (object)options.DefaultValue : null, text =>
@@ -572,48 +488,11 @@ namespace Autodesk.AutoCAD.EditorInput
             return new PromptDoubleResult(res.Key, res.Key == PromptStatus.Keyword ? (string)res.Value : line, res.Key == PromptStatus.OK ? Convert.ToDouble(res.Value) : 0);
         }
 
-        public PromptDoubleResult GetDouble(PromptDoubleOptions options)
-        {
-            var res = Ask(options.FullMessage, options.Keywords, options.AllowNone, options.UseDefaultValue ? (object)options.DefaultValue : null, text =>
-                double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) && (d >= 0 || options.AllowNegative) && (d != 0 || options.AllowZero) ? (object)d : null, out string line);
-            return new PromptDoubleResult(res.Key, res.Key == PromptStatus.Keyword ? (string)res.Value : line, res.Key == PromptStatus.OK ? Convert.ToDouble(res.Value) : 0);
-        }
-
-        public PromptResult GetString(string message) => GetString(new PromptStringOptions(message));
-
-        public PromptResult GetString(PromptStringOptions options)
-        {
-            Prompt(options.FullMessage);
-            var line = ReadInputLine();
-            Output.WriteLine(line ?? "");
-            if (line == null || line.Trim() == CancelText) return new PromptResult(PromptStatus.Cancel, "");
-            if (line.Length == 0 && options.UseDefaultValue) return new PromptResult(PromptStatus.OK, options.DefaultValue);
-            return new PromptResult(PromptStatus.OK, options.AllowSpaces ? line : line.Split(' ')[0]);
-        }
-
-        public PromptResult GetKeywords(string message, params string[] globalKeywords)
-        {
-            var o = new PromptKeywordOptions(message);
-            foreach (var k in globalKeywords) o.Keywords.Add(k);
-            return GetKeywords(o);
-        }
-
-        public PromptResult GetKeywords(PromptKeywordOptions options)
-        {
-            object def = options.Keywords.Default;
-            var res = Ask(options.FullMessage, options.Keywords, options.AllowNone, def, text => options.AllowArbitraryInput && options.Keywords.Match(text) == null ? text : null, out string line);
-            if (res.Key == PromptStatus.OK && ReferenceEquals(res.Value, def)) return new PromptResult(PromptStatus.OK, (string)def);
-            return new PromptResult(res.Key, res.Value as string ?? "");
-        }
-
         private IEnumerable<Entity> ModelSpaceEntities()
         {
             var ms = (BlockTableRecord)Document.Database.CurrentSpaceId.Target;
             return ms.Cast<ObjectId>().Select(i => i.Target).OfType<Entity>().Where(e => !e.IsErased);
         }
-
-        public PromptSelectionResult GetSelection() => GetSelection(new PromptSelectionOptions(), null);
-        public PromptSelectionResult GetSelection(SelectionFilter filter) => GetSelection(new PromptSelectionOptions(), filter);
         public PromptSelectionResult GetSelection(PromptSelectionOptions options) => GetSelection(options, null);
 
         public PromptSelectionResult GetSelection(PromptSelectionOptions options, SelectionFilter filter)
@@ -629,8 +508,6 @@ namespace Autodesk.AutoCAD.EditorInput
             WriteMessage(ids.Count == 0 ? "\n0 found" : "\n" + ids.Count + " found");
             return ids.Count == 0 ? new PromptSelectionResult(PromptStatus.Error, null) : new PromptSelectionResult(PromptStatus.OK, new SelectionSet(ids));
         }
-
-        public PromptSelectionResult SelectAll() => SelectAll(null);
 
         public PromptSelectionResult SelectAll(SelectionFilter filter)
         {
@@ -648,7 +525,6 @@ namespace Autodesk.AutoCAD.EditorInput
         }
 
         public void SetImpliedSelection(ObjectId[] selectedObjects) => implied = selectedObjects ?? new ObjectId[0];
-        public void SetImpliedSelection(SelectionSet selectionSet) => implied = selectionSet?.GetObjectIds() ?? new ObjectId[0];
 
         /// <summary>Runs the jig on the input lines (see the file comment) and returns how it ended.</summary>
         public PromptResult Drag(Jig jig)
@@ -666,26 +542,17 @@ namespace Autodesk.AutoCAD.EditorInput
                 if (last.Status == PromptStatus.Error) { WriteMessage("\nInvalid input."); continue; }
                 if (jig is DrawJig dj)
                 {
-                    var wd = new WorldDraw { IsDragging = prompts.MoveOnly };
+                    var wd = new WorldDraw();
                     dj.WorldDraw(wd);
-                    LastDragDraw = wd;
-                }
-                else if (jig is EntityJig ej)
-                {
-                    ej.Update();
-                    var wd = new WorldDraw { IsDragging = prompts.MoveOnly };
-                    ej.Entity.WorldDraw(wd);
                     LastDragDraw = wd;
                 }
                 if (!prompts.MoveOnly) return new PromptResult(PromptStatus.OK, last.StringResult);
             }
         }
 
-        public ViewTableRecord GetCurrentView() => view;
-        public void SetCurrentView(ViewTableRecord value) => view = value;
+        public void SetCurrentView(ViewTableRecord value) { }
         public EditorUserInteraction StartUserInteraction(IntPtr hwnd) => new EditorUserInteraction();
         public EditorUserInteraction StartUserInteraction(object window) => new EditorUserInteraction();
         public void UpdateScreen() { }
-        public void PostCommandPrompt() => WriteMessage("\nCommand: ");
     }
 }

@@ -27,8 +27,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId BlockTableRecord { get; set; }
         public double Rotation { get; set; }
         public Scale3d ScaleFactors { get; set; } = new Scale3d(1);
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public string Name => BlockTableRecord.Target is BlockTableRecord b ? b.Name : "";
 
         /// <summary>Block coordinates to world coordinates (origin of the definition to Position).</summary>
         public Matrix3d BlockTransform
@@ -54,13 +52,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private IEnumerable<Entity> Members() =>
             BlockTableRecord.Target is BlockTableRecord b ? b.Cast<ObjectId>().Select(i => i.Target).OfType<Entity>().Where(e => !e.IsErased) : Enumerable.Empty<Entity>();
 
-        /// <summary>Copies of the definition's entities placed as this insert shows them.</summary>
-        public override void Explode(DBObjectCollection entitySet)
-        {
-            var m = BlockTransform;
-            foreach (var e in Members()) entitySet.Add(e.GetTransformedCopy(m));
-        }
-
         protected override bool SubWorldDraw(WorldDraw wd)
         {
             var m = BlockTransform;
@@ -81,12 +72,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public MText() { }
         public string Contents { get; set; } = "";
-        public string Text => Contents;
         public double TextHeight { get; set; } = 2.5;
         public double Width { get; set; }
         public double Rotation { get; set; }
         public Point3d Location { get; set; }
-        public ObjectId TextStyleId { get; set; }
 
         public override void TransformBy(Matrix3d transform)
         {
@@ -111,7 +100,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Height { get; set; } = 2.5;
         public double Rotation { get; set; }
         public Point3d Position { get; set; }
-        public ObjectId TextStyleId { get; set; }
 
         public override void TransformBy(Matrix3d transform)
         {
@@ -136,16 +124,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Dimscale { get; set; } = 1;
         public string DimensionText { get; set; } = "";
         public Point3d TextPosition { get; set; }
-        public ObjectId DimensionStyle { get; set; }
         public abstract double Measurement { get; }
     }
 
     public partial class AlignedDimension : Dimension
     {
-        public AlignedDimension() { }
         public AlignedDimension(Point3d xLine1Point, Point3d xLine2Point, Point3d dimensionLinePoint, string dimensionText, ObjectId dimensionStyle)
         {
-            XLine1Point = xLine1Point; XLine2Point = xLine2Point; DimLinePoint = dimensionLinePoint; DimensionText = dimensionText; DimensionStyle = dimensionStyle;
+            XLine1Point = xLine1Point; XLine2Point = xLine2Point; DimLinePoint = dimensionLinePoint; DimensionText = dimensionText;
         }
 
         public Point3d XLine1Point { get; set; }
@@ -172,7 +158,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial class RotatedDimension : AlignedDimension
     {
-        public RotatedDimension() { }
         public RotatedDimension(double rotation, Point3d xLine1Point, Point3d xLine2Point, Point3d dimensionLinePoint, string dimensionText, ObjectId dimensionStyle)
             : base(xLine1Point, xLine2Point, dimensionLinePoint, dimensionText, dimensionStyle) { Rotation = rotation; }
 

@@ -20,7 +20,6 @@ namespace Autodesk.AutoCAD.Geometry
         public LineSegment3d(Point3d startPoint, Point3d endPoint) { StartPoint = startPoint; EndPoint = endPoint; }
         public Point3d StartPoint { get; }
         public Point3d EndPoint { get; }
-        public double Length => StartPoint.DistanceTo(EndPoint);
     }
 
     /// <summary>A circular arc in a plane parallel to XY. Its parameter is the angle turned from the start point, 0 to the
@@ -37,7 +36,6 @@ namespace Autodesk.AutoCAD.Geometry
 
         public Point3d Center { get; }
         public double Radius { get; }
-        public Vector3d Normal => sweep < 0 ? -Vector3d.ZAxis : Vector3d.ZAxis;
         public Point3d StartPoint => PointAt(0);
         public Point3d EndPoint => PointAt(Math.Abs(sweep));
 
@@ -111,7 +109,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class PolylineVertex3d : Entity
     {
         public PolylineVertex3d() { }
-        public PolylineVertex3d(Point3d position) { Position = position; }
         public Point3d Position { get; set; }
     }
 

@@ -7,9 +7,8 @@ namespace Autodesk.AutoCAD.Geometry
     public partial class Tolerance
     {
         public static Tolerance Global { get; } = new Tolerance(1e-10, 1e-10);
-        public Tolerance(double equalVector, double equalPoint) { EqualVector = equalVector; EqualPoint = equalPoint; }
+        public Tolerance(double equalVector, double equalPoint) { EqualVector = equalVector; }
         public double EqualVector { get; }
-        public double EqualPoint { get; }
     }
 
     public partial struct Vector2d
@@ -17,24 +16,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector2d(double x, double y) { X = x; Y = y; }
         public double X { get; }
         public double Y { get; }
-        public double Length => Math.Sqrt(X * X + Y * Y);
-        public double Angle => Math.Atan2(Y, X) < 0 ? Math.Atan2(Y, X) + 2 * Math.PI : Math.Atan2(Y, X);
-        public static Vector2d XAxis => new Vector2d(1, 0);
-        public static Vector2d YAxis => new Vector2d(0, 1);
-        public Vector2d GetNormal() { double l = Length; return l == 0 ? this : new Vector2d(X / l, Y / l); }
-        public double DotProduct(Vector2d v) => X * v.X + Y * v.Y;
-        /// <summary>Unsigned angle between the two vectors, 0..pi.</summary>
-        public double GetAngleTo(Vector2d v)
-        {
-            double l = Length * v.Length;
-            if (l == 0) return 0;
-            return Math.Acos(Math.Max(-1, Math.Min(1, DotProduct(v) / l)));
-        }
-        public static Vector2d operator +(Vector2d a, Vector2d b) => new Vector2d(a.X + b.X, a.Y + b.Y);
-        public static Vector2d operator -(Vector2d a, Vector2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
-        public static Vector2d operator -(Vector2d a) => new Vector2d(-a.X, -a.Y);
-        public static Vector2d operator *(Vector2d a, double s) => new Vector2d(a.X * s, a.Y * s);
-        public static Vector2d operator *(double s, Vector2d a) => new Vector2d(a.X * s, a.Y * s);
         public static Vector2d operator /(Vector2d a, double s) => new Vector2d(a.X / s, a.Y / s);
         public override string ToString() => $"({X},{Y})";
     }
@@ -44,14 +25,7 @@ namespace Autodesk.AutoCAD.Geometry
         public Point2d(double x, double y) { X = x; Y = y; }
         public double X { get; }
         public double Y { get; }
-        public static Point2d Origin => new Point2d(0, 0);
-        public Vector2d GetVectorTo(Point2d p) => new Vector2d(p.X - X, p.Y - Y);
-        public double GetDistanceTo(Point2d p) => GetVectorTo(p).Length;
-        public bool IsEqualTo(Point2d p) => GetDistanceTo(p) <= Tolerance.Global.EqualPoint;
-        public bool IsEqualTo(Point2d p, Tolerance t) => GetDistanceTo(p) <= t.EqualPoint;
-        public Vector2d GetAsVector() => new Vector2d(X, Y);
         public static Point2d operator +(Point2d p, Vector2d v) => new Point2d(p.X + v.X, p.Y + v.Y);
-        public static Point2d operator -(Point2d p, Vector2d v) => new Point2d(p.X - v.X, p.Y - v.Y);
         public static Vector2d operator -(Point2d a, Point2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
         public static bool operator ==(Point2d a, Point2d b) => a.X == b.X && a.Y == b.Y;
         public static bool operator !=(Point2d a, Point2d b) => !(a == b);
@@ -74,29 +48,13 @@ namespace Autodesk.AutoCAD.Geometry
         public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
         public bool IsEqualTo(Vector3d v) => (this - v).Length <= Tolerance.Global.EqualVector;
-        /// <summary>Unsigned angle between the two vectors, 0..pi.</summary>
-        public double GetAngleTo(Vector3d v)
-        {
-            double l = Length * v.Length;
-            if (l == 0) return 0;
-            return Math.Acos(Math.Max(-1, Math.Min(1, DotProduct(v) / l)));
-        }
-        /// <summary>Angle from this vector to v, counter-clockwise about the reference axis, 0..2pi.</summary>
-        public double GetAngleTo(Vector3d v, Vector3d referenceVector)
-        {
-            double a = GetAngleTo(v);
-            return CrossProduct(v).DotProduct(referenceVector) < 0 ? 2 * Math.PI - a : a;
-        }
         public Vector3d RotateBy(double angle, Vector3d axis) => TransformBy(Matrix3d.Rotation(angle, axis, Point3d.Origin));
         public Vector3d TransformBy(Matrix3d m) => m.Apply(this);
-        public Vector2d Convert2d(Plane plane) { var v = plane.VectorOf(this); return new Vector2d(v.X, v.Y); }
         public Vector3d GetPerpendicularVector() => Math.Abs(X) < 0.015625 && Math.Abs(Y) < 0.015625 ? new Vector3d(Z, 0, -X) : new Vector3d(-Y, X, 0);
         public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         public static Vector3d operator -(Vector3d a) => new Vector3d(-a.X, -a.Y, -a.Z);
         public static Vector3d operator *(Vector3d a, double s) => new Vector3d(a.X * s, a.Y * s, a.Z * s);
-        public static Vector3d operator *(double s, Vector3d a) => new Vector3d(a.X * s, a.Y * s, a.Z * s);
-        public static Vector3d operator /(Vector3d a, double s) => new Vector3d(a.X / s, a.Y / s, a.Z / s);
         public static bool operator ==(Vector3d a, Vector3d b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
         public static bool operator !=(Vector3d a, Vector3d b) => !(a == b);
         public override bool Equals(object obj) => obj is Vector3d v && v == this;
@@ -107,22 +65,15 @@ namespace Autodesk.AutoCAD.Geometry
     public partial struct Point3d
     {
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public Point3d(double[] xyz) { X = xyz[0]; Y = xyz[1]; Z = xyz.Length > 2 ? xyz[2] : 0; }
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
         public static Point3d Origin => new Point3d(0, 0, 0);
         public double DistanceTo(Point3d p) => (p - this).Length;
-        public Vector3d GetVectorTo(Point3d p) => p - this;
         public Vector3d GetAsVector() => new Vector3d(X, Y, Z);
-        public bool IsEqualTo(Point3d p) => DistanceTo(p) <= Tolerance.Global.EqualPoint;
-        public bool IsEqualTo(Point3d p, Tolerance t) => DistanceTo(p) <= t.EqualPoint;
         public Point3d TransformBy(Matrix3d m) => m.Apply(this);
         public Point3d ScaleBy(double scale, Point3d center) => center + (this - center) * scale;
-        public Point3d RotateBy(double angle, Vector3d axis, Point3d center) => TransformBy(Matrix3d.Rotation(angle, axis, center));
-        public Point3d Add(Vector3d v) => this + v;
         public Point2d Convert2d(Plane plane) => plane.ParameterOf(this);
-        public double[] ToArray() => new[] { X, Y, Z };
         public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
         public static Point3d operator -(Point3d p, Vector3d v) => new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z);
         public static Vector3d operator -(Point3d a, Point3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
@@ -140,7 +91,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Matrix3d(double[] data) { m = (double[])data.Clone(); }
         private double[] E => m ?? IdentityData();
         private static double[] IdentityData() => new double[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
-        public double this[int row, int column] => E[row * 4 + column];
         public static Matrix3d Identity => new Matrix3d(IdentityData());
         public static Matrix3d Displacement(Vector3d v) => new Matrix3d(new double[] { 1, 0, 0, v.X, 0, 1, 0, v.Y, 0, 0, 1, v.Z, 0, 0, 0, 1 });
         public static Matrix3d Scaling(double s, Point3d c) =>
@@ -170,33 +120,6 @@ namespace Autodesk.AutoCAD.Geometry
                     r[i * 4 + j] = s;
                 }
             return new Matrix3d(r);
-        }
-        public Matrix3d Inverse()
-        {
-            // Gauss-Jordan on the 4x4 matrix
-            var a = (double[])E.Clone();
-            var inv = IdentityData();
-            for (int c = 0; c < 4; c++)
-            {
-                int p = c;
-                for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r * 4 + c]) > Math.Abs(a[p * 4 + c])) p = r;
-                if (Math.Abs(a[p * 4 + c]) < 1e-300) throw new InvalidOperationException("Matrix is singular.");
-                for (int k = 0; k < 4; k++)
-                {
-                    double t = a[c * 4 + k]; a[c * 4 + k] = a[p * 4 + k]; a[p * 4 + k] = t;
-                    t = inv[c * 4 + k]; inv[c * 4 + k] = inv[p * 4 + k]; inv[p * 4 + k] = t;
-                }
-                double d = a[c * 4 + c];
-                for (int k = 0; k < 4; k++) { a[c * 4 + k] /= d; inv[c * 4 + k] /= d; }
-                for (int r = 0; r < 4; r++)
-                {
-                    if (r == c) continue;
-                    double f = a[r * 4 + c];
-                    if (f == 0) continue;
-                    for (int k = 0; k < 4; k++) { a[r * 4 + k] -= f * a[c * 4 + k]; inv[r * 4 + k] -= f * inv[c * 4 + k]; }
-                }
-            }
-            return new Matrix3d(inv);
         }
         internal Point3d Apply(Point3d p)
         {
@@ -231,7 +154,6 @@ namespace Autodesk.AutoCAD.Geometry
         internal Vector3d XAxis { get; }
         internal Vector3d YAxis { get; }
         internal Point2d ParameterOf(Point3d p) { var v = p - PointOnPlane; return new Point2d(v.DotProduct(XAxis), v.DotProduct(YAxis)); }
-        internal Vector3d VectorOf(Vector3d v) => new Vector3d(v.DotProduct(XAxis), v.DotProduct(YAxis), v.DotProduct(Normal));
     }
 
     public partial class Point3dCollection : List<Point3d>
@@ -240,20 +162,9 @@ namespace Autodesk.AutoCAD.Geometry
         public Point3dCollection(Point3d[] points) : base(points) { }
     }
 
-    public partial class Point2dCollection : List<Point2d>
-    {
-        public Point2dCollection() { }
-    }
-
-    public partial class Vector3dCollection : List<Vector3d>
-    {
-        public Vector3dCollection() { }
-    }
-
     public partial class IntegerCollection : List<int>
     {
         public IntegerCollection() { }
-        public IntegerCollection(int[] values) : base(values) { }
     }
 
     public abstract partial class Curve2d
@@ -265,7 +176,6 @@ namespace Autodesk.AutoCAD.Geometry
         public LineSegment2d(Point2d start, Point2d end) { StartPoint = start; EndPoint = end; }
         public Point2d StartPoint { get; }
         public Point2d EndPoint { get; }
-        public double Length => StartPoint.GetDistanceTo(EndPoint);
     }
 
     public partial class CurveCurveIntersector2d

@@ -27,14 +27,7 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         protected virtual bool SubWorldDraw(WorldDraw wd) => true;
     }
 
-    public enum ArcType
-    {
-        ArcSimple = 0,
-        ArcSector = 1,
-        ArcChord = 2,
-    }
-
-    /// <summary>One drawing call: its kind (Polyline, Polygon, Circle, CircularArc, Text, Entity), its points, the colour then set and the object that drew it.</summary>
+    /// <summary>One drawing call: its kind (Polyline or Text), its points, the colour then set and the object that drew it.</summary>
     public partial class DrawnPrimitive
     {
         public string Kind { get; internal set; }
@@ -48,11 +41,6 @@ namespace Autodesk.AutoCAD.GraphicsInterface
     public partial class SubEntityTraits
     {
         public EntityColor TrueColor { get; set; } = new EntityColor(ColorMethod.ByLayer, 0);
-        public short Color { get => TrueColor.ColorIndex; set => TrueColor = new EntityColor(ColorMethod.ByAci, value); }
-        public ObjectId Layer { get; set; }
-        public ObjectId LineType { get; set; }
-        public LineWeight LineWeight { get; set; } = LineWeight.ByLayer;
-        public Transparency Transparency { get; set; }
     }
 
     public partial class WorldGeometry
@@ -76,28 +64,8 @@ namespace Autodesk.AutoCAD.GraphicsInterface
             Recorded.Add(new DrawnPrimitive { Kind = kind, Points = pts, Radius = radius, Text = text, Color = owner.SubEntityTraits.TrueColor, Source = Current });
         }
 
-        public bool Draw(Drawable value) => value.WorldDraw(owner);
-
         public bool Polyline(Point3dCollection points, Vector3d normal, IntPtr subEntityMarker) { Record("Polyline", points.Cast<Point3d>()); return false; }
-        public bool Polyline(Point3dCollection points, Vector3d normal, long subEntityMarker) { Record("Polyline", points.Cast<Point3d>()); return false; }
-        public bool Polygon(Point3dCollection points) { Record("Polygon", points.Cast<Point3d>()); return false; }
         public bool WorldLine(Point3d startPoint, Point3d endPoint) { Record("Polyline", new[] { startPoint, endPoint }); return false; }
-
-        public bool Circle(Point3d center, double radius, Vector3d normal)
-        {
-            Record("Circle", new[] { center - new Vector3d(radius, radius, 0), center + new Vector3d(radius, radius, 0) }, radius);
-            return false;
-        }
-
-        public bool CircularArc(Point3d center, double radius, Vector3d normal, Vector3d startVector, double sweepAngle, ArcType arcType)
-        {
-            var pts = new List<Point3d>();
-            double a0 = Math.Atan2(startVector.Y, startVector.X);
-            int n = Math.Max(2, (int)Math.Ceiling(Math.Abs(sweepAngle) / (Math.PI / 180)));
-            for (int i = 0; i <= n; i++) { double a = a0 + sweepAngle * i / n; pts.Add(center + new Vector3d(radius * Math.Cos(a), radius * Math.Sin(a), 0)); }
-            Record("CircularArc", pts, radius);
-            return false;
-        }
 
         public bool Text(Point3d position, Vector3d normal, Vector3d direction, double height, double width, double oblique, string message)
         {
@@ -113,17 +81,11 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         public WorldGeometry Geometry { get; }
         public SubEntityTraits SubEntityTraits { get; } = new SubEntityTraits();
         public bool RegenAbort { get; set; }
-        public bool IsDragging { get; set; }
     }
 
     public enum TransientDrawingMode
     {
-        DirectShortTerm = 0,
-        Highlight = 1,
-        DirectTopmost = 2,
         Main = 3,
-        Sprite = 4,
-        Contrast = 5,
     }
 
     /// <summary>Keeps the transients added to the view (nothing is displayed).</summary>

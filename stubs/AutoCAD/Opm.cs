@@ -27,8 +27,6 @@ namespace Brimerix.OPM
 
     public partial interface IDynamicPropertyNotify2
     {
-        void OnChanged(object pDynamicProperty);
-        void GetCurrentSelectionSet(ref object pSelection);
     }
 
     public partial interface IDynamicEnumProperty
@@ -48,8 +46,6 @@ namespace Brimerix.OPM
     {
         void AddProperty(object pDynamicProperty);
         void RemoveProperty(object pDynamicProperty);
-        void GetDynamicPropertyCountEx(out int count);
-        void GetDynamicProperty(int index, out object pDynamicProperty);
     }
 
     /// <summary>What the palette hands a property as pUnk: the selected object, with its handle as hex text.</summary>
@@ -66,24 +62,20 @@ namespace Brimerix.OPM
         private static readonly Dictionary<RXClass, PropertyManager> managers = new Dictionary<RXClass, PropertyManager>();
         private readonly List<object> properties = new List<object>();
 
-        private PropertyManager(RXClass rxClass) { RXClass = rxClass; }
-
-        public RXClass RXClass { get; }
+        private PropertyManager() { }
         public IReadOnlyList<object> Properties => properties;
 
         internal static PropertyManager For(RXClass rxClass)
         {
             lock (managers)
             {
-                if (!managers.TryGetValue(rxClass, out var m)) managers[rxClass] = m = new PropertyManager(rxClass);
+                if (!managers.TryGetValue(rxClass, out var m)) managers[rxClass] = m = new PropertyManager();
                 return m;
             }
         }
 
         public void AddProperty(object pDynamicProperty) { if (!properties.Contains(pDynamicProperty)) properties.Add(pDynamicProperty); }
         public void RemoveProperty(object pDynamicProperty) => properties.Remove(pDynamicProperty);
-        public void GetDynamicPropertyCountEx(out int count) => count = properties.Count;
-        public void GetDynamicProperty(int index, out object pDynamicProperty) => pDynamicProperty = properties[index];
 
         /// <summary>The properties the palette lists for an object: those of its class and of its base classes.</summary>
         public static List<IDynamicProperty2> PropertiesOf(ObjectId id)

@@ -34,7 +34,6 @@ namespace Autodesk.Windows
 
     public partial class RibbonItem
     {
-        public string Id { get; set; }
         public string Text { get; set; }
         public string ToolTip { get; set; }
     }

@@ -10,13 +10,7 @@ namespace Autodesk.AutoCAD.Runtime
     [Flags]
     public enum CommandFlags
     {
-        Modal = 0,
-        Transparent = 1,
         UsePickSet = 2,
-        Redraw = 4,
-        NoPaperSpace = 0x40,
-        NoTileMode = 0x20,
-        Session = 0x200000,
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
@@ -24,7 +18,6 @@ namespace Autodesk.AutoCAD.Runtime
     {
         public CommandMethodAttribute(string globalName) { GlobalName = globalName; }
         public CommandMethodAttribute(string globalName, CommandFlags flags) { GlobalName = globalName; Flags = flags; }
-        public CommandMethodAttribute(string groupName, string globalName, CommandFlags flags) { GroupName = groupName; GlobalName = globalName; Flags = flags; }
         public string GlobalName { get; }
         public string GroupName { get; }
         public CommandFlags Flags { get; }
@@ -67,28 +60,13 @@ namespace Autodesk.AutoCAD.Runtime
 
     public enum LispDataType
     {
-        None = 5000,
         Double = 5001,
-        Point2d = 5002,
         Int16 = 5003,
-        Angle = 5004,
         Text = 5005,
-        ObjectId = 5006,
-        SelectionSet = 5007,
-        Orientation = 5008,
-        Point3d = 5009,
-        Int32 = 5010,
-        Void = 5014,
-        ListBegin = 5016,
-        ListEnd = 5017,
-        DottedPair = 5018,
-        Nil = 5019,
-        T_atom = 5021,
     }
 
     public enum ErrorStatus
     {
-        OK = 0,
         NotImplementedYet = 3,
         NotApplicable = 4,
         InvalidInput = 5,
@@ -96,19 +74,15 @@ namespace Autodesk.AutoCAD.Runtime
         DuplicateKey = 58,
         WasErased = 70,
         NullObjectId = 72,
-        NotOpenForWrite = 82,
         WrongDatabase = 94,
         FileNotFound = 110,
-        UserBreak = 150,
         InvalidOffset = 216,
     }
 
     public partial class Exception : System.Exception
     {
-        public Exception() : this(ErrorStatus.NotApplicable) { }
-        public Exception(ErrorStatus errorStatus) : base("e" + errorStatus) { ErrorStatus = errorStatus; }
-        public Exception(ErrorStatus errorStatus, string message) : base(message) { ErrorStatus = errorStatus; }
-        public ErrorStatus ErrorStatus { get; }
+        public Exception(ErrorStatus errorStatus) : base("e" + errorStatus) { }
+        public Exception(ErrorStatus errorStatus, string message) : base(message) { }
     }
 
     /// <summary>
@@ -261,7 +235,6 @@ namespace Autodesk.AutoCAD.Runtime
     public partial class Dictionary
     {
         public object At(string name) => RXClass.ByName(name);
-        public bool Contains(string name) => RXClass.ByName(name) != null;
     }
 
     public static partial class SystemObjects

@@ -45,7 +45,6 @@ namespace ZenvaNex
         public EAnalysisType AnalysisType = EAnalysisType.eEnvelopeAnalysis, ExtractType;
         public EDrawFlags VehicleGraphics = EDrawFlags.eAll;
         public byte DragFactor;
-        public ESweptPathType SweptPathType;
         /// <summary>Global step indexes at which the entity shows the vehicle.</summary>
         public readonly SortedSet<uint> DrawnVehicles = new SortedSet<uint>();
 
@@ -94,7 +93,6 @@ namespace ZenvaNex
             Generators.Generators.Clear();
             Generators.Take(g);
             Generators.Generators.Add(g);
-            SweptPathType = type;
             return true;
         }
 
@@ -304,14 +302,14 @@ namespace ZenvaNex
     }
 
     /// <summary>Native swept-path entity (opaque; reached through Module1).</summary>
-    public struct ZenvaNexEntity { private IntPtr m_handle; }
+    public struct ZenvaNexEntity { }
 
     /// <summary>Native graph entity (opaque; reached through Module1).</summary>
-    public struct ZenvaNexGraph { private IntPtr m_handle; }
+    public struct ZenvaNexGraph { }
 
     /// <summary>Clash settings of an entity (opaque; reached through Module1).</summary>
-    public struct ZenvaNexClashSettings { private IntPtr m_handle; }
+    public struct ZenvaNexClashSettings { }
 
     /// <summary>Native clash operation (opaque; reached through Module1).</summary>
-    public struct ZenvaNexClashOperation { private IntPtr m_handle; }
+    public struct ZenvaNexClashOperation { }
 }

@@ -15,8 +15,6 @@ namespace ZenvaNex
         public List<AcGePoint3d> Points = new List<AcGePoint3d>();
         public List<double> Bulges = new List<double>();
         public bool Closed;
-        /// <summary>The part of the vehicle drawn (one of the EDrawFlags bits).</summary>
-        public EDrawFlags Part;
         /// <summary>Style slot of an entity's display: 0 envelope, 1 axle trails, 2 vehicle, 3 route, 4 hatch, 5 envelope buffer.</summary>
         public int Style;
 
@@ -259,17 +257,17 @@ namespace ZenvaNex
             return Math.Atan(Vehicle.Wheelbase / (r - left));
         }
 
-        private static MiteroOutline Closed(EDrawFlags part, IEnumerable<AcGePoint3d> points)
+        private static MiteroOutline Closed(IEnumerable<AcGePoint3d> points)
         {
-            var o = new MiteroOutline { Closed = true, Part = part };
+            var o = new MiteroOutline { Closed = true };
             o.Points.AddRange(points);
             o.Bulges.AddRange(o.Points.Select(p => 0.0));
             return o;
         }
 
-        private static MiteroOutline Line(EDrawFlags part, AcGePoint3d a, AcGePoint3d b)
+        private static MiteroOutline Line(AcGePoint3d a, AcGePoint3d b)
         {
-            var o = new MiteroOutline { Part = part };
+            var o = new MiteroOutline();
             o.Points.Add(a);
             o.Points.Add(b);
             o.Bulges.Add(0);
@@ -277,9 +275,9 @@ namespace ZenvaNex
             return o;
         }
 
-        private static MiteroOutline Circle(EDrawFlags part, AcGePoint3d c, double r)
+        private static MiteroOutline Circle(AcGePoint3d c, double r)
         {
-            var o = new MiteroOutline { Closed = true, Part = part };
+            var o = new MiteroOutline { Closed = true };
             o.Points.Add(new AcGePoint3d(c.x - r, c.y, 0));
             o.Points.Add(new AcGePoint3d(c.x + r, c.y, 0));
             o.Bulges.Add(1);
@@ -324,12 +322,12 @@ namespace ZenvaNex
             var v = Vehicle;
             if ((flags & EDrawFlags.eBody) != 0)
             {
-                list.Add(Closed(EDrawFlags.eBody, BodyOutline()));
+                list.Add(Closed(BodyOutline()));
             }
             var wheelbaseFlag = IsVertical ? EDrawFlags.eVerticalWheelbase : EDrawFlags.eWheelbase;
             if ((flags & wheelbaseFlag) != 0)
             {
-                list.Add(Line(wheelbaseFlag, Local(0, 0), Local(-v.Wheelbase, 0)));
+                list.Add(Line(Local(0, 0), Local(-v.Wheelbase, 0)));
             }
             foreach (var front in new[] { true, false })
             {
@@ -340,7 +338,7 @@ namespace ZenvaNex
                 {
                     foreach (var a in axles.Axles)
                     {
-                        list.Add(Line(axleFlag, Local(baseAlong + a.Offset, a.Wheeltrack / 2), Local(baseAlong + a.Offset, -a.Wheeltrack / 2)));
+                        list.Add(Line(Local(baseAlong + a.Offset, a.Wheeltrack / 2), Local(baseAlong + a.Offset, -a.Wheeltrack / 2)));
                     }
                 }
             }
@@ -353,13 +351,13 @@ namespace ZenvaNex
                 }
                 if (IsVertical)
                 {
-                    list.Add(Circle(wheelFlag, w.Item1, w.Item3.TireDiameter / 2));
+                    list.Add(Circle(w.Item1, w.Item3.TireDiameter / 2));
                     continue;
                 }
                 double h = Heading + w.Item2, c = Math.Cos(h), s = Math.Sin(h);
                 double l = w.Item3.TireDiameter / 2, t = w.Item3.TireWidth / 2;
                 var p = w.Item1;
-                list.Add(Closed(wheelFlag, new[]
+                list.Add(Closed(new[]
                 {
                     new AcGePoint3d(p.x + l * c - t * s, p.y + l * s + t * c, 0),
                     new AcGePoint3d(p.x - l * c - t * s, p.y - l * s + t * c, 0),
@@ -369,11 +367,11 @@ namespace ZenvaNex
             }
             if ((flags & EDrawFlags.eFrontCoupling) != 0 && v.FrontCoupling.IsEnabled)
             {
-                list.Add(Circle(EDrawFlags.eFrontCoupling, Local(v.FrontCoupling.Offset, 0), Math.Max(v.FrontCoupling.Radius, 0.05)));
+                list.Add(Circle(Local(v.FrontCoupling.Offset, 0), Math.Max(v.FrontCoupling.Radius, 0.05)));
             }
             if ((flags & EDrawFlags.eRearCoupling) != 0 && v.RearCoupling.IsEnabled)
             {
-                list.Add(Circle(EDrawFlags.eRearCoupling, RearCouplingPoint(), Math.Max(v.RearCoupling.Radius, 0.05)));
+                list.Add(Circle(RearCouplingPoint(), Math.Max(v.RearCoupling.Radius, 0.05)));
             }
         }
 

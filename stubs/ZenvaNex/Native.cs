@@ -102,16 +102,16 @@ namespace ZenvaNex
     // Native enums; their values equal those of the managed enums in VelvoTix.
     public enum EVehicleType { }
     public enum ESteeringType { eFrontSteering = 0, eRearSteering = 1 }
-    public enum ELibraryUnits { eMetric = 0, eImperial = 1 }
-    public enum EWheelPosition { eWheelLeft = 0, eWheelRight = 1 }
-    public enum EAxlePosition { eFrontAxle, eRearAxle }
+    public enum ELibraryUnits { eMetric = 0 }
+    public enum EWheelPosition { eWheelLeft = 0 }
+    public enum EAxlePosition { }
     public enum ECouplingPosition { eFrontCoupling = 0, eRearCoupling = 1 }
     public enum ECalculatedRadiusOrAngle { eMinimum = 0, eCentral = 1, eWallToWall = 2, eCurbToCurb = 3 }
-    public enum ESweptPathType { eHorizontalSweptPath = 0, eVerticalSweptPath = 1, e3DSweptPath = 2 }
-    public enum ESteeringLimit { eSteeringAngle, eMaximumWheelAngle, eCurbToCurbRadius, eWallToWallRadius }
-    public enum EClashOp { eClashEnvelope, eClashEnvelopeBuffer, eClashWheeltrace, eClashVehicleLoad }
+    public enum ESweptPathType { eVerticalSweptPath = 1 }
+    public enum ESteeringLimit { eSteeringAngle, eMaximumWheelAngle, eCurbToCurbRadius }
+    public enum EClashOp { }
     public enum EClashOpSource { eClashSourceLayer, eClashSourceObjectId }
-    public enum ESpeedUnits { eMetersPerSecond, eKilometersPerHour, eMilesPerHour }
+    public enum ESpeedUnits { eKilometersPerHour = 1, eMilesPerHour = 2 }
     public enum EDriveDirection { eDriveForward, eDriveBackward }
     public enum EDrawingUnits { eUnitless = -1, eMilimeters, eCentimeters, eDecimeters, eMeters, eInches, eFeet }
 
@@ -125,15 +125,14 @@ namespace ZenvaNex
     [Flags]
     public enum EDrawFlags
     {
-        eNone = 0, eWheelbase = 1, eFrontAxles = 2, eRearAxles = 4, eFrontWheels = 8, eRearWheels = 16,
+        eWheelbase = 1, eFrontAxles = 2, eRearAxles = 4, eFrontWheels = 8, eRearWheels = 16,
         eFrontCoupling = 32, eRearCoupling = 64, eBody = 128, eVerticalWheelbase = 256, eAll = 511
     }
 
     [Flags]
     public enum EAnalysisType
     {
-        eNoAnalysis = 0, eEnvelopeAnalysis = 1, eWheelsAnalysis = 2, eAxisAnalysis = 4, eHatchAnalysis = 8,
-        eEnvelopeBufferAnalysis = 16, eAllAnalysis = 31,
+        eEnvelopeAnalysis = 1, eWheelsAnalysis = 2, eAxisAnalysis = 4, eHatchAnalysis = 8, eEnvelopeBufferAnalysis = 16,
         ePathVehicleTracesVBeginAnalysis = 32, ePathVehicleTracesVEndAnalysis = 64, ePathVehicleTracesHBeginAnalysis = 128,
         ePathVehicleTracesHEndAnalysis = 256, ePathVehicleTracesDirchangeAnalysis = 512
     }

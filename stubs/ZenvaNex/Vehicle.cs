@@ -385,15 +385,15 @@ namespace ZenvaNex
     }
 
     /// <summary>Native vehicle (opaque; reached through Module1).</summary>
-    public struct MiteroVehicle { private IntPtr m_handle; }
+    public struct MiteroVehicle { }
 
     /// <summary>Native coupling (opaque; reached through Module1).</summary>
-    public struct MiteroCoupling { private IntPtr m_handle; }
+    public struct MiteroCoupling { }
 
     /// <summary>Native vehicle library (opaque; reached through the device_ functions).</summary>
-    public struct MiteroVehicleLibrary { private IntPtr m_handle; }
+    public struct MiteroVehicleLibrary { }
 
-    public struct MiteroVehicleLibraryCollection { private IntPtr m_handle; }
+    public struct MiteroVehicleLibraryCollection { }
 
     public unsafe struct MiteroWheel
     {
