@@ -83,7 +83,7 @@ namespace ZenvaNex
             {
                 return false;
             }
-            var g = GeneratorData.AlongRoute(vehicle, route, step, speed, EDriveDirection.eDriveForward, type == ESweptPathType.eVerticalSweptPath);
+            var g = GeneratorData.AlongRoute(vehicle, route, step, speed, type == ESweptPathType.eVerticalSweptPath);
             g.LibraryUnits = libraryUnits;
             g.DrawingUnits = drawingUnits;
             foreach (var old in Generators.Generators)

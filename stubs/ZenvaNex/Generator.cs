@@ -189,22 +189,18 @@ namespace ZenvaNex
         private double FineStep { get { return Step / Math.Max(1, Math.Ceiling(Step / 0.05)); } }
 
         /// <summary>
-        /// Drives along a route: forward, the front wheelbase position follows the route; in reverse,
-        /// the rear one does, with the vehicle facing away from the direction of travel. A vertical
+        /// Drives forward along a route: the front wheelbase position follows the route. A vertical
         /// analysis stands the composition on the route (a profile) by its wheels at every step.
         /// </summary>
-        public static GeneratorData AlongRoute(VehicleData vehicle, List<MiteroPointBulgeData> vertices, double step, double speed,
-            EDriveDirection direction, bool isVertical)
+        public static GeneratorData AlongRoute(VehicleData vehicle, List<MiteroPointBulgeData> vertices, double step, double speed, bool isVertical)
         {
             var route = new DenseRoute(vertices);
             double x, y, t;
             route.At(0, out x, out y, out t);
-            bool reverse = direction == EDriveDirection.eDriveBackward;
-            double wb = reverse ? vehicle.Wheelbase : 0, startHeading = reverse ? t + Math.PI : t;
-            var start = Kinematics.Place(vehicle, x + wb * Math.Cos(startHeading), y + wb * Math.Sin(startHeading), startHeading, null);
+            var start = Kinematics.Place(vehicle, x, y, t, null);
             start.IsVertical = isVertical;
             DynamicVehicleData moving;
-            var g = Begin(start, step, speed, direction, out moving);
+            var g = Begin(start, step, speed, EDriveDirection.eDriveForward, out moving);
             g.Segments = new List<MiteroPointBulgeData>(vertices);
             double fine = g.FineStep, next = g.Step, length = route.Length;
             for (int k = 0; isVertical; k++)
@@ -223,19 +219,12 @@ namespace ZenvaNex
                 double at = k == count ? length : k * fine;
                 route.At(at, out x, out y, out t);
                 double heading = moving.Heading, rx = moving.RearX, ry = moving.RearY;
-                if (reverse)
-                {
-                    moving.PlaceRearAt(x, y, t + Math.PI);
-                }
-                else
-                {
-                    moving.PullFrontTo(x, y);
-                }
+                moving.PullFrontTo(x, y);
                 double ds = Math.Sqrt((moving.RearX - rx) * (moving.RearX - rx) + (moving.RearY - ry) * (moving.RearY - ry));
                 if (ds > 1e-12)
                 {
                     double curvature = DynamicVehicleData.NormalizeAngle(moving.Heading - heading) / ds;
-                    moving.Delta = Math.Atan(moving.Vehicle.Wheelbase * curvature * (reverse ? -1 : 1));
+                    moving.Delta = Math.Atan(moving.Vehicle.Wheelbase * curvature);
                 }
                 if (at >= next - 1e-9 || k == count)
                 {
@@ -468,13 +457,6 @@ namespace ZenvaNex
         internal GeneratorData D { get { return (GeneratorData)GCHandle.FromIntPtr(m_handle).Target; } }
 
 
-        /// <summary>Steps the composition of vehicle along the route given as points with bulges.</summary>
-        public static ZenvaNexGenerator* create(MiteroVehicle* vehicle, List<MiteroPointBulgeData> route, double step, double speed,
-            EDriveDirection direction, bool isVertical)
-        {
-            return GeneratorData.AlongRoute(Native.Get<VehicleData>(vehicle), route, step, speed, direction, isVertical).As<ZenvaNexGenerator>();
-        }
-
         /// <summary>A curve as route vertices: as drawn (points with bulges) or parsed into dense points.</summary>
         public static List<MiteroPointBulgeData> curveToSegmentPoints(AcDbEntity* curve, bool parsed)
         {
@@ -574,8 +556,6 @@ namespace ZenvaNex
 
         internal MultipleGeneratorData D { get { return (MultipleGeneratorData)GCHandle.FromIntPtr(m_handle).Target; } }
 
-        public static ZenvaNexMultipleGenerator* create() { return new MultipleGeneratorData().As<ZenvaNexMultipleGenerator>(); }
-
         public bool addGenerator(ZenvaNexGenerator* generator)
         {
             var g = Native.Get<GeneratorData>(generator);
@@ -617,8 +597,6 @@ namespace ZenvaNex
             }
             D.Generators.Clear();
         }
-
-        public ulong generatorsCount() { return (ulong)D.Generators.Count; }
 
         public ZenvaNexGenerator* generatorAt(uint index)
         {
