@@ -171,6 +171,12 @@ namespace UiConnector.Tests
             Assert.Equal(Math.PI / 3, engine.rearCoupling().maxHAngle(), 9);
             Assert.Equal(Math.PI / 6, engine.steeringLimit().Value, 9);
 
+            // a wheelbase raised in the dialog lengthens the combination by as much: the rear coupling keeps its place behind the rear axle
+            var trailer = Unit(service.GetTrailers(Shipped(service, true).Id).First());
+            double length = service.CreateClonedLibServiceVehicle(null, out isImperial, [truck, trailer]).length(true);
+            truck.RearAxleData.First().EffectiveWheelBase += 0.5;
+            Assert.Equal(length + 0.5, service.CreateClonedLibServiceVehicle(null, out isImperial, [truck, trailer]).length(true), 9);
+
             service.CreateClonedLibServiceVehicle(null, out isImperial, [Unit(service.GetVehicle(Shipped(service, false).LocoMotiveId))]);
             Assert.True(isImperial);
         }
