@@ -14,7 +14,7 @@ public static class StaticsEnglish
     /// follow the machine's regional settings. It is static readonly rather than const because a
     /// CultureInfo cannot be a constant.
     /// </summary>
-    public static readonly CultureInfo CULTURE = new CultureInfo("en-US");
+    public static readonly CultureInfo CULTURE = new CultureInfo("en-US", false);
     public const string SELECTALL = "Select all";
     public const string ADDFROMDRAWING = "Add from drawing";
     public const string ON = "On";
