@@ -35,14 +35,14 @@ namespace Mitero.SweptPathUI.Dialogs.AnimationControl.Dummies
         public async void AddFileCommand()
         {
             // Example logic for AddFileCommand
-            EnableControlChanged.Invoke(this, new(false));
+            EnableControlChanged?.Invoke(this, new(false));
 
             // Controls stay disabled for five seconds to simulate a busy pick.
             await Task.Delay(5000);
 
             QC.Log("AddFileCommand called", "Info");
 
-            EnableControlChanged.Invoke(this, new(true));
+            EnableControlChanged?.Invoke(this, new(true));
         }
 
         public override bool CloseDialogCommand()
@@ -105,6 +105,12 @@ namespace Mitero.SweptPathUI.Dialogs.AnimationControl.Dummies
                     if (isPaused)
                     {
                         QC.Log("PlayCommand - Playback paused, breaking loop", "Info");
+                        break;
+                    }
+
+                    if (Speed <= 0)
+                    {
+                        QC.Log("PlayCommand - Speed is not positive, breaking loop", "Info");
                         break;
                     }
 
