@@ -94,6 +94,8 @@ namespace Mitero.SweptPathUI.Dialogs.AnimationControl.ViewModels
                     // The global library service is swapped so the information dialog reads from
                     // the animation's service.
                     SweptPathUIGlobals.LibService = service;
+                    try
+                    {
                     // Shows the last combination from the last library; an empty library list or
                     // combination list throws and is swallowed.
                     var combMV = service.GetCombinations(service.GetLibraries().Last().Id).Last().ToModelView<CombinationUnitModelView>(this);
@@ -101,9 +103,13 @@ namespace Mitero.SweptPathUI.Dialogs.AnimationControl.ViewModels
                     combMV.IsBuiltIn = true;
                     var d = new VehicleInformationDialog(combMV);
                     MiteroStyleGlobals.Msgservice.ShowWindow(this, d);
-                    // Restored only on the normal path; an exception before this line leaves the
+                    }
+                    finally
+                    {
+                    // Restored on every path; an exception above does not leave the
                     // swapped service in place.
                     SweptPathUIGlobals.LibService = last;
+                    }
                 }
 
             }
