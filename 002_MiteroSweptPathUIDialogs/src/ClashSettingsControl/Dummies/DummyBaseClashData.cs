@@ -57,12 +57,13 @@ namespace Mitero.SweptPathUI.Dialogs.ClashSettingsControl.Dummies
         }
 
         /// <summary>
-        /// Always returns true whatever button the user presses, so the view model always re-reads
-        /// the layers.
+        /// Returns true only when the user presses OK, so the view model re-reads the layers only
+        /// then.
         /// </summary>
         public bool RequestLayerSelection()
         {
-            MiteroStyleGlobals.Msgservice.AlertUser(Application.Current.MainWindow.Handle(), $"Request layers from {GetType().Name}", "this is a simulation that the user is using Cad Drawing engine, hitting No will simulate a cancel state, otherwise it is returns selected elements", [Statics.OK, Statics.NO]);
+            if (MiteroStyleGlobals.Msgservice.AlertUser(Application.Current.MainWindow.Handle(), $"Request layers from {GetType().Name}", "this is a simulation that the user is using Cad Drawing engine, hitting No will simulate a cancel state, otherwise it is returns selected elements", [Statics.OK, Statics.NO]) != Statics.OK)
+                return false;
 
             // A fresh random slice of 0 to 4 layers stands in for the drawing pick.
             Layers = SweptPathUIGlobals.SweptSettingsService.GetLayers().Take(random.Next(5)).ToList();
