@@ -51,7 +51,7 @@ internal class ClashDetectionViewModel : ModelViewBase<IClashGroupContext>
 		}
 		catch (Exception ex)
 		{
-
+			MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, ex.Message, WPF.Services.MessageType.Warning);
 		}
 	}
 
@@ -66,7 +66,7 @@ internal class ClashDetectionViewModel : ModelViewBase<IClashGroupContext>
 		}
 		catch (Exception ex)
 		{
-
+			MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, ex.Message, WPF.Services.MessageType.Warning);
 		}
 	}
 
@@ -96,7 +96,7 @@ internal class ClashDetectionViewModel : ModelViewBase<IClashGroupContext>
 		}
 		catch (Exception ex)
 		{
-
+			MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, ex.Message, WPF.Services.MessageType.Warning);
 		}
 	}
 
@@ -110,7 +110,7 @@ internal class ClashDetectionViewModel : ModelViewBase<IClashGroupContext>
 		}
 		catch (Exception ex)
 		{
-
+			MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, ex.Message, WPF.Services.MessageType.Warning);
 		}
 	}
 
@@ -140,7 +140,7 @@ internal class ClashDetectionViewModel : ModelViewBase<IClashGroupContext>
 		}
 		catch (Exception ex)
 		{
-
+			MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, ex.Message, WPF.Services.MessageType.Warning);
 		}
 	}
 
@@ -154,7 +154,7 @@ internal class ClashDetectionViewModel : ModelViewBase<IClashGroupContext>
 		}
 		catch (Exception ex)
 		{
-
+			MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, ex.Message, WPF.Services.MessageType.Warning);
 		}
 	}
 
@@ -267,9 +267,14 @@ internal class ClashDetectionViewModel : ModelViewBase<IClashGroupContext>
 	bool RequestEntities(IClashTypeContext context)
 	{
 		MiteroStyleGlobals.Msgservice.HideAllDialogs();
-		var result = context.RequestSelectEntities();
-		MiteroStyleGlobals.Msgservice.ShowAllDialogs();
-		return result;
+		try
+		{
+			return context.RequestSelectEntities();
+		}
+		finally
+		{
+			MiteroStyleGlobals.Msgservice.ShowAllDialogs();
+		}
 	}
 
 	bool RequestLayers(IClashTypeContext context)
