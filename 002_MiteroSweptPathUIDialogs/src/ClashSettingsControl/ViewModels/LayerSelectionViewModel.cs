@@ -89,9 +89,9 @@ namespace Mitero.SweptPathUI.Dialogs.ClashSettingsControl.ViewModels
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                System.Windows.MessageBox.Show(ex.Message, string.Empty, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             finally
             {
