@@ -261,10 +261,9 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
                 var res = MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, Statics.CONFIRMREMOVECOMBINATION,[Statics.YES, Statics.NO], MessageType.QUESTION);
                 if (res == Statics.YES)
                 {
-                    // Removes the selected combination, not necessarily the row the command came
-                    // from; this assumes the row's menu acts on the current selection.
-                    SweptPathUIGlobals.LibService.RemoveCombination(SelectedCombinationUnit.ContextData.Id);
-                    CombinationModels.Remove(SelectedCombinationUnit);
+                    // Removes the combination of the row the command came from.
+                    SweptPathUIGlobals.LibService.RemoveCombination(combUnitModel.ContextData.Id);
+                    CombinationModels.Remove(combUnitModel);
                 }
                 
             }
@@ -598,6 +597,7 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
             var libraries = SweptPathUIGlobals.LibService.GetLibraries();
             var comb = SelectedCombinationUnit?.Id;
             Children.Clear();
+            CombinationModels.Clear();
 
             //fill the combination libraries first then add the checked
             foreach (ILibrary lib in libraries)
