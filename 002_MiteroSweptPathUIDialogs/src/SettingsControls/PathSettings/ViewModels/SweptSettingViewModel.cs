@@ -116,9 +116,11 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettings.ViewModels
                 SweptTemplateModelView ctagTemplate = Children[i];
                 ContextData.AddTemplate(ctagTemplate.ContextData);
             }
-            // Needs a selected template; with none, reading its data throws here, after the
-            // templates have already been replaced.
-            ContextData.SelectedTemplateId = SelectedTemplate.ContextData.Id;
+            // With no selected template the stored selected id is left as it was.
+            if (SelectedTemplate is not null)
+            {
+                ContextData.SelectedTemplateId = SelectedTemplate.ContextData.Id;
+            }
             SweptPathUIGlobals.SweptSettingsService.Save();
         }
 
@@ -150,8 +152,8 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettings.ViewModels
         }
 
         /// <summary>
-        /// The command parameter is the current value of the path being browsed, and it is also
-        /// matched against the three paths to find which one to update.
+        /// The command parameter names the path being browsed, so a pick changes only that path,
+        /// even when two paths hold the same text.
         /// </summary>
         public void Browse(object x)
         {
@@ -159,23 +161,21 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettings.ViewModels
             {
                 FolderBrowserDialog FolderBrowserDialog = new()
                 {
-                    SelectedPath = x.ToString(),
+                    SelectedPath = x.ToString() == nameof(TemplateSettingsPath) ? TemplateSettingsPath
+                        : x.ToString() == nameof(VehicleLibraryPath) ? VehicleLibraryPath : BlocksLibraryPath,
                     Description = SELECTAFOLDER
                 };
                 if (FolderBrowserDialog.ShowDialog(new WPF.Utilities.Win32WindowWrapper(WindowHandle)) == DialogResult.OK)
                 {
-                    // This check is separate from the chain below, so when two paths hold the same
-                    // text a single pick can change more than one of them.
-                    if (x.ToString() == TemplateSettingsPath)
+                    if (x.ToString() == nameof(TemplateSettingsPath))
                     {
                         TemplateSettingsPath = FolderBrowserDialog.SelectedPath;
                     }
-
-                    if (x.ToString() == VehicleLibraryPath)
+                    else if (x.ToString() == nameof(VehicleLibraryPath))
                     {
                         VehicleLibraryPath = FolderBrowserDialog.SelectedPath;
                     }
-                    else if (x.ToString() == BlocksLibraryPath)
+                    else if (x.ToString() == nameof(BlocksLibraryPath))
                     {
                         BlocksLibraryPath = FolderBrowserDialog.SelectedPath;
                     }
