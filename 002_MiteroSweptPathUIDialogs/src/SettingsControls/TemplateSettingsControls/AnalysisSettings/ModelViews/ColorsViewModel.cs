@@ -120,7 +120,7 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.TemplateSettingsControls.A
 				if (current.IsDefault)
 				{
 					current = context.ToModelView<ColorModelView>(this);
-					Children.Insert(Children.Count - 2, current);
+					Children.Insert(Children.Count - 1, current);
 				}
 				else
 					current.Init(context);
