@@ -143,8 +143,8 @@ internal class SimulationAssistantViewModel : ModelViewBase<ISimulationAssistant
     }
 
     /// <summary>
-    /// An explicit bool sets the state first. If the switch is enabled, the state is then inverted,
-    /// so while enabled a passed true ends as false.
+    /// An explicit bool sets the state as passed. Without one, the state is inverted if the switch
+    /// is enabled.
     /// </summary>
     public void TurnWheel(object x)
     {
@@ -156,7 +156,7 @@ internal class SimulationAssistantViewModel : ModelViewBase<ISimulationAssistant
 
                 TurnWheelChecked = isChecked;
             }
-            if (EnableSwitch)
+            else if (EnableSwitch)
             {
                 TurnWheelChecked = !TurnWheelChecked;
             }
