@@ -148,6 +148,8 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
             // before either sets it; it only skips a tick that starts while an earlier one is
             // still visibly running.
             isrunning = true;
+            try
+            {
 
             // Determine which events to raise in this tick from the signal time
             bool hideChanged = e.SignalTime.Second % 2 == 0;
@@ -171,9 +173,9 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
             {
                 // Raise deleted state changed
                 ctx = GetRandomFromList();
-                // Unlike the other events this is invoked without a null check, so a tick with
-                // deleteChanged true throws if no handler is attached.
-                ReadDeletedChanged.Invoke(this,
+                // Like the other events this is invoked with a null check, so a tick with
+                // deleteChanged true raises nothing if no handler is attached.
+                ReadDeletedChanged?.Invoke(this,
                     new BoolValueChangedArgs(deleteChanged, ctx));
             }
 
@@ -206,13 +208,17 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
 
                 // Modify its title for display
                 r.Title = $"Generated Swept {DateTime.Now.Second}";
-                // Also invoked without a null check, so it throws on a tick with sweepAdd true
+                // Also invoked with a null check, so it raises nothing on a tick with sweepAdd true
                 // when no handler is attached.
-                AddSweptPathChanged.Invoke(this, new AddValueChangedArgs(r));
+                AddSweptPathChanged?.Invoke(this, new AddValueChangedArgs(r));
             }
 
+            }
+            finally
+            {
             // Release lock
             isrunning = false;
+            }
         }
 
         #endregion
