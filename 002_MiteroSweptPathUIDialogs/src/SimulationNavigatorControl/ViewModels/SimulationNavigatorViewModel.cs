@@ -93,6 +93,7 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -121,7 +122,7 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
 
         /// <summary>
         /// The global library service is swapped for the path's own combination settings while the
-        /// dialog is open, then restored. If an exception is thrown first, the swap is not undone.
+        /// dialog is open, then restored, also when an exception is thrown.
         /// </summary>
         public void OpenVehicleInfo(object x)
         {
@@ -135,21 +136,28 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
                     {
                         var orjLibSevice = SweptPathUIGlobals.LibService;
                         SweptPathUIGlobals.LibService = settings;
+                        try
+                        {
                         // Uses the last combination of the last library in the path's settings; an
-                        // empty list throws and is swallowed by the catch.
+                        // empty list throws and is handled by the catch.
                         var cu = settings.GetCombinations(settings.GetLibraries().Last().Id).Last().ToModelView<Dialogs.VehicleLibraryControl.ModelViews.CombinationUnitModelView>(this);
                         cu.PrepareForEdit(false);
                         cu.IsBuiltIn = true;
                         var vehicleInfo = new Dialogs.VehicleInformationControl.VehicleInformationDialog(cu);
                         // The original service is restored only after ShowWindow returns.
                         MiteroStyleGlobals.Msgservice.ShowWindow(this, vehicleInfo);
+                        }
+                        finally
+                        {
                         SweptPathUIGlobals.LibService = orjLibSevice;
+                        }
 
                     }
                 }
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
