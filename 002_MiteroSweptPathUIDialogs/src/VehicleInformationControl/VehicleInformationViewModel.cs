@@ -171,8 +171,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
             }
             catch (Exception e)
             {
-
-               
+                MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, this.Title, e.Message, MessageType.Warning);
             }
         }
 
@@ -227,6 +226,10 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                 {
                     combmv.ContextData.Remove();
                     vlib.CombinationModels.Remove(vlib.CombinationModels.FirstOrDefault(o => o.Id == combmv.Id));
+                    foreach (var lib in TemplateLibraries)
+                    {
+                        lib.Children.Remove(combmv);
+                    }
                 }
                 foreach (var item in createdLibs)
                 {
@@ -253,6 +256,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                 vehicleUnit.Save();
             }
 
+            var previousLibrary = SelectedCombination.SelectedLibrary;
             SelectedCombination.SelectedLibrary = SelectedLibrary;
             SelectedCombination.Save();
             CombinationUnitModelView combinationToReplace = SelectedCombination;
@@ -272,7 +276,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                 }
                 if (EditMode)
                 {
-                    SelectedLibrary.Children.Remove(c);
+                    (previousLibrary ?? SelectedLibrary).Children.Remove(c);
                 }
             }
             CombinationUnitModelView combinationModel = ModelViewHelper.ToModelView<CombinationUnitModelView>(combinationToReplace.ContextData, combinationToReplace.ParentModelView);
@@ -298,6 +302,11 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
         /// </summary>
         private void SelectVehicleTemplate(object obj)
         {
+            if (SelectedLibrary == null)
+            {
+                MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, this.Title, "Please select a library first", MessageType.Warning);
+                return;
+            }
             // The picker runs on the library context this dialog came from, made view-only for the
             // pick and given back its own state, selection included, afterwards.
             var context = vlib.ContextData;
@@ -328,9 +337,11 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                 vlibkobi.ViewModel.SelectedCombinationUnit.SelectedLibrary.IsChecked = true;
             }
 
-            // The global template id is switched for the picker and restored afterwards; an
-            // exception before that leaves it changed.
+            // The global template id is switched for the picker and restored afterwards, also
+            // when an exception occurs.
             ulong initialSelectedTempId = SweptPathUIGlobals.SweptSettings.SelectedTemplateId;
+            try
+            {
             SweptPathUIGlobals.SweptSettings.SelectedTemplateId = SweptPathUIGlobals.SweptSettings.GetTemplates().First(x => x.IsMetric == SelectedLibrary.IsMetric).Id;
             if (MiteroStyleGlobals.Msgservice.ShowWindow(IntPtr.Zero, vlibkobi).GetValueOrDefault())
             {
@@ -349,6 +360,16 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                     // Zero means no copy was made.
                     if (duplicatedId != 0)
                     {
+                        foreach (var prevComb in duplicatedCombs)
+                        {
+                            prevComb.ContextData.Remove();
+                            vlib.CombinationModels.Remove(vlib.CombinationModels.FirstOrDefault(o => o.Id == prevComb.Id));
+                            foreach (var lib in TemplateLibraries)
+                            {
+                                lib.Children.Remove(prevComb);
+                            }
+                        }
+                        duplicatedCombs.Clear();
                         var dupCombContext = SweptPathUIGlobals.LibService.GetCombination(duplicatedId);
                         // The copy is moved into the selected library and recorded for rollback on
                         // cancel.
@@ -361,8 +382,12 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
 
                 }
             }
-            SweptPathUIGlobals.SweptSettings.SelectedTemplateId = initialSelectedTempId;
-            (context.IsViewOnly, context.CanDuplicate, context.SelectedCombinationUnit) = (isViewOnly, canDuplicate, selected);
+            }
+            finally
+            {
+                SweptPathUIGlobals.SweptSettings.SelectedTemplateId = initialSelectedTempId;
+                (context.IsViewOnly, context.CanDuplicate, context.SelectedCombinationUnit) = (isViewOnly, canDuplicate, selected);
+            }
         }
         #endregion
     }
