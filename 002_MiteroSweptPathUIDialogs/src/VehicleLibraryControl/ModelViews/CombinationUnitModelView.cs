@@ -62,8 +62,9 @@ internal class CombinationUnitModelView : ModelViewBase<ICombinationUnit, Vehicl
                 BuildAndAddTrailer(Children.Count == 1 ? TrailerTypeName.ArticulatedTrailer : TrailerTypeName.ArticulatedTrailerMiddle);
             }
         }
-        catch (System.Exception)
+        catch (System.Exception ex)
         {
+            Msgservice.AlertUser(WindowHandle, Statics.INFORMATION, ex.Message, MessageType.Info);
         }
     }
 
