@@ -380,7 +380,10 @@ namespace Mitero.SweptPathUI.VehicleLibraryControl.ViewModels
         private void EditLibrary(object obj)
         {
             var lib = ((FrameworkElement)obj).DataContext as LibraryModelView;
-            var clone = ((lib.ContextData.Clone<ILibrary>())).ToModelView<LibraryModelView>(this);
+            var cloneData = lib.ContextData.Clone<ILibrary>();
+            // The copy keeps the library's id, so the name check skips the library being edited.
+            cloneData.Id = lib.ContextData.Id;
+            var clone = cloneData.ToModelView<LibraryModelView>(this);
 
             EditLibraryModel(lib, clone);
         }
