@@ -110,9 +110,11 @@ public class SettingsContextModel : ISettingsContextModel
                 rear.TrailerSettingsId = OriginalSettings.Id;
         }
 
-        // Settings now points at the same object as OriginalSettings rather than at a clone. A
-        // later edit to Settings changes the committed copy until RestoreValues runs again.
-        Settings = OriginalSettings;
+        // Makes fresh clones so that further edits cannot reach the objects that were just
+        // committed. The working settings keep the new record's id, which callers link the
+        // duplicated unit to.
+        RestoreValues();
+        Settings.Id = OriginalSettings.Id;
     }
 
     public void RestoreValues()
