@@ -152,17 +152,17 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.Axles.ViewModels
                 SelectedAxle = Children.ElementAt(index - 1);
             }
 
-            // For a rear list, RemoveFrontAxle runs only if the rear removal returned false; a
-            // front list always uses RemoveFrontAxle.
-            if ((this is RearAxlesViewModel && SweptPathUIGlobals.LibService.RemoveRearAxle(axleModelView.Id))
-                || (SweptPathUIGlobals.LibService.RemoveFrontAxle(axleModelView.Id)))
+            // A rear list uses RemoveRearAxle; a front list uses RemoveFrontAxle.
+            if (this is RearAxlesViewModel
+                ? SweptPathUIGlobals.LibService.RemoveRearAxle(axleModelView.Id)
+                : SweptPathUIGlobals.LibService.RemoveFrontAxle(axleModelView.Id))
             {
                 Children.Remove(axleModelView);
-            }
 
-            // Context Data Removed
-            ContextData.RearAxleData.Remove((axleModelView as RearAxlesModelView)?.ContextData);
-            ContextData.FrontAxleData?.Remove((axleModelView as FrontAxlesModelView)?.ContextData);
+                // Context Data Removed
+                ContextData.RearAxleData.Remove((axleModelView as RearAxlesModelView)?.ContextData);
+                ContextData.FrontAxleData?.Remove((axleModelView as FrontAxlesModelView)?.ContextData);
+            }
 
             UpdateAxleTitles();
             // Reports the deletion to the parent as a "NewAxle" change.
