@@ -21,8 +21,8 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.Axles.ViewModels
 
             FillChildren(f);
 
-            // Throws if the unit has no front axles.
-            SelectedAxle ??= Children.First();
+            // Stays unset if the unit has no front axles.
+            SelectedAxle ??= Children.FirstOrDefault();
             IsInitialized = true;
         }
 
