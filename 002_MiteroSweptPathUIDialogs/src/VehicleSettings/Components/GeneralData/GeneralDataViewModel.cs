@@ -100,9 +100,9 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.GeneralData
         /// </summary>
         public override void Init(IGeneralData dataModel)
         {
-            // Subscribed before the fields are filled, so the assignments below already raise
-            // change notifications to the parent settings view.
-            PropertyChanged += ParentSettingsModelView.SettingsDataModelView_PropertyChanged;
+            // Subscribed after the fields are filled, so the assignments below raise no change
+            // notifications to the parent settings view.
+            PropertyChanged -= ParentSettingsModelView.SettingsDataModelView_PropertyChanged;
             base.Init(dataModel);
 
             UnitType = ContextData.UnitType;
@@ -125,6 +125,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.GeneralData
                 InitializeTrailer();
             }
 
+            PropertyChanged += ParentSettingsModelView.SettingsDataModelView_PropertyChanged;
             IsInitialized = true;
         }
 
@@ -153,9 +154,9 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.GeneralData
 
             // Steering Type and Axles
             SteeringTypes = EnumEx.GetFieldValues(typeof(SteeringKind)).ToList();
-            // Cleared on each initialisation; the stored steering kind is shown through which axle
-            // command is marked as default instead.
-            SteeringType = null;
+            // Taken from the stored steering kind on each initialisation, which is also shown
+            // through which axle command is marked as default.
+            SteeringType = ContextData.SteeringType;
             SetFRONTAXLESCommand.IsDefault = ContextData.SteeringType == SteeringKind.FRONTAXLE;
             SetREALAxleCommand.IsDefault = ContextData.SteeringType == SteeringKind.REALAXLE;
         }
