@@ -187,7 +187,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels
 			base.Init(dataModel);
 			// Vehicle or trailer is decided from the parent's context data, not from the data
 			// model; exactly one initializer runs.
-			IsVehicle = ParentSettingsModelView.ContextData is IVehicle;
+			IsVehicle = ParentSettingsModelView?.ContextData is IVehicle;
 
 			if (IsVehicle)
 			{

@@ -84,7 +84,8 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.Steering.ModelVi
         public override void Init(ISteeringData dataModel)
         {
             IsInitialized = false;
-            PropertyChanged -= ParentSettingsModelView.SettingsDataModelView_PropertyChanged;
+            if (ParentSettingsModelView != null)
+                PropertyChanged -= ParentSettingsModelView.SettingsDataModelView_PropertyChanged;
             // Created before base.Init. All three run SetAngleType, which stores the command
             // parameter in AngleFrom.
             SetCurbTypeCommand = new MiteroCommand(SetAngleType, Statics.CURBTOCURB, Glyphs.None, x => true);
