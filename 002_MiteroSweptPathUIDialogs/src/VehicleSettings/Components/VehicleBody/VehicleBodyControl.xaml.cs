@@ -39,13 +39,15 @@ public partial class VehicleBodyControl : MiteroUserControl
     #region Private Methods
 
     /// <summary>
-    /// The handler is detached before release so the context data no longer holds a reference to
+    /// The handler is detached once release succeeds so the context data no longer holds a reference to
     /// this control.
     /// </summary>
     protected override bool OnUnLoaded()
     {
-        ViewModel.ContextData.GetWindowHandle -= Context_GetWindowHandle;
-        return ViewModel.ReleaseResources && base.OnUnLoaded();
+        bool released = ViewModel.ReleaseResources && base.OnUnLoaded();
+        if (released)
+            ViewModel.ContextData.GetWindowHandle -= Context_GetWindowHandle;
+        return released;
     }
 
     private void Context_GetWindowHandle(object sender, AddValueChangedArgs e)
