@@ -126,6 +126,10 @@ public class SettingsViewModel : ModelViewBase<IVehicleUnit, UITabItem>
     /// Set together with _loaded; gates validation when the selected tab changes.
     /// </summary>
     private bool initialize;
+    /// <summary>
+    /// Reports from the last ValidateAll run.
+    /// </summary>
+    private IEnumerable<IValidationReport> _validationReports = Array.Empty<IValidationReport>();
 
     #endregion
     #region Methods
@@ -187,6 +191,10 @@ public class SettingsViewModel : ModelViewBase<IVehicleUnit, UITabItem>
             builder.AppendLine();
 
         }
+        // Reports that no tab shows are listed by their messages.
+        if (builder.Length == 0)
+            foreach (IValidationReport report in _validationReports)
+                builder.AppendLine(report.ErrorMessage);
         ErrorMessage = builder.ToString();
         // An empty summary is stored as null rather than as an empty string.
         ErrorMessage = ErrorMessage.Length == 0 ? null : ErrorMessage;
@@ -399,6 +407,7 @@ public class SettingsViewModel : ModelViewBase<IVehicleUnit, UITabItem>
         // within it.
         IEnumerable<IValidationReport> validationReports
                     = SweptPathUIGlobals.LibService.ValidateSettings(allsettings.ToArray(), combination.Children.IndexOf(currentUnit));
+        _validationReports = validationReports;
         foreach (IValidationReport report in validationReports)
         {
             foreach (UITabItem childTab in Children)
