@@ -136,6 +136,7 @@ namespace Mitero.WPF.Controls.Dialogs
             }
             catch (Exception ex)
             {
+                Trace.TraceError(ex.ToString());
             }
         }
 
