@@ -50,9 +50,9 @@ namespace Mitero.WPF.Controls
         {
             if (d is UIButton uiButton)
             {
-                // Writes the new value back through the property setter, which keeps the local
-                // value equal to the one just received.
-                uiButton.Appearance = (ButtonType)e.NewValue;
+                // Writes the new value back as the current value, which leaves any binding or
+                // style value in place.
+                uiButton.SetCurrentValue(AppearanceProperty, (ButtonType)e.NewValue);
 
             }
         }
@@ -326,8 +326,9 @@ namespace Mitero.WPF.Controls
             // layout stays as the template defines it until IsIconLeft changes.
             OnIsIconLeftChanged(this, new DependencyPropertyChangedEventArgs(IsIconLeftProperty, IsIconLeft, IsIconLeft));
 
-            // OnApplyTemplate can run more than once, and each run adds another Click handler, so
-            // IsChecked flips once per handler on every click.
+            // OnApplyTemplate can run more than once, so the Click handler is removed before it is
+            // added, leaving exactly one handler and one IsChecked flip per click.
+            this.Click -= UIButton_Click;
             this.Click += UIButton_Click;
         }
 
