@@ -37,18 +37,23 @@ namespace Mitero.WPF.Controls
 
         public static void SetContextCommandItems(DependencyObject obj, List<MiteroCommand> value)
         {
-            obj.SetValue(ContextCommandItemsProperty, value);
+            obj.SetValue(ContextCommandItemsProperty, value == null ? null : new ObservableCollection<MiteroCommand>(value));
         }
 
         /// <summary>
-        /// The default collection is created once and shared by every instance that never assigns
-        /// its own.
+        /// The default collection is created once; each instance is given its own collection in the
+        /// constructor.
         /// </summary>
         public static readonly DependencyProperty CustomSortColumnsProperty = DependencyProperty.Register("CustomSortColumns", typeof(ObservableCollection<string>), typeof(UIDataGrid), new FrameworkPropertyMetadata(new ObservableCollection<string>(), FrameworkPropertyMetadataOptions.SubPropertiesDoNotAffectRender, OnCustomSortColumnsChanged));
         public ObservableCollection<string> CustomSortColumns
         {
             get { return (ObservableCollection<string>)GetValue(CustomSortColumnsProperty); }
             set { SetValue(CustomSortColumnsProperty, value); }
+        }
+
+        public UIDataGrid()
+        {
+            SetCurrentValue(CustomSortColumnsProperty, new ObservableCollection<string>());
         }
 
         private static void OnCustomSortColumnsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -60,9 +65,13 @@ namespace Mitero.WPF.Controls
         {
             base.OnApplyTemplate();
             // Runs on every rendered frame until the grid is unloaded, so the border keeps up with
-            // rows being added, removed or resized.
+            // rows being added, removed or resized. Each handler is removed before it is added, as
+            // the template can be applied more than once.
+            CompositionTarget.Rendering -= CheckRowCount;
             CompositionTarget.Rendering += CheckRowCount;
+            Sorting -= UIDataGrid_Sorting;
             Sorting += UIDataGrid_Sorting;
+            Unloaded -= UIDataGrid_Unloaded;
             Unloaded += UIDataGrid_Unloaded;
 
             OnShowRowContextChanged(this,
@@ -103,7 +112,8 @@ namespace Mitero.WPF.Controls
             base.OnSorting(eventArgs);
             // Saves the sort as TypeName.SortMemberPath.Direction; a member path that contains
             // dots yields extra segments when the key is split later.
-            SweptPathUISettings.Instance.SortColumnName = $"{DataContext.GetType().Name}.{eventArgs.Column.SortMemberPath}.{eventArgs.Column.SortDirection}";
+            if (DataContext != null)
+                SweptPathUISettings.Instance.SortColumnName = $"{DataContext.GetType().Name}.{eventArgs.Column.SortMemberPath}.{eventArgs.Column.SortDirection}";
         }
 
         protected override void OnTemplateChanged(ControlTemplate oldTemplate, ControlTemplate newTemplate)
@@ -186,14 +196,12 @@ namespace Mitero.WPF.Controls
 
         private void UIDataGrid_Sorting(object sender, DataGridSortingEventArgs e)
         {
-            // Only columns whose header text appears in CustomSortColumns get this handling; all
-            // others fall through to the built-in sort.
-            if (CustomSortColumns?.Contains(e.Column.Header.ToString()) == true)
+            // Only columns whose header text appears in CustomSortColumns, over a ListCollectionView,
+            // get this handling; all others fall through to the built-in sort.
+            if (CustomSortColumns?.Contains(e.Column.Header.ToString()) == true &&
+                CollectionViewSource.GetDefaultView(this.ItemsSource) is ListCollectionView lcv)
             {
                 e.Handled = true;
-                // The direct cast expects the default view of ItemsSource to be a
-                // ListCollectionView and throws for any other view type.
-                ListCollectionView lcv = (ListCollectionView)CollectionViewSource.GetDefaultView(this.ItemsSource);
 
                 // Flips the column's current direction, so an unsorted column is sorted ascending
                 // first.
@@ -213,6 +221,19 @@ namespace Mitero.WPF.Controls
             Unloaded -= UIDataGrid_Unloaded;
             Sorting -= UIDataGrid_Sorting;
             CompositionTarget.Rendering -= CheckRowCount;
+            Loaded -= UIDataGrid_Loaded;
+            Loaded += UIDataGrid_Loaded;
+        }
+
+        private void UIDataGrid_Loaded(object sender, RoutedEventArgs e)
+        {
+            Loaded -= UIDataGrid_Loaded;
+            CompositionTarget.Rendering -= CheckRowCount;
+            CompositionTarget.Rendering += CheckRowCount;
+            Sorting -= UIDataGrid_Sorting;
+            Sorting += UIDataGrid_Sorting;
+            Unloaded -= UIDataGrid_Unloaded;
+            Unloaded += UIDataGrid_Unloaded;
         }
         public static readonly DependencyProperty ShowRowContextProperty = DependencyProperty.Register("ShowRowContext", typeof(bool), typeof(UIDataGrid), new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.AffectsRender, OnShowRowContextChanged));
         public bool ShowRowContext
