@@ -41,9 +41,8 @@ namespace Mitero.WPF.Controls
             set { SetValue(ContextCommandItemsProperty, value); }
         }
         /// <summary>
-        /// Entries are matched against column header text. A grid that never sets this property
-        /// reads the one default collection object stored in the metadata, and every other such
-        /// grid reads that same object.
+        /// Entries are matched against column header text. Each grid is given its own collection in
+        /// the constructor, so headers added to one grid do not reach the others.
         /// </summary>
         public static readonly DependencyProperty CustomSortColumnsProperty
             = DependencyProperty.Register("CustomSortColumns", typeof(ObservableCollection<string>),
@@ -54,6 +53,11 @@ namespace Mitero.WPF.Controls
         {
             get { return (ObservableCollection<string>)GetValue(CustomSortColumnsProperty); }
             set { SetValue(CustomSortColumnsProperty, value); }
+        }
+
+        public UIDataGrid()
+        {
+            SetCurrentValue(CustomSortColumnsProperty, new ObservableCollection<string>());
         }
 
         public static readonly DependencyProperty ShowRowContextProperty =
@@ -70,21 +74,22 @@ namespace Mitero.WPF.Controls
             (ObservableCollection<MiteroCommand>)obj.GetValue(ContextCommandItemsProperty);
 
         public static void SetContextCommandItems(DependencyObject obj, List<MiteroCommand> value) =>
-            obj.SetValue(ContextCommandItemsProperty, value);
+            obj.SetValue(ContextCommandItemsProperty,
+                value == null ? null : new ObservableCollection<MiteroCommand>(value));
         #endregion
 
         #region Event Override
         /// <summary>
-        /// Runs each time a template is applied and subscribes three handlers, which
-        /// UIDataGrid_Unloaded removes. The ShowRowContext callback is invoked with the current
+        /// Runs each time a template is applied and subscribes three handlers once each, which
+        /// UIDataGrid_Unloaded removes and the Loaded handler attaches again. The ShowRowContext callback is invoked with the current
         /// value as both old and new, so it runs once with the template in place.
         /// </summary>
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            CompositionTarget.Rendering += CheckRowCount;
-            Sorting += UIDataGrid_Sorting;
-            Unloaded += UIDataGrid_Unloaded;
+            Loaded -= UIDataGrid_Loaded;
+            Loaded += UIDataGrid_Loaded;
+            AttachHandlers();
             OnShowRowContextChanged(this,
                 new DependencyPropertyChangedEventArgs(ShowRowContextProperty, ShowRowContext, ShowRowContext));
         }
@@ -127,7 +132,8 @@ namespace Mitero.WPF.Controls
             base.OnSorting(eventArgs);
             // The key has the form type name, sort path, direction, joined by dots, for example
             // "OrderViewModel.Name.Ascending"; SortColumn splits it on the same dots.
-            SortJsonSettings = $"{DataContext.GetType().Name}.{eventArgs.Column.SortMemberPath}.{eventArgs.Column.SortDirection}";
+            if (DataContext != null)
+                SortJsonSettings = $"{DataContext.GetType().Name}.{eventArgs.Column.SortMemberPath}.{eventArgs.Column.SortDirection}";
         }
 
         protected override void OnTemplateChanged(ControlTemplate oldTemplate, ControlTemplate newTemplate)
@@ -287,13 +293,12 @@ namespace Mitero.WPF.Controls
         #region Custom Sort
         private void UIDataGrid_Sorting(object sender, DataGridSortingEventArgs e)
         {
-            if (CustomSortColumns != null && CustomSortColumns.Contains(e.Column.Header.ToString()))
+            if (CustomSortColumns != null && CustomSortColumns.Contains(e.Column.Header.ToString()) &&
+                CollectionViewSource.GetDefaultView(ItemsSource) is ListCollectionView view)
             {
                 // Marking the event handled stops DataGrid from applying its own sort after this
                 // handler returns.
                 e.Handled = true;
-
-                var view = (ListCollectionView)CollectionViewSource.GetDefaultView(ItemsSource);
                 // Same flip rule as the default sort: a column that is unsorted or Descending
                 // becomes Ascending, and an Ascending column becomes Descending.
                 var sortOrder = e.Column.SortDirection == ListSortDirection.Ascending
@@ -315,6 +320,18 @@ namespace Mitero.WPF.Controls
             Unloaded -= UIDataGrid_Unloaded;
             Sorting -= UIDataGrid_Sorting;
             CompositionTarget.Rendering -= CheckRowCount;
+        }
+
+        private void UIDataGrid_Loaded(object sender, RoutedEventArgs e) => AttachHandlers();
+
+        private void AttachHandlers()
+        {
+            CompositionTarget.Rendering -= CheckRowCount;
+            CompositionTarget.Rendering += CheckRowCount;
+            Sorting -= UIDataGrid_Sorting;
+            Sorting += UIDataGrid_Sorting;
+            Unloaded -= UIDataGrid_Unloaded;
+            Unloaded += UIDataGrid_Unloaded;
         }
         #endregion
     }
