@@ -31,7 +31,7 @@ namespace Mitero.WPF.Controls
         /// Holds a DataTemplate whose default comes from
         /// ResourceValues.DataTemplates.DefaultHeaderContent.
         /// </summary>
-        public static readonly DependencyProperty ContentStyleProperty = DependencyProperty.Register("ContentStyle", typeof(DataTemplate), typeof(UITabItem), new FrameworkPropertyMetadata(ResourceValues.DataTemplates.DefaultHeaderContent, FrameworkPropertyMetadataOptions.AffectsRender, OnContentStyleChanged));
+        public static readonly DependencyProperty ContentStyleProperty = DependencyProperty.Register("ContentStyle", typeof(DataTemplate), typeof(UITabControl), new FrameworkPropertyMetadata(ResourceValues.DataTemplates.DefaultHeaderContent, FrameworkPropertyMetadataOptions.AffectsRender, OnContentStyleChanged));
         /// <summary>
         /// Header height, 40 device-independent pixels by default.
         /// </summary>
@@ -59,7 +59,7 @@ namespace Mitero.WPF.Controls
         /// <summary>
         /// The default draws only a bottom edge 2 units thick; the left, top and right edges are 0.
         /// </summary>
-        public static readonly DependencyProperty TabBorderThicknessProperty = DependencyProperty.Register("TabBorderThickness", typeof(Thickness), typeof(UITabItem), new FrameworkPropertyMetadata(new Thickness(0, 0, 0, 2), FrameworkPropertyMetadataOptions.AffectsRender, OnTabBorderThicknessChanged));
+        public static readonly DependencyProperty TabBorderThicknessProperty = DependencyProperty.Register("TabBorderThickness", typeof(Thickness), typeof(UITabControl), new FrameworkPropertyMetadata(new Thickness(0, 0, 0, 2), FrameworkPropertyMetadataOptions.AffectsRender, OnTabBorderThicknessChanged));
 
         private static void OnIsCheckedMemberPathChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
