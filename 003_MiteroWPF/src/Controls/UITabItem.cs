@@ -226,7 +226,7 @@ namespace Mitero.WPF.Controls
             {
                 // When the template has no presenter with that name, a ContentPresenter found by a
                 // predicate search is used instead.
-                selected_content_host = WindowsEx.FindDescendant<ContentPresenter>(tabControl, x => WindowsEx.FindAncestor<UITabItem>(tabControl) == null);
+                selected_content_host = WindowsEx.FindDescendant<ContentPresenter>(tabControl, x => WindowsEx.FindAncestor<UITabItem>(x) == null);
             }
 
             if (selected_content_host != null)
