@@ -14,8 +14,8 @@ namespace Mitero.WPF.Controls
             DependencyProperty.Register("CornerRadius", typeof(CornerRadius), typeof(UiComboBox));
 
         /// <summary>
-        /// Registered as a SolidColorBrush with a white default, while the wrapper and the static
-        /// accessors below cast to Viewbox.
+        /// Registered as a SolidColorBrush with a white default, the type the wrapper and the
+        /// static accessors below use.
         /// </summary>
         public static readonly DependencyProperty PopupBackGroundProperty =
             DependencyProperty.Register("PopupBackGround", typeof(SolidColorBrush), typeof(UiComboBox), new PropertyMetadata(new SolidColorBrush(Colors.White)));
@@ -26,9 +26,9 @@ namespace Mitero.WPF.Controls
             set { SetValue(CornerRadiusProperty, value); }
         }
 
-        public Viewbox PopupBackGround
+        public SolidColorBrush PopupBackGround
         {
-            get { return (Viewbox)GetValue(PopupBackGroundProperty); }
+            get { return (SolidColorBrush)GetValue(PopupBackGroundProperty); }
             set { SetValue(PopupBackGroundProperty, value); }
         }
 
@@ -41,9 +41,9 @@ namespace Mitero.WPF.Controls
             return (CornerRadius)obj.GetValue(CornerRadiusProperty);
         }
 
-        public static Viewbox GetPopupBackGround(DependencyObject obj)
+        public static SolidColorBrush GetPopupBackGround(DependencyObject obj)
         {
-            return (Viewbox)obj.GetValue(PopupBackGroundProperty);
+            return (SolidColorBrush)obj.GetValue(PopupBackGroundProperty);
         }
 
         public static void SetCornerRadius(DependencyObject obj, CornerRadius value)
@@ -51,7 +51,7 @@ namespace Mitero.WPF.Controls
             obj.SetValue(CornerRadiusProperty, value);
         }
 
-        public static void SetPopupBackGround(DependencyObject obj, Viewbox value)
+        public static void SetPopupBackGround(DependencyObject obj, SolidColorBrush value)
         {
             obj.SetValue(PopupBackGroundProperty, value);
         }
