@@ -226,6 +226,7 @@ public class MiteroCommand : BindableBase, ICommand, IDisposable
         }
 
         IsBusy = true;
+        var asyncStarted = false;
 
         try
         {
@@ -233,7 +234,8 @@ public class MiteroCommand : BindableBase, ICommand, IDisposable
 
             if (_asyncCommand != null)
             {
-                ExecuteAsync(parameter);
+                asyncStarted = true;
+                _ = ExecuteAsync(parameter);
                 return;
             }
 
@@ -249,11 +251,16 @@ public class MiteroCommand : BindableBase, ICommand, IDisposable
         {
 #if DEBUG
             _ = DebuggingMethods.QC.ProcessMessage(e);
+#else
+            DebuggingMethods.QC.Log($"Command {Title} {Id} failed: {e}");
 #endif
         }
         finally
         {
-            IsBusy = false;
+            if (!asyncStarted)
+            {
+                IsBusy = false;
+            }
         }
     }
 
@@ -280,6 +287,8 @@ public class MiteroCommand : BindableBase, ICommand, IDisposable
         {
 #if DEBUG
             _ = DebuggingMethods.QC.ProcessMessage(e);
+#else
+            DebuggingMethods.QC.Log($"Command {Title} {Id} failed: {e}");
 #endif
         }
         finally
