@@ -174,7 +174,9 @@ public abstract class ModelViewBase : BindableBase, IModelView, INotifyDataError
 
         _visited.Add(this);
 
-        _windowHandle = ParentModelView?.WindowHandle ?? IntPtr.Zero;
+        _windowHandle = ParentModelView is ModelViewBase parentBase
+            ? parentBase.GetWindowHandle()
+            : ParentModelView?.WindowHandle ?? IntPtr.Zero;
 
         _visited.Remove(this);
         return _windowHandle;
