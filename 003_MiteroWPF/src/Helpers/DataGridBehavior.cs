@@ -88,9 +88,14 @@ namespace Mitero.WPF.Helpers
                 if (dgBind?.Path != null)
                 {
                     var attName = dgBind.Path.Path;
-                    // The item type is the first generic argument of the source, so a non-generic
-                    // ItemsSource throws here.
-                    var itemT = dataGrid.ItemsSource.GetType().GetGenericArguments()[0];
+                    // The item type is the first generic argument or the array element type of the
+                    // source; other sources are skipped.
+                    var sourceT = dataGrid.ItemsSource.GetType();
+                    var itemT = sourceT.GetGenericArguments().FirstOrDefault() ?? sourceT.GetElementType();
+                    if (itemT == null)
+                    {
+                        continue;
+                    }
                     var descriptor = TypeDescriptor.GetProperties(itemT)[attName];
                     if (descriptor != null)
                     {
@@ -113,7 +118,10 @@ namespace Mitero.WPF.Helpers
         /// <param name="e">Event data.</param>
         private static void DataGrid_Loaded(object sender, RoutedEventArgs e)
         {
-            (sender as DataGrid)!.Unloaded += DataGridBehavior_Unloaded;
+            var dataGrid = (DataGrid)sender;
+            dataGrid.Unloaded += DataGridBehavior_Unloaded;
+            dataGrid.AutoGeneratingColumn -= DataGridOnAutoGeneratingColumn;
+            dataGrid.AutoGeneratingColumn += DataGridOnAutoGeneratingColumn;
         }
 
         /// <summary>
@@ -148,10 +156,18 @@ namespace Mitero.WPF.Helpers
                     e.Cancel = true;
                     return;
                 }
+                // A template column's cell style is not replaced by a named style.
+                if (e.Column is not DataGridTemplateColumn)
+                {
+                    foreach (var attribute in listOfAtts)
+                    {
+                        // Runs before the alignment and content updates, because it replaces the
+                        // whole cell style they build on.
+                        UpdateCellStyle(sender as DataGrid, e, attribute);
+                    }
+                }
                 foreach (var attribute in listOfAtts)
                 {
-                    // When browsable handling is off, every column is cancelled on its first
-                    // attribute, so none appear.
                     if (GetUseBrowsableAttribute(dataGrid))
                     {
                         // A cancelled column stops further styling since it will not be added.
@@ -159,18 +175,6 @@ namespace Mitero.WPF.Helpers
                         {
                             return;
                         }
-                    }
-                    else
-                    {
-                        e.Cancel = true;
-                        return;
-                    }
-                    // A template column's cell style is not replaced by a named style.
-                    if (e.Column is not DataGridTemplateColumn)
-                    {
-                        // Runs before the alignment and content updates, because it replaces the
-                        // whole cell style they build on.
-                        UpdateCellStyle(sender as DataGrid, e, attribute);
                     }
                     UpdateCellContentTemplateStyle(sender as DataGrid, e, attribute);
                     UpdateDisplayName(e, attribute);
@@ -248,17 +252,13 @@ namespace Mitero.WPF.Helpers
             var alignment = att as CellContentTemplate;
             if (alignment != null)
             {
-                // Reading Setters on a null cell style throws, so a column needs a style before
-                // this point.
-                var contentSetter = e.Column.CellStyle.Setters.OfType<Setter>().FirstOrDefault(o => o.Property.Name == "ContentTemplate");
-                if (contentSetter == null)
-                {
-                    var newStyle = new Style(typeof(DataGridCell), e.Column.CellStyle);
-                    // The placeholder value is overwritten below by the resource lookup.
-                    contentSetter = new Setter(ContentControl.ContentTemplateProperty, e.Column.CellStyle);
-                    newStyle.Setters.Add(contentSetter);
-                    e.Column.CellStyle = newStyle;
-                }
+                // A derived style is always built, so its setter takes precedence over one
+                // inherited through BasedOn.
+                var newStyle = new Style(typeof(DataGridCell), e.Column.CellStyle);
+                // The placeholder value is overwritten below by the resource lookup.
+                var contentSetter = new Setter(ContentControl.ContentTemplateProperty, e.Column.CellStyle);
+                newStyle.Setters.Add(contentSetter);
+                e.Column.CellStyle = newStyle;
                 // A resource that is not a DataTemplate sets the setter value to null.
                 contentSetter.Value = dg.FindResource(alignment.ContentTemplateName) as DataTemplate;
             }
@@ -350,7 +350,10 @@ namespace Mitero.WPF.Helpers
             var stringFormat = att as StringFormat;
             if (stringFormat != null)
             {
-                ((DataGridBoundColumn)e.Column).Binding.StringFormat = "{0:" + stringFormat.Format + "}";
+                if (e.Column is DataGridBoundColumn boundColumn)
+                {
+                    boundColumn.Binding.StringFormat = "{0:" + stringFormat.Format + "}";
+                }
             }
         }
 
@@ -399,17 +402,18 @@ namespace Mitero.WPF.Helpers
             {
                 if ((Boolean)e.NewValue)
                 {
-                    // Enabling twice subscribes the handlers twice, so each column is processed
-                    // twice.
+                    // Switching off detaches these again, so each switch on subscribes them once.
                     dataGrid.AutoGeneratingColumn += DataGridOnAutoGeneratingColumn;
                     dataGrid.AutoGeneratedColumns += DataGrid_AutoGeneratedColumns;
                     dataGrid.Loaded += DataGrid_Loaded;
                 }
                 else
                 {
-                    // Only generation is unhooked; ordering still runs after columns are
-                    // generated.
+                    // All handlers are unhooked.
                     dataGrid.AutoGeneratingColumn -= DataGridOnAutoGeneratingColumn;
+                    dataGrid.AutoGeneratedColumns -= DataGrid_AutoGeneratedColumns;
+                    dataGrid.Loaded -= DataGrid_Loaded;
+                    dataGrid.Unloaded -= DataGridBehavior_Unloaded;
                 }
             }
         }
