@@ -56,10 +56,11 @@ namespace Mitero.WPF.Helpers
                 if ((binding?.Path) != null)
                 {
                     string name = binding.Path.Path;
-                    // The item type is taken as the first generic argument of the ItemsSource
-                    // type, so ItemsSource must be a generic collection such as List<T> or
-                    // ObservableCollection<T>.
-                    var property = TypeDescriptor.GetProperties(dataGrid.ItemsSource.GetType().GetGenericArguments()[0])[name];
+                    // The item type is the first generic argument or the array element type of the
+                    // ItemsSource type; other sources are skipped.
+                    var sourceT = dataGrid.ItemsSource.GetType();
+                    var itemT = sourceT.GetGenericArguments().FirstOrDefault() ?? sourceT.GetElementType();
+                    var property = itemT == null ? null : TypeDescriptor.GetProperties(itemT)[name];
                     if (property != null)
                     {
                         var attrs = AttributeHelper.GetPropertyAttributesFromType(property.ComponentType, property.Name);
@@ -70,7 +71,7 @@ namespace Mitero.WPF.Helpers
                             // one shifts the display indexes of the other columns.
                             OrderColumns(column, attr);
                         }
-                        column.CanUserResize = column.DisplayIndex != dataGrid.Columns.Count;
+                        column.CanUserResize = column.DisplayIndex != dataGrid.Columns.Count - 1;
                     }
                 }
             }
@@ -104,30 +105,27 @@ namespace Mitero.WPF.Helpers
                     e.Cancel = true;
                     return;
                 }
+                // A named CellStyle replaces the whole cell style, so it is applied before the
+                // other markers, whose updaters derive their styles from it.
+                if (!(e.Column is DataGridTemplateColumn))
+                {
+                    foreach (var att in attrs)
+                    {
+                        UpdateCellStyle(sender as DataGrid, e, att);
+                    }
+                }
                 // Every marker passes through every updater, and only the updater matching its
-                // type acts. The effects therefore follow the order of the list from
-                // AttributeHelper. For example, a CellStyle marker listed after an alignment
-                // marker replaces the style that the alignment derived.
+                // type acts.
                 foreach (var att in attrs)
                 {
-                    // Columns survive only on grids where UseBrowsableAttribute is true; otherwise
-                    // the first marker cancels the column. With the switch on, a Browsable(false)
-                    // marker cancels the column and the remaining markers are skipped.
+                    // With UseBrowsableAttribute on, a Browsable(false) marker cancels the column
+                    // and the remaining markers are skipped.
                     if (GetUseBrowsableAttribute(dataGrid))
                     {
                         if (UpdateVisibility(e, att))
                         {
                             return;
                         }
-                    }
-                    else
-                    {
-                        e.Cancel = true;
-                        return;
-                    }
-                    if (!(e.Column is DataGridTemplateColumn))
-                    {
-                        UpdateCellStyle(sender as DataGrid, e, att);
                     }
                     UpdateCellContentTemplateStyle(sender as DataGrid, e, att);
                     UpdateDisplayName(e, att);
@@ -191,24 +189,19 @@ namespace Mitero.WPF.Helpers
         }
 
         /// <summary>
-        /// Reuses an existing ContentTemplate setter on the current cell style, so repeated markers
-        /// keep one setter; otherwise it adds the setter to a style derived from the current one.
-        /// The template key must resolve from the grid upward through its resource scopes, because
-        /// FindResource throws when the key is not found.
+        /// Adds the setter to a style derived from the current one, which may be a shared, sealed
+        /// resource style and is never changed itself. The template key must resolve from the grid
+        /// upward through its resource scopes, because FindResource throws when the key is not
+        /// found.
         /// </summary>
         private static void UpdateCellContentTemplateStyle(DataGrid dg, DataGridAutoGeneratingColumnEventArgs e, Attribute att)
         {
             if (att is CellContentTemplate cellContentTemplate)
             {
-                Setter setter = e.Column.CellStyle.Setters.OfType<Setter>()
-                    .FirstOrDefault(o => o.Property.Name == "ContentTemplate");
-                if (setter == null)
-                {
-                    Style newStyle = new Style(typeof(DataGridCell), e.Column.CellStyle);
-                    setter = new Setter(ContentControl.ContentTemplateProperty, e.Column.CellStyle);
-                    newStyle.Setters.Add(setter);
-                    e.Column.CellStyle = newStyle;
-                }
+                Style newStyle = new Style(typeof(DataGridCell), e.Column.CellStyle);
+                Setter setter = new Setter(ContentControl.ContentTemplateProperty, e.Column.CellStyle);
+                newStyle.Setters.Add(setter);
+                e.Column.CellStyle = newStyle;
                 setter.Value = dg.FindResource(cellContentTemplate.ContentTemplateName) as DataTemplate;
             }
         }
@@ -266,14 +259,14 @@ namespace Mitero.WPF.Helpers
 
         /// <summary>
         /// Wraps the marker's format as a composite format item, so Format "N2" becomes "{0:N2}"
-        /// and 3.14159 shows as 3.14. The column must be a bound column, since the cast requires
-        /// one.
+        /// and 3.14159 shows as 3.14. Columns that are not bound columns, such as the combo box
+        /// column of an enum, are left alone.
         /// </summary>
         private static void UpdateStringFormate(DataGridAutoGeneratingColumnEventArgs e, Attribute att)
         {
-            if (att is StringFormat format)
+            if (att is StringFormat format && e.Column is DataGridBoundColumn boundColumn)
             {
-                ((DataGridBoundColumn)e.Column).Binding.StringFormat = "{0:" + format.Format + "}";
+                boundColumn.Binding.StringFormat = "{0:" + format.Format + "}";
             }
         }
 
@@ -316,19 +309,21 @@ namespace Mitero.WPF.Helpers
 
         /// <summary>
         /// Removing each handler before adding it keeps a single subscription even when the value
-        /// is set to true more than once. Setting the value back to false leaves the handlers
-        /// attached.
+        /// is set to true more than once. Setting the value back to false detaches them.
         /// </summary>
         private static void UseColumnAttributesChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
-            if (obj is DataGrid dataGrid && (bool)e.NewValue)
+            if (obj is DataGrid dataGrid)
             {
                 dataGrid.AutoGeneratingColumn -= DataGridOnAutoGeneratingColumn;
-                dataGrid.AutoGeneratingColumn += DataGridOnAutoGeneratingColumn;
                 dataGrid.AutoGeneratedColumns -= DataGrid_AutoGeneratedColumns;
-                dataGrid.AutoGeneratedColumns += DataGrid_AutoGeneratedColumns;
                 dataGrid.Loaded -= DataGrid_Loaded;
-                dataGrid.Loaded += DataGrid_Loaded;
+                if ((bool)e.NewValue)
+                {
+                    dataGrid.AutoGeneratingColumn += DataGridOnAutoGeneratingColumn;
+                    dataGrid.AutoGeneratedColumns += DataGrid_AutoGeneratedColumns;
+                    dataGrid.Loaded += DataGrid_Loaded;
+                }
             }
         }
     }
