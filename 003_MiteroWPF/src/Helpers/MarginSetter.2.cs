@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace Mitero.WPF.Helpers
 {
@@ -21,6 +22,14 @@ namespace Mitero.WPF.Helpers
           DependencyProperty.RegisterAttached("Margin", typeof(Thickness),
             typeof(MarginSetter), new UIPropertyMetadata(new Thickness(),
               new PropertyChangedCallback(MarginChangedCallback)));
+
+        private static void Child_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (sender is FrameworkElement fe && VisualTreeHelper.GetParent(fe) is Panel panel)
+            {
+                fe.Margin = GetMargin(panel);
+            }
+        }
 
         private static void _TextBoxControl_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -45,12 +54,10 @@ namespace Mitero.WPF.Helpers
                     {
                         fe.Margin = GetMargin(panel);
                         // Reapplies the panel margin whenever visibility flips, so a child that
-                        // set its own margin while hidden is overwritten again. Each pass adds
-                        // another handler to the same child.
-                        fe.IsVisibleChanged += (s, o) =>
-                        {
-                            fe.Margin = GetMargin(panel);
-                        };
+                        // set its own margin while hidden is overwritten again. Each child
+                        // holds at most one such handler.
+                        fe.IsVisibleChanged -= Child_IsVisibleChanged;
+                        fe.IsVisibleChanged += Child_IsVisibleChanged;
                     }
                 }
             }
