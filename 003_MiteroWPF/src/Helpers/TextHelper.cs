@@ -94,6 +94,23 @@ namespace Mitero.WPF.Helpers
         {
             (sender as FrameworkElement).Unloaded -= _TextBoxControl_Unloaded;
             (sender as TextBox).IsEnabledChanged -= _TextBoxControl_IsEnabledChanged;
+            (sender as FrameworkElement).Loaded -= _TextBoxControl_Loaded;
+            (sender as FrameworkElement).Loaded += _TextBoxControl_Loaded;
+        }
+
+        private static void _TextBoxControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (sender is TextBox textBox)
+            {
+                textBox.Loaded -= _TextBoxControl_Loaded;
+                if (GetSelectAllOnEnabled(textBox))
+                {
+                    textBox.Unloaded -= _TextBoxControl_Unloaded;
+                    textBox.Unloaded += _TextBoxControl_Unloaded;
+                    textBox.IsEnabledChanged -= _TextBoxControl_IsEnabledChanged;
+                    textBox.IsEnabledChanged += _TextBoxControl_IsEnabledChanged;
+                }
+            }
         }
         /// <summary>
         /// Detaches everything TextHelper_Loaded attached so an unloaded box keeps no filtering
@@ -111,12 +128,28 @@ namespace Mitero.WPF.Helpers
         }
 
         /// <summary>
-        /// Attaches on every change, including a change to false; filtering is wired up in Loaded
-        /// regardless of the new value.
+        /// Filtering is wired up in Loaded when the new value is true; a change to false detaches it.
         /// </summary>
         private static void OnlyNumericChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as FrameworkElement).Loaded += TextHelper_Loaded;
+            (d as FrameworkElement).Loaded -= TextHelper_Loaded;
+            if ((bool)e.NewValue)
+            {
+                (d as FrameworkElement).Loaded += TextHelper_Loaded;
+                // A box that is already loaded gets its filtering at once.
+                if ((d as FrameworkElement).IsLoaded)
+                {
+                    TextHelper_Loaded(d, null);
+                }
+            }
+            else
+            {
+                var textbox = (d as TextBox) ?? (d as FrameworkElement).FindDescendant<TextBox>();
+                if (textbox is { })
+                {
+                    _txtBoxControl_Unloaded(textbox, null);
+                }
+            }
 
         }
         /// <summary>
@@ -125,9 +158,8 @@ namespace Mitero.WPF.Helpers
         private static void OnPreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             var textBox = sender as TextBox;
-            // When text is selected the input is let through unchecked, so typing over a selection
-            // can bypass the filter.
-            if (textBox.SelectedText.Length == 0)
+            // Any current selection is replaced by the typed text before the result is checked.
+            if (textBox != null)
             {
                 var text = textBox.Text;
                 var selectionStart = textBox.SelectionStart;
@@ -183,7 +215,7 @@ namespace Mitero.WPF.Helpers
         }
 
         /// <summary>
-        /// Pastes are checked on the pasted text alone, not combined with existing text; non-text
+        /// Pastes are checked combined with the existing text; non-text
         /// data is always refused.
         /// </summary>
         private static void TextBoxPasting(object sender, DataObjectPastingEventArgs e)
@@ -191,6 +223,10 @@ namespace Mitero.WPF.Helpers
             if (e.DataObject.GetDataPresent(typeof(String)))
             {
                 String text = (String)e.DataObject.GetData(typeof(String));
+                if (sender is TextBox textBox)
+                {
+                    text = textBox.Text.Substring(0, textBox.SelectionStart) + text + textBox.Text.Substring(textBox.SelectionStart + textBox.SelectionLength);
+                }
                 if (!IsTextAllowed(text))
                 {
                     e.CancelCommand();
