@@ -281,8 +281,8 @@ namespace Mitero.WPF.Services
                 winDia.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             }
 
-            // The startup location chosen here is reset to CenterScreen in RequestShowWindow, and
-            // only restored settings change it.
+            // The startup location chosen here is kept by RequestShowWindow, and only restored
+            // settings change it.
             return RequestShowWindow(winDia, false);
         }
 
@@ -370,9 +370,10 @@ namespace Mitero.WPF.Services
             // The setting is looked up by content type; content that is not a MiteroUserControl
             // fails inside that lookup.
             var settingDialogObject = _AppSettings.GetDialogSetting<MiteroUserControl>(winDia.Content as MiteroUserControl);
-            // Overrides the owner-centred location set by callers unless saved bounds are applied
+            // Keeps the owner-centred location set by callers unless saved bounds are applied
             // below.
-            winDia.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            if (winDia.WindowStartupLocation != WindowStartupLocation.CenterOwner)
+                winDia.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             if (settingDialogObject != null && settingDialogObject.DialogType == winDia.Content.GetType().Name)
             {
                 // A zero sum of left and top is taken as never saved; a set on a screen no longer
@@ -423,9 +424,9 @@ namespace Mitero.WPF.Services
             _AppSettings.UpdateDialog(dia);
             var lst = windowHandles.ToList();
             lst.Remove(dia.Handle());
-            // Rebuilding from the list reverses its order; the list is newest first, so the new
-            // stack ends up with the oldest on top.
-            windowHandles = new Stack<IntPtr>(lst);
+            // The list is newest first, so it is reversed before rebuilding to keep the newest on
+            // top.
+            windowHandles = new Stack<IntPtr>(lst.AsEnumerable().Reverse());
         }
 
         /// <summary>
