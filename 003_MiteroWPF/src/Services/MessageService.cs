@@ -342,7 +342,7 @@ public class MessageService
 
         // A Stack has no Remove, so the stack is rebuilt from a list that lacks this window's
         // handle.
-        var l = windowHandles.ToList();
+        var l = windowHandles.Reverse().ToList();
         l.Remove(w.Handle());
         windowHandles = new(l);
     }
