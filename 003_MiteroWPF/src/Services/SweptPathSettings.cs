@@ -23,6 +23,11 @@ namespace Mitero.WPF.Services
         /// <returns>A <see cref="DialogSet"/> object containing the settings of the specified dialog if it has settings defined; otherwise, null.</returns>
         public DialogSet GetDialogSetting<T>(T dialog) where T : MiteroUserControl
         {
+            // Content that is not a user control has no settings.
+            if (dialog == null)
+            {
+                return null;
+            }
             // The control's runtime type name doubles as a property name on the UI settings
             // object.
             string key = dialog.GetType().Name;
@@ -44,8 +49,7 @@ namespace Mitero.WPF.Services
         /// <param name="dialog">The dialog whose settings are to be updated.</param>
         public void UpdateDialog<T>(T dialog) where T : WindowDialog
         {
-            // Non-user-control content gives null here, which then fails inside the lookup on
-            // GetType.
+            // Non-user-control content gives null here, for which the lookup returns no settings.
             var control = dialog.Content as MiteroUserControl;
             var dialogSet = GetDialogSetting(control);
             if (dialogSet == null)
