@@ -79,7 +79,7 @@ namespace Mitero.WPF.Services
         /// <returns>The DialogSet if found; otherwise, null.</returns>
         public DialogSet GetValue(String key)
         {
-            return Instance.GetType().GetProperty(key).GetValue(this) as DialogSet;
+            return Instance.GetType().GetProperty(key)?.GetValue(this) as DialogSet;
         }
 
         /// <summary>
