@@ -331,6 +331,7 @@ namespace BrimeRix.ACADLib
             Database db = doc.Database;
             DBDictionary dict = null;
             Xrecord xrec = null;
+            ResultBuffer rb = null;
             bool existsInRec = true;
 
             try
@@ -348,7 +349,7 @@ namespace BrimeRix.ACADLib
                 else
                     xrec = tr.GetObject(dict.GetAt(nameXrec), OpenMode.ForWrite) as Xrecord;
 
-                ResultBuffer rb = new ResultBuffer();
+                rb = new ResultBuffer();
 
                 if (IsList(valXrec))
                 {
@@ -393,7 +394,14 @@ namespace BrimeRix.ACADLib
                     retVar = true;
 
             }
-            catch (System.Exception) { };
+            catch (System.Exception) { }
+            finally
+            {
+                if (rb != null)
+                    rb.Dispose();
+                if (!existsInRec && xrec != null && xrec.ObjectId.IsNull)
+                    xrec.Dispose();
+            }
 
             return retVar;
         }
@@ -501,10 +509,15 @@ namespace BrimeRix.ACADLib
                             {
                                 if (tv.TypeCode == 1)
                                 {
-                                    // Only codes 1, 5 and 40 add values. Int32 (90) and Int64
-                                    // (160) are counted but not added, so the count can exceed the
-                                    // list length.
+                                    // Codes 1, 5, 40, 90 and 160 add values; other codes are
+                                    // counted but not added, so the count can exceed the list
+                                    // length.
                                     valXrec.Add(tv.Value.ToString());
+                                }
+
+                                if (tv.TypeCode == 90 || tv.TypeCode == 160)
+                                {
+                                    valXrec.Add(tv.Value);
                                 }
 
                                 if (tv.TypeCode == 5)
@@ -561,8 +574,7 @@ namespace BrimeRix.ACADLib
             long collectionMembers = DctGetObjects(doc, nameDict, nameXrec, ref collectionRetMember);
 
 
-            // Exactly one typed value is required, so a multi-value record, or one holding a
-            // single integer, fails here.
+            // Exactly one typed value is required, so a multi-value record fails here.
             if (collectionMembers != 1)
                 return false;
 
