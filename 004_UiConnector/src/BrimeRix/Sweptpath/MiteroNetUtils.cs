@@ -392,11 +392,11 @@ namespace BrimeRix.Sweptpath
                         if (val2 < val1) return null; //inversed range: for example: '6-1'
 
                         // Ranges are expanded item by item and duplicates are kept, so "1-3,2"
-                        // yields 1,2,3,2. A range ending at uint.MaxValue would make i wrap to
-                        // zero after the last value.
-                        for (uint i = val1; i <= val2; i++)
+                        // yields 1,2,3,2. The counter is a ulong, so a range ending at
+                        // uint.MaxValue stops after the last value.
+                        for (ulong i = val1; i <= val2; i++)
                         {
-                            values.Add(i);
+                            values.Add((uint)i);
                         }
                     }
                     catch
@@ -438,15 +438,15 @@ namespace BrimeRix.Sweptpath
         /// <returns></returns>
         public static bool IsInPolygon(Point3dCollection poly, Point3d p)
         {
-            // Only edges from i to i+1 are walked, so the closing edge from the last point back to
-            // the first is tested only if the collection repeats its first point at the end. Fewer
-            // than two points means no edge and a result of false.
-            int polygonLength = poly.Count - 1;
+            // Edges run from each point to the next, wrapping from the last point back to the
+            // first; a repeated first point at the end adds only a zero-length edge, which never
+            // counts. Fewer than two points means no edge and a result of false.
+            int polygonLength = poly.Count;
             int i = 0;
             bool inside = false;
             for (i = 0; i < polygonLength; i++)
             {
-                int j = i + 1;
+                int j = (i + 1) % poly.Count;
 
                 // Ray-casting (even-odd) test: each edge whose Y span straddles p.Y and whose
                 // crossing lies right of p flips the state. The half-open test (<= on one end, >
