@@ -71,7 +71,9 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.Models
             if (settings.HorizontalAnalysisSettings == null)
                 settings.HorizontalAnalysisSettings = new ZenvaNexHorizontalAnalysisSettings();
             (HorizontalAnalysisSettings as MiteroUiHorizontalAnalysisSettings).ToZenvaNex(settings.HorizontalAnalysisSettings);
-            (VehicleReportsSettings as MiteroUiVehicleReportsSettings).ToZenvaNex(settings.VehicleProfile ?? new ZenvaNexVehicleProfile());
+            if (settings.VehicleProfile == null)
+                settings.VehicleProfile = new ZenvaNexVehicleProfile();
+            (VehicleReportsSettings as MiteroUiVehicleReportsSettings).ToZenvaNex(settings.VehicleProfile);
 
 
             (TurnPredictSettings as MiteroUiTurnPredictionSettings).ToZenvaNex(settings.HorizontalAnalysisSettings, settings.VerticalAnalysisSettings);
