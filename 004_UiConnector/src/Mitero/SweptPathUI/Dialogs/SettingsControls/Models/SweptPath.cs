@@ -333,7 +333,9 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.Models
             
             ((MiteroUiHorizontalAnalysisSettings)HorizontalAnalysisSettings).ToZenvaNex(settings.HorizontalAnalysisSettings);
 
-            ((MiteroUiVehicleReportsSettings)VehicleReportsSettings).ToZenvaNex(settings.VehicleProfile ?? new ZenvaNexVehicleProfile());
+            if (settings.VehicleProfile == null)
+                settings.VehicleProfile = new ZenvaNexVehicleProfile();
+            ((MiteroUiVehicleReportsSettings)VehicleReportsSettings).ToZenvaNex(settings.VehicleProfile);
 
             ((MiteroUiTurnPredictionSettings)TurnPredictSettings).ToZenvaNex(settings.HorizontalAnalysisSettings, settings.VerticalAnalysisSettings);
 
