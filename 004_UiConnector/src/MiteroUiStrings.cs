@@ -53,7 +53,7 @@ public class MiteroUiStrings
         ContinueSimulationKeyword = "Continue".Translate();
         PickTemplatePositionPrompt = "Pick template position".Translate();
         SelectVehicleDirectionPrompt = "Select vehicle direction".Translate();
-        SelectAnalysisTypePrompt = "Select vehicle direction".Translate();
+        SelectAnalysisTypePrompt = "Select analysis type".Translate();
         SelectGraphPositionPrompt = "Pick graph position".Translate();
         // "Forward" and "Reverse" are also translated for SweptPathUnmgdDirectionForward and
         // SweptPathUnmgdDirectionReverse. Both uses look up the same source text, so they come out
