@@ -208,7 +208,7 @@ namespace UiConnector
                         int lookUpRGB = EntityColor.LookUpRgb((byte)iColorIndex);
 
                         ZenvaNexEntityMgd? pKsp = transaction.GetObject(pEntityId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
-                        if (pKsp != null)
+                        if (pKsp != null && iColorIndex <= 255)
                         {
                             pKsp.setEnvelopeColor(MiteroUtils.ColorFromTrueColor(lookUpRGB));
                         }
@@ -361,7 +361,7 @@ namespace UiConnector
                         int lookUpRGB = EntityColor.LookUpRgb((byte)iColorIndex);
 
                         ZenvaNexEntityMgd? pKsp = transaction.GetObject(pEntityId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
-                        if (pKsp != null)
+                        if (pKsp != null && iColorIndex <= 255)
                         {
                             pKsp.setRouteColor(MiteroUtils.ColorFromTrueColor(lookUpRGB));
                         }
