@@ -109,8 +109,10 @@ namespace UiConnector
                 // The loop runs while station < endStation, so endStation itself is added after
                 // the loop. With start 0, end 10 and interval 1, samples fall at 0 to 9 and then
                 // at 10.
+                double lastStation = (double)startStation;
                 for (double station = (double)startStation; station < endStation; station += stationInterval)
                 {
+                    lastStation = station;
                     foreach (double pEStation in pEStations)
                     {
                         // Only breaks strictly inside the last interval before this sample are
@@ -179,6 +181,38 @@ namespace UiConnector
                     }
                 }
 
+                // Breaks after the last loop sample and before endStation are added ahead of the
+                // end point.
+                foreach (double pEStation in pEStations)
+                {
+                    if (pEStation > lastStation && pEStation < endStation)
+                    {
+                        try
+                        {
+                            double x1 = 0;
+                            double y1 = 0;
+                            profileView.FindXYAtStationAndElevation(pEStation, profile.ElevationAt(pEStation) + offset, ref x1, ref y1);
+                            Point2d ProfilePt = new Point2d(x1, y1);
+                            if (counter >= 2)
+                            {
+                                Vector2d v1 = p3ds[counter - 2].GetVectorTo(p3ds[counter - 1]);
+                                Vector2d v2 = p3ds[counter - 1].GetVectorTo(ProfilePt);
+                                if (v1.GetAngleTo(v2) < toleranceAngle)
+                                {
+                                    p3ds.RemoveAt(counter - 1);
+                                    counter--;
+                                }
+                            }
+                            p3ds.Add(ProfilePt);
+                            counter++;
+                        }
+                        catch
+                        {
+                            continue;
+                        }
+                    }
+                }
+
                 try
                 {
                     //Tranform to alignment & add offsets
@@ -241,9 +275,9 @@ namespace UiConnector
             for (int i = 0; i < p3dcR.Count; ++i)
             {
                 Point3d p3d = p3dcR[i];
-                // On a closed line the last point can repeat the first. It is skipped so that
-                // Dictionary.Add does not throw on the duplicate key.
-                if (isClosed && i == p3dcR.Count - 1 && pointToIndex.ContainsKey(p3d)) { continue; }
+                // A point that repeats an earlier one is skipped, so Dictionary.Add does not throw
+                // on the duplicate key and the earlier index keeps it.
+                if (pointToIndex.ContainsKey(p3d)) { continue; }
                 pointToIndex.Add(p3d, i);
             }
 
