@@ -97,14 +97,14 @@ namespace UiConnector
                 // collinearity test.
                 int pCountD = 0;
                 List<Point2d> path2D = new List<Point2d>();
-                for (double sta = startStation.Value; sta < endStation; sta += stationInterval)
+                for (double sta = startStation.Value; sta - stationInterval < endStation; sta += stationInterval)
                 {
                     foreach (double crSts in crossSectionStations)
                     {
                         // Only boundaries strictly inside the previous step are taken, so a
                         // boundary equal to a sample station is not doubled; with start 0 and
                         // interval 1, a boundary at 2.4 is emitted just before sample 3.
-                        if (crSts > sta - stationInterval && crSts < sta)
+                        if (crSts > sta - stationInterval && crSts < Math.Min(sta, endStation.Value))
                         {
                             try
                             {
@@ -134,6 +134,7 @@ namespace UiConnector
                         }
                     }
                     // add sta
+                    if (sta < endStation)
                     try
                     {
                         double X = 0;
@@ -212,9 +213,9 @@ namespace UiConnector
             for (int i = 0; i < verts.Count; i++)
             {
                 Point3d p1 = verts[i];
-                // On a closed line a last PI that repeats an earlier point is not mapped again, so
-                // the earlier index keeps that key.
-                if (!isClosed || i != verts.Count - 1 || !bulgeIndexMap.ContainsKey(p1))
+                // A PI that repeats an earlier point is not mapped again, so the earlier index
+                // keeps that key.
+                if (!bulgeIndexMap.ContainsKey(p1))
                     bulgeIndexMap.Add(p1, i);
             }
 
