@@ -129,8 +129,10 @@ namespace UiConnector
                 {
                     try
                     {
-                        // The index is narrowed to a byte before the lookup, so only the values 0
-                        // to 255 reach LookUpRgb.
+                        // Only the values 0 to 255 are looked up; other indices, such as by-layer,
+                        // leave the stored colour as it is.
+                        if (nData < 0 || nData > 255)
+                            return;
                         int rgb = EntityColor.LookUpRgb((byte)nData);
                         ZenvaNexEntityMgd entity = trans.GetObject(id, OpenMode.ForWrite) as ZenvaNexEntityMgd;
                         if (entity != null)
