@@ -83,7 +83,8 @@ namespace UiConnector
                         {
                             // The owning entity is opened in the same transaction as the graph, so
                             // both objects are released together at the commit below.
-                            VelvoTix.ZenvaNexEntityMgd pSP = (trans.GetObject(pGraph.sweptPathId(), OpenMode.ForRead) as VelvoTix.ZenvaNexEntityMgd);
+                            ObjectId spId = pGraph.sweptPathId();
+                            VelvoTix.ZenvaNexEntityMgd pSP = (!spId.IsNull && spId.IsValid && !spId.IsErased) ? (trans.GetObject(spId, OpenMode.ForRead) as VelvoTix.ZenvaNexEntityMgd) : null;
                             if (pSP != null)
                             {
                                 pVarData = pSP.name();
