@@ -57,7 +57,7 @@ namespace UiConnector {
 
 			// ZenvaNexGlobalPathsSettings
 			MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings = new Settings.ZenvaNexGlobalPathsSettings(MiteroStaticWindowsAndVaribles.GeneralSettingsPathsFilePath(), false);
-			if (!System.IO.File.Exists(MiteroStaticWindowsAndVaribles.ZenvaNexSettingsDirectory()))
+			if (!System.IO.File.Exists(MiteroStaticWindowsAndVaribles.GeneralSettingsPathsFilePath() + ".json"))
 				MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.SaveSettings();
 
 
