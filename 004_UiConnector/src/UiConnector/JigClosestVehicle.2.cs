@@ -146,7 +146,9 @@ public class JigClosestVehicle : DrawJig
 					drwUnits = sweptPath.generatorInfo(0).DrawingUnits;
 					// The scaling origin is the front wheelbase point of the first step of
 					// generator 0.
-					this.Origin = sweptPath.dynamicVehicleAt(0, 0).frontWheelbasePosition();
+					MiteroDynamicVehicleMgd firstVeh = sweptPath.dynamicVehicleAt(0, 0);
+					if (firstVeh != null)
+						this.Origin = firstVeh.frontWheelbasePosition();
 				}
 			}
 			finally
@@ -169,6 +171,7 @@ public class JigClosestVehicle : DrawJig
 			// path share one space.
 			ent.TransformBy(Matrix3d.Scaling(ScaleFactor, Origin));
 			ent.WorldDraw(draw);
+			ent.Dispose();
 		}
 		return true;
 	}
