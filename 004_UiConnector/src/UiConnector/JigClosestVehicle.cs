@@ -160,7 +160,9 @@ namespace UiConnector
                         VehicleColor = sweptEntity.vehicleColor();
                         lUnits = sweptEntity.generatorInfo(0).LibraryUnits;
                         dUnits = sweptEntity.generatorInfo(0).DrawingUnits;
-                        Origin = sweptEntity.dynamicVehicleAt(0, 0).frontWheelbasePosition();
+                        var firstVeh = sweptEntity.dynamicVehicleAt(0, 0);
+                        if (!(firstVeh is null))
+                            Origin = firstVeh.frontWheelbasePosition();
                     }
                 }
                 finally
@@ -184,6 +186,7 @@ namespace UiConnector
                 ent.Color = VehicleColor;
                 ent.TransformBy(Matrix3d.Scaling(ScaleFactor, Origin));
                 ent.WorldDraw(draw);
+                ent.Dispose();
             }
             return true;
         }
