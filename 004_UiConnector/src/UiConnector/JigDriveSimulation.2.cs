@@ -38,6 +38,7 @@ namespace UiConnector
                 DragFactor                  = 6u;
                 EnvelopeBufferOffset        = 0.1;
                 EnvelopeBufferColor         = Color.FromColorIndex(ColorMethod.ByLayer, 256);
+                WheeltrailsColor            = Color.FromColorIndex(ColorMethod.ByLayer, 256);
 
                 // Linetypes default to the current linetype of the active document, so an active
                 // document must exist when the settings are created.
@@ -144,6 +145,8 @@ namespace UiConnector
             /// </summary>
             public void InitializeClashOperations(Transaction tr, ZenvaNexEntityMgd zenvaNexEntityMgd, Point3d origin)
             {
+                foreach (var op in ClashOperations)
+                    op.Item3.Dispose();
                 ClashOperations.Clear();
                 if (zenvaNexEntityMgd == null || !zenvaNexEntityMgd.clashesEnabled())
                     return;
@@ -520,6 +523,7 @@ namespace UiConnector
                                     }
                             }
                         }
+                        ePositions.Dispose();
                     }
                     if ((Settings.GraphicStyle & 16) > 0)
                     {
@@ -572,6 +576,7 @@ namespace UiConnector
                                             }
                                     }
                                 }
+                                ePositions.Dispose();
                             }
                         }
                     }
@@ -625,6 +630,7 @@ namespace UiConnector
                                 }
                         }
                     }
+                    ePositions.Dispose();
                 }
             }
             // Turn predictions are added last and then scaled by the same loop as everything else.
@@ -702,7 +708,7 @@ namespace UiConnector
             if (IsDriveDirChange(MiteroDynamicVehicle, point, eDrvDir))
             {
                 string s = string.Format("{0}\n", eDrvDir == EDriveDirection.eDirectionForward ? MiteroUiStrings.Instance().SimulationReverseKeyward : MiteroUiStrings.Instance().SimulationForwardKeyward);
-                DialogContext.WorkingDocument.SendStringToExecute(s, false, false, true);
+                (DialogContext?.WorkingDocument ?? Application.DocumentManager.MdiActiveDocument).SendStringToExecute(s, false, false, true);
                 return SamplerStatus.NoChange;
             }
 
