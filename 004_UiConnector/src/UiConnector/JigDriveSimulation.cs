@@ -62,6 +62,7 @@ namespace UiConnector
                 DragFactor = 6;
                 EnvelopeBufferOffset = 0.1;
                 EnvelopeBufferColor = Color.FromColorIndex(ColorMethod.ByLayer, 256);
+                WheeltrailsColor = Color.FromColorIndex(ColorMethod.ByLayer, 256);
 
                 // Reads the active document, so this constructor, and the Settings initializer
                 // that calls it, need an open drawing.
@@ -659,6 +660,7 @@ namespace UiConnector
                                 }
                             }
                         }
+                        allEnvelopes.Dispose();
                     }
 
                     if ((Settings.GraphicStyle & (int)EAnalysisType.eEnvelopeBufferAnalysis) != 0)
@@ -723,6 +725,7 @@ namespace UiConnector
                                     }
                                 }
                             }
+                            allEnvelopesBuffer.Dispose();
                         }
                     }
                 }
@@ -791,6 +794,7 @@ namespace UiConnector
                                 }
                             }
                         }
+                        allEnvelopes.Dispose();
                     }
                 }
             }
@@ -900,7 +904,7 @@ namespace UiConnector
             if (IsDriveDirChange(MiteroDynamicVehicle, mousePt, eDriveDirection))
             {
                 string driveDir = $"{(eDriveDirection == EDriveDirection.eDriveForward ? MiteroUiStrings.Instance().SimulationReverseKeyward : MiteroUiStrings.Instance().SimulationForwardKeyward)}\n";
-                DialogContext.WorkingDocument.SendStringToExecute(driveDir, false, false, true);
+                (DialogContext?.WorkingDocument ?? Application.DocumentManager.MdiActiveDocument).SendStringToExecute(driveDir, false, false, true);
                 return SamplerStatus.NoChange;
             }
 
