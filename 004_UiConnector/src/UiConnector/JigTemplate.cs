@@ -39,6 +39,10 @@ namespace UiConnector
                 // template setting.
                 ZenvaNexGlobalTemplateSettings template = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Find(x =>
                 x.Settings.Name == MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings.DefaultTemplateSettings);
+                if (template == null)
+                {
+                    throw new ArgumentException("Default template not found!");
+                }
                 
                 if (trans.GetObject(sweptPathId, OpenMode.ForRead) is ZenvaNexEntityMgd sw)
                 {
