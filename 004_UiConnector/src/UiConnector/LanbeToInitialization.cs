@@ -292,7 +292,7 @@ namespace UiConnector
                 // Both parts start empty, so with a single text argument the URI ends in
                 // "?subject=" with nothing after it. String.Concat with one argument just yields
                 // cmdEmail.
-                cmdEmail = "mailto:" + sTo + "?subject=" + sSubject;
+                cmdEmail = "mailto:" + sTo + "?subject=" + Uri.EscapeDataString(sSubject);
                 sArguments = String.Concat(cmdEmail);
                 p.StartInfo.FileName = sArguments;
                 // UseShellExecute lets the shell open the URI with the handler registered for
