@@ -220,6 +220,8 @@ namespace UiConnector.MileZa
                     {
                         ZenvaNexEntityMgd kSPObjWrite =
                                   _t.GetObject(kSPObjId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
+                        if (kSPObjWrite == null)
+                            return;
 
                         // Removing index 0 count times clears the list because each removal shifts
                         // the rest down.
@@ -245,10 +247,12 @@ namespace UiConnector.MileZa
 
                         }
                         kSPObjWrite.setClashesEnabled(active);
-                    }
-                    finally
-                    {
                         _t.Commit();
+                    }
+                    catch
+                    {
+                        _t.Abort();
+                        throw;
                     }
                 }
             }
