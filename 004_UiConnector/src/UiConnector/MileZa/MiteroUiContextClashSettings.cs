@@ -298,10 +298,12 @@ namespace UiConnector.MileZa
                     }
 
                     ent.setClashesEnabled(b);
-                }
-                finally
-                {
                     tr.Commit();
+                }
+                catch
+                {
+                    tr.Abort();
+                    throw;
                 }
             }
         }
