@@ -234,6 +234,7 @@ namespace UiConnector.MileZa
                         if (graphIdCount > 0)
                         {
                             Teigha.DatabaseServices.Extents3d ex = new Teigha.DatabaseServices.Extents3d();
+                            bool hasExtents = false;
 
                             foreach (var graphId in graphsIds)
                             {
@@ -243,12 +244,18 @@ namespace UiConnector.MileZa
                                 // graphs have extents.
                                 if (miteroGraphObject.Bounds == null) return;
 
-                                ex.AddExtents(miteroGraphObject.GeometricExtents);
+                                if (hasExtents)
+                                    ex.AddExtents(miteroGraphObject.GeometricExtents);
+                                else
+                                {
+                                    ex = miteroGraphObject.GeometricExtents;
+                                    hasExtents = true;
+                                }
                             }
 
-                            // An empty Extents3d gives a minimum above its maximum, so this skips
+                            // The extents start from the first graph's extents, so this skips
                             // the zoom when nothing was added.
-                            if (ex.MaxPoint.X >= ex.MinPoint.X)
+                            if (hasExtents)
                                 MiteroUtils.ZoomWindow(doc.Editor, ex.MinPoint, ex.MaxPoint);
                         }
 
