@@ -41,7 +41,7 @@ namespace UiConnector.MileZa
         public override void Remove()
         {
             // The settings are removed before the vehicle entry itself.
-            GetSettings().Remove();
+            GetSettings()?.Remove();
             LibService.RemoveVehicle(Id);
         }
     }
