@@ -142,6 +142,9 @@ namespace UiConnector
                     ZenvaNexGlobalTemplateSettings templateSettings = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates.Templates.Find(
                         delegate (ZenvaNexGlobalTemplateSettings x) { return x.Settings.Name == MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings.DefaultTemplateSettings; });
 
+                    if (templateSettings == null)
+                        return false;
+
                     foreach (Entity ent in jigTemplate.Template)
                     {
                         // profileThicknessId is overwritten on each pass, so the return value
