@@ -86,8 +86,8 @@ namespace UiConnector
                     // behaviour stays in line with the start and end properties.
                     if (net_obj != null && net_obj.generatorsCount() > 0)
                     {
-                        // Returns int 1 or 0, while the default is a bool.
-                        pVarData = ((net_obj.analysisType() & EAnalysisType.eAnalysisVehicleAtDirchange) != EAnalysisType.eAnalysisNone) ? 1 : 0;
+                        // Returns a bool, matching the default.
+                        pVarData = (net_obj.analysisType() & EAnalysisType.eAnalysisVehicleAtDirchange) != EAnalysisType.eAnalysisNone;
                     }
                 }
                 finally
