@@ -92,9 +92,9 @@ namespace UiConnector
                         // bit, others the Ttr start bit. The same choice in the setter keeps reads
                         // and writes on the same bit.
                         EAnalysisType flag = net_obj.generatorInfo(0).IsVertical ? EAnalysisType.eAnalysisStartVlh : EAnalysisType.eAnalysisStartTtr;
-                        // Returns an int, 1 or 0, rather than a bool, unlike the default value
+                        // Returns a bool, like the default value
                         // above.
-                        pVarData = ((net_obj.analysisType() & flag) != EAnalysisType.eAnalysisNone) ? 1 : 0;
+                        pVarData = ((net_obj.analysisType() & flag) != EAnalysisType.eAnalysisNone);
                     }
                 }
                 finally
