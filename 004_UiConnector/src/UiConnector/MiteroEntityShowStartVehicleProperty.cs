@@ -89,7 +89,7 @@ public class MiteroEntityShowStartVehicleProperty : BasicProperty, IDynamicPrope
                 // set ePathVehicleTracesHBeginAnalysis bit on its own leaves the box unchecked.
                 var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.ePathVehicleTracesVBeginAnalysis : EAnalysisType.ePathVehicleTracesHBeginAnalysis;
 
-                pVarData = ((entity.analysisType() & showVehicle) != 0) ? 1 : 0; // istina ako je ukljucen atribut za prikaz vozila na pocetnoj poziciji
+                pVarData = (entity.analysisType() & showVehicle) != 0; // istina ako je ukljucen atribut za prikaz vozila na pocetnoj poziciji
             }
         }
         finally
