@@ -322,6 +322,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class ObjectIdCollection : DisposableWrapper, IEnumerable<ObjectId>
     {
         private readonly List<ObjectId> items = new List<ObjectId>();
+        public ObjectIdCollection() { }
+        public ObjectIdCollection(ObjectId[] ids) { items.AddRange(ids); }
+        public int Count => items.Count;
         public IEnumerator<ObjectId> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -154,6 +154,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return value.ObjectId;
         }
 
+        /// <summary>The references to this definition that are not erased (nested ones are not looked for).</summary>
+        public ObjectIdCollection GetBlockReferenceIds(bool directOnly, bool forceValidity) =>
+            new ObjectIdCollection(Database.Objects.OfType<BlockReference>().Where(r => !r.IsErased && r.BlockTableRecord == ObjectId).Select(r => r.ObjectId).ToArray());
+
         void IOwnerOfIds.RemoveId(ObjectId id) => ids.Remove(id);
         public IEnumerator<ObjectId> GetEnumerator() => ids.Where(i => !i.IsErased).ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -185,6 +189,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
             ids.Add(entity.ObjectId);
             return entity.ObjectId;
         }
+
+        /// <summary>The references to this definition that are not erased (nested ones are not looked for).</summary>
+        public ObjectIdCollection GetBlockReferenceIds(bool directOnly, bool forceValidity) =>
+            new ObjectIdCollection(Database.Objects.OfType<BlockReference>().Where(r => !r.IsErased && r.BlockTableRecord == ObjectId).Select(r => r.ObjectId).ToArray());
 
         void IOwnerOfIds.RemoveId(ObjectId id) => ids.Remove(id);
         public IEnumerator<ObjectId> GetEnumerator() => ids.Where(i => !i.IsErased).ToList().GetEnumerator();

@@ -370,6 +370,10 @@ namespace UiConnector
                     }
 
                     extensionDictionary.Remove(oldEntryObjectId);
+                    if (!oldEntryObjectId.IsErased)
+                    {
+                        tr.GetObject(oldEntryObjectId, OpenMode.ForWrite).Erase();
+                    }
                 }
             }
 
@@ -634,10 +638,10 @@ namespace UiConnector
                                             blockReference.BlockTableRecord = blockIds[numTrailers].Item1;
 
                                             // Erases the previous definition after the reference
-                                            // has moved off it.
+                                            // has moved off it, when no other reference uses it.
                                             var oldRecord =
                                                 tr.GetObject(oldRecordId, OpenMode.ForWrite) as BlockTableRecord;
-                                            if (oldRecord != null)
+                                            if (oldRecord != null && oldRecord.GetBlockReferenceIds(true, false).Count == 0)
                                             {
                                                 oldRecord.Erase();
                                             }
