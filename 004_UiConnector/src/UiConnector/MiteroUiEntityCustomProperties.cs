@@ -727,7 +727,8 @@ namespace UiConnector
                         // The graph stores only the id of its owning swept path. The name is read
                         // from that entity in the same transaction. If the owner is missing or of
                         // another type, the value stays an empty string.
-                        ZenvaNexEntityMgd sw = transaction.GetObject(entity.sweptPathId(), OpenMode.ForRead) as ZenvaNexEntityMgd;
+                        ObjectId swId = entity.sweptPathId();
+                        ZenvaNexEntityMgd sw = (swId.IsNull || swId.IsErased) ? null : transaction.GetObject(swId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                         if (sw != null)
                             pVarData = sw.name();
                     }
