@@ -81,15 +81,16 @@ namespace UiConnector
         }
 
         /// <summary>
-        /// Turning the lock off clears the override radius to 0. This assumes the simulation jig
-        /// already exists.
+        /// Turning the lock off clears the override radius to 0. The override is applied only when
+        /// the simulation jig exists.
         /// </summary>
         public void LockMinimumState(bool value)
         {
             IsMinimalLock = value;
             if (!IsMinimalLock)
                 MinimumRadius = 0;
-            MiteroSimulationJig.MiteroDynamicVehicle.vehicle().overrideMaxSteeringAngle(MinimumRadius, this.RadiusType);
+            if (MiteroSimulationJig != null && MiteroSimulationJig.MiteroDynamicVehicle != null)
+                MiteroSimulationJig.MiteroDynamicVehicle.vehicle().overrideMaxSteeringAngle(MinimumRadius, this.RadiusType);
         }
 
         public void SetRadiusType(string value)
@@ -157,7 +158,7 @@ namespace UiConnector
 
         public void UpdateTurnSpeed(double value)
         {
-            ReadTurnSpeedChanged?.Invoke(null, new DoubleValueChangedArgs(Speed));
+            ReadTurnSpeedChanged?.Invoke(null, new DoubleValueChangedArgs(value));
         }
 
         /// <summary>
