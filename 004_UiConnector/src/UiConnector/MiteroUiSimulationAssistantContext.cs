@@ -88,7 +88,8 @@ namespace UiConnector
             if (!IsMinimalLock)
                 MinimumRadius = 0;
 
-            MiteroSimulationJig.MiteroDynamicVehicle.vehicle().overrideMaxSteeringAngle(MinimumRadius, RadiusType);
+            if (MiteroSimulationJig != null && MiteroSimulationJig.MiteroDynamicVehicle != null)
+                MiteroSimulationJig.MiteroDynamicVehicle.vehicle().overrideMaxSteeringAngle(MinimumRadius, RadiusType);
         }
 
         public void SetRadiusType(string value)
@@ -147,7 +148,7 @@ namespace UiConnector
 
         public void UpdateTurnSpeed(double value)
         {
-            ReadTurnSpeedChanged?.Invoke(null, new DoubleValueChangedArgs(Speed));
+            ReadTurnSpeedChanged?.Invoke(null, new DoubleValueChangedArgs(value));
         }
 
         public void SetTurnWheel(bool value)
