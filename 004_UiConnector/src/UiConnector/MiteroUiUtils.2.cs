@@ -132,8 +132,8 @@ namespace UiConnector
                         DefaultTemplateSettings);
                 List<MiteroVehicleLibraryMgd> kbMatchingUnitLibs = MiteroGlobalVehicleLibraryCollection.LibraryCollection.
                     findLibreriesByUnits((ELibraryUnits)kbGlobalSettings.Settings.LibraryUnits);
-                // This loop has no break. Each library with vehicles overwrites and saves the
-                // default vehicle id, so the last matching library in the list decides the result.
+                // The loop stops at the first matching library with vehicles that is found in the
+                // global collection, so the first matching library in the list decides the result.
                 for (int i = 0; i < kbMatchingUnitLibs.Count; i++)
                 {
 
@@ -155,6 +155,7 @@ namespace UiConnector
                             kbMatchingUnitLibs[i].setIsChecked(true);
                             MiteroGlobalVehicleLibraryCollection.write(libraryIndex);
                         }
+                        break;
                     }
                 }
 
