@@ -232,6 +232,9 @@ namespace UiConnector
                             // library as libraries[indexLib] after the id lookup.
                             MiteroGlobalVehicleLibraryCollection.write(libraryIndex);
                         }
+
+                        // The first matching non-empty library ends the search.
+                        break;
                     }
                 }
 
