@@ -260,6 +260,12 @@ namespace UiConnector
         /// </summary>
         private void TimerEventProcessor(Object sender, EventArgs myEventArgs)
         {
+            if (!VerifyWorkingDatabase())
+            {
+                PauseCommand();
+                return;
+            }
+
             double newPositionValue = Math.Min(++SliderPosition, SliderMax);
             SetSliderPosition(newPositionValue);
             ReadSliderChanged?.Invoke(null, new SliderValueChangedArgs(newPositionValue, SliderMax));
