@@ -68,12 +68,9 @@ namespace UiConnector
 									IEnumerable<RegionInfo> pickRegionByGeo = listRegionInformation?.Where(r => r.GeoId == geoID);
 									if (pickRegionByGeo != null && pickRegionByGeo.Count() > 0)
 									{
-										// Only a region named "US" is ever picked from the regions
-										// matching the Nation GeoId. First throws when none
-										// matches, and the catch below then leaves the country
-										// empty. So a non-US Nation value falls through to the
-										// current culture's region.
-										RegionInfo usCountry = pickRegionByGeo.First(r => string.Equals(r.Name, "US", StringComparison.OrdinalIgnoreCase));
+										// The first region matching the Nation GeoId is picked,
+										// so its country is used whether or not it is US.
+										RegionInfo usCountry = pickRegionByGeo.FirstOrDefault();
 										if (usCountry != null)
 											country = usCountry.TwoLetterISORegionName;
 									}
@@ -89,7 +86,7 @@ namespace UiConnector
 			}
 
 			// Used when the registry path gave nothing: no Geo key, no Nation value, a value that
-			// is not an integer, or no US match.
+			// is not an integer, or no matching region.
 			if (string.IsNullOrEmpty(country))
 			{
 				RegionInfo currentRI = RegionInfo.CurrentRegion;
@@ -509,9 +506,9 @@ namespace UiConnector
 					if (line[0] != '*')
 						continue;
 					// Header lines look like "*NAME,description", and this takes the text between
-					// '*' and the first comma. A header without a comma makes IndexOf return -1,
-					// and Substring then throws.
-					patterns.Add(line.Substring(1, line.IndexOf(',') - 1));
+					// '*' and the first comma, or the whole name when no description follows.
+					int comma = line.IndexOf(',');
+					patterns.Add(comma < 0 ? line.Substring(1) : line.Substring(1, comma - 1));
 				}
 			}
 
@@ -634,8 +631,7 @@ namespace UiConnector
 		/// <summary>
 		/// Copies each readable source property onto a same-named destination property. The
 		/// destination must have a non-private, non-static setter and a compatible type.
-		/// GetSetMethod() without arguments returns null for non-public setters, so a protected or
-		/// internal setter makes that clause throw.
+		/// GetSetMethod(true) is used so protected or internal setters are also found.
 		/// </summary>
 		public static void CopyProperties(
 		  this object source,
@@ -657,7 +653,7 @@ namespace UiConnector
 
 						  && targetProperty != null
 						  && (targetProperty.GetSetMethod(true) != null && !targetProperty.GetSetMethod(true).IsPrivate)
-						  && ((targetProperty.GetSetMethod().Attributes & System.Reflection.MethodAttributes.Static) == 0)
+						  && ((targetProperty.GetSetMethod(true).Attributes & System.Reflection.MethodAttributes.Static) == 0)
 
 						  && targetProperty.PropertyType.IsAssignableFrom(srcProp.PropertyType)
 
