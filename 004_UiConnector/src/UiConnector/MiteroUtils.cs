@@ -105,10 +105,9 @@ namespace UiConnector
                                 var regions = ci?.Where(r => r.GeoId == geoID);
                                 if (regions != null && regions.Count() > 0)
                                 {
-                                    // Among the regions that share the GeoId, only one named US is
-                                    // taken; any other location leaves geoIso unset, and the
-                                    // method falls back to the current culture's region.
-                                    var usRegion = regions.First(r => string.Equals(r.Name, "US", StringComparison.OrdinalIgnoreCase));
+                                    // Among the regions that share the GeoId, one named US is
+                                    // preferred; otherwise the first matching region is taken.
+                                    var usRegion = regions.FirstOrDefault(r => string.Equals(r.Name, "US", StringComparison.OrdinalIgnoreCase)) ?? regions.First();
                                     if (usRegion != null)
                                     {
                                         geoIso = usRegion.TwoLetterISORegionName;
@@ -550,12 +549,13 @@ namespace UiConnector
 
                 foreach (string line in lines)
                 {
-                    // A pattern header is a line starting with '*', followed by the name and a
-                    // comma, so "*ANSI31, ANSI Iron" yields "ANSI31"; the other lines hold pattern
+                    // A pattern header is a line starting with '*', followed by the name and an
+                    // optional comma and description, so "*ANSI31, ANSI Iron" yields "ANSI31"; the other lines hold pattern
                     // definitions and are skipped.
                     if (line[0] == '*')
                     {
-                        string name = line.Substring(1, line.IndexOf(',') - 1);
+                        int comma = line.IndexOf(',');
+                        string name = comma < 0 ? line.Substring(1) : line.Substring(1, comma - 1);
                         patterns.Add(name);
                     }
                 }
