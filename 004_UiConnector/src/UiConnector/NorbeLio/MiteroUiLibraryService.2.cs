@@ -837,7 +837,7 @@ namespace UiConnector.NorbeLio
                 if (currSettingsContext.VehicleUnit is IVehicle)
                 {
                     var vehicle = currSettingsContext.VehicleUnit as IVehicle;
-                    IVehicleSettings vSettings = settingsContexts == null ? GetVehicleSettings(vehicle.SettingsId) : null;
+                    IVehicleSettings vSettings = GetVehicleSettings(vehicle.SettingsId);
 
                     // The steering from the context is used when present; otherwise it comes from
                     // the stored settings.
@@ -876,7 +876,7 @@ namespace UiConnector.NorbeLio
                 {
                     var trailerDataModel = currSettingsContext.VehicleUnit as ITrailer;
                     kbVehicleMgd.setName(trailerDataModel.Title);
-                    ITrailerSettings tSettings = settingsContexts == null ? GetTrailerSettings(trailerDataModel.SettingsId) : null;
+                    ITrailerSettings tSettings = GetTrailerSettings(trailerDataModel.SettingsId);
                     steering = tSettings;
                 }
 
@@ -1352,9 +1352,8 @@ namespace UiConnector.NorbeLio
 
         public bool RemoveVehicle (ulong vehicleId)
         {
-            // The query is deferred and runs after RemoveAll, so it sees no vehicles and their
-            // settings are not removed.
-            var vehicleList = VehiclesCollection.Where(o => o.Id == vehicleId);
+            // The matches are copied before RemoveAll so their settings can still be removed.
+            var vehicleList = VehiclesCollection.Where(o => o.Id == vehicleId).ToList();
             var rem = VehiclesCollection.RemoveAll(o => o.Id == vehicleId);
             foreach (var item in vehicleList)
             {
@@ -1366,8 +1365,8 @@ namespace UiConnector.NorbeLio
 
         public void RemoveVehicleSettings (ulong vsetId)
         {
-            // Deferred as well: it is enumerated after RemoveAll and yields nothing.
-            IEnumerable<IVehicleSettings> tempSettings = VehicleSettingsCollection.Where(o => o.Id == vsetId);
+            // Copied before RemoveAll so the data of the settings can still be removed.
+            IEnumerable<IVehicleSettings> tempSettings = VehicleSettingsCollection.Where(o => o.Id == vsetId).ToList();
             VehicleSettingsCollection.RemoveAll(o => o.Id == vsetId);
             foreach (var item in tempSettings)
             {
