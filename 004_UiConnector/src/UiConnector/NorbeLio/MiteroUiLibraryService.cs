@@ -225,7 +225,7 @@ namespace UiConnector.NorbeLio
                 if (settingsContext.VehicleUnit is IVehicle)
                 {
                     var vehicleUnit = settingsContext.VehicleUnit;
-                    IVehicleSettings vehicleSettings = settingsContexts == null ? GetVehicleSettings(vehicleUnit.SettingsId) : null;
+                    IVehicleSettings vehicleSettings = GetVehicleSettings(vehicleUnit.SettingsId);
                     // Steering comes from the context when it has any, otherwise from the stored
                     // settings record.
                     steeringData = (MiteroUiSteeringData)settingsContext.SteeringData ?? (MiteroUiSteeringData)vehicleSettings.GetSteering();
@@ -272,7 +272,7 @@ namespace UiConnector.NorbeLio
                     var trailer = settingsContext.VehicleUnit as ITrailer;
                     // This title is overwritten by the general data's unit name a few lines below.
                     currentChild.setName(trailer.Title);
-                    settings = settingsContexts == null ? GetTrailerSettings(trailer.SettingsId) : null;
+                    settings = GetTrailerSettings(trailer.SettingsId);
                 }
 
                 // General
