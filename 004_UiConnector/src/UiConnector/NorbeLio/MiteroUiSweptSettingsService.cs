@@ -167,7 +167,7 @@ namespace UiConnector.NorbeLio
             {
                 MiteroVehicleMgd defaultVehicle = null;
 
-                for (int i = 0; i < MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibrariesCount(); i++)
+                for (int i = 0; selectTemplate != null && i < MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibrariesCount(); i++)
                 {
                     MiteroVehicleLibraryMgd currentVehicleLib =
                         MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibraryAt(i);
@@ -188,7 +188,7 @@ namespace UiConnector.NorbeLio
                 // Fallback order: first vehicle of any library in the template's units, then first
                 // vehicle of any library in the other units, and finally id 0 if every library is
                 // empty.
-                if (defaultVehicle == null)
+                if (defaultVehicle == null && selectTemplate != null)
                 {
                     var vehicleLst = MiteroGlobalVehicleLibraryCollection.LibraryCollection.findLibreriesByUnits(selectTemplate.IsMetric
                                                                                                                    ? ELibraryUnits.eLibraryUnitsMetric
