@@ -157,30 +157,26 @@ namespace UiConnector.Reactors
                                     // by a new object when an offset or a Clone() below produces
                                     // one.
                                     Entity clone = curve;
-                                    bool curveWasReversed = ent.isGuidedPathReversed();
-
-                                    // A non-zero offset swaps in a new offset curve. Offsetting
-                                    // also resolves the reversed direction, so no reversal is
-                                    // needed on this new curve. If the offset does not give
-                                    // exactly one curve, the unoffset curve is used.
-                                    if (Math.Abs(ent.guidedPathOffset()) > MiteroStaticWindowsAndVaribles.Epsilon)
-                                    {
-                                        DBObjectCollection collection = (clone as Curve).GetOffsetCurves(ent.guidedPathOffset());
-                                        if (collection.Count == 1)
-                                        {
-                                            clone = collection[0] as Entity;
-                                            curveWasReversed = false;
-                                        }
-                                    }
 
                                     // Reversing or scaling works in place, so the shared base
                                     // curve is copied first. Without this copy the next swept path
                                     // in the loop would get an already reversed or scaled curve.
-                                    if (!scaleFactor.AlmostEqualTo(1, MiteroStaticWindowsAndVaribles.Epsilon) || curveWasReversed)
+                                    if (!scaleFactor.AlmostEqualTo(1, MiteroStaticWindowsAndVaribles.Epsilon) || ent.isGuidedPathReversed())
                                         clone = clone.Clone() as Entity;
 
                                     if (ent.isGuidedPathReversed())
                                         (clone as Curve).ReverseCurve();
+
+                                    // A non-zero offset swaps in a new offset curve. It follows
+                                    // the reverse, as the command builds the path, so the path
+                                    // keeps its side. If the offset does not give exactly one
+                                    // curve, the unoffset curve is used.
+                                    if (Math.Abs(ent.guidedPathOffset()) > MiteroStaticWindowsAndVaribles.Epsilon)
+                                    {
+                                        DBObjectCollection collection = (clone as Curve).GetOffsetCurves(ent.guidedPathOffset());
+                                        if (collection.Count == 1)
+                                            clone = collection[0] as Entity;
+                                    }
 
                                     // Scaling is about the curve's own start point, so the start
                                     // stays put. For example, with scaleFactor 1000 a 5000 long
@@ -194,17 +190,16 @@ namespace UiConnector.Reactors
                                     // new curve's segments by X, Y and bulge, within Epsilon. Only
                                     // a real geometric change re-initializes the swept path.
                                     List<MiteroPointBulge> entSegments = ent.routePoints(0);
-                                    if (swpSegments.Count != entSegments.Count)
-                                        return;
+                                    bool sameCount = swpSegments.Count == entSegments.Count;
 
                                     int i;
-                                    for (i = 0; i < swpSegments.Count;i++)
+                                    for (i = 0; sameCount && i < swpSegments.Count;i++)
                                         if (!swpSegments[i].Position.X.AlmostEqualTo(entSegments[i].Position.X, MiteroStaticWindowsAndVaribles.Epsilon)
                                             || !swpSegments[i].Position.Y.AlmostEqualTo(entSegments[i].Position.Y, MiteroStaticWindowsAndVaribles.Epsilon)
                                             || !swpSegments[i].Bulge.AlmostEqualTo(entSegments[i].Bulge, MiteroStaticWindowsAndVaribles.Epsilon))
                                             break;
-                                    if (i == swpSegments.Count)
-                                        return;
+                                    if (sameCount && i == swpSegments.Count)
+                                        continue;
 
                                     // The entity was opened for read to compare cheaply. It is
                                     // upgraded only when it must be rebuilt.
@@ -486,6 +481,8 @@ namespace UiConnector.Reactors
 
                     if (doc.Database != null)
                     {
+                        LoadDependentSweptPathEntities(doc.Database);
+
                         doc.Database.ObjectAppended += callback_ObjectAppended;
                         doc.Database.ObjectErased += callback_ObjectErased;
                         doc.Database.ObjectModified += callback_ObjectModified;
@@ -642,10 +639,10 @@ namespace UiConnector.Reactors
                 ZenvaNexEntityMgd ent = e.DBObject as ZenvaNexEntityMgd;
                 if (MiteroStaticWindowsAndVaribles.NavigatorDialog != null && MiteroStaticWindowsAndVaribles.NavigatorContext != null)
                 {
-                    // An erase event raised during undo is taken as the swept path coming back. It
-                    // is re-added to the navigator only when it is in the current document's model
-                    // space.
-                    if (ent.IsUndoing)
+                    // An unerase event, such as one raised when undoing an erase, is taken as the
+                    // swept path coming back. It is re-added to the navigator only when it is in
+                    // the current document's model space.
+                    if (!e.Erased)
                     {
                         if (ent.OwnerId != SymbolUtilityServices.GetBlockModelSpaceId(Application.DocumentManager.CurrentDocument.Database))
                             return;
