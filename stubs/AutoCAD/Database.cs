@@ -78,8 +78,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial class ObjectErasedEventArgs : EventArgs
     {
-        public ObjectErasedEventArgs(DBObject dbObject, bool erased) { DBObject = dbObject; }
+        public ObjectErasedEventArgs(DBObject dbObject, bool erased) { DBObject = dbObject; Erased = erased; }
         public DBObject DBObject { get; }
+        public bool Erased { get; }
     }
 
     public sealed partial class Database : DisposableWrapper

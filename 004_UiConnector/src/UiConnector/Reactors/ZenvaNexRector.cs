@@ -251,15 +251,15 @@ namespace UiConnector.Reactors
                               scaledSegs = ZenvaNexGeneratorMgd.CurveToSegmentPoints(newPath, 0);
                               existingSegs = miteroSwPathEntity.routePoints(0);
                               // check if there is change
+                              int i = 0;
                               if (scaledSegs.Count != existingSegs.Count)
                               {
-                                 return; // should not happen - perhaps this is another point in the stack temporarily failing
+                                 i = -1; // a vertex was added or removed, so the route is rebuilt below
                               }
 
-                              int i;
                               // The loop stops at the first point whose X, Y or bulge differs by
                               // more than Epsilon. Reaching the end means the two routes match.
-                              for (i = 0; i < scaledSegs.Count; ++i)
+                              for (; i >= 0 && i < scaledSegs.Count; ++i)
                               {
                                  if (!scaledSegs[i].Position.X.AlmostEqualTo(existingSegs[i].Position.X, MiteroStaticWindowsAndVaribles.Epsilon))
                                  {
@@ -274,7 +274,7 @@ namespace UiConnector.Reactors
 
                               if (i == scaledSegs.Count) // no change, no need to change anything (don't want to set entity.Changed to true and draw twice!)
                               {
-                                 return;
+                                 continue;
                               }
                               // The entity is switched to write only now that a real difference
                               // has been found.
@@ -817,9 +817,9 @@ namespace UiConnector.Reactors
             ZenvaNexEntityMgd zenvaNexEntityMgd = e.DBObject as ZenvaNexEntityMgd;
             if (MiteroStaticWindowsAndVaribles.NavigatorContext != null && IsNavigatorOpen())
             {
-              // An erase event raised during an undo re-adds the path to the navigator, as an
-              // append would. Otherwise the path is removed.
-              if (zenvaNexEntityMgd.IsUndoing)
+              // An unerase event re-adds the path to the navigator, as an append would. Otherwise
+              // the path is removed.
+              if (!e.Erased)
                 {
                   // The navigator shows only paths owned by the current document's model space.
                   if (zenvaNexEntityMgd.OwnerId != SymbolUtilityServices.GetBlockModelSpaceId(Application.DocumentManager.CurrentDocument.Database))
