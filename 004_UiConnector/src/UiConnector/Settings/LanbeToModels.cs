@@ -166,6 +166,11 @@ namespace UiConnector.Settings
                         pElement = Templates.Find(x => x.Settings.Name == MiteroUiStrings.Instance().DefaultImperialTemplateName);
                     }
 
+                    if (pElement == null)
+                    {
+                        return null;
+                    }
+
                     defaultSettingName = pElement.Settings.Name;
                     // The chosen name is written back into the global paths settings, so the next
                     // call takes the direct match at the top.
@@ -209,7 +214,7 @@ namespace UiConnector.Settings
                 // Title equals the chosen Name becomes selected. If the service returns null or no
                 // Title matches, the selection is left as it was.
                 Mitero.UIContext.IModels.ISweptGeneralSettings iSweptGeneralSettings = SweptPathUIGlobals.SweptSettingsService.GetSweptSettings();
-                if (iSweptGeneralSettings != null)
+                if (iSweptGeneralSettings != null && pElement != null)
                 {
                     Mitero.UIContext.IModels.ISweptTemplateSetttings iSweptTemplateSettings = iSweptGeneralSettings.GetTemplates().Find(x => x.Title == pElement.Settings.Name);
                     if (iSweptTemplateSettings != null)
