@@ -121,8 +121,9 @@ namespace UiConnector.Settings
                     else
                         st = Templates.Find(x => x.Settings.Name == MiteroUiStrings.Instance().DefaultImperialTemplateName);
 
-                    // This dereferences st, so the chosen default template must be present in
-                    // Templates.
+                    // Without the chosen default template there is no current template.
+                    if (st == null) return null;
+
                     defaultSettingName = st.Settings.Name;
                     MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings.DefaultTemplateSettings = defaultSettingName;
 
@@ -150,7 +151,7 @@ namespace UiConnector.Settings
                     MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.SaveSettings();
                 }
                 ISweptGeneralSettings se = SweptPathUIGlobals.SweptSettingsService.GetSweptSettings();
-                if (se != null)
+                if (se != null && st != null)
                 {
                     List<ISweptTemplateSetttings> templates = se.GetTemplates();
                     // Keeps the UI settings service in step by matching the template title to the
