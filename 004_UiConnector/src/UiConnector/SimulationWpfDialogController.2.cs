@@ -315,6 +315,7 @@ namespace UiConnector
 
             if (posResult.Status == PromptStatus.Keyword)
             {
+                MiteroStaticWindowsAndVaribles.SimulationContext.CancelCommandTrigger = false;
                 CloseDialog();
 
                 var sp = MiteroUtils.SelectSweptPathEntity();
@@ -451,7 +452,10 @@ namespace UiConnector
                         // When the last step drove in reverse, the direction keyword is offered as
                         // forward.
                         if (genInfo.DriveDirection != EDriveDirection.eDriveForward)
+                        {
                             keywords[0] = MiteroUiStrings.Instance().SimulationForwardKeyward;
+                            keywords[1] = string.Empty;
+                        }
 
                         origin = kbNewEntity.dynamicVehicleAt(0, 0).frontWheelbasePosition();
 
@@ -691,7 +695,8 @@ namespace UiConnector
                                                         VelvoTix.MiteroUtils.MilesPerHour(generator.Speed);
                                                 }
 
-                                                jig.KeywordsData[0] = generator.DriveDirection == EDriveDirection.eDriveReverse ? MiteroUiStrings.Instance().SimulationForwardKeyward : MiteroUiStrings.Instance().SimulationReverseKeyward;
+                                                if (jig.KeywordsData[0].Length > 0)
+                                                    jig.KeywordsData[0] = generator.DriveDirection == EDriveDirection.eDriveReverse ? MiteroUiStrings.Instance().SimulationForwardKeyward : MiteroUiStrings.Instance().SimulationReverseKeyward;
                                                 if (generator.DriveDirection == EDriveDirection.eDriveReverse)
                                                     jig.KeywordsData[1] = string.Empty;
                                                 else
