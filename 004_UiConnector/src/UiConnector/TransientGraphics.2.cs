@@ -21,8 +21,8 @@ namespace UiConnector
         }
 
         /// <summary>
-        /// Entities are tracked only when AddTransient succeeds; on failure the entity stays with
-        /// the caller, who must dispose it.
+        /// Entities are tracked only when AddTransient succeeds; on failure the entity is disposed
+        /// here, as no caller keeps it.
         /// </summary>
         public void AddTransientObject(Entity obj)
         {
@@ -32,7 +32,7 @@ namespace UiConnector
                 _acTm.AddTransient(obj, TransientDrawingMode.Main, 0, new IntegerCollection());
                 _transientMarkers.Add(obj);
             }
-            catch { }
+            catch { obj.Dispose(); }
         }
 
         public void ClearTransientObjects()
