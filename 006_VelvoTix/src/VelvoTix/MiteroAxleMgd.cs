@@ -313,17 +313,20 @@ namespace VelvoTix
             double offset = jsonAxle.Offset;
             UnmanagedObject->setOffset(offset);
             GC.KeepAlive(this);
-            // The axle position is read from the native object and written back. The AxlePosition
-            // value in the JSON is not applied here.
-            var axlePosition = (EAxlePosition)UnmanagedObject->axlePosition();
+            // The axle position is taken from the AxlePosition value in the JSON.
+            var axlePosition = (EAxlePosition)jsonAxle.AxlePosition;
             GC.KeepAlive(this);
             UnmanagedObject->setAxlePosition((ZenvaNex.EAxlePosition)axlePosition);
             GC.KeepAlive(this);
             bool isFixedAxle = jsonAxle.IsFixedAxle;
             UnmanagedObject->setFixedAxle(isFixedAxle);
             GC.KeepAlive(this);
-            // Only the managed wheel list is cleared here. addWheel then appends to whatever
-            // wheels are still present natively.
+            // Existing wheels are removed natively and from the managed list before the JSON
+            // wheels are added.
+            for (int i = m_wheels.Count - 1; i >= 0; --i)
+            {
+                removeWheelAt(i);
+            }
             m_wheels.Clear();
 
             foreach (var jsonWheel in jsonAxle.Wheels)
