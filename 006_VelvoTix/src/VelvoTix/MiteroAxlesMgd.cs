@@ -210,9 +210,9 @@ namespace VelvoTix
             }
 
             var jsonAxles = (JsonMiteroAxles)jsonObject;
-            // Only the managed list is cleared here. addAxle below then appends to whatever the
-            // native object still holds.
-            m_axels.Clear();
+            // Both the native object and the managed list are emptied here, so addAxle below
+            // rebuilds them with matching indices.
+            removeAllAxles();
 
             foreach (var jsonAxle in jsonAxles.Axles)
             {
@@ -220,8 +220,11 @@ namespace VelvoTix
                 // attached.
                 var axle = new MiteroAxleMgd((EAxlePosition)jsonAxle.AxlePosition);
 
-                axle.fromJsonObject(jsonAxle);
-                this.addAxle(axle);
+                if (!axle.fromJsonObject(jsonAxle) || !this.addAxle(axle))
+                {
+                    GC.KeepAlive(this);
+                    return false;
+                }
             }
 
             return true;
