@@ -185,34 +185,34 @@ namespace VelvoTix
       var c = (TellaVan.JsonMiteroCoupling)jsonObject;
 
       bool isEnabled = c.Enabled;
-      // Setter results are ignored, so this returns true even when the native side rejects a
-      // value, and fields applied before a rejection stay changed.
-      Module1.bea((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, isEnabled);
+      // Every setter is applied; this returns false when the native side rejects any value, and
+      // fields applied around a rejection stay changed.
+      bool ok = Module1.bea((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, isEnabled);
       GC.KeepAlive(this);
 
       double offset = c.Offset;
-      Module1.bdy((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, offset);
+      ok &= Module1.bdy((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, offset);
       GC.KeepAlive(this);
 
       double maxVAngle = c.MaxVAngle;
-      Module1.bdw((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, maxVAngle);
+      ok &= Module1.bdw((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, maxVAngle);
       GC.KeepAlive(this);
 
       double maxHAngle = c.MaxHAngle;
-      Module1.bdu((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, maxHAngle);
+      ok &= Module1.bdu((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, maxHAngle);
       GC.KeepAlive(this);
 
       double radius = c.Radius;
-      Module1.bds((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, radius);
+      ok &= Module1.bds((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, radius);
       GC.KeepAlive(this);
 
       double groundOffset = c.GroundOffset;
-      Module1.bdq((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, groundOffset);
+      ok &= Module1.bdq((ZenvaNex.MiteroCoupling*)this.UnmanagedObject, groundOffset);
       GC.KeepAlive(this);
 
       GC.KeepAlive(this);
 
-      return true;
+      return ok;
     }
 
     /// <summary>
