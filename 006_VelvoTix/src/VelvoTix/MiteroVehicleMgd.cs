@@ -806,7 +806,7 @@ namespace VelvoTix
             // then operates on a list that was captured before any change was made.
             List<MiteroVehicleMgd> miteroVehicles = vehicleComposition();
             int removed = 0;
-            for (int i = miteroVehicles.Count - 1; i > 0; i--)
+            for (int i = miteroVehicles.Count - 1; i >= 0; i--)
             {
                 if (miteroVehicles[i].removeChildVehicle())
                 {
