@@ -556,8 +556,12 @@ namespace VelvoTix
             device_setIsBuildInLibrary(UnmanagedObject, data.IsBuildinLibrary);
             device_setIsChecked(UnmanagedObject, data.IsChecked);
             device_setUnits(UnmanagedObject, (ZenvaNex.ELibraryUnits)data.Units);
-            // Only the managed list is cleared here; vehicles from the JSON are appended through
-            // addVehicle.
+            // Existing vehicles are removed from both lists; vehicles from the JSON are appended
+            // through addVehicle.
+            for (int k = m_vehicles.Count - 1; k >= 0; k--)
+            {
+                removeVehicleAt(k);
+            }
             m_vehicles.Clear();
             // Throws if Vehicles is null, which happens when the file has no Vehicles entry.
             foreach (var v in data.Vehicles)
