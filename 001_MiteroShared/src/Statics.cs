@@ -16,13 +16,12 @@ public static class Statics
     /// <summary>
     /// Fixed culture for formatting and parsing numbers, kept apart from the interface language. A
     /// value written as 12.5 therefore uses a period as the decimal separator even when the texts
-    /// are shown in a language that uses a comma. This one-argument constructor honours user
-    /// overrides: if the current Windows user's culture is en-US with customized separators, those
-    /// customized settings apply here. The field is readonly, so the reference cannot be
-    /// reassigned. The CultureInfo object itself is not read-only, though, and changing its
-    /// NumberFormat would affect every caller.
+    /// are shown in a language that uses a comma. User overrides are ignored, so an en-US Windows
+    /// user's customized separators do not apply here. The field is readonly, so the reference
+    /// cannot be reassigned. The CultureInfo object itself is not read-only, though, and changing
+    /// its NumberFormat would affect every caller.
     /// </summary>
-    public static readonly CultureInfo CULTURE = new CultureInfo("en-US");
+    public static readonly CultureInfo CULTURE = new CultureInfo("en-US", false);
     /// <summary>
     /// Each read calls GetString anew, so the returned text always follows the language currently
     /// selected in LanguageService. Callers that store the result keep the old language after a
