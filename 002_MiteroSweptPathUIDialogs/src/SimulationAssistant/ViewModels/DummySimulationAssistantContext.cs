@@ -155,9 +155,9 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationAssistant.ViewModels
 
         internal void InvokReversed(bool v)
         {
-            // Invoked with a null sender and no null check, so it throws when no handler is
-            // attached.
-            ReadDirectionChanged.Invoke(null, new BoolValueChangedArgs(v));
+            // Invoked with a null sender and a null check, so it raises nothing when no handler
+            // is attached.
+            ReadDirectionChanged?.Invoke(null, new BoolValueChangedArgs(v));
         }
 
         private void T_Elapsed(object? sender, ElapsedEventArgs e)

@@ -35,9 +35,9 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.Dummies
 
             // Each call toggles the flag, so repeated calls alternate true and false.
             IsClashDetectionCalculated = !IsClashDetectionCalculated;
-            // Invoked without a null check, so ContinueSimulation throws unless a
+            // Invoked with a null check, so ContinueSimulation raises nothing when no
             // ClashDetectionCalculated handler is attached.
-            ClashDetectionCalculated.Invoke(this, new BoolValueChangedArgs( IsClashDetectionCalculated)); //ONLY doing this because it s a dummy context
+            ClashDetectionCalculated?.Invoke(this, new BoolValueChangedArgs( IsClashDetectionCalculated)); //ONLY doing this because it s a dummy context
         }
 
         /// <summary>
