@@ -62,7 +62,7 @@ namespace Mitero.WPF.Controls.Dialogs
 
         /// <summary>
         /// Any exception raised while recording the result or closing the window is caught and
-        /// discarded.
+        /// traced as an error.
         /// </summary>
         public void Button(object x)
         {
@@ -72,7 +72,10 @@ namespace Mitero.WPF.Controls.Dialogs
                 Trace.TraceInformation(ClickResult.ToString());
                 WindowHandle.GetWindow().Close();
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                Trace.TraceError(ex.ToString());
+            }
         }
 
         public override void Save() => throw new System.NotImplementedException();
