@@ -9,6 +9,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Media;
 
 namespace Mitero.WPF.Helpers
 {
@@ -26,6 +27,16 @@ namespace Mitero.WPF.Helpers
                                                 typeof(bool),
                                                 typeof(MarginSetter),
                                                 new UIPropertyMetadata(true));
+
+        private static void Child_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            // Reads the attached value at the moment of the change, so a margin set later is the
+            // one that gets reapplied.
+            if (sender is FrameworkElement fe && VisualTreeHelper.GetParent(fe) is Panel panel)
+            {
+                fe.Margin = GetMargin(panel);
+            }
+        }
 
         private static void _TextBoxControl_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -52,13 +63,9 @@ namespace Mitero.WPF.Helpers
                         continue;
                     }
                     fe.Margin = GetMargin(panel);
-                    fe.IsVisibleChanged +=
-                        (s, _) =>
-                        {
-                            // Reads the attached value at the moment of the change, so a margin
-                            // set later is the one that gets reapplied.
-                            fe.Margin = GetMargin(panel);
-                        };
+                    // Removed before it is added, so each child holds at most one handler.
+                    fe.IsVisibleChanged -= Child_IsVisibleChanged;
+                    fe.IsVisibleChanged += Child_IsVisibleChanged;
                 }
             }
         }
