@@ -316,6 +316,7 @@ namespace UiConnector.MileZa
 
                             // Get sp extents.
                             Extents3d extents = new Extents3d();
+                            bool hasExtents = false;
                             foreach (ObjectId entity in spEntities)
                             {
                                 if (transaction.GetObject(entity, OpenMode.ForRead) is ZenvaNexGraphMgd spGraph)
@@ -324,12 +325,20 @@ namespace UiConnector.MileZa
                                     {
                                         return;
                                     }
-                                    extents.AddExtents(spGraph.GeometricExtents);
+                                    if (hasExtents)
+                                    {
+                                        extents.AddExtents(spGraph.GeometricExtents);
+                                    }
+                                    else
+                                    {
+                                        extents = spGraph.GeometricExtents;
+                                        hasExtents = true;
+                                    }
                                 }
                             }
 
-                            // Skips the zoom when the accumulated box is inverted in X.
-                            if (extents.MaxPoint.X >= extents.MinPoint.X)
+                            // Skips the zoom when no graph was added.
+                            if (hasExtents)
                             {
                                 MiteroUtils.ZoomWindow(document.Editor, extents.MinPoint, extents.MaxPoint);
                             }
