@@ -34,10 +34,9 @@ namespace UiConnector.MileZa
         }
         public override void Remove()
         {
-            // A vehicle whose settings are not found makes this throw before the vehicle itself is
-            // removed.
+            // A vehicle whose settings are not found is removed all the same.
             var s = GetSettings();
-            s.Remove(); // avoid any junk behind
+            s?.Remove(); // avoid any junk behind
             LibService.RemoveVehicle(this.Id);
         }
 
