@@ -84,7 +84,7 @@ public class MiteroEntityShowDirchangeVehicleProperty : BasicProperty, IDynamicP
             // The generator count is checked even though no generator is read, so the read agrees
             // with the write, which also skips entities without generators.
             if ((entity != null) && (entity.generatorsCount() > 0))
-                pVarData = ((entity.analysisType() & EAnalysisType.ePathVehicleTracesDirchangeAnalysis) != 0) ? 1 : 0; // istina ako je ukljucen atribut za prikaz vozila pri promeni smera
+                pVarData = (entity.analysisType() & EAnalysisType.ePathVehicleTracesDirchangeAnalysis) != 0; // istina ako je ukljucen atribut za prikaz vozila pri promeni smera
         }
         finally
         {

@@ -91,8 +91,8 @@ namespace UiConnector
                         // The first generator's IsVertical picks the Vlh or Ttr end bit; the
                         // setter uses the same rule.
                         EAnalysisType flag = net_obj.generatorInfo(0).IsVertical ? EAnalysisType.eAnalysisEndVlh : EAnalysisType.eAnalysisEndTtr;
-                        // Returns int 1 or 0, while the default is a bool.
-                        pVarData = ((net_obj.analysisType() & flag) != EAnalysisType.eAnalysisNone) ? 1 : 0;
+                        // Returns a bool, matching the default.
+                        pVarData = (net_obj.analysisType() & flag) != EAnalysisType.eAnalysisNone;
                     }
                 }
                 finally

@@ -87,7 +87,7 @@ public class MiteroEntityShowEndVehicleProperty : BasicProperty, IDynamicPropert
                 // IsVertical are read through different flags.
                 var showVehicle = entity.generatorInfo(0).IsVertical ? EAnalysisType.ePathVehicleTracesVEndAnalysis : EAnalysisType.ePathVehicleTracesHEndAnalysis;
 
-                pVarData = ((entity.analysisType() & showVehicle) != 0) ? 1 : 0; // istina ako je ukljucen atribut za prikaz vozila na krajnjoj poziciji
+                pVarData = (entity.analysisType() & showVehicle) != 0; // istina ako je ukljucen atribut za prikaz vozila na krajnjoj poziciji
             }
         }
         finally

@@ -270,10 +270,9 @@ namespace UiConnector
                         var ZenvaNexEntity = Trans.GetObject(ObjId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                         if (ZenvaNexEntity != null)
                         {
-                            // The result is analysisType() masked to the buffer bit. It equals
-                            // that bit when the buffer is on and zero when it is off, and all
-                            // other flags are stripped.
-                            pVarData = ZenvaNexEntity.analysisType() & EAnalysisType.eEnvelopeBufferAnalysis;
+                            // True when the buffer bit of analysisType() is set, a bool as the
+                            // VT_BOOL type says.
+                            pVarData = (ZenvaNexEntity.analysisType() & EAnalysisType.eEnvelopeBufferAnalysis) != 0;
                         }
                     }
                     finally
