@@ -274,6 +274,8 @@ namespace UiConnector
                     if (!dictionary.IsWriteEnabled)
                         dictionary.UpgradeOpen();
                     dictionary.Remove(markerId);
+                    if (!markerId.IsErased)
+                        tr.GetObject(markerId, OpenMode.ForWrite).Erase();
                 }
             }
 
