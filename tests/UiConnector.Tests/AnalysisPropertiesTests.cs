@@ -69,6 +69,31 @@ namespace UiConnector.Tests
             Assert.Equal("Name 1", PropertyManager.GetValue(graphId, "GraphOwnerNameProperty"));
         }
 
+        [Fact]
+        public void ResizedProfileLeavesACopysBlockAndNoOldSettings()
+        {
+            var pathId = Add(UTurn());
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, Point3d.Origin, 0);
+            var before = ModelSpace();
+            HostFixture.Input("80,60");
+            MiteroCommands.CreateProfile(id);
+            var blockId = ModelSpace().Except(before).First();
+            ObjectId definition, settings;
+            using (var tr = Doc.Database.TransactionManager.StartTransaction())
+            {
+                var block = (BlockReference)tr.GetObject(blockId, OpenMode.ForRead);
+                definition = block.BlockTableRecord;
+                settings = ((DBDictionary)tr.GetObject(block.ExtensionDictionary, OpenMode.ForRead)).GetAt(MiteroStaticWindowsAndVaribles.MiteroSpDCTProfileMarker);
+                MiteroUtils.AddToModelSpace(tr, Doc.Database, new BlockReference(new Point3d(0, 200, 0), definition));
+                tr.Commit();
+            }
+
+            PropertyManager.SetValue(blockId, "ProfileDimTxtSizeProperty", 5.0);
+
+            Assert.False(definition.IsErased);
+            Assert.True(settings.IsErased);
+        }
+
         /// <summary>Another value of the property's kind.</summary>
         private static object Next(VarEnum type, string name, object value)
         {

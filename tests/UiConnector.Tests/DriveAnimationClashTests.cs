@@ -49,6 +49,20 @@ namespace UiConnector.Tests
         private static Point3d LastFront(ZenvaNexEntityMgd sp) => Front(sp, sp.generatorsCount() - 1, sp.dynamicStepsCount(sp.generatorsCount() - 1) - 1);
 
         [Fact]
+        public void AssistantReportsTheNewTurnSpeedAndLocksBeforeTheDrive()
+        {
+            var context = new MiteroUiSimulationAssistantContext(null, MiteroGlobalVehicleLibraryCollection.LibraryCollection, 10);
+            double shown = 0;
+            context.ReadTurnSpeedChanged += (s, e) => shown = e.NewValue;
+
+            context.UpdateTurnSpeed(25);
+            context.LockMinimumState(true);
+
+            Assert.Equal(25, shown);
+            Assert.True(context.IsMinimalLock);
+        }
+
+        [Fact]
         public void DriveOfTwoDragsAndAnUndo()
         {
             var id = Drive(ObjectId.Null, "~10,2", "20,5", "~30,10", "40,20", "Undo", "");

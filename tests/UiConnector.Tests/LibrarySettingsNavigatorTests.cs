@@ -113,6 +113,18 @@ namespace UiConnector.Tests
         }
 
         [Fact]
+        public void VehicleWithoutSettingsIsRemoved()
+        {
+            var service = Libraries();
+            var vehicle = new MiteroUiVehicle { LibService = service };
+            service.AddVehicle(vehicle);
+
+            vehicle.Remove();
+
+            Assert.Null(service.GetVehicle(vehicle.Id));
+        }
+
+        [Fact]
         public void EditedLibraryKeepsItsFileAndAnotherWithItsIdIsRefused()
         {
             var service = Libraries();
