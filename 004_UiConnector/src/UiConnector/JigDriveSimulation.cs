@@ -188,6 +188,8 @@ namespace UiConnector
             /// </summary>
             public void InitializeClashOperations(Transaction tr, ZenvaNexEntityMgd zenvaNexEntityMgd, Point3d origin)
             {
+                foreach (var op in ClashOperations)
+                    op.Item3.Dispose();
                 ClashOperations.Clear();
 
                 if (zenvaNexEntityMgd == null || !zenvaNexEntityMgd.clashesEnabled())
