@@ -49,11 +49,13 @@ namespace UiConnector
 
             using var trans = sweptPathId.Database.TransactionManager.StartTransaction();
             try {
-                // Find returns null when no template matches the default name, and the profile
-                // call below then fails on the null template.
+                // Find returns null when no template matches the default name, which stops here
+                // with a clear error.
                 UiConnector.Settings.ZenvaNexGlobalTemplateSettings _currentGlobalTemplate =
                     MiteroStaticWindowsAndVaribles._sZenvaNexGlobalTemplates
                                     .Templates.Find(x => x.Settings.Name == MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings.DefaultTemplateSettings);
+                if (_currentGlobalTemplate == null)
+                    throw new ArgumentException("Default template not found!");
 
                 var sweptPath = trans.GetObject(sweptPathId, OpenMode.ForRead) as ZenvaNexEntityMgd;
                 if (sweptPath != null)
