@@ -161,7 +161,7 @@ namespace UiConnector
                             // computed. If it is not a swept-path entity, nothing changes, but the
                             // transaction still commits.
                             ZenvaNexEntityMgd pSweptPathEntity = (trans.GetObject(objID, OpenMode.ForWrite) as ZenvaNexEntityMgd);
-                            if (pSweptPathEntity != null)
+                            if (pSweptPathEntity != null && colorIndex <= 255)
                             {
                                 pSweptPathEntity.setAxlesTrailsColor(MiteroUtils.ColorFromTrueColor(rgb));
                             }

@@ -125,7 +125,7 @@ namespace UiConnector
                         // storing.
                         int rgb = EntityColor.LookUpRgb((byte)index);
                         ZenvaNexGraphMgd graphMgd = trans.GetObject(objectId, OpenMode.ForWrite) as ZenvaNexGraphMgd;
-                        if (graphMgd != null)
+                        if (graphMgd != null && index <= 255)
                             graphMgd.setViewColor(MiteroUtils.ColorFromTrueColor(rgb));
                     }
                     finally

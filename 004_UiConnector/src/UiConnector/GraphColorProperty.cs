@@ -118,7 +118,7 @@ namespace UiConnector
 						VelvoTix.ZenvaNexGraphMgd pSweptPathGraph =
 							Txn.GetObject(selected, OpenMode.ForWrite) as VelvoTix.ZenvaNexGraphMgd;
 
-						if (pSweptPathGraph != null)
+						if (pSweptPathGraph != null && iIndexColor <= 255)
 							pSweptPathGraph.setViewColor(MiteroUtils.ColorFromTrueColor(rgb));
 					}
 					finally

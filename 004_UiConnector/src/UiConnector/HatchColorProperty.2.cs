@@ -152,7 +152,7 @@ namespace UiConnector
                         // stored is the palette colour of the index, never the index itself.
                         int rgb = EntityColor.LookUpRgb((byte)index);
                         ZenvaNexEntityMgd pathMgd = trans.GetObject(objectId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
-                        if (pathMgd != null)
+                        if (pathMgd != null && index <= 255)
                             pathMgd.setHatchColor(MiteroUtils.ColorFromTrueColor(rgb));
                     }
                     finally

@@ -144,7 +144,7 @@ namespace UiConnector
 						VelvoTix.ZenvaNexEntityMgd pSweptPath =
 							Txn.GetObject(selected, OpenMode.ForWrite) as VelvoTix.ZenvaNexEntityMgd;
 
-						if (pSweptPath != null)
+						if (pSweptPath != null && iIndexColor <= 255)
 							pSweptPath.setHatchColor(MiteroUtils.ColorFromTrueColor(rgb));
 					}
 					finally

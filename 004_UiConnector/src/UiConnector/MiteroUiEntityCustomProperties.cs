@@ -608,7 +608,7 @@ namespace UiConnector
                         // entity stores axle trace colour as RGB.
                         var res = Teigha.Colors.EntityColor.LookUpRgb((byte)clrIndex);
                         ZenvaNexEntityMgd entity = transaction.GetObject(id, OpenMode.ForWrite) as ZenvaNexEntityMgd;
-                        if (entity != null)
+                        if (entity != null && clrIndex <= 255)
                             entity.setAxlesTrailsColor(MiteroUtils.ColorFromTrueColor(res));
                     }
                     finally

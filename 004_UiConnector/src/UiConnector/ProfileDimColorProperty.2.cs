@@ -170,7 +170,7 @@ namespace UiConnector
                         ObjectId profileBlockId;
                         var vehicleProfile = MiteroProfileUtils.MiteroVehicleProfileFromExtensionDictionary(transaction, blockReference, out profileBlockId);
 
-                        if (vehicleProfile == null)
+                        if (vehicleProfile == null || data > 255)
                             return;
 
                         // The byte cast keeps only the low 8 bits, so 256 becomes 0 and 257

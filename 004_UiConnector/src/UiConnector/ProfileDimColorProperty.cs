@@ -174,7 +174,7 @@ public class ProfileDimColorProperty : BasicProperty, IDynamicProperty2
 						profileBlockRef,
 						out var profileSweptPathDictIdResult);
 
-					if (profile == null)
+					if (profile == null || aci > 255)
 					{
 						return;
 					}

@@ -170,7 +170,7 @@ public class ProfileTxtColorProperty : BasicProperty, IDynamicProperty2
 						profileBlockRef,
 						out var profileSweptPathDictIdResult);
 
-					if (profile == null)
+					if (profile == null || aci > 255)
 					{
 						return;
 					}

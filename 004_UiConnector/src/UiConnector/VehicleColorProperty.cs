@@ -126,7 +126,7 @@ public class VehicleColorProperty : BasicProperty, Brimerix.OPM.IDynamicProperty
             // 44.
             int rgbColor = EntityColor.LookUpRgb((byte)nColorIndex);
             VelvoTix.ZenvaNexEntityMgd pEntity = tr.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as VelvoTix.ZenvaNexEntityMgd;
-            if (pEntity != null)
+            if (pEntity != null && nColorIndex <= 255)
             {
               pEntity.setVehicleColor(MiteroUtils.ColorFromTrueColor(rgbColor));
             }

@@ -682,7 +682,7 @@ namespace UiConnector
                         // happens inside the transaction but before the entity is opened.
                         int iTrueColor = EntityColor.LookUpRgb((byte)iColorIndex);
                         ZenvaNexEntityMgd ZenvaNexEntity = Trans.GetObject(ObjId, OpenMode.ForWrite) as ZenvaNexEntityMgd;
-                        if (ZenvaNexEntity != null)
+                        if (ZenvaNexEntity != null && iColorIndex <= 255)
                         {
                             // ColorFromTrueColor converts the packed integer into the colour type
                             // that setEnvelopeBufferColor accepts. The entity keeps the RGB value
