@@ -70,6 +70,56 @@ namespace UiConnector.Tests
         }
 
         [Fact]
+        public void ByLayerPickLeavesEveryColourAsItIs()
+        {
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), Add(UTurn()), Point3d.Origin, 0);
+            var before = ModelSpace();
+            HostFixture.Input("50,60");
+            MiteroCommands.CreateGraph(id);
+            var graphId = ModelSpace().Except(before).Single();
+            HostFixture.Input("80,60");
+            MiteroCommands.CreateProfile(id);
+            var blockId = ModelSpace().Except(before).First(o => o != graphId);
+
+            var changed = new List<string>();
+            foreach (var target in new[] { id, graphId, blockId })
+            {
+                foreach (var property in PropertyManager.PropertiesOf(target))
+                {
+                    property.GetCurrentValueType(out ushort type);
+                    string name = property.GetType().Name;
+                    object value = PropertyManager.GetValue(target, name);
+                    if ((VarEnum)type != VarEnum.VT_USERDEFINED)
+                    {
+                        continue;
+                    }
+
+                    PropertyManager.SetValue(target, name, 256);
+                    if (!Equals(value, PropertyManager.GetValue(target, name)))
+                    {
+                        changed.Add(name);
+                    }
+                }
+            }
+
+            Assert.Empty(changed);
+        }
+
+        [Fact]
+        public void GraphOfAnErasedAnalysisShowsNoOwner()
+        {
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), Add(UTurn()), Point3d.Origin, 0);
+            var before = ModelSpace();
+            HostFixture.Input("50,60");
+            MiteroCommands.CreateGraph(id);
+            var graphId = ModelSpace().Except(before).Single();
+
+            Open<ZenvaNexEntityMgd>(id, sp => sp.Erase(), OpenMode.ForWrite);
+
+            Assert.Equal("", PropertyManager.GetValue(graphId, "GraphOwnerNameProperty"));
+        }
+
+        [Fact]
         public void ResizedProfileLeavesACopysBlockAndNoOldSettings()
         {
             var pathId = Add(UTurn());
