@@ -47,6 +47,10 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels
         /// </summary>
         private bool _loaded = false;
         private bool initialize = false;
+        /// <summary>
+        /// Reports from the last ValidateAll run.
+        /// </summary>
+        private IEnumerable<IValidationReport> validationReports = Array.Empty<IValidationReport>();
         #endregion
 
         #region Properties
@@ -176,6 +180,15 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels
                 {
                     sb.AppendLine($"{item.Header}:{Environment.NewLine}{string.Join(Environment.NewLine, error)}");
                     sb.AppendLine();
+                }
+            }
+
+            // Reports that no tab shows are listed by their messages.
+            if (sb.Length == 0)
+            {
+                foreach (var report in validationReports)
+                {
+                    sb.AppendLine(report.ErrorMessage);
                 }
             }
 
@@ -386,6 +399,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.ViewModels
             // The validator receives every unit in the combination plus this unit's position in
             // it, so the reports can refer to coupling neighbours.
             var res = SweptPathUIGlobals.LibService.ValidateSettings(allContext.ToArray(), combinationViewModel.Children.IndexOf(thisIndex));
+            validationReports = res;
 
             foreach (var report in res)
             {
