@@ -70,6 +70,23 @@ namespace UiConnector.Tests
         }
 
         [Fact]
+        public void DuplicatedSettingsAreStoredUnderTheIdTheUnitGetsAndEditsCanBeUndone()
+        {
+            var service = Libraries();
+            var settings = (SettingsContextModel)Unit(service.GetVehicle(Shipped(service, true).LocoMotiveId));
+            settings.Duplicate();
+            settings.Save();
+            ulong id = settings.Settings.Id;
+            double width = settings.VehicleBodyData.Width;
+
+            settings.VehicleBodyData.Width = width + 1;
+            settings.RestoreValues();
+
+            Assert.Equal(width, settings.VehicleBodyData.Width);
+            Assert.Equal(width, service.GetVehicleSettings(id).GetVehicleBody().Width);
+        }
+
+        [Fact]
         public void LibrarySavedAndReadBack()
         {
             var service = Libraries();
