@@ -64,6 +64,13 @@ namespace UiConnector
 
         private void TimerEventProcessor(object? sender, EventArgs myEventArgs)
         {
+            if (!VerifyWorkingDatabase())
+            {
+                // Current active document has changed! we go into pause.
+                PauseCommand();
+                return;
+            }
+
             // The increment writes the field before clamping. For example, with SliderMax 9 and
             // position 9, the field briefly becomes 10, the shown value is 9, and
             // SetSliderPosition writes 9 back. At the end, ticks keep redrawing the last step
