@@ -184,7 +184,7 @@ namespace UiConnector.NorbeLio
                 // selected template. Because == groups left to right, the test reads as (units ==
                 // Metric) == IsMetric. With a metric template an inch library gives false == true
                 // and is skipped; with an inch template only non-metric libraries pass.
-                for (int i = 0; i < MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibrariesCount(); i++)
+                for (int i = 0; selectedTemplates != null && i < MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibrariesCount(); i++)
                 {
                     MiteroVehicleLibraryMgd lib = MiteroGlobalVehicleLibraryCollection.LibraryCollection.vehicleLibraryAt(i);
                     int selectedindex = -1;
@@ -197,7 +197,7 @@ namespace UiConnector.NorbeLio
                 }
 
                 //auto correction for default vehicle id
-                if (selectedVehicle == null)
+                if (selectedVehicle == null && selectedTemplates != null)
                 {
 
                     // The fallback takes the first vehicle of the first non-empty library with the
