@@ -609,6 +609,7 @@ namespace UiConnector.Reactors
                doc.ModelessOperationEnded += new ModelessOperationEventHandler(callback_ModelessEnded);
                if (doc.Database != null)
                {
+                  LoadDependentSweptPathEntities(doc.Database);
                   doc.Database.ObjectAppended += new ObjectEventHandler(callback_ObjectAppended);
                   doc.Database.ObjectErased += new ObjectErasedEventHandler(callback_ObjectErased);
                   doc.Database.ObjectModified += new ObjectEventHandler(callback_ObjectModified);
