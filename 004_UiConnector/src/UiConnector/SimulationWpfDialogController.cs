@@ -502,7 +502,10 @@ public class SimulationWpfDialogController
                     // When the last generator was not driving forward, slot 0 offers Forward, so
                     // the user can switch back.
                     if (genInfo.DriveDirection != EDriveDirection.eDriveForward)
+                    {
                         keywordsData[0] = MiteroUiStrings.Instance().SimulationForwardKeyward;
+                        keywordsData[1] = string.Empty;
+                    }
                     origin = pathObject.dynamicVehicleAt(0, 0).frontWheelbasePosition();
                 }
 
@@ -827,10 +830,11 @@ public class SimulationWpfDialogController
                                     // spiral slot is emptied. Otherwise it offers Reverse, with
                                     // the spiral-less keyword when HasSpirals is true and the
                                     // spiral keyword when it is false.
-                                    jig.KeywordsData[0] =
-                                        genInfo.DriveDirection == EDriveDirection.eDriveBackward
-                                            ? MiteroUiStrings.Instance().SimulationForwardKeyward
-                                            : MiteroUiStrings.Instance().SimulationReverseKeyward;
+                                    if (jig.KeywordsData[0].Length > 0)
+                                        jig.KeywordsData[0] =
+                                            genInfo.DriveDirection == EDriveDirection.eDriveBackward
+                                                ? MiteroUiStrings.Instance().SimulationForwardKeyward
+                                                : MiteroUiStrings.Instance().SimulationReverseKeyward;
                                     if (genInfo.DriveDirection == EDriveDirection.eDriveBackward)
                                     {
                                         jig.KeywordsData[1] = string.Empty;
