@@ -47,6 +47,7 @@ public class TransientGraphics
         }
         catch
         {
+            obj.Dispose();
         }
     }
 
