@@ -120,5 +120,31 @@ namespace UiConnector.Tests
             Assert.Equal(ZenvaNexRector.ETypeOfUpdate.eClashCurveErased, Assert.Single(Queued(wallId)));
             Assert.Equal(1, Modifications(id, () => Doc.OnCommandEnded("ERASE")));
         }
+
+        [Fact]
+        public void AVertexAddedToTheGuidingPathRegeneratesTheAnalysis()
+        {
+            var pathId = Add(UTurn());
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, Point3d.Origin, 0);
+
+            Edit<Polyline>(pathId, p => p.AddVertexAt(4, new Point2d(-20, 30), 0, 0, 0));
+            Doc.OnCommandEnded("PEDIT");
+
+            Assert.Equal(5, Read(id, sp => sp.routePoints(0).Count));
+        }
+
+        [Fact]
+        public void AnUnchangedGuideLeavesLaterRecordsToRun()
+        {
+            var pathId = Add(UTurn());
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, Point3d.Origin, 0);
+            var wallId = Add(new Line(new Point3d(0, -5, 0), new Point3d(30, -5, 0)));
+            Edit<ZenvaNexEntityMgd>(id, sp => sp.addClashOperation(new ZenvaNexClashOperationObjectsMgd(EClashOp.eClashEnvelope, new List<ObjectId> { wallId }, ObjectId.Null, true)));
+
+            Edit<Polyline>(pathId, p => { });
+            Edit<Line>(wallId, l => l.EndPoint = new Point3d(40, -5, 0));
+
+            Assert.Equal(1, Modifications(id, () => Doc.OnCommandEnded("GRIP_STRETCH")));
+        }
     }
 }

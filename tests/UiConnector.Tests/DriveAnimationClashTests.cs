@@ -184,5 +184,26 @@ namespace UiConnector.Tests
             Assert.Equal(0u, Read(id, sp => sp.clashOperationsCount()));
             Assert.False(Read(id, sp => sp.clashesEnabled()));
         }
+
+        [Fact]
+        public void ContinuedReverseDriveOffersNoSpiralKeyword()
+        {
+            var paths = MiteroStaticWindowsAndVaribles._sZenvaNexGlobalPathsSettings.Settings;
+            bool turnOnStop = paths.TurnWheelsOnStopForward;
+            paths.TurnWheelsOnStopForward = false;
+            try
+            {
+                var id = Drive(ObjectId.Null, "Reverse", "-20,-2", "");
+                Assert.Equal(EDriveDirection.eDriveBackward, Read(id, sp => sp.generatorInfo(sp.generatorsCount() - 1).DriveDirection));
+
+                Drive(id, MiteroUiStrings.Instance().SimulationSpiralLessKeyward, "");
+
+                Assert.False(paths.TurnWheelsOnStopForward);
+            }
+            finally
+            {
+                paths.TurnWheelsOnStopForward = turnOnStop;
+            }
+        }
     }
 }

@@ -295,5 +295,29 @@ namespace UiConnector.Tests
             service.Save();
             Assert.DoesNotContain(Directory.GetFiles(paths.Settings.SettingsDirectory), f => f.Contains("Trucks"));
         }
+
+        [Fact]
+        public void SettingsSavedWithNoSelectedTemplate()
+        {
+            MiteroInitialize.Initialize();
+            MiteroInitialize.InitializeSettingsService();
+            var service = SweptPathUIGlobals.SweptSettingsService;
+            var settings = SweptPathUIGlobals.SweptSettings;
+            ulong selected = settings.SelectedTemplateId;
+            string blocks = settings.BlocksLibDirectory;
+            settings.SelectedTemplateId = 0;
+            settings.BlocksLibDirectory = Path.Combine(Path.GetTempPath(), "blocks");
+            try
+            {
+                service.Save();
+                Assert.Equal(MiteroUtils.PathAddBackslash(settings.BlocksLibDirectory), new ZenvaNexGlobalPathsSettings(MiteroStaticWindowsAndVaribles.GeneralSettingsPathsFilePath()).Settings.ReportsDirectory);
+            }
+            finally
+            {
+                settings.SelectedTemplateId = selected;
+                settings.BlocksLibDirectory = blocks;
+                service.Save();
+            }
+        }
     }
 }

@@ -41,5 +41,45 @@ namespace VelvoTix.Tests
             Assert.Same(copy.vehicleAt(1), copy.vehicleAt(0).childVehicle());
             Assert.Equal(tractor.maxSteeringAngle(), copy.vehicleAt(0).maxSteeringAngle(), 12);
         }
+
+        [Fact]
+        public void AllChildVehiclesAreRemoved()
+        {
+            var tractor = TractorWithSemiTrailer();
+            tractor.childVehicle().setChildVehicle(MiteroVehicleMgd.CreateBasicVehicle("Dolly", EVehicleType.eSemiTrailer, 4, 2.0, 2.5, 12, 0.3, 1.0, 1.5, 2.5));
+
+            Assert.Equal(2, tractor.removeAllChildVehicles());
+            Assert.Null(tractor.childVehicle());
+        }
+
+        [Fact]
+        public void JsonReadIntoAFilledLibraryReplacesItsVehicles()
+        {
+            var library = new MiteroVehicleLibraryMgd();
+            library.setName("Trucks");
+            var tractor = TractorWithSemiTrailer();
+            library.addVehicle(tractor);
+            library.addVehicle(tractor.childVehicle());
+            var json = (JsonMiteroLibrary)library.jsonObject();
+
+            Assert.True(library.fromJsonObject(json));
+
+            Assert.Equal(2, library.vehiclesCount());
+        }
+
+        [Fact]
+        public void JsonReadIntoAnAxleReplacesItsWheelsAndPosition()
+        {
+            var axles = TractorWithSemiTrailer().frontAxles();
+            Assert.True(axles.fromJsonObject(axles.jsonObject()));
+            Assert.False(axles.removeAxleAt(1));
+
+            var axle = axles.axleAt(0);
+            var json = (JsonMiteroAxle)axle.jsonObject();
+            json.AxlePosition = (uint)EAxlePosition.eRearAxle;
+            Assert.True(axle.fromJsonObject(json));
+            Assert.Equal(EAxlePosition.eRearAxle, axle.axlePosition());
+            Assert.False(axle.removeWheelAt(2));
+        }
     }
 }
