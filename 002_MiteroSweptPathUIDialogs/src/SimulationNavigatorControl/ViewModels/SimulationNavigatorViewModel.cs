@@ -134,7 +134,7 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
                     var settings = swpath.ContextData.GetCombinationSettings();
                     if (settings != null)
                     {
-                        var orjLibSevice = SweptPathUIGlobals.LibService;
+                        var originalLibService = SweptPathUIGlobals.LibService;
                         SweptPathUIGlobals.LibService = settings;
                         try
                         {
@@ -149,7 +149,7 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
                         }
                         finally
                         {
-                        SweptPathUIGlobals.LibService = orjLibSevice;
+                        SweptPathUIGlobals.LibService = originalLibService;
                         }
 
                     }
