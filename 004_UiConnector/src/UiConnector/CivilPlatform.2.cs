@@ -109,16 +109,15 @@ namespace UiConnector
                 // The loop runs while station < endStation, so endStation itself is added after
                 // the loop. With start 0, end 10 and interval 1, samples fall at 0 to 9 and then
                 // at 10.
-                double lastStation = (double)startStation;
-                for (double station = (double)startStation; station < endStation; station += stationInterval)
+                // One more pass past the last sample adds the breaks before endStation, with no sample.
+                for (double station = (double)startStation; station - stationInterval < endStation; station += stationInterval)
                 {
-                    lastStation = station;
                     foreach (double pEStation in pEStations)
                     {
                         // Only breaks strictly inside the last interval before this sample are
                         // added, ahead of the sample, so the points stay in station order. A break
                         // that falls exactly on a sample is left to the sample.
-                        if (pEStation > station - stationInterval && pEStation < station)
+                        if (pEStation > station - stationInterval && pEStation < Math.Min(station, (double)endStation))
                         {
                             try
                             {
@@ -154,6 +153,7 @@ namespace UiConnector
                             }
                         }
                     }
+                    if (station < endStation)
                     try
                     {
                         //Tranform to alignment & add offsets
@@ -178,38 +178,6 @@ namespace UiConnector
                     }
                     catch
                     {
-                    }
-                }
-
-                // Breaks after the last loop sample and before endStation are added ahead of the
-                // end point.
-                foreach (double pEStation in pEStations)
-                {
-                    if (pEStation > lastStation && pEStation < endStation)
-                    {
-                        try
-                        {
-                            double x1 = 0;
-                            double y1 = 0;
-                            profileView.FindXYAtStationAndElevation(pEStation, profile.ElevationAt(pEStation) + offset, ref x1, ref y1);
-                            Point2d ProfilePt = new Point2d(x1, y1);
-                            if (counter >= 2)
-                            {
-                                Vector2d v1 = p3ds[counter - 2].GetVectorTo(p3ds[counter - 1]);
-                                Vector2d v2 = p3ds[counter - 1].GetVectorTo(ProfilePt);
-                                if (v1.GetAngleTo(v2) < toleranceAngle)
-                                {
-                                    p3ds.RemoveAt(counter - 1);
-                                    counter--;
-                                }
-                            }
-                            p3ds.Add(ProfilePt);
-                            counter++;
-                        }
-                        catch
-                        {
-                            continue;
-                        }
                     }
                 }
 
