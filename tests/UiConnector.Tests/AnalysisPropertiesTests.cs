@@ -23,15 +23,7 @@ namespace UiConnector.Tests
         [Fact]
         public void EveryPropertyWritesWhatItReadsBackAndChangesTheObject()
         {
-            var pathId = Add(UTurn());
-            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), pathId, Point3d.Origin, 0);
-            var before = ModelSpace();
-            HostFixture.Input("50,60");
-            MiteroCommands.CreateGraph(id);
-            var graphId = ModelSpace().Except(before).Single();
-            HostFixture.Input("80,60");
-            MiteroCommands.CreateProfile(id);
-            var blockId = ModelSpace().Except(before).First(o => o != graphId);
+            var (id, graphId, blockId) = AnalysisGraphAndProfile();
             using (var tr = Doc.Database.TransactionManager.StartTransaction())
             {
                 MiteroUtils.LinetypeNameToId(tr, Doc.Database, "DASHED");
@@ -72,14 +64,7 @@ namespace UiConnector.Tests
         [Fact]
         public void ByLayerPickLeavesEveryColourAsItIs()
         {
-            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), Add(UTurn()), Point3d.Origin, 0);
-            var before = ModelSpace();
-            HostFixture.Input("50,60");
-            MiteroCommands.CreateGraph(id);
-            var graphId = ModelSpace().Except(before).Single();
-            HostFixture.Input("80,60");
-            MiteroCommands.CreateProfile(id);
-            var blockId = ModelSpace().Except(before).First(o => o != graphId);
+            var (id, graphId, blockId) = AnalysisGraphAndProfile();
 
             var changed = new List<string>();
             foreach (var target in new[] { id, graphId, blockId })
@@ -142,6 +127,19 @@ namespace UiConnector.Tests
 
             Assert.False(definition.IsErased);
             Assert.True(settings.IsErased);
+        }
+
+        /// <summary>An analysis of the truck on a U-turn, with its graph and its profile block.</summary>
+        private static (ObjectId id, ObjectId graphId, ObjectId blockId) AnalysisGraphAndProfile()
+        {
+            var id = Analyse(ESweptPathType.eHorizontalSweptPath, Vehicle(ELibraryUnits.eMetric, "Truck"), Add(UTurn()), Point3d.Origin, 0);
+            var before = ModelSpace();
+            HostFixture.Input("50,60");
+            MiteroCommands.CreateGraph(id);
+            var graphId = ModelSpace().Except(before).Single();
+            HostFixture.Input("80,60");
+            MiteroCommands.CreateProfile(id);
+            return (id, graphId, ModelSpace().Except(before).First(o => o != graphId));
         }
 
         /// <summary>Another value of the property's kind.</summary>
