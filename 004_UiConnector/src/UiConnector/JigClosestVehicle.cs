@@ -161,7 +161,7 @@ namespace UiConnector
                         lUnits = sweptEntity.generatorInfo(0).LibraryUnits;
                         dUnits = sweptEntity.generatorInfo(0).DrawingUnits;
                         var firstVeh = sweptEntity.dynamicVehicleAt(0, 0);
-                        if (!(firstVeh is null))
+                        if (firstVeh != null)
                             Origin = firstVeh.frontWheelbasePosition();
                     }
                 }

@@ -70,9 +70,9 @@ namespace UiConnector
 									{
 										// The first region matching the Nation GeoId is picked,
 										// so its country is used whether or not it is US.
-										RegionInfo usCountry = pickRegionByGeo.FirstOrDefault();
-										if (usCountry != null)
-											country = usCountry.TwoLetterISORegionName;
+										RegionInfo region = pickRegionByGeo.FirstOrDefault();
+										if (region != null)
+											country = region.TwoLetterISORegionName;
 									}
 								}
 							}

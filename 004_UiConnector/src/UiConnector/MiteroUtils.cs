@@ -107,10 +107,10 @@ namespace UiConnector
                                 {
                                     // Among the regions that share the GeoId, one named US is
                                     // preferred; otherwise the first matching region is taken.
-                                    var usRegion = regions.FirstOrDefault(r => string.Equals(r.Name, "US", StringComparison.OrdinalIgnoreCase)) ?? regions.First();
-                                    if (usRegion != null)
+                                    var region = regions.FirstOrDefault(r => string.Equals(r.Name, "US", StringComparison.OrdinalIgnoreCase)) ?? regions.First();
+                                    if (region != null)
                                     {
-                                        geoIso = usRegion.TwoLetterISORegionName;
+                                        geoIso = region.TwoLetterISORegionName;
                                     }
                                 }
                             }

@@ -78,7 +78,7 @@ internal class LibraryModelView : ModelViewBase<Mitero.UIContext.IModels.ILibrar
         }
         // Names must be unique regardless of letter case, so "Trucks" and "TRUCKS" clash. Every
         // other existing library is compared; this one is skipped when it is already stored.
-        if (SweptPathUIGlobals.LibService.GetLibraries().FirstOrDefault(o => !Equals(o.Id, ContextData.Id) && o.Title.Equals(Title, System.StringComparison.OrdinalIgnoreCase))
+        if (SweptPathUIGlobals.LibService.GetLibraries().FirstOrDefault(o => o.Id != ContextData.Id && o.Title.Equals(Title, System.StringComparison.OrdinalIgnoreCase))
             is not null)
         {
             Msgservice.AlertUser(WindowHandle, Statics.DUPLICATION, Statics.LIBRARYWITHTHESAMENAMEALREADYEXISTS);

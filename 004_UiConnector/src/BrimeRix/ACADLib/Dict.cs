@@ -397,8 +397,7 @@ namespace BrimeRix.ACADLib
             catch (System.Exception) { }
             finally
             {
-                if (rb != null)
-                    rb.Dispose();
+                rb?.Dispose();
                 if (!existsInRec && xrec != null && xrec.ObjectId.IsNull)
                     xrec.Dispose();
             }

@@ -446,7 +446,7 @@ namespace BrimeRix.Sweptpath
             bool inside = false;
             for (i = 0; i < polygonLength; i++)
             {
-                int j = (i + 1) % poly.Count;
+                int j = (i + 1) % polygonLength;
 
                 // Ray-casting (even-odd) test: each edge whose Y span straddles p.Y and whose
                 // crossing lies right of p flips the state. The half-open test (<= on one end, >
