@@ -114,8 +114,8 @@ namespace Mitero.WPF.Helpers
                         UpdateCellStyle(sender as DataGrid, e, att);
                     }
                 }
-                // Every marker passes through every updater, and only the updater matching its
-                // type acts.
+                // Every marker then passes through the remaining updaters, and only the updater
+                // matching its type acts.
                 foreach (var att in attrs)
                 {
                     // With UseBrowsableAttribute on, a Browsable(false) marker cancels the column

@@ -233,7 +233,7 @@ namespace UiConnector
                             MiteroGlobalVehicleLibraryCollection.write(libraryIndex);
                         }
 
-                        // The first matching non-empty library ends the search.
+                        // The first non-empty library found in the global collection ends the search.
                         break;
                     }
                 }

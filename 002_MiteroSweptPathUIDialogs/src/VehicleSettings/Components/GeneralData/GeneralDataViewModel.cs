@@ -100,8 +100,8 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.GeneralData
         /// </summary>
         public override void Init(IGeneralData dataModel)
         {
-            // Subscribed after the fields are filled, so the assignments below raise no change
-            // notifications to the parent settings view.
+            // Unsubscribed while the fields are filled and subscribed again at the end, so the
+            // assignments below raise no change notifications to the parent settings view.
             PropertyChanged -= ParentSettingsModelView.SettingsDataModelView_PropertyChanged;
             base.Init(dataModel);
 
