@@ -81,8 +81,9 @@ namespace Mitero.WPF.Controls
         #region Event Override
         /// <summary>
         /// Runs each time a template is applied and subscribes three handlers once each, which
-        /// UIDataGrid_Unloaded removes and the Loaded handler attaches again. The ShowRowContext callback is invoked with the current
-        /// value as both old and new, so it runs once with the template in place.
+        /// UIDataGrid_Unloaded removes and the Loaded handler attaches again. The ShowRowContext
+        /// callback is invoked with the current value as both old and new, so it runs once with
+        /// the template in place.
         /// </summary>
         public override void OnApplyTemplate()
         {
