@@ -5,6 +5,7 @@ using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
+using BrimeRix.ACADLib;
 using UiConnector.Settings;
 using VelvoTix;
 using Xunit;
@@ -286,6 +287,31 @@ namespace UiConnector.Tests
                 Assert.Equal(2, bodies.Count);
                 Assert.True(bodies[1].MaxPoint.X < bodies[0].MinPoint.X);
                 tr.Commit();
+            }
+        }
+
+        [Fact]
+        public void XdataErrorsLeaveTheCallersTransactionToTheCaller()
+        {
+            var id = Add(new Circle(Point3d.Origin, Vector3d.ZAxis, 5));
+            var erased = Add(new Circle(Point3d.Origin, Vector3d.ZAxis, 1));
+            Edit<Circle>(erased, c => c.Erase());
+            var values = new List<object>();
+            foreach (Action<Transaction> fails in new Action<Transaction>[]
+            {
+                tr => Eed.EedSet(tr, id, "MITERO_TEST", 1.5f),
+                tr => Eed.EedGet(tr, erased, "MITERO_TEST"),
+                tr => Eed.EedGet(tr, erased, "MITERO_TEST", ref values),
+            })
+            {
+                using (var tr = Doc.Database.TransactionManager.StartTransaction())
+                {
+                    ((Circle)tr.GetObject(id, OpenMode.ForWrite)).Radius = 9;
+                    Assert.ThrowsAny<Exception>(() => fails(tr));
+                    tr.Abort();
+                }
+
+                Open<Circle>(id, c => Assert.Equal(5, c.Radius));
             }
         }
     }

@@ -99,9 +99,8 @@ public class Eed
         // -9999 is only a marker meaning no supported type was matched.
         if (DxfCode == (DxfCode)(-9999))
         {
-            // The transaction is committed before throwing, so the RegApp record added above stays
-            // in the drawing.
-            acTrans.Commit();
+            // The caller's transaction is left open, so the caller decides what becomes of the
+            // RegApp record added above.
             throw new ArgumentException("Parameter can only be double, int, string or Handle.");
         }
         EedSet(acTrans, objectId, xdataName, value, DxfCode);
@@ -156,9 +155,8 @@ public class Eed
         }
         catch 
         { 
-            // On failure the caller's transaction is committed, and the original exception is
+            // On failure the caller's transaction is left open, and the original exception is
             // replaced by a generic one.
-            acTrans.Commit(); 
             throw new System.Exception("Error reading XData."); 
         }
     }
@@ -196,7 +194,6 @@ public class Eed
         }
         catch
         {
-            acTrans.Commit();
             throw new System.Exception("Error reading XData.");
         }
     }
