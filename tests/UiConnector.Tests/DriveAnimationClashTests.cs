@@ -35,6 +35,7 @@ namespace UiConnector.Tests
             {
                 LibService = libService, MiteroVehicleMgd = vehicle, WorkingDocument = Doc
             };
+            Opened?.Invoke(MiteroStaticWindowsAndVaribles.SimulationContext);
             var controller = new SimulationWpfDialogController();
             if (!kbEntityId.IsValid)
                 controller.BeginDynamicVehicle = new MiteroDynamicVehicleMgd(vehicle);
@@ -43,6 +44,9 @@ namespace UiConnector.Tests
             Assert.Null(MiteroStaticWindowsAndVaribles.SimulationContext);
             return Analyses().Last();
         }
+
+        /// <summary>Called with each drive's assistant context, as its dialog would subscribe.</summary>
+        private static Action<MiteroUiSimulationAssistantContext> Opened;
 
         private static Point3d Front(ZenvaNexEntityMgd sp, uint generator, uint step) => sp.dynamicVehicleAt(generator, step).frontWheelbasePosition();
 
@@ -196,13 +200,17 @@ namespace UiConnector.Tests
                 var id = Drive(ObjectId.Null, "Reverse", "-20,-2", "");
                 Assert.Equal(EDriveDirection.eDriveBackward, Read(id, sp => sp.generatorInfo(sp.generatorsCount() - 1).DriveDirection));
 
+                bool? shownReversed = null;
+                Opened = context => context.ReadDirectionChanged += (s, e) => shownReversed ??= e.NewValue;
                 Drive(id, MiteroUiStrings.Instance().SimulationSpiralLessKeyward, "");
 
                 Assert.False(paths.TurnWheelsOnStopForward);
+                Assert.True(shownReversed);
             }
             finally
             {
                 paths.TurnWheelsOnStopForward = turnOnStop;
+                Opened = null;
             }
         }
     }

@@ -450,11 +450,12 @@ namespace UiConnector
                         BeginDynamicVehicle = kbNewEntity.dynamicVehicleAt(index, step);
 
                         // When the last step drove in reverse, the direction keyword is offered as
-                        // forward.
+                        // forward, and the window shows the reverse drive.
                         if (genInfo.DriveDirection != EDriveDirection.eDriveForward)
                         {
                             keywords[0] = MiteroUiStrings.Instance().SimulationForwardKeyward;
                             keywords[1] = string.Empty;
+                            MiteroStaticWindowsAndVaribles.SimulationContext.SetWindowToReverseDrive(true);
                         }
 
                         origin = kbNewEntity.dynamicVehicleAt(0, 0).frontWheelbasePosition();

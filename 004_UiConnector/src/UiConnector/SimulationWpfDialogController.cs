@@ -500,11 +500,12 @@ public class SimulationWpfDialogController
 
                     BeginDynamicVehicle = pathObject.dynamicVehicleAt(lastGenerator, lastDynamicVehicle);
                     // When the last generator was not driving forward, slot 0 offers Forward, so
-                    // the user can switch back.
+                    // the user can switch back, and the window shows the reverse drive.
                     if (genInfo.DriveDirection != EDriveDirection.eDriveForward)
                     {
                         keywordsData[0] = MiteroUiStrings.Instance().SimulationForwardKeyward;
                         keywordsData[1] = string.Empty;
+                        MiteroStaticWindowsAndVaribles.SimulationContext.SetWindowToReverseDrive(true);
                     }
                     origin = pathObject.dynamicVehicleAt(0, 0).frontWheelbasePosition();
                 }
