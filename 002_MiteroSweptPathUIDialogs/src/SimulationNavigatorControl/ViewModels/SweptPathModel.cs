@@ -99,8 +99,9 @@ namespace Mitero.SweptPathUI.Dialogs.SimulationNavigatorControl.ViewModels
             {
                 ContextCommands.Add(child);
             }
-            ContextCommands[hideIndex] = HideCommand
-            = ContextCommands.FirstOrDefault(o => o.Title == Statics.HIDE);
+            // Each row gets its own hide command, so retitling it to SHOW leaves the other rows
+            // as they are.
+            ContextCommands[hideIndex] = HideCommand ??= new MiteroCommand(x => Hide(), Statics.HIDE, Glyphs.Hide);
 
             // Created only once, so a repeated SetParentViewModel call reuses the same command
             // object.
