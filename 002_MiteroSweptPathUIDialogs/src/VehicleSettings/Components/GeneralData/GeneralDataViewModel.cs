@@ -166,6 +166,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleSettings.Components.GeneralData
         /// </summary>
         public override void Save()
         {
+            UpdateValues();
             ContextData.Save();
         }
 
