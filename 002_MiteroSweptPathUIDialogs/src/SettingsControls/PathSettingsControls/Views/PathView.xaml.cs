@@ -61,7 +61,8 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettingsControls.Views
 		}
 		/// <summary>
 		/// Checks a newly chosen folder against the validator that matches HeaderValue. A bad
-		/// folder shows a warning and the old path is restored; a good one reloads templates.
+		/// folder shows a warning and the old path is restored; a good settings folder reloads
+		/// templates.
 		/// </summary>
 		private static void OnPathChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
@@ -111,8 +112,9 @@ namespace Mitero.SweptPathUI.Dialogs.SettingsControls.PathSettingsControls.Views
 							vm.BlocksLibraryPath = e.OldValue.ToString();
 						}
 					}
-					else
+					else if (control.HeaderValue == Statics.SETTINGSDIRECTORY)
 					{
+						// Only a new settings folder has replaced the model's templates.
 						vm.LoadTemplates();
 					}
 				}
