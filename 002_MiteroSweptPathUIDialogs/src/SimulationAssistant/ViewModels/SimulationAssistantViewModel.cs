@@ -116,14 +116,15 @@ internal class SimulationAssistantViewModel : ModelViewBase<ISimulationAssistant
             var dialog = new VehicleLibraryDialog(SweptPathUIGlobals.LibService, libContext);
 
             dialog.ViewModel.SetParentViewModel(this);
-            // First throws if the current vehicle is not in the library list. The catch then drops
-            // the whole operation without opening the dialog.
+            // With no current vehicle, or one missing from the library list, the dialog opens with
+            // nothing selected.
             dialog.ViewModel.SelectedCombinationUnit =
-                dialog.ViewModel.CombinationModels.First(o => o.Id == SelectedVehicle.Id);
-            dialog.ViewModel.SelectedCombinationUnit.SelectedLibrary.IsChecked = true;
+                dialog.ViewModel.CombinationModels.FirstOrDefault(o => o.Id == SelectedVehicle?.Id);
+            if (dialog.ViewModel.SelectedCombinationUnit != null)
+                dialog.ViewModel.SelectedCombinationUnit.SelectedLibrary.IsChecked = true;
             // The choice is applied and saved only when the dialog is confirmed with a different
             // vehicle. Re-selecting the current one saves nothing.
-            if (MiteroStyleGlobals.Msgservice.ShowWindow(IntPtr.Zero, dialog) == true && libContext.SelectedCombinationUnit.Id != SelectedVehicle.Id)
+            if (MiteroStyleGlobals.Msgservice.ShowWindow(IntPtr.Zero, dialog) == true && libContext.SelectedCombinationUnit.Id != SelectedVehicle?.Id)
             {
                 SelectedVehicle = libContext.SelectedCombinationUnit.ToModelView<CombinationUnitModelView>(this);
                 SetCombinationUnit(SelectedVehicle);
@@ -134,8 +135,10 @@ internal class SimulationAssistantViewModel : ModelViewBase<ISimulationAssistant
                 SweptPathUIGlobals.SweptSettingsService.Save();
             }
         }
-        catch (Exception)
-        { }
+        catch (Exception ex)
+        {
+            MiteroStyleGlobals.Msgservice.AlertUser(WindowHandle, Statics.WARNING, ex.Message, WPF.Services.MessageType.Warning);
+        }
         finally
         {
             EnableShowLibrary = true;
@@ -389,8 +392,8 @@ internal class SimulationAssistantViewModel : ModelViewBase<ISimulationAssistant
         // SetTurnWheel.
         TurnWheelChecked = false;
 
-        // With no selected combination, SelectedVehicle stays unset, and ShowLibrary then fails
-        // inside its catch.
+        // With no selected combination, SelectedVehicle stays unset, and ShowLibrary then opens
+        // the library with nothing selected.
         if (dataModel.SelectedCombination is not null)
         {
             var selectedVeh = dataModel.SelectedCombination.ToModelView<CombinationUnitModelView>(this);
