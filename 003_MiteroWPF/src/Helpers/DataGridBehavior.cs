@@ -104,7 +104,7 @@ namespace Mitero.WPF.Helpers
                         {
                             // Each Order attribute sets the display index; with several, the last
                             // one wins.
-                            OrderColumns(item, attribute);
+                            OrderColumns(item, attribute, dataGrid.Columns.Count);
                         }
                     }
                 }
@@ -194,13 +194,14 @@ namespace Mitero.WPF.Helpers
         /// </summary>
         /// <param name="e">The DataGridColumn for which the display index is being set.</param>
         /// <param name="att">The Attribute associated with the column and containing ordering information.</param>
-        private static void OrderColumns(DataGridColumn e, Attribute att)
+        /// <param name="columnCount">The number of columns in the grid; an index past the last column puts the column last.</param>
+        private static void OrderColumns(DataGridColumn e, Attribute att, int columnCount)
         {
             // The variable name aside, this reads the Order attribute's index.
             var columnMinWidth = att as Order;
             if (columnMinWidth != null)
             {
-                e.DisplayIndex = columnMinWidth.Index;
+                e.DisplayIndex = Math.Min(columnMinWidth.Index, columnCount - 1);
             }
         }
 

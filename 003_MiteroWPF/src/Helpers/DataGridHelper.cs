@@ -66,10 +66,10 @@ namespace Mitero.WPF.Helpers
                         var attrs = AttributeHelper.GetPropertyAttributesFromType(property.ComponentType, property.Name);
                         foreach (var attr in attrs)
                         {
-                            // An Order marker's index must lie between 0 and Columns.Count - 1,
-                            // because DataGrid rejects display indexes outside that range. Setting
-                            // one shifts the display indexes of the other columns.
-                            OrderColumns(column, attr);
+                            // DataGrid rejects display indexes past Columns.Count - 1, so a
+                            // larger Order index puts the column last. Setting one shifts the
+                            // display indexes of the other columns.
+                            OrderColumns(column, attr, dataGrid.Columns.Count);
                         }
                         column.CanUserResize = column.DisplayIndex != dataGrid.Columns.Count - 1;
                     }
@@ -149,11 +149,11 @@ namespace Mitero.WPF.Helpers
             }
         }
 
-        private static void OrderColumns(DataGridColumn e, Attribute att)
+        private static void OrderColumns(DataGridColumn e, Attribute att, int columnCount)
         {
             if (att is Order order)
             {
-                e.DisplayIndex = order.Index;
+                e.DisplayIndex = Math.Min(order.Index, columnCount - 1);
             }
         }
 
