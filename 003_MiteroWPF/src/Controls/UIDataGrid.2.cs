@@ -67,12 +67,7 @@ namespace Mitero.WPF.Controls
             // Runs on every rendered frame until the grid is unloaded, so the border keeps up with
             // rows being added, removed or resized. Each handler is removed before it is added, as
             // the template can be applied more than once.
-            CompositionTarget.Rendering -= CheckRowCount;
-            CompositionTarget.Rendering += CheckRowCount;
-            Sorting -= UIDataGrid_Sorting;
-            Sorting += UIDataGrid_Sorting;
-            Unloaded -= UIDataGrid_Unloaded;
-            Unloaded += UIDataGrid_Unloaded;
+            AttachHandlers();
 
             OnShowRowContextChanged(this,
                 new DependencyPropertyChangedEventArgs(ShowRowContextProperty, ShowRowContext, ShowRowContext));
@@ -228,6 +223,11 @@ namespace Mitero.WPF.Controls
         private void UIDataGrid_Loaded(object sender, RoutedEventArgs e)
         {
             Loaded -= UIDataGrid_Loaded;
+            AttachHandlers();
+        }
+
+        private void AttachHandlers()
+        {
             CompositionTarget.Rendering -= CheckRowCount;
             CompositionTarget.Rendering += CheckRowCount;
             Sorting -= UIDataGrid_Sorting;
