@@ -213,6 +213,24 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
         #region Overriden Events
 
         /// <summary>
+        /// Removes the copies the template picker made from the library service, the library view
+        /// and every template library.
+        /// </summary>
+        private void RemoveDuplicatedCombinations()
+        {
+            foreach (var combmv in duplicatedCombs)
+            {
+                combmv.ContextData.Remove();
+                vlib.CombinationModels.Remove(vlib.CombinationModels.FirstOrDefault(o => o.Id == combmv.Id));
+                foreach (var lib in TemplateLibraries)
+                {
+                    lib.Children.Remove(combmv);
+                }
+            }
+            duplicatedCombs.Clear();
+        }
+
+        /// <summary>
         /// Only a non-true argument rolls back; true or anything else is ignored by this override.
         /// </summary>
         protected override void CloseDialog(object x)
@@ -222,15 +240,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                 SelectedCombination?.ContextData.CloseDialogCommand();
 
                 // Copies are removed before created libraries, which may hold them.
-                foreach (var combmv in duplicatedCombs)
-                {
-                    combmv.ContextData.Remove();
-                    vlib.CombinationModels.Remove(vlib.CombinationModels.FirstOrDefault(o => o.Id == combmv.Id));
-                    foreach (var lib in TemplateLibraries)
-                    {
-                        lib.Children.Remove(combmv);
-                    }
-                }
+                RemoveDuplicatedCombinations();
                 foreach (var item in createdLibs)
                 {
                     item.ContextData.Remove();
@@ -360,16 +370,7 @@ namespace Mitero.SweptPathUI.Dialogs.VehicleInformationControl
                     // Zero means no copy was made.
                     if (duplicatedId != 0)
                     {
-                        foreach (var prevComb in duplicatedCombs)
-                        {
-                            prevComb.ContextData.Remove();
-                            vlib.CombinationModels.Remove(vlib.CombinationModels.FirstOrDefault(o => o.Id == prevComb.Id));
-                            foreach (var lib in TemplateLibraries)
-                            {
-                                lib.Children.Remove(prevComb);
-                            }
-                        }
-                        duplicatedCombs.Clear();
+                        RemoveDuplicatedCombinations();
                         var dupCombContext = SweptPathUIGlobals.LibService.GetCombination(duplicatedId);
                         // The copy is moved into the selected library and recorded for rollback on
                         // cancel.
