@@ -550,8 +550,8 @@ namespace UiConnector
                 foreach (string line in lines)
                 {
                     // A pattern header is a line starting with '*', followed by the name and an
-                    // optional comma and description, so "*ANSI31, ANSI Iron" yields "ANSI31"; the other lines hold pattern
-                    // definitions and are skipped.
+                    // optional comma and description, so "*ANSI31, ANSI Iron" yields "ANSI31";
+                    // the other lines hold pattern definitions and are skipped.
                     if (line[0] == '*')
                     {
                         int comma = line.IndexOf(',');
